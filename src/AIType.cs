@@ -1,0 +1,13 @@
+using UnityEngine;
+
+public enum AIType
+{
+    Standard = 0,
+    Invader,
+    Patrol,
+    Defender,
+    Convoy,
+    ConvoyDefence,
+    Ambush,
+    Endless
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+enum BankDirection
+{
+	Left,
+	Right,
+	None
+}

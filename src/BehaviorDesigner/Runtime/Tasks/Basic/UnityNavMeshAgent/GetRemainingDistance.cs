@@ -1,0 +1,50 @@
+/*
+ * Reads the NavMeshAgent's remaining distance along its current path into a shared float in a
+ * single tick. OnStart resolves the target GameObject and caches its agent, and OnUpdate then
+ * works only from that cache, so it fails with a warning when the target has no NavMeshAgent.
+ */
+using System;
+using UnityEngine;
+using UnityEngine.AI;
+
+namespace BehaviorDesigner.Runtime.Tasks.Basic.UnityNavMeshAgent
+{
+    [TaskDescriptionAttribute("Gets the distance between the agent's position and the destination on the current path. Returns Success.")]
+    [TaskCategoryAttribute("Basic/NavMeshAgent")]
+    public partial class GetRemainingDistance : Action
+    {
+        [SharedRequired]
+        [TooltipAttribute("The remaining distance")]
+        public SharedFloat storeValue;
+        private NavMeshAgent navMeshAgent;
+
+        public override void OnStart()
+        {
+            var currentGameObject = base.GetDefaultGameObject(this.targetGameObject.Value);
+            // The casts select Unity's equality on UnityEngine.Object, so the GetComponent lookup
+            // reruns only when the target differs from the previous one.
+            if ((UnityEngine.Object)currentGameObject != (UnityEngine.Object)this.prevGameObject) {
+                this.navMeshAgent = currentGameObject.GetComponent<NavMeshAgent>();
+                this.prevGameObject = currentGameObject;
+            }
+        }
+
+        public override TaskStatus OnUpdate()
+        {
+            if ((UnityEngine.Object)this.navMeshAgent == (UnityEngine.Object)null) {
+                Debug.LogWarning((object)"NavMeshAgent is null");
+                return TaskStatus.Failure;
+            }
+            // The value is sampled at this moment, and the task succeeds in the same tick without
+            // ever returning Running.
+            this.storeValue.Value = this.navMeshAgent.remainingDistance;
+            return TaskStatus.Success;
+        }
+
+        public override void OnReset()
+        {
+            this.targetGameObject = (SharedGameObject)null;
+            this.storeValue = (SharedFloat)0.0f;
+        }
+    }
+}

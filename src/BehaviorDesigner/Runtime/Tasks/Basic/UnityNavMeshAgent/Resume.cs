@@ -1,0 +1,41 @@
+/*
+ * Restarts a NavMeshAgent's movement along its current path and succeeds in one tick. OnStart
+ * caches the agent from the resolved target, comparing against prevGameObject so the lookup
+ * happens only when the target changes.
+ */
+using System;
+using UnityEngine;
+using UnityEngine.AI;
+
+namespace BehaviorDesigner.Runtime.Tasks.Basic.UnityNavMeshAgent
+{
+    [TaskDescriptionAttribute("Resumes the movement along the current path after a pause. Returns Success.")]
+    [TaskCategoryAttribute("Basic/NavMeshAgent")]
+    public partial class Resume : Action
+    {
+        private NavMeshAgent navMeshAgent;
+
+        public override void OnStart()
+        {
+            var currentGameObject = base.GetDefaultGameObject(this.targetGameObject.Value);
+            if ((UnityEngine.Object)currentGameObject != (UnityEngine.Object)this.prevGameObject) {
+                this.navMeshAgent = currentGameObject.GetComponent<NavMeshAgent>();
+                this.prevGameObject = currentGameObject;
+            }
+        }
+
+        public override TaskStatus OnUpdate()
+        {
+            if ((UnityEngine.Object)this.navMeshAgent == (UnityEngine.Object)null) {
+                Debug.LogWarning((object)"NavMeshAgent is null");
+                return TaskStatus.Failure;
+            }
+            // No destination is set here; this only lifts a stop on the path the agent already
+            // holds.
+            this.navMeshAgent.Resume();
+            return TaskStatus.Success;
+        }
+
+        public override void OnReset() => this.targetGameObject = (SharedGameObject)null;
+    }
+}

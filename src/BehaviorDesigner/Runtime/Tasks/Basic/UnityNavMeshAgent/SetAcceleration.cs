@@ -1,0 +1,47 @@
+/*
+ * Writes a shared float into a NavMeshAgent's maximum acceleration, in units per second squared,
+ * and succeeds. The agent is cached per target in OnStart and the value is read in OnUpdate, so a
+ * shared variable changed between runs takes effect on the next run.
+ */
+using System;
+using UnityEngine;
+using UnityEngine.AI;
+
+namespace BehaviorDesigner.Runtime.Tasks.Basic.UnityNavMeshAgent
+{
+    [TaskDescriptionAttribute("Sets the maximum acceleration of an agent as it follows a path, given in units / sec^2. Returns Success.")]
+    [TaskCategoryAttribute("Basic/NavMeshAgent")]
+    public partial class SetAcceleration : Action
+    {
+        [TooltipAttribute("The NavMeshAgent acceleration")]
+        public SharedFloat acceleration;
+        private NavMeshAgent navMeshAgent;
+
+        public override void OnStart()
+        {
+            var currentGameObject = base.GetDefaultGameObject(this.targetGameObject.Value);
+            if ((UnityEngine.Object)currentGameObject != (UnityEngine.Object)this.prevGameObject) {
+                this.navMeshAgent = currentGameObject.GetComponent<NavMeshAgent>();
+                this.prevGameObject = currentGameObject;
+            }
+        }
+
+        public override TaskStatus OnUpdate()
+        {
+            if ((UnityEngine.Object)this.navMeshAgent == (UnityEngine.Object)null) {
+                Debug.LogWarning((object)"NavMeshAgent is null");
+                return TaskStatus.Failure;
+            }
+            // The value passes straight through with no range check; for example, 8 brings the
+            // agent to a speed of 4 in about half a second.
+            this.navMeshAgent.acceleration = this.acceleration.Value;
+            return TaskStatus.Success;
+        }
+
+        public override void OnReset()
+        {
+            this.targetGameObject = (SharedGameObject)null;
+            this.acceleration = (SharedFloat)0.0f;
+        }
+    }
+}

@@ -1,0 +1,47 @@
+/*
+ * Sets a NavMeshAgent's maximum turning speed, in degrees per second, from a shared float and
+ * succeeds. OnStart caches the agent for the resolved target, and OnUpdate applies the value,
+ * failing with a warning when the target lacks an agent.
+ */
+using System;
+using UnityEngine;
+using UnityEngine.AI;
+
+namespace BehaviorDesigner.Runtime.Tasks.Basic.UnityNavMeshAgent
+{
+    [TaskDescriptionAttribute("Sets the maximum turning speed in (deg/s) while following a path. Returns Success.")]
+    [TaskCategoryAttribute("Basic/NavMeshAgent")]
+    public partial class SetAngularSpeed : Action
+    {
+        [TooltipAttribute("The NavMeshAgent angular speed")]
+        public SharedFloat angularSpeed;
+        private NavMeshAgent navMeshAgent;
+
+        public override void OnStart()
+        {
+            var currentGameObject = base.GetDefaultGameObject(this.targetGameObject.Value);
+            if ((UnityEngine.Object)currentGameObject != (UnityEngine.Object)this.prevGameObject) {
+                this.navMeshAgent = currentGameObject.GetComponent<NavMeshAgent>();
+                this.prevGameObject = currentGameObject;
+            }
+        }
+
+        public override TaskStatus OnUpdate()
+        {
+            if ((UnityEngine.Object)this.navMeshAgent == (UnityEngine.Object)null) {
+                Debug.LogWarning((object)"NavMeshAgent is null");
+                return TaskStatus.Failure;
+            }
+            // With 180 the agent needs about one second to turn around fully, while the reset
+            // value gives it a turning speed of 0.
+            this.navMeshAgent.angularSpeed = this.angularSpeed.Value;
+            return TaskStatus.Success;
+        }
+
+        public override void OnReset()
+        {
+            this.targetGameObject = (SharedGameObject)null;
+            this.angularSpeed = (SharedFloat)0.0f;
+        }
+    }
+}

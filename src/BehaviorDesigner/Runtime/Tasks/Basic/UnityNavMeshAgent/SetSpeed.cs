@@ -1,0 +1,47 @@
+/*
+ * Sets a NavMeshAgent's maximum path-following speed from a shared float and succeeds in one tick.
+ * OnStart caches the agent for the resolved target, skipping GetComponent when the target matches
+ * prevGameObject, and OnUpdate applies the value or fails with a warning when no agent exists.
+ */
+using System;
+using UnityEngine;
+using UnityEngine.AI;
+
+namespace BehaviorDesigner.Runtime.Tasks.Basic.UnityNavMeshAgent
+{
+    [TaskCategoryAttribute("Basic/NavMeshAgent")]
+    [TaskDescriptionAttribute("Sets the maximum movement speed when following a path. Returns Success.")]
+    public partial class SetSpeed : Action
+    {
+        [TooltipAttribute("The NavMeshAgent speed")]
+        public SharedFloat speed;
+        private NavMeshAgent navMeshAgent;
+
+        public override void OnStart()
+        {
+            var currentGameObject = base.GetDefaultGameObject(this.targetGameObject.Value);
+            if ((UnityEngine.Object)currentGameObject != (UnityEngine.Object)this.prevGameObject) {
+                this.navMeshAgent = currentGameObject.GetComponent<NavMeshAgent>();
+                this.prevGameObject = currentGameObject;
+            }
+        }
+
+        public override TaskStatus OnUpdate()
+        {
+            if ((UnityEngine.Object)this.navMeshAgent == (UnityEngine.Object)null) {
+                Debug.LogWarning((object)"NavMeshAgent is null");
+                return TaskStatus.Failure;
+            }
+            // There is no clamping, so a speed of 3.5 lets the agent cover at most 3.5 units per
+            // second along its path.
+            this.navMeshAgent.speed = this.speed.Value;
+            return TaskStatus.Success;
+        }
+
+        public override void OnReset()
+        {
+            this.targetGameObject = (SharedGameObject)null;
+            this.speed = (SharedFloat)0.0f;
+        }
+    }
+}

@@ -1,0 +1,43 @@
+/*
+ * Halts a NavMeshAgent's movement along its current path and succeeds in one tick. OnStart caches
+ * the agent for the resolved target, and OnUpdate uses that cache, failing with a warning if the
+ * target has no agent.
+ */
+using System;
+using UnityEngine;
+using UnityEngine.AI;
+
+namespace BehaviorDesigner.Runtime.Tasks.Basic.UnityNavMeshAgent
+{
+    [TaskDescriptionAttribute("Stop movement of this agent along its current path. Returns Success.")]
+    [TaskCategoryAttribute("Basic/NavMeshAgent")]
+    public partial class Stop : Action
+    {
+        /// <summary>
+        /// Cached per target and reused across runs while prevGameObject matches.
+        /// </summary>
+        private NavMeshAgent navMeshAgent;
+
+        public override void OnStart()
+        {
+            var currentGameObject = base.GetDefaultGameObject(this.targetGameObject.Value);
+            if ((UnityEngine.Object)currentGameObject != (UnityEngine.Object)this.prevGameObject) {
+                this.navMeshAgent = currentGameObject.GetComponent<NavMeshAgent>();
+                this.prevGameObject = currentGameObject;
+            }
+        }
+
+        public override TaskStatus OnUpdate()
+        {
+            if ((UnityEngine.Object)this.navMeshAgent == (UnityEngine.Object)null) {
+                Debug.LogWarning((object)"NavMeshAgent is null");
+                return TaskStatus.Failure;
+            }
+            // Unlike ResetPath, the path itself is kept, so a later Resume can continue along it.
+            this.navMeshAgent.Stop();
+            return TaskStatus.Success;
+        }
+
+        public override void OnReset() => this.targetGameObject = (SharedGameObject)null;
+    }
+}

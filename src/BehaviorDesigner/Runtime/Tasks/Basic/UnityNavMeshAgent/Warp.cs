@@ -1,0 +1,46 @@
+/*
+ * Teleports a NavMeshAgent to a shared world position and succeeds. The agent is cached in OnStart
+ * for the resolved target, and OnUpdate warps it to the position's current value or fails with a
+ * warning when no agent exists.
+ */
+using System;
+using UnityEngine;
+using UnityEngine.AI;
+
+namespace BehaviorDesigner.Runtime.Tasks.Basic.UnityNavMeshAgent
+{
+    [TaskCategoryAttribute("Basic/NavMeshAgent")]
+    [TaskDescriptionAttribute("Warps agent to the provided position. Returns Success.")]
+    public partial class Warp : Action
+    {
+        private NavMeshAgent navMeshAgent;
+
+        public override void OnStart()
+        {
+            var currentGameObject = base.GetDefaultGameObject(this.targetGameObject.Value);
+            if ((UnityEngine.Object)currentGameObject != (UnityEngine.Object)this.prevGameObject) {
+                this.navMeshAgent = currentGameObject.GetComponent<NavMeshAgent>();
+                this.prevGameObject = currentGameObject;
+            }
+        }
+
+        public override TaskStatus OnUpdate()
+        {
+            if ((UnityEngine.Object)this.navMeshAgent == (UnityEngine.Object)null) {
+                Debug.LogWarning((object)"NavMeshAgent is null");
+                return TaskStatus.Failure;
+            }
+            // Unlike Move, this jumps straight to the given position instead of stepping from the
+            // current one.
+            this.navMeshAgent.Warp(this.newPosition.Value);
+            return TaskStatus.Success;
+        }
+
+        public override void OnReset()
+        {
+            this.targetGameObject = (SharedGameObject)null;
+            // A reset points the warp at the world origin.
+            this.newPosition = (SharedVector3)Vector3.zero;
+        }
+    }
+}

@@ -1,0 +1,43 @@
+/*
+ * Removes every live particle from the target's ParticleSystem and succeeds in one tick. OnStart
+ * caches the component for the resolved target, and OnUpdate instead fails with a warning when the
+ * target has no ParticleSystem.
+ */
+using System;
+using UnityEngine;
+
+namespace BehaviorDesigner.Runtime.Tasks.Basic.UnityParticleSystem
+{
+    [TaskCategoryAttribute("Basic/ParticleSystem")]
+    [TaskDescriptionAttribute("Clear the Particle System.")]
+    public partial class Clear : Action
+    {
+        /// <summary>
+        /// Cached per target and reused while prevGameObject matches.
+        /// </summary>
+        private UnityEngine.ParticleSystem particleSystem;
+
+        public override void OnStart()
+        {
+            var currentGameObject = base.GetDefaultGameObject(this.targetGameObject.Value);
+            if ((UnityEngine.Object)currentGameObject != (UnityEngine.Object)this.prevGameObject) {
+                this.particleSystem = currentGameObject.GetComponent<UnityEngine.ParticleSystem>();
+                this.prevGameObject = currentGameObject;
+            }
+        }
+
+        public override TaskStatus OnUpdate()
+        {
+            if ((UnityEngine.Object)this.particleSystem == (UnityEngine.Object)null) {
+                Debug.LogWarning((object)"ParticleSystem is null");
+                return TaskStatus.Failure;
+            }
+            // Clear does not stop emission, so a playing system keeps spawning new particles
+            // afterwards.
+            this.particleSystem.Clear();
+            return TaskStatus.Success;
+        }
+
+        public override void OnReset() => this.targetGameObject = (SharedGameObject)null;
+    }
+}

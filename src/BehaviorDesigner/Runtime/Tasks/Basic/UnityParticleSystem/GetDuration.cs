@@ -1,0 +1,48 @@
+/*
+ * Copies the duration of the target ParticleSystem's main module into a shared float and succeeds.
+ * OnStart caches the ParticleSystem for the resolved target, and OnUpdate reads it, failing with a
+ * warning when none is found.
+ */
+using System;
+using UnityEngine;
+
+namespace BehaviorDesigner.Runtime.Tasks.Basic.UnityParticleSystem
+{
+    [TaskCategoryAttribute("Basic/ParticleSystem")]
+    [TaskDescriptionAttribute("Stores the duration of the Particle System.")]
+    public partial class GetDuration : Action
+    {
+        [RequiredField]
+        [TooltipAttribute("The duration of the ParticleSystem")]
+        public SharedFloat storeResult;
+        private UnityEngine.ParticleSystem particleSystem;
+
+        public override void OnStart()
+        {
+            var currentGameObject = base.GetDefaultGameObject(this.targetGameObject.Value);
+            if ((UnityEngine.Object)currentGameObject != (UnityEngine.Object)this.prevGameObject) {
+                this.particleSystem = currentGameObject.GetComponent<UnityEngine.ParticleSystem>();
+                this.prevGameObject = currentGameObject;
+            }
+        }
+
+        public override TaskStatus OnUpdate()
+        {
+            if ((UnityEngine.Object)this.particleSystem == (UnityEngine.Object)null) {
+                Debug.LogWarning((object)"ParticleSystem is null");
+                return TaskStatus.Failure;
+            }
+            // The main module is read from the live system, so the value is current on each run;
+            // for example, a 5 second system stores 5.
+            this.storeResult.Value = this.particleSystem.main.duration;
+            return TaskStatus.Success;
+        }
+
+        public override void OnReset()
+        {
+            this.targetGameObject = (SharedGameObject)null;
+            // A reset swaps in a new shared float holding 0.
+            this.storeResult = (SharedFloat)0.0f;
+        }
+    }
+}

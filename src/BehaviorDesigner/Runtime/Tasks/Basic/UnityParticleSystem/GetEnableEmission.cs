@@ -1,0 +1,48 @@
+/*
+ * Stores whether the target ParticleSystem's emission module is enabled into a shared bool and
+ * succeeds. OnStart caches the component per target, and OnUpdate reads the flag, failing with a
+ * warning when the target has no ParticleSystem.
+ */
+using System;
+using UnityEngine;
+
+namespace BehaviorDesigner.Runtime.Tasks.Basic.UnityParticleSystem
+{
+    [TaskDescriptionAttribute("Stores if the Particle System is emitting particles.")]
+    [TaskCategoryAttribute("Basic/ParticleSystem")]
+    public partial class GetEnableEmission : Action
+    {
+        [RequiredField]
+        [TooltipAttribute("Is the Particle System emitting particles?")]
+        public SharedBool storeResult;
+        private UnityEngine.ParticleSystem particleSystem;
+
+        public override void OnStart()
+        {
+            var currentGameObject = base.GetDefaultGameObject(this.targetGameObject.Value);
+            if ((UnityEngine.Object)currentGameObject != (UnityEngine.Object)this.prevGameObject) {
+                this.particleSystem = currentGameObject.GetComponent<UnityEngine.ParticleSystem>();
+                this.prevGameObject = currentGameObject;
+            }
+        }
+
+        public override TaskStatus OnUpdate()
+        {
+            if ((UnityEngine.Object)this.particleSystem == (UnityEngine.Object)null) {
+                Debug.LogWarning((object)"ParticleSystem is null");
+                return TaskStatus.Failure;
+            }
+            // This is the module's enabled flag, not whether particles are spawning now, so a
+            // stopped system with emission enabled still stores true.
+            this.storeResult.Value = this.particleSystem.emission.enabled;
+            return TaskStatus.Success;
+        }
+
+        public override void OnReset()
+        {
+            this.targetGameObject = (SharedGameObject)null;
+            // A reset binds a new shared bool holding false.
+            this.storeResult = (SharedBool)false;
+        }
+    }
+}

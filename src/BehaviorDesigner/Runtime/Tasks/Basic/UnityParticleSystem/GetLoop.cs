@@ -1,0 +1,47 @@
+/*
+ * Stores the loop setting from the target ParticleSystem's main module into a shared bool and
+ * succeeds. The component is looked up in OnStart only when the target differs from
+ * prevGameObject, and OnUpdate fails with a warning when none was found.
+ */
+using System;
+using UnityEngine;
+
+namespace BehaviorDesigner.Runtime.Tasks.Basic.UnityParticleSystem
+{
+    [TaskDescriptionAttribute("Stores if the Particle System should loop.")]
+    [TaskCategoryAttribute("Basic/ParticleSystem")]
+    public partial class GetLoop : Action
+    {
+        [TooltipAttribute("Should the ParticleSystem loop?")]
+        [RequiredField]
+        public SharedBool storeResult;
+        private UnityEngine.ParticleSystem particleSystem;
+
+        public override void OnStart()
+        {
+            var currentGameObject = base.GetDefaultGameObject(this.targetGameObject.Value);
+            if ((UnityEngine.Object)currentGameObject != (UnityEngine.Object)this.prevGameObject) {
+                this.particleSystem = currentGameObject.GetComponent<UnityEngine.ParticleSystem>();
+                this.prevGameObject = currentGameObject;
+            }
+        }
+
+        public override TaskStatus OnUpdate()
+        {
+            if ((UnityEngine.Object)this.particleSystem == (UnityEngine.Object)null) {
+                Debug.LogWarning((object)"ParticleSystem is null");
+                return TaskStatus.Failure;
+            }
+            // This reports the setting only and says nothing about whether the system is playing.
+            this.storeResult.Value = this.particleSystem.main.loop;
+            return TaskStatus.Success;
+        }
+
+        public override void OnReset()
+        {
+            this.targetGameObject = (SharedGameObject)null;
+            // A reset leaves a new shared bool holding false.
+            this.storeResult = (SharedBool)false;
+        }
+    }
+}

@@ -1,0 +1,48 @@
+/*
+ * Stores the particle cap from the target ParticleSystem's main module into a shared float and
+ * succeeds. OnStart caches the component per target, and OnUpdate reads the cap, failing with a
+ * warning when the target has no ParticleSystem.
+ */
+using System;
+using UnityEngine;
+
+namespace BehaviorDesigner.Runtime.Tasks.Basic.UnityParticleSystem
+{
+    [TaskDescriptionAttribute("Stores the max particles of the Particle System.")]
+    [TaskCategoryAttribute("Basic/ParticleSystem")]
+    public partial class GetMaxParticles : Action
+    {
+        [TooltipAttribute("The max particles of the ParticleSystem")]
+        [RequiredField]
+        public SharedFloat storeResult;
+        private UnityEngine.ParticleSystem particleSystem;
+
+        public override void OnStart()
+        {
+            var currentGameObject = base.GetDefaultGameObject(this.targetGameObject.Value);
+            if ((UnityEngine.Object)currentGameObject != (UnityEngine.Object)this.prevGameObject) {
+                this.particleSystem = currentGameObject.GetComponent<UnityEngine.ParticleSystem>();
+                this.prevGameObject = currentGameObject;
+            }
+        }
+
+        public override TaskStatus OnUpdate()
+        {
+            if ((UnityEngine.Object)this.particleSystem == (UnityEngine.Object)null) {
+                Debug.LogWarning((object)"ParticleSystem is null");
+                return TaskStatus.Failure;
+            }
+            // maxParticles is an int cast to float for the shared variable; counts up to
+            // 16,777,216 convert exactly, so a cap of 1000 stores 1000.0.
+            this.storeResult.Value = (float)this.particleSystem.main.maxParticles;
+            return TaskStatus.Success;
+        }
+
+        public override void OnReset()
+        {
+            this.targetGameObject = (SharedGameObject)null;
+            // A reset swaps in a shared float holding 0.
+            this.storeResult = (SharedFloat)0.0f;
+        }
+    }
+}

@@ -1,0 +1,50 @@
+/*
+ * Stores the target ParticleSystem's playback speed into a shared float and succeeds in one tick.
+ * OnStart caches the component when the target differs from prevGameObject, and OnUpdate reads the
+ * value, failing with a warning when no ParticleSystem exists.
+ */
+using System;
+using UnityEngine;
+
+namespace BehaviorDesigner.Runtime.Tasks.Basic.UnityParticleSystem
+{
+    [TaskDescriptionAttribute("Stores the playback speed of the Particle System.")]
+    [TaskCategoryAttribute("Basic/ParticleSystem")]
+    public partial class GetPlaybackSpeed : Action
+    {
+        [TooltipAttribute("The playback speed of the ParticleSystem")]
+        [RequiredField]
+        public SharedFloat storeResult;
+        /// <summary>
+        /// Cached per target and reused across runs.
+        /// </summary>
+        private UnityEngine.ParticleSystem particleSystem;
+
+        public override void OnStart()
+        {
+            var currentGameObject = base.GetDefaultGameObject(this.targetGameObject.Value);
+            if ((UnityEngine.Object)currentGameObject != (UnityEngine.Object)this.prevGameObject) {
+                this.particleSystem = currentGameObject.GetComponent<UnityEngine.ParticleSystem>();
+                this.prevGameObject = currentGameObject;
+            }
+        }
+
+        public override TaskStatus OnUpdate()
+        {
+            if ((UnityEngine.Object)this.particleSystem == (UnityEngine.Object)null) {
+                Debug.LogWarning((object)"ParticleSystem is null");
+                return TaskStatus.Failure;
+            }
+            // A value of 1 is normal speed, and 2 runs the simulation twice as fast.
+            this.storeResult.Value = this.particleSystem.playbackSpeed;
+            return TaskStatus.Success;
+        }
+
+        public override void OnReset()
+        {
+            this.targetGameObject = (SharedGameObject)null;
+            // A reset swaps in a shared float holding 0.
+            this.storeResult = (SharedFloat)0.0f;
+        }
+    }
+}

@@ -1,0 +1,48 @@
+/*
+ * Stores the current playback time of the target ParticleSystem, in seconds, into a shared float
+ * and succeeds. OnStart caches the component per target, and OnUpdate samples the time on each
+ * run, failing with a warning when none is found.
+ */
+using System;
+using UnityEngine;
+
+namespace BehaviorDesigner.Runtime.Tasks.Basic.UnityParticleSystem
+{
+    [TaskCategoryAttribute("Basic/ParticleSystem")]
+    [TaskDescriptionAttribute("Stores the time of the Particle System.")]
+    public partial class GetTime : Action
+    {
+        [TooltipAttribute("The time of the ParticleSystem")]
+        [RequiredField]
+        public SharedFloat storeResult;
+        private UnityEngine.ParticleSystem particleSystem;
+
+        public override void OnStart()
+        {
+            var currentGameObject = base.GetDefaultGameObject(this.targetGameObject.Value);
+            if ((UnityEngine.Object)currentGameObject != (UnityEngine.Object)this.prevGameObject) {
+                this.particleSystem = currentGameObject.GetComponent<UnityEngine.ParticleSystem>();
+                this.prevGameObject = currentGameObject;
+            }
+        }
+
+        public override TaskStatus OnUpdate()
+        {
+            if ((UnityEngine.Object)this.particleSystem == (UnityEngine.Object)null) {
+                Debug.LogWarning((object)"ParticleSystem is null");
+                return TaskStatus.Failure;
+            }
+            // For a looping 5 second system the time wraps, so it stays between 0 and 5 rather
+            // than growing.
+            this.storeResult.Value = this.particleSystem.time;
+            return TaskStatus.Success;
+        }
+
+        public override void OnReset()
+        {
+            this.targetGameObject = (SharedGameObject)null;
+            // A reset swaps in a shared float holding 0.
+            this.storeResult = (SharedFloat)0.0f;
+        }
+    }
+}

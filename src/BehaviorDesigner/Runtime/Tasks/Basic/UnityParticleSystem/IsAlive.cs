@@ -1,0 +1,40 @@
+/*
+ * A conditional that succeeds while the target ParticleSystem is alive and fails otherwise.
+ * OnStart caches the component for the resolved target, and OnUpdate checks it on every
+ * evaluation, also failing with a warning when the target has no ParticleSystem.
+ */
+using System;
+using UnityEngine;
+
+namespace BehaviorDesigner.Runtime.Tasks.Basic.UnityParticleSystem
+{
+    [TaskCategoryAttribute("Basic/ParticleSystem")]
+    [TaskDescriptionAttribute("Is the Particle System alive?")]
+    public partial class IsAlive : Conditional
+    {
+        private UnityEngine.ParticleSystem particleSystem;
+
+        public override void OnStart()
+        {
+            var currentGameObject = base.GetDefaultGameObject(this.targetGameObject.Value);
+            if ((UnityEngine.Object)currentGameObject != (UnityEngine.Object)this.prevGameObject)
+            {
+                this.particleSystem = currentGameObject.GetComponent<UnityEngine.ParticleSystem>();
+                this.prevGameObject = currentGameObject;
+            }
+        }
+
+        public override TaskStatus OnUpdate()
+        {
+            if ((UnityEngine.Object)this.particleSystem == (UnityEngine.Object)null) {
+                Debug.LogWarning((object)"ParticleSystem is null");
+                return TaskStatus.Failure;
+            }
+            // IsAlive() with no argument includes child systems, so a parent counts as alive while
+            // any child still emits or has particles.
+            return !this.particleSystem.IsAlive() ? TaskStatus.Failure : TaskStatus.Success;
+        }
+
+        public override void OnReset() => this.targetGameObject = (SharedGameObject)null;
+    }
+}

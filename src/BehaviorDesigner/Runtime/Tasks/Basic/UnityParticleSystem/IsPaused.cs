@@ -1,0 +1,42 @@
+/*
+ * A conditional that succeeds while the target ParticleSystem is paused and fails otherwise.
+ * OnStart caches the component per target, and OnUpdate rechecks isPaused on each evaluation,
+ * failing with a warning when no ParticleSystem is found.
+ */
+using System;
+using UnityEngine;
+
+namespace BehaviorDesigner.Runtime.Tasks.Basic.UnityParticleSystem
+{
+    [TaskCategoryAttribute("Basic/ParticleSystem")]
+    [TaskDescriptionAttribute("Is the Particle System paused?")]
+    public partial class IsPaused : Conditional
+    {
+        /// <summary>
+        /// Cached per target.
+        /// </summary>
+        private UnityEngine.ParticleSystem particleSystem;
+
+        public override void OnStart()
+        {
+            var currentGameObject = base.GetDefaultGameObject(this.targetGameObject.Value);
+            if ((UnityEngine.Object)currentGameObject != (UnityEngine.Object)this.prevGameObject) {
+                this.particleSystem = currentGameObject.GetComponent<UnityEngine.ParticleSystem>();
+                this.prevGameObject = currentGameObject;
+            }
+        }
+
+        public override TaskStatus OnUpdate()
+        {
+            if ((UnityEngine.Object)this.particleSystem == (UnityEngine.Object)null) {
+                Debug.LogWarning((object)"ParticleSystem is null");
+                return TaskStatus.Failure;
+            }
+            // A missing component and an unpaused system both yield Failure, so only the log tells
+            // them apart.
+            return !this.particleSystem.isPaused ? TaskStatus.Failure : TaskStatus.Success;
+        }
+
+        public override void OnReset() => this.targetGameObject = (SharedGameObject)null;
+    }
+}

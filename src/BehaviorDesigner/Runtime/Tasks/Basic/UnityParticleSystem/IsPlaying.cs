@@ -1,0 +1,39 @@
+/*
+ * A conditional that succeeds while the target ParticleSystem is playing and fails otherwise.
+ * OnStart caches the component when the target changes from prevGameObject, and OnUpdate rechecks
+ * isPlaying on each evaluation, failing with a warning when none exists.
+ */
+using System;
+using UnityEngine;
+
+namespace BehaviorDesigner.Runtime.Tasks.Basic.UnityParticleSystem
+{
+    [TaskCategoryAttribute("Basic/ParticleSystem")]
+    [TaskDescriptionAttribute("Is the Particle System playing?")]
+    public partial class IsPlaying : Conditional
+    {
+        private UnityEngine.ParticleSystem particleSystem;
+
+        public override void OnStart()
+        {
+            var currentGameObject = base.GetDefaultGameObject(this.targetGameObject.Value);
+            if ((UnityEngine.Object)currentGameObject != (UnityEngine.Object)this.prevGameObject) {
+                this.particleSystem = currentGameObject.GetComponent<UnityEngine.ParticleSystem>();
+                this.prevGameObject = currentGameObject;
+            }
+        }
+
+        public override TaskStatus OnUpdate()
+        {
+            if ((UnityEngine.Object)this.particleSystem == (UnityEngine.Object)null) {
+                Debug.LogWarning((object)"ParticleSystem is null");
+                return TaskStatus.Failure;
+            }
+            // A paused or stopped system fails here, and as with a missing component, only the
+            // warning log separates the cases.
+            return !this.particleSystem.isPlaying ? TaskStatus.Failure : TaskStatus.Success;
+        }
+
+        public override void OnReset() => this.targetGameObject = (SharedGameObject)null;
+    }
+}

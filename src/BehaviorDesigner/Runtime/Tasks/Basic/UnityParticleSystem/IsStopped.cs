@@ -1,0 +1,39 @@
+/*
+ * A conditional that succeeds while the target ParticleSystem is stopped and fails otherwise.
+ * OnStart caches the component per target, and OnUpdate rechecks isStopped on each evaluation,
+ * failing with a warning when no ParticleSystem is found.
+ */
+using System;
+using UnityEngine;
+
+namespace BehaviorDesigner.Runtime.Tasks.Basic.UnityParticleSystem
+{
+    [TaskCategoryAttribute("Basic/ParticleSystem")]
+    [TaskDescriptionAttribute("Is the Particle System stopped?")]
+    public partial class IsStopped : Conditional
+    {
+        private UnityEngine.ParticleSystem particleSystem;
+
+        public override void OnStart()
+        {
+            var currentGameObject = base.GetDefaultGameObject(this.targetGameObject.Value);
+            if ((UnityEngine.Object)currentGameObject != (UnityEngine.Object)this.prevGameObject) {
+                this.particleSystem = currentGameObject.GetComponent<UnityEngine.ParticleSystem>();
+                this.prevGameObject = currentGameObject;
+            }
+        }
+
+        public override TaskStatus OnUpdate()
+        {
+            if ((UnityEngine.Object)this.particleSystem == (UnityEngine.Object)null) {
+                Debug.LogWarning((object)"ParticleSystem is null");
+                return TaskStatus.Failure;
+            }
+            // Playing and paused systems both fail here, so IsStopped, IsPaused and IsPlaying each
+            // succeed for a different state.
+            return !this.particleSystem.isStopped ? TaskStatus.Failure : TaskStatus.Success;
+        }
+
+        public override void OnReset() => this.targetGameObject = (SharedGameObject)null;
+    }
+}

@@ -1,0 +1,40 @@
+/*
+ * Starts the target ParticleSystem and succeeds in one tick, without waiting for the effect to
+ * finish. OnStart caches the component per target, and OnUpdate fails with a warning when none
+ * exists.
+ */
+using System;
+using UnityEngine;
+
+namespace BehaviorDesigner.Runtime.Tasks.Basic.UnityParticleSystem
+{
+    [TaskDescriptionAttribute("Play the Particle System.")]
+    [TaskCategoryAttribute("Basic/ParticleSystem")]
+    public partial class Play : Action
+    {
+        private UnityEngine.ParticleSystem particleSystem;
+
+        public override void OnStart()
+        {
+            var currentGameObject = base.GetDefaultGameObject(this.targetGameObject.Value);
+            if ((UnityEngine.Object)currentGameObject != (UnityEngine.Object)this.prevGameObject) {
+                this.particleSystem = currentGameObject.GetComponent<UnityEngine.ParticleSystem>();
+                this.prevGameObject = currentGameObject;
+            }
+        }
+
+        public override TaskStatus OnUpdate()
+        {
+            if ((UnityEngine.Object)this.particleSystem == (UnityEngine.Object)null) {
+                Debug.LogWarning((object)"ParticleSystem is null");
+                return TaskStatus.Failure;
+            }
+            // Play() with no argument also starts child systems, and on a paused system it resumes
+            // from the paused time.
+            this.particleSystem.Play();
+            return TaskStatus.Success;
+        }
+
+        public override void OnReset() => this.targetGameObject = (SharedGameObject)null;
+    }
+}

@@ -1,0 +1,27 @@
+/*
+ * Publishes RootGameObject into the attached behavior tree as the shared variable named Self, both
+ * in Awake and whenever RegisterPlayer runs.
+ */
+using BehaviorDesigner.Runtime;
+using UnityEngine;
+
+public partial class BehaviorHelper : MonoBehaviour
+{
+    protected virtual void Awake()
+    {
+        _BehaviorTree = GetComponent<BehaviorTree>();
+        var self = new SharedGameObject();
+        self.Value = RootGameObject;
+        _BehaviorTree.SetVariable("Self", self);
+
+        // When RootGameObject is unset, this object becomes the root for later uses.
+        if (RootGameObject == null) RootGameObject = gameObject;
+    }
+
+    protected virtual void RegisterPlayer(Transform trans)
+    {
+        var self = new SharedGameObject();
+        self.Value = RootGameObject;
+        _BehaviorTree.SetVariable("Self", self);
+    }
+}

@@ -1,0 +1,5 @@
+public enum CurrencyType
+{
+	HardCurrency, //This is Gold.
+    SoftCurrency //This is the Treasure Pile
+}

@@ -1,0 +1,6 @@
+public enum DifficultyType
+{
+    Normal = 0,
+    Hard,
+    Veteran
+}

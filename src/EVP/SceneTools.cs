@@ -1,0 +1,23 @@
+using UnityEngine;
+using UnityEngine.SceneManagement;
+
+namespace EVP
+{
+    public partial class SceneTools : MonoBehaviour
+    {
+        void Start ()
+        {
+        }
+	
+        void Update ()
+        {
+            if (Input.GetKeyDown (hotkeyReset))
+                SceneManager.LoadScene (0, LoadSceneMode.Single);
+
+            if (Input.GetKeyDown (hotkeyTime))
+                slowTimeMode = !slowTimeMode;
+
+            Time.timeScale = (slowTimeMode == false ? 1.0f : slowTime);
+        }
+    }
+}

@@ -1,0 +1,54 @@
+using UnityEngine;
+using WelbeVel.Utility;
+using UnityEngine.Events;
+
+public class GroundFireable : Fireable
+{
+	protected override void Start()
+	{
+		base.Start();
+		var detection = new GameObject();
+		detection.transform.parent = transform;
+		detection.transform.localPosition = Vector3.zero;
+		detection.transform.localEulerAngles = Vector3.zero;
+		detection.layer = LayerMask.NameToLayer("PlayerTriggers");
+		detection.name = "EnemyDetection" + SlotType;
+		var col = detection.AddComponent<SphereCollider>();
+		col.radius = range;
+		col.isTrigger = true;
+
+		var comp = detection.AddComponent<EnemyDetection>();
+		comp.FireOnEnemy.AddListener(AutomaticFireOnTarget);
+	}
+
+	private void OnDisable()
+	{
+		var temp = GetComponentInChildren<EnemyDetection>();
+		temp.FireOnEnemy.RemoveListener(AutomaticFireOnTarget);
+	}
+
+	void AutomaticFireOnTarget(Transform target)
+	{
+		if (target != null)
+			OnFireCommand(target.position, target);
+	}
+
+	protected override void OnFireCommand(Vector3 targetPosition, Transform target = null, bool noSpread = false)
+	{
+		base.OnFireCommand(targetPosition, target);
+		
+		float angle = Quaternion.LookRotation(targetPosition - transform.position).eulerAngles.y;
+		
+		for (int i = 0; i < Guns.Count; i++)
+			Guns[i].Rotate(angle);
+	}
+	
+	protected override GameObject SpawnProjectile()
+	{
+		GameObject go = EventManager.RequestSpawnProjectile(shell);
+			
+		SetLayer(go);
+		
+		return go;
+	}
+}

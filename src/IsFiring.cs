@@ -1,0 +1,26 @@
+/*
+ * Behavior tree conditional that succeeds while the IFireLoad component, cached once in OnAwake,
+ * reports IsFiring and fails otherwise.
+ */
+using UnityEngine;
+using BehaviorDesigner.Runtime.Tasks;
+using BehaviorDesigner.Runtime;
+
+[TaskCategory("WarShip/AirCraft/Weaponry")]
+public class IsFiring : Conditional {
+
+    IFireLoad fl;
+
+    public override void OnAwake()
+    {
+        fl = gameObject.GetComponent<IFireLoad>();
+    }
+
+    public override TaskStatus OnUpdate()
+    {
+        return !fl.IsFiring ? TaskStatus.Failure : TaskStatus.Success;
+    }
+
+
+
+}

@@ -1,0 +1,328 @@
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+using UnityEngine.UI;
+using I2.Loc;
+
+
+public partial class MissionObjectiveUI : MonoBehaviour
+{
+    public partial class Objective
+    {
+    }
+
+
+	protected virtual void Awake()
+	{
+		MissionEvents.OnNewObjectiveBegin += MissionEvents_OnObjectiveComplete;
+		EventManager.OnRegisterPlayer += this.OnRegisterPlayer;
+		EventManager.OnWaveStart += this.EventManager_OnWaveStart;
+		modifier();
+	}
+
+	private void modifier()
+    {
+		foreach (Text text in this._objective)
+		{
+			Debug.Log("标题3 " + text.text);
+		}
+		
+	}
+
+
+
+	protected void OnDestroy()
+	{
+		MissionEvents.OnNewObjectiveBegin -= MissionEvents_OnObjectiveComplete;
+		EventManager.OnRegisterPlayer -= this.OnRegisterPlayer;
+		EventManager.OnWaveStart -= this.EventManager_OnWaveStart;
+	}
+
+	protected void OnRegisterPlayer(Transform trans)
+	{
+		_player = trans;
+	}
+
+
+	private void EventManager_OnWaveStart(int index)
+	{
+		EndlessWave(index);
+	}
+    
+    protected Text GetTextField()
+	{
+		Text result = this.GetTextField(this._textIndex);
+		this._textIndex++;
+		return result;
+	}
+
+	protected Text GetTextField(int index)
+	{
+		Text result;
+		if (index < this._objective.Count)
+		{
+			result = this._objective[index];
+			result.gameObject.SetActive(true);
+		}
+		else
+		{
+			GameObject gameObject = UnityEngine.Object.Instantiate<GameObject>(this.ObjectiveTextPrefab, base.transform);
+			gameObject.transform.position = Vector3.zero;
+			gameObject.transform.localScale = Vector3.one;
+			result = gameObject.GetComponent<Text>();
+			this._objective.Add(result);
+		}
+		return result;
+	}
+
+	protected void TurnOffAllTextField()
+	{
+		foreach (Text text in this._objective)
+		{
+			if (text != null)
+			{
+				text.gameObject.SetActive(false);
+				
+			}
+		}
+		this._textIndex = 0;
+	}
+
+	private void MissionEvents_OnObjectiveComplete()
+	{
+		this.OnObjectiveBegin();
+	}
+
+	protected virtual void OnObjectiveBegin()
+	{
+		if (_mission == null)
+		{
+			_mission = FindObjectOfType<Mission>();
+		}
+		if(_specialMission == null)
+        {
+			_specialMission = FindObjectOfType<SpecialMission>();
+        }
+		
+		this.TurnOffAllTextField();
+
+		List<ObjectiveConditionData> objectiveData;
+		if (_mission != null)
+            objectiveData = _mission.CurrentMissionObjective.ObjectiveConditionData;
+        else
+			objectiveData = _specialMission.CurrentMissionObjective.ObjectiveConditionData;
+
+		
+		if (this.ObjectiveText != null)
+		{
+			if (_mission != null)
+				this.ObjectiveText.text = ScriptLocalization.Get("Objectives/Objectives Text") + " " + (_mission.CurrentObjectiveIndex + 1) + "/" + _mission.TotalObjectives;
+			else
+				this.ObjectiveText.text = ScriptLocalization.Get("Objectives/Objectives Text") + " " + (_specialMission.CurrentObjectiveIndex + 1) + "/" + _specialMission.TotalObjectives;
+		}
+		this.objectives.Clear();
+		for (int i = 0; i < objectiveData.Count; i++)
+		{
+			MissionObjectiveUI.Objective objective = new MissionObjectiveUI.Objective();
+			objective.texts = new List<Text>();
+			if (_mission != null)
+				objective.condition = _mission.CurrentMissionObjective.objectiveConditions[i];
+			else
+				objective.condition = _specialMission.CurrentMissionObjective.objectiveConditions[i];
+
+			objective.condition.SetConditionUpdatedCallback(new Action<int>(this.OnConditionUpdated), i);
+			objective.amount = objective.condition.GetConditionAmount();
+			for (int j = 0; j < objective.amount; j++)
+			{
+				objective.texts.Add(this.GetTextField());
+			}
+			objective.prefix = objective.condition.GetPrefixes();
+			this.objectives.Add(objective);
+			this.OnConditionUpdated(i);
+		}
+	}
+
+	private void OnConditionUpdated(int index)
+	{
+		MissionObjectiveUI.Objective objective = this.objectives[index];
+		List<string> suffix;
+		ObjectiveConditionData objectiveConditionData;
+		if(_mission != null)
+		  objectiveConditionData  = _mission.CurrentMissionObjective.ObjectiveConditionData[index];
+		else
+		  objectiveConditionData = _specialMission.CurrentMissionObjective.ObjectiveConditionData[index];
+
+		suffix = objective.condition.GetSuffix();
+		for (int i = 0; i < objective.amount; i++)
+		{
+			objective.texts[i].text = objective.prefix[i] + suffix[i];
+			if(objective.texts[i].text == "Defend the objective")
+            {
+				objective.texts[i].text = "保护目标";
+            }
+			else if (objective.texts[i].text == "Defeat the remaining enemies")
+			{
+				objective.texts[i].text = "击败剩余的敌人";
+			}
+		}
+	}
+
+
+
+	private void EndlessWave(int index)
+	{
+		this.TurnOffAllTextField();
+		Text textField = this.GetTextField();
+		textField.text = ScriptLocalization.Get("Objectives/Endless Objective") + " " + index;
+	}
+
+	private void DestroyTargets(int index)
+	{
+		this.TurnOffAllTextField();
+		ObjectiveCondition objCondition;
+		if (_mission != null)
+			objCondition = _mission.CurrentMissionObjective.objectiveConditions[index];
+		else
+			objCondition = _specialMission.CurrentMissionObjective.objectiveConditions[index];
+
+		DestroyTargetsCondition destroyTargetsCondition = (DestroyTargetsCondition)objCondition;
+		Text textField = null;
+		for (int i = 0; i < destroyTargetsCondition.destructibles.Length; i++)
+		{
+			MissionDestructibles missionDestructibles = destroyTargetsCondition.destructibles[i];
+			textField = this.GetTextField();
+			string str = string.Empty;
+			if (!string.IsNullOrEmpty(missionDestructibles.LocalisedID))
+			{
+				str = ScriptLocalization.Get(missionDestructibles.LocalisedID) + " ";
+			}
+			if (!string.IsNullOrEmpty(missionDestructibles.Description) && string.IsNullOrEmpty(str))
+			{
+				str = missionDestructibles.Description + " ";
+			}
+			if (string.IsNullOrEmpty(str))
+			{
+				str = ScriptLocalization.Get("Objectives/Destroy Targets Objective");
+			}
+			string text = str;
+			uint num = destroyTargetsCondition.requiredTargets;
+			if (destroyTargetsCondition.useSeperateRequiredTargets && i < destroyTargetsCondition.groupRequiredTargets.Length)
+			{
+				num = destroyTargetsCondition.groupRequiredTargets[i];
+			}
+			uint num2 = (!destroyTargetsCondition.useSeperateRequiredTargets) ? destroyTargetsCondition.destroyedTargets : destroyTargetsCondition.groupDestroyedTargets[i];
+			string str2 = (num2 >= num) ? "<color=green>" : "<color=orange>";
+			textField.text = text + str2 + Mathf.Min((float)num2, (float)num) + "/" + num + "</color>";
+			
+		}
+	}
+
+	private void ReachDestination(int index)
+	{
+		this.TurnOffAllTextField();
+		ObjectiveCondition objCondition;
+		if (_mission != null)
+		{
+			objCondition = _mission.CurrentMissionObjective.objectiveConditions[index];
+		}
+		else
+		{
+			objCondition = _specialMission.CurrentMissionObjective.objectiveConditions[index];
+		}
+		ReachDestinationCondition reachDestinationCondition = (ReachDestinationCondition)objCondition;
+		Text textField = this.GetTextField();
+		textField.text = ScriptLocalization.Get("Objectives/Reach Destination Objective");
+		Debug.Log("标题1 " + textField.text);
+	}
+
+	private void ProtectTargets(int index)
+	{
+		this.TurnOffAllTextField();
+		ObjectiveConditionData objectiveData;
+		ObjectiveCondition objectiveCondition;
+		if (_mission != null)
+		{
+			objectiveData = _mission.CurrentMissionObjective.ObjectiveConditionData[index];
+			objectiveCondition = _mission.CurrentMissionObjective.objectiveConditions[index];
+		}
+		else
+		{
+			objectiveData = _specialMission.CurrentMissionObjective.ObjectiveConditionData[index];
+			objectiveCondition = _specialMission.CurrentMissionObjective.objectiveConditions[index];
+		}
+		
+		ProtectTargetsCondition protectTargetsCondition = (ProtectTargetsCondition)objectiveCondition;
+		for (int i = 0; i < objectiveData.Destructibles.Length; i++)
+		{
+			MissionDestructibles missionDestructibles = objectiveData.Destructibles[i];
+			Text textField = this.GetTextField();
+			string str = string.Empty;
+			if (!string.IsNullOrEmpty(missionDestructibles.LocalisedID))
+			{
+				str = ScriptLocalization.Get(missionDestructibles.LocalisedID) + " ";
+			}
+			if (!string.IsNullOrEmpty(missionDestructibles.Description) && string.IsNullOrEmpty(str))
+			{
+				str = missionDestructibles.Description + " ";
+			}
+			if (string.IsNullOrEmpty(str))
+			{
+				str = ScriptLocalization.Get("Objectives/Protect Targets Objective");
+			}
+			string text = str;
+			textField.text = text + " <color=orange>" + protectTargetsCondition.aliveTargets + "/" + protectTargetsCondition.requiredAliveTargets + "</color>";
+		}
+	}
+
+	private void TimeLimit(int index)
+	{
+		this.TurnOffAllTextField();
+		ObjectiveCondition objectiveConditions;
+		if (_mission != null)
+			objectiveConditions = _mission.CurrentMissionObjective.objectiveConditions[index];
+		else
+			objectiveConditions = _specialMission.CurrentMissionObjective.objectiveConditions[index];
+		TimeLimitCondition timeLimitCondition = (TimeLimitCondition)objectiveConditions;
+		DateTime dateTime = default(DateTime);
+		dateTime = dateTime.AddSeconds((long)timeLimitCondition.RemainingTime);
+		Text textField = this.GetTextField();
+		string text = ScriptLocalization.Get("Objectives/Time Limit Objective");
+		if (timeLimitCondition.RemainingTime < 15f)
+		{
+			textField.text = string.Concat(new object[]
+			{
+				text,
+				" <color=red>",
+				string.Format("{0:D2}:{1:D2}", dateTime.Minute, dateTime.Second),
+				"</color>"
+			});
+		}
+		else
+		{
+			textField.text = string.Concat(new object[]
+			{
+				text,
+				" <color=orange>",
+				string.Format("{0:D2}:{1:D2}", dateTime.Minute, dateTime.Second),
+				"</color>"
+			});
+		}
+	}
+
+	private void EnableGameObjects(int index)
+	{
+		ObjectiveCondition objectiveConditions;
+		if (_mission != null)
+		{
+			objectiveConditions = _mission.CurrentMissionObjective.objectiveConditions[index];
+		}
+		else
+		{
+			objectiveConditions = _specialMission.CurrentMissionObjective.objectiveConditions[index];
+		}
+		EnableGameObjectsCondition enableGameObjectsCondition = (EnableGameObjectsCondition)objectiveConditions;
+		Text textField = this.GetTextField();
+		textField.text = enableGameObjectsCondition.ObjectiveDescriptionKey;
+		Debug.Log("标题2 " + textField.text);
+	}
+}

@@ -1,0 +1,28 @@
+using UnityEngine;
+using WelbeVel.UI;
+using WelbeVel.Utility;
+using WelbeVel;
+
+public partial class PurchaseSpecialPower : MonoBehaviour
+{
+	protected void Awake()
+	{
+		UIButton = GetComponent<UIButton>();
+		UIButton.onClick.AddListener(OnClick);
+
+		if(PriceText!=null)
+			PriceText.text = UtilityFunctions.ConvertToMoney(Price);
+	}
+
+	protected void OnClick()
+	{
+		if(Singleton<Account>.Instance.PurchaseItem(Price, currencyType))
+		{
+			Singleton<Account>.Instance.SpecialPowerAmounts[SpecialType]+=PowerUpAmount;
+			Singleton<Account>.Instance.AccountChanged();
+			Singleton<Account>.Instance.Save();
+			Debug.Log("PurchaseSpecialPower");
+		}
+	}
+
+}

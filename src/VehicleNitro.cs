@@ -1,0 +1,23 @@
+using UnityEngine;
+
+public partial class VehicleNitro : MonoBehaviour
+{
+    void OnEnable()
+    {
+        m_rigidbody = GetComponent<Rigidbody>();
+    }
+
+    void Update()
+    {
+        if (mode == Mode.Impulse && Input.GetKeyDown(key))
+            if (m_rigidbody.velocity.magnitude < maxVelocity)
+                m_rigidbody.AddRelativeForce(Vector3.forward * value, ForceMode.VelocityChange);
+    }
+
+    void FixedUpdate()
+    {
+        if (mode == Mode.Constant && Input.GetKey(key))
+            if (m_rigidbody.velocity.magnitude < maxVelocity)
+                m_rigidbody.AddRelativeForce(Vector3.forward * value, ForceMode.Acceleration);
+    }
+}

@@ -1,0 +1,14 @@
+/*
+ * Writes this transform's forward direction into the water material's _WorldLightDir every frame,
+ * in edit mode as well.
+ */
+using UnityEngine;
+[ExecuteInEditMode]
+public partial class WaterLichtSource : MonoBehaviour
+{
+    private void Update()
+    {
+        if (LichtSource != null && WaterMaterial != null)
+            WaterMaterial.SetVector("_WorldLightDir", transform.rotation * Vector3.forward);
+    }
+}

@@ -1,0 +1,35 @@
+using UnityEngine;
+using WelbeVel.UI;
+
+namespace WelbeVel.GamerServices.DailyReward.View
+{
+    public partial class DailyRewardShower : MonoBehaviour
+    {
+        void Awake()
+        {
+            DWM.gameObject.SetActive(true);
+            Invoke("AwakePanel", 1);
+        }
+        void Start()
+        {
+            DWM.gameObject.SetActive(false);
+        }
+
+        bool CheckDays()
+        {
+            for (int i = 0; i < DWM.model.MaxDays; i++)
+            {
+                if (!DWM.model.RewardClaimed(i))
+                    return false;
+            }
+
+            return true;
+        }
+        void AwakePanel()
+        {
+            bool open = CheckDays();
+            if ((DWM.model.SecureTime - DWM.model.LastRewardedTime).Days > 0 && !open)
+                MenuManager.Instance.OpenMenu(RewardMenu, false, false);
+        }
+    }
+}

@@ -1,0 +1,34 @@
+using UnityEngine;
+
+namespace WelbeVel.GemMine
+{
+    public abstract partial class GemMineRewardBase : ScriptableObject
+    {
+        public virtual string id => _id;
+        public virtual Sprite Icon => null;
+        public virtual string Name => string.Empty;
+        
+        public virtual string GetItemAmount(GeneratedRewardSaveData data)
+        {
+            return data.ItemAmount.ToString();
+        }
+
+        public virtual Sprite GetIcon(GeneratedRewardSaveData data)
+        {
+            return Icon;
+        }
+        
+        public virtual string GetName(GeneratedRewardSaveData data)
+        {
+            return Name;
+        }
+
+        protected virtual void ClaimGoldReward(GeneratedRewardSaveData data, Vector3 UIWorldPos)
+        {
+            FeedBackManager.spawnFeedback(new FeedBackInfo().setType(FeedBackInfo.FeedBackType.Gold)
+                .setStartPosition(UIWorldPos).setSpeed(40).setAmount((ulong)data.GoldAmount)
+                .setCurveLeft().setCurveOffsetX(5).setCurveOffsetY(3).setSpread(0).setTimeBetweenDeploy(0.1f)
+                .setLimitFeedback(true).setLimitAmount(20));
+        }
+    }
+}

@@ -1,0 +1,11 @@
+using UnityEngine;
+
+namespace WelbeVel.GemMine
+{
+    public class GemMineTreasureChestReward : GemMineRewardBase
+    {
+        public GemMineTreasureChestReward()
+        {
+        }
+    }
+}

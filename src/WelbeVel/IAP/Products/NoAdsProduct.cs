@@ -1,0 +1,12 @@
+using UnityEngine;
+
+namespace WelbeVel.IAP.Products
+{
+    public class NoAdsProduct : DefaultProduct
+    {
+
+        protected override void ProductPurchase()
+        {
+        }
+    }
+}

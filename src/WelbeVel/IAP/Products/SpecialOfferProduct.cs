@@ -1,0 +1,10 @@
+using WelbeVel.IAP.SpecialOffers;
+using UnityEngine;
+
+namespace WelbeVel.IAP.Products
+{
+    public partial class SpecialOfferProduct : DefaultProduct, ISpecialOffer
+    {
+        public string Discount { get => discount; set => discount = value;}
+    }
+}

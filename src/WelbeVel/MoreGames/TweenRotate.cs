@@ -1,0 +1,16 @@
+/*
+ * On every enable, spins this RectTransform endlessly around Z, one linear turn per Speed seconds,
+ * ignoring time scale, clockwise unless direction is antiClockWise.
+ */
+using UnityEngine;
+using DG.Tweening;
+
+namespace WelbeVel.MoreGames {
+
+    public partial class TweenRotate : MonoBehaviour {
+
+        void OnEnable() {
+            (transform as RectTransform).DORotate(new Vector3(0, 0, (direction == RotateDirection.antiClockWise) ? 360 : -360), Speed, RotateMode.FastBeyond360).SetEase(Ease.Linear).SetLoops(-1, LoopType.Incremental).SetUpdate(true);
+        }
+    }
+}
