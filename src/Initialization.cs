@@ -32,6 +32,18 @@ public partial class Initialization : MonoBehaviour
 
 	#endregion
 
+	#region fields
+
+	[SerializeField] private Slider slider;
+	[SerializeField] private float logoTime;
+	[SerializeField] private UnityEngine.Events.UnityEvent onAuthenticate;
+
+	private StateMachine<State> state;
+	private float loadCounter;
+	private AsyncOperation async;
+
+	#endregion
+
 	#region methods (called by the engine)
 
 	private void Awake()

@@ -1,0 +1,5 @@
+// Stand-in for Unity Analytics' Gender.
+namespace UnityEngine.Analytics
+{
+    public enum Gender { Male, Female, Unknown }
+}

@@ -1,0 +1,13 @@
+// Stand-in for Unity's UnityEngine.Serialization.FormerlySerializedAsAttribute (the game imports its namespace).
+using System;
+
+namespace UnityEngine.Serialization
+{
+    [AttributeUsage(AttributeTargets.Field, AllowMultiple = true, Inherited = false)]
+    public class FormerlySerializedAsAttribute : Attribute
+    {
+        public FormerlySerializedAsAttribute(string oldName) { this.oldName = oldName; }
+
+        public string oldName { get; }
+    }
+}
