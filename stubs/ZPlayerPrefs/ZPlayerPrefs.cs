@@ -11,11 +11,9 @@ public static class ZPlayerPrefs
 
     public static void Initialize(string password, string salt)
     {
-        using (var derive = new Rfc2898DeriveBytes(password, Encoding.UTF8.GetBytes(salt.PadRight(8, '.')), 1000, HashAlgorithmName.SHA256))
-        {
-            key = derive.GetBytes(32);
-            iv = derive.GetBytes(16);
-        }
+        var bytes = Rfc2898DeriveBytes.Pbkdf2(password, Encoding.UTF8.GetBytes(salt.PadRight(8, '.')), 1000, HashAlgorithmName.SHA256, 48);
+        key = bytes[..32];
+        iv = bytes[32..];
     }
 
     static string Encrypt(string plain)
