@@ -4,6 +4,21 @@ using UnityEngine;
 
 public partial class Account : WelbeVel.Singleton<Account>
 {
+    public Dictionary<SpecialType, int> SpecialPowerAmounts;
+    public event Action OnChanged;
+    public bool IgnoreSave;
+    private bool _loaded;
+    private int _hardCurrency;
+    private int _softCurrency;
+    private ControlType _rotateControls;
+    private bool _autoaim;
+    private ThrottleType _movementControls;
+    private int _currentShipIndex;
+    private int _currentFactionIndex;
+    private int _currentCommandorIndex;
+    private string _currentFlag;
+    private List<int> _unlockedCommandors;
+
     public int HardCurrency
     {
         get
@@ -51,7 +66,7 @@ public partial class Account : WelbeVel.Singleton<Account>
         }
         set
         {
-            PlayerPrefs.SetInt("RotateControls", (int)_rotateControls);
+            PlayerPrefs.SetInt("RotateControls", (int)value);
             _rotateControls = value;
             AccountChanged();
         }
@@ -66,7 +81,7 @@ public partial class Account : WelbeVel.Singleton<Account>
         }
         set
         {
-            PlayerPrefs.SetInt("AutoAim", _autoaim == false ? 0 : 1);
+            PlayerPrefs.SetInt("AutoAim", value == false ? 0 : 1);
             _autoaim = value;
             AccountChanged();
         }
@@ -81,7 +96,7 @@ public partial class Account : WelbeVel.Singleton<Account>
         }
         set
         {
-            PlayerPrefs.SetInt("MovementControls", (int)_movementControls);
+            PlayerPrefs.SetInt("MovementControls", (int)value);
             _movementControls = value;
             AccountChanged();
         }

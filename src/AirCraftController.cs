@@ -14,6 +14,22 @@ using UnityEngine;
 /// </summary>
 public partial class AirCraftController : MonoBehaviour
 {
+    public float Throttle;
+    public float MinThrottle;
+    public float MaxThrottle;
+    public float Acceleration;
+    public float MaxVelocity;
+    public float BankingSpeed;
+    public float BankingLimit;
+
+    private float CurrentBankingSpeed;
+    private float currentBanking;
+    private Vector3 heading;
+    private Vector3 currentVelocity;
+    private bool headingUp;
+    private BankDirection currentDirection = BankDirection.None;
+    private BankDirection LastDirection = BankDirection.None;
+
     void Start()
     {
         heading = transform.forward;

@@ -9,6 +9,8 @@ using BehaviorDesigner.Runtime;
 [TaskCategory("WarShip/AirCraft/Weaponry")]
 public partial class AirCraftFire : Action {
 
+    public SharedTransform Target;
+
     IFireLoad fl;
 
     public override void OnAwake()

@@ -1,4 +1,5 @@
 using UnityEngine;
+using WelbeVel.Utility;
 
 public class AllyConvoy : EnemyTankAI {
 

@@ -14,6 +14,20 @@ using UnityEngine;
 /// </summary>
 public partial class AudioSequencePlayer : MonoBehaviour
 {
+    public bool PlayOnAwake;
+    public AudioData[] PlayList;
+    public float CheckDelay = 0.25f;
+
+    private AudioSource source;
+    private int playIndex;
+
+    // Past the last clip the list starts over.
+    public int PlayIndex
+    {
+        get { return playIndex; }
+        set { playIndex = value < PlayList.Length ? value : 0; }
+    }
+
     void Awake()
     {
         source = GetComponent<AudioSource>();

@@ -5,6 +5,8 @@ using UnityEngine;
 
 public partial class BehaviorEventListener : MonoBehaviour
 {
+    public event System.Action<Transform> OnShipAttack;
+
     public void ShipAttack(GameObject target)
     {
         if (OnShipAttack != null) OnShipAttack(target.transform);

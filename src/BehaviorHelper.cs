@@ -7,6 +7,10 @@ using UnityEngine;
 
 public partial class BehaviorHelper : MonoBehaviour
 {
+    public GameObject RootGameObject;
+
+    protected BehaviorTree _BehaviorTree;
+
     protected virtual void Awake()
     {
         _BehaviorTree = GetComponent<BehaviorTree>();

@@ -12,6 +12,13 @@ using UnityEngine;
 /// </summary>
 public partial class BombDrop : MonoBehaviour, IFireLoad
 {
+    public GameObject Bomb;
+    public float RechargeTime;
+
+    protected float damage;
+    protected bool isFiring;
+    protected bool reloading;
+
     protected virtual void Awake()
     {
     }

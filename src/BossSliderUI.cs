@@ -3,6 +3,13 @@ using UnityEngine;
 
     public partial class BossSliderUI : MonoBehaviour
     {
+        public Image BossSlider;
+        public Text BossName;
+        public GameObject HideObject;
+
+        private Health _BossEnemyHealth;
+        private Enemy _BossEnemy;
+
         void Awake()
         {
 

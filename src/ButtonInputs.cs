@@ -8,5 +8,6 @@ public enum ButtonInputs
     FireMain,
     FireTorpedo,
     Repair,
-    Airstrike
+    Airstrike,
+    Space
 }

@@ -3,6 +3,12 @@ using UnityEngine.EventSystems;
 
 public partial class CameraTouchPanel : MonoBehaviour, IPointerDownHandler, IPointerUpHandler, IDragHandler
 {
+    public float multiplier;
+    public float drag;
+    public bool Invert;
+
+    private Vector2 force;
+    private Quaternion rotation;
 
     #region Event Methods
 

@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using UnityEngine;
 using WelbeVel.UI;
 using Vector3 = UnityEngine.Vector3;
@@ -7,6 +8,23 @@ using I2.Loc;
 
 public partial class CanPlayMission : MonoBehaviour
 {
+    public List<ButtonStateGroup> buttons;
+    public UIToggleGroup DifficultyToggleGroup;
+    public UIButton HardButton;
+    public UIButton VeteranButton;
+    public GameObject HardLocked;
+    public GameObject VeteranLocked;
+    public GameObject NormalCompleted;
+    public GameObject HardCompleted;
+    public GameObject VeteranCompleted;
+    public Text EpisodeNumber;
+    public int amountTutorialLevels;
+
+    private UISwitchMenu _switchMenu;
+    private ButtonStateGroup lastButton;
+    private int currentLevel;
+    private int selectedLevel;
+
     protected virtual void Awake()
     {
         _switchMenu = GetComponent<UISwitchMenu>();
@@ -63,7 +81,7 @@ public partial class CanPlayMission : MonoBehaviour
         for(int i = 0; i < buttons.Count; i++)
         {
             int tempInt = i;
-            buttons[i].OnClick.AddListener(() => SetMission(tempInt));
+            buttons[i].OnClick += () => SetMission(tempInt);
         }
     }
 

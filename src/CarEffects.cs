@@ -9,6 +9,21 @@ using WelbeVel.Effects.Impl;
 
 public partial class CarEffects : EffectsHandler
 {
+	public enum EffectType
+	{
+		CollisionHit,
+		CollisionCriticalHit,
+		CollisionLooping,
+		ExhaustSmoke
+	}
+
+	protected const int BaseExhaustID = 0;
+
+	[UnityEngine.SerializeField] private EffectHandlerBase _collisionHit;
+	[UnityEngine.SerializeField] private EffectHandlerBase _collisionCriticalHit;
+	[UnityEngine.SerializeField] private EffectHandlerBase _collisionLooping;
+	[UnityEngine.SerializeField] private EffectHandlerBase[] _exhaustSmokes;
+
 	#region properties
 
 	public EffectHandlerBase CollisionHit {

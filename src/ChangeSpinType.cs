@@ -8,6 +8,7 @@
  * English labels with fixed Chinese text and runs again after most state changes.
  */
 using System.Collections;
+using System.Collections.Generic;
 using UnityEngine;
 using DG.Tweening;
 using WelbeVel.SpinTheWheel;
@@ -17,6 +18,40 @@ using I2.Loc;
 
 public partial class ChangeSpinType : MonoBehaviour
 {
+    public enum WheelMode { Free, IAP }
+
+    public WheelMode CurrentMode;
+    public DailySpin FreeWheelScript;
+    public DailySpin IAPWheelScript;
+    public GameObject FreeWheel;
+    public GameObject IAPWheel;
+    public Image Sign;
+    public Sprite DailySpinSign;
+    public Sprite IAPSpinSign;
+    public Text IAPSpinBtnText;
+    public Text ChangeWheelText;
+    public Image IAPBtnGlow;
+    public WelbeVel.UI.UIButton BackBtn;
+    public WelbeVel.UI.UIButton ChangeWheelBtn;
+    public WelbeVel.UI.UIButton SpinBtn;
+    public GameObject FreeSpinBtn;
+    public List<GameObject> IAPBuyButtons;
+    public Transform TweenStartPos;
+    public Transform TweenEndPos;
+
+    private string premiumSpins;
+    private string dailySpins;
+    private Tween front;
+    private Tween back;
+    private GameObject frontWheel;
+    private GameObject backWheel;
+    private bool FlipWheel;
+    private bool frontrotation;
+    private bool backrotation;
+    private bool nextRotation;
+    private bool isSpinButtonInteracable;
+    private bool isSpinButtonInteracableUpdate;
+
     public void Awake()
     {
 

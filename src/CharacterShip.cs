@@ -5,6 +5,20 @@ using System.Linq;
 using WelbeVel.Serialize;
 
 public partial class CharacterShip : Ship {
+    public ShipDataObject Data;
+    public ShipStats ShipStats;
+    public string ShipID;
+    public Transform SpawnParent;
+    public UnityEngine.AI.NavMeshAgent Navigator;
+    public LayerMask FireLayer;
+    public float shipThrottleInput;
+    public float shipBrakeInput;
+    public float shipSteeringInput;
+    public event Action OnShipStatsChanged;
+    protected List<Fireable> _fireables;
+    protected SetVehicleStats setVehicleStats;
+    protected FlagSpawner flagSpawner;
+
     public CharacterShip() { _fireables = new List<Fireable>(); }
 
     public List<Fireable> Fireables { get { return _fireables; } }

@@ -14,6 +14,14 @@ using WelbeVel.LoadingScreen;
 
 public partial class ChiefMediationHandler : MonoBehaviour
 {
+	public static ChiefMediationHandler Instance;
+
+	public InterstitialAd interstitial = new InterstitialAd (string.Empty);
+
+	private float deltaTime;
+
+	private static string outputMessage;
+
 	private void Awake ()
 	{
 		// Each Awake overwrites Instance, so the last handler to wake is the one other scripts

@@ -5,6 +5,10 @@ using System;
 [CreateAssetMenu(fileName = "Commander", menuName = "Warships/Commander", order = 1)]
 public partial class CommanderDataObject : ScriptableObject
 {
+	public float PrimaryGun;
+	public float AutomaticGun;
+	public float Armor;
+	public float Speed;
 
 	public float GetCommanderValue(UpgradeSlotType upgradeSlot)
 	{

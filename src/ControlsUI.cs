@@ -5,6 +5,16 @@ using UnityEngine.UI;
 
 public partial class ControlsUI : MonoBehaviour {
 
+    public WelbeVel.UI.UIButton PaddelsButton;
+    public WelbeVel.UI.UIButton JoystickButton;
+    public WelbeVel.UI.UIButton TiltButton;
+    public WelbeVel.UI.UIButton TouchButton;
+    public WelbeVel.UI.UIButton ToggleButton;
+
+    private Texture MoreGame;
+    private Texture Privacy;
+    private Texture Feedback;
+
 
     #region Event Methods
 

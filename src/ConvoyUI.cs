@@ -3,6 +3,11 @@ using UnityEngine;
 
 public partial class ConvoyUI : MonoBehaviour {
 
+    public GameObject ConvoySliderObj;
+    public UnityEngine.UI.Image ConvoySlider;
+
+    private System.Collections.Generic.List<Health> _enemysHealth = new System.Collections.Generic.List<Health>();
+
 
     #region Event Methods
 

@@ -2,6 +2,10 @@ using UnityEngine;
 using UnityEngine.UI;
 
 public partial class CurrentShipUI : MonoBehaviour {
+  public WelbeVel.Garage.GarageMenu GarageMenu;
+  public Text[] NameTexts;
+  public Image[] Flags;
+
   public void Start() {
 
     GarageMenu.OnItemChanged += OnItemChanged;

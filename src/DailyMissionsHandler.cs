@@ -7,6 +7,27 @@ using WelbeVel.TimeTools;
 
 public partial class DailyMissionsHandler : MonoBehaviour
 {
+	public MissionDataObject[] missions;
+	public Descriptions DescriptionComponentsMission1;
+	public Descriptions DescriptionComponentsMission2;
+	public Text[] timers;
+	public Text[] rerollCounters;
+	public GameObject[] rerollObj;
+	public GameObject mission1Deactive;
+	public GameObject mission2Deactive;
+	public GameObject missionsCompletedText;
+	public GameObject refreshText;
+
+	private DateTime currentTime;
+	private DateTime tomorrow;
+	private int missionRerolls;
+	private MissionDataObject currentMission1;
+	private MissionDataObject currentMission2;
+	private int mission1Difficulty;
+	private int mission2Difficulty;
+	private string mission1Name;
+	private string mission2Name;
+
 	public static event Action OnDoneHandler;
 
 	private void Update()
@@ -392,6 +413,11 @@ public partial class DailyMissionsHandler : MonoBehaviour
 	[Serializable]
 	public class Descriptions
 	{
+		public Text missionName;
+		public Text missionDescription;
+		public Text gold;
+		public Text Money;
+
 		public Descriptions()
 		{
 		}

@@ -2,6 +2,8 @@ using UnityEngine;
 
 public partial class DailySpinGlow : MonoBehaviour {
 
+    public GameObject Glow;
+
     // Use this for initialization
     void Start()
     {

@@ -17,6 +17,16 @@ using WelbeVel.Utility;
 
 public partial class Database : Singleton<Database>
 {
+    public List<Projectile> Projectiles;
+    public List<Tank> Tanks;
+    public List<Enemy> Enemies;
+    public List<Gun> Guns;
+    public List<Pickup> Pickups;
+    public List<Flag> Flags;
+    public List<CommanderDataObject> Commanders;
+    public List<MissionDataObject> Missions;
+    public List<SpecialMissionDataObject> SpecialMissions;
+
     public Database()
     {
         // All lists start empty so that Find and indexing work on a fresh instance before any
@@ -113,6 +123,11 @@ public partial class Database : Singleton<Database>
         return item;
     }
 
+    public GameObject GetEnemyTank(TankType type)
+    {
+        return GetEnemy(type).Prefab;
+    }
+
     public Projectile GetProjectile(ProjectileType type)
     {
         var item = Projectiles.Find(x => x.Type == type);
@@ -196,6 +211,12 @@ public partial class Database : Singleton<Database>
     [Serializable]
     public partial class Projectile
     {
+        public ProjectileType Type;
+        public string Path;
+        public string HitEffectPath;
+        public GameObject Shell;
+        public GameObject HitEffect;
+
         public Projectile()
         {
             // Paths default to empty strings rather than null, so the IsNullOrEmpty checks in the
@@ -208,6 +229,13 @@ public partial class Database : Singleton<Database>
     [Serializable]
     public partial class Flag
     {
+        public string ID;
+        public FlagCategory FlagCat;
+        public string Path;
+        public string Path2;
+        public Sprite Icon;
+        public Texture Texture;
+
         public Flag()
         {
             Path = string.Empty;
@@ -218,6 +246,12 @@ public partial class Database : Singleton<Database>
     [Serializable]
     public partial class Tank
     {
+        public string ID;
+        public TankType TankType;
+        public bool ShopItem;
+        public string Path;
+        public GameObject Prefab;
+
         public Tank()
         {
             Path = string.Empty;
@@ -227,6 +261,10 @@ public partial class Database : Singleton<Database>
     [Serializable]
     public partial class Gun
     {
+        public string ID;
+        public string Path;
+        public GameObject Prefab;
+
         public Gun()
         {
             Path = string.Empty;
@@ -236,6 +274,12 @@ public partial class Database : Singleton<Database>
     [Serializable]
     public partial class Ship
     {
+        public string ID;
+        public string Path;
+        public string PlaceholderPath;
+        public GameObject Prefab;
+        public GameObject PlaceHolder;
+
         public Ship()
         {
             Path = string.Empty;
@@ -246,6 +290,10 @@ public partial class Database : Singleton<Database>
     [Serializable]
     public partial class Enemy
     {
+        public TankType Type;
+        public string Path;
+        public GameObject Prefab;
+
         public Enemy()
         {
             Path = string.Empty;
@@ -255,6 +303,10 @@ public partial class Database : Singleton<Database>
     [Serializable]
     public partial class Pickup
     {
+        public PickupType Type;
+        public string Path;
+        public GameObject Prefab;
+
         public Pickup()
         {
             Path = string.Empty;

@@ -3,6 +3,8 @@ using UnityEngine;
 
 public partial class Death : MonoBehaviour 
 {
+	private Action callback;
+
 	public void DoDeath( Action cb )
 	{
 		callback = cb;

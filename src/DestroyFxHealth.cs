@@ -11,6 +11,16 @@ using UnityEngine;
 
 public partial class DestroyFxHealth: Health
 {
+    public bool DropPickup;
+    public AudioSource AudioSource;
+    public Material DestroyMaterial;
+    public GameObject ExplosionParticlePrefab;
+    public LayerMask ExplosionLayerMask;
+    public System.Action destroyed;
+
+    private Material _NewDestroyMaterial;
+    private ParticleSystem explosionParticle;
+
     protected virtual void OnEnable()
     {
         // Writes to the shared material, so every object sharing it turns white with zero alpha,

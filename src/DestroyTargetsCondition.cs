@@ -20,6 +20,9 @@ public partial class DestroyTargetsCondition : ObjectiveCondition
 	public readonly uint[]	groupRequiredTargets;
 	public readonly bool	useSeperateRequiredTargets;
 
+	public readonly MissionDestructibles[] destructibles;
+	private readonly Transform[] targets;
+
 	public uint DestinationReachedTargets => destinationReachedTargets;
 	uint destinationReachedTargets = 0;
 

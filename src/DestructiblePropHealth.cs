@@ -5,6 +5,11 @@
 using UnityEngine;
 public partial class DestructiblePropHealth : Health
 {
+    public GameObject PropAlive;
+    public GameObject PropDestroyed;
+
+    private ParticleSystem[] destroyFX;
+
     protected override void Death()
     {
         base.Death();

@@ -5,6 +5,12 @@ using WelbeVel;
 
 public partial class DifficultyFinished : MonoBehaviour
 {
+    public GameObject GameCompletedScreen;
+    public GameObject CompletedHighestDifficulty;
+    public GameObject HigherDifficultyAvailable;
+    public GameObject SpecialCompletedScreen;
+    public GameObject DailyCompleteScreen;
+
     public void Start()
     {
     }

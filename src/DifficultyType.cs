@@ -2,5 +2,6 @@ public enum DifficultyType
 {
     Normal = 0,
     Hard,
-    Veteran
+    Veteran,
+    Easy = Normal
 }

@@ -10,6 +10,13 @@ using UnityEngine;
 
 public partial class EffectsHandler : MonoBehaviour
 {
+	#region fields
+
+	[SerializeField] protected EffectHandlerCollection _collection;
+	[SerializeField] protected bool _isDebugging;
+
+	#endregion
+
 	#region properties
 
 	public EffectHandlerCollection Collection {

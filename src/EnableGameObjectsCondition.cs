@@ -4,6 +4,7 @@ using UnityEngine;
 public partial class EnableGameObjectsCondition : ObjectiveCondition
 {
 	public readonly string ObjectiveDescriptionKey;
+	private readonly GameObject[] enableGameObjects;
 
 	public EnableGameObjectsCondition(GameObject[] _enableGameObjects, string objectiveDescriptionKey)
 	{

@@ -2,6 +2,8 @@ using UnityEngine;
 
 public partial class EndlessAI : EnemyTankAI
 {
+	private float diffModifier;
+
 	public EndlessAI()
 	{
 		diffModifier = 1;

@@ -9,6 +9,12 @@ using DG.Tweening;
 using WelbeVel;
 
 public partial class EndlessFinishUI : MissionFinishUI {
+  public UIButton RepairVideo;
+  public GameObject RepairPulse;
+  public StatsBar SpecialWeaponShopCurrency;
+
+  private EndlessManager.WaveStats stats;
+
   private void OnEnable() {
     Account.Instance.OnChanged += OnAccountChanged;
 

@@ -9,6 +9,10 @@ public partial class EndlessManager : MonoBehaviour
     [System.Serializable]
 	public partial class EndlessEnemy
 	{
+		public TankType TankType;
+		public int Weight;
+		public int StartLevel;
+
 		public EndlessEnemy()
 		{
 			Weight = 1;
@@ -18,6 +22,13 @@ public partial class EndlessManager : MonoBehaviour
 	[System.Serializable]
 	public partial class WaveStats
 	{
+		public int Kills;
+		public int KillRewards;
+		public int WaveRewardsSoft;
+		public int WaveRewardsHard;
+		public float ItemDropsSoft;
+		public float ItemDropsHard;
+
 		public WaveStats()
 		{
 		}
@@ -25,11 +36,42 @@ public partial class EndlessManager : MonoBehaviour
 
 	private partial class EnemySpawnLocation
 	{
+		public Transform SpawnLocation;
+		public TriggerObject TriggerObject;
+		public Enemy Enemy;
+
 		public EnemySpawnLocation(Transform _spawnLocation)
 		{
 			SpawnLocation = _spawnLocation;
 		}
 	}
+
+	private const string ENEMY_SPAWNER_TAG = "EnemySpawner";
+
+	public static EndlessManager Instance { get; private set; }
+
+	public Transform SpawnsParent;
+	public EndlessEnemy[] Enemies;
+	public float StartWeight;
+	public float WeightIncreasePerLevel;
+	public float ExponentialWeightIncrease;
+	public float StatsIncreasePerLevel;
+	public int BossSpawnInterval;
+	public int MaxEnemiesOnLevel;
+	public int TestWave;
+
+	private int wave;
+	private float curWeight;
+	private float weightIncrease;
+	private float statsModifier;
+	private int enemyCounter;
+	private int nextBossWave;
+	private bool usedRevive;
+	private EnemySpawnLocation[] enemySpawnLocations;
+	private List<EndlessEnemy> timeline = new List<EndlessEnemy>();
+	private WaveStats currentWaveStats;
+	private WaveStats totalWaveStats;
+	private Player player;
 
 	public int CurrentWave { get { return wave; } }
 	public WaveStats CurrentWaveStats { get { return currentWaveStats; } }

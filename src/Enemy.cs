@@ -1,7 +1,15 @@
 using UnityEngine;
+using WelbeVel;
+using WelbeVel.Utility;
 
 public partial class Enemy : CharacterShip
 {
+    public TankType TankType;
+    public bool IsBoss;
+    protected EnemyShipData shipData;
+    protected PlayerShipData playerData;
+    protected float difficultyModifier;
+
 
 	public Enemy()
 	{

@@ -10,6 +10,14 @@ using UnityEngine.Events;
 
 public partial class EnemyDetection : MonoBehaviour
 {
+    [System.Serializable]
+    public class EnemyEvent : UnityEvent<Transform> { }
+
+    public EnemyEvent FireOnEnemy;
+
+    private List<Target> targets = new List<Target>();
+    private Transform curTarget;
+
     public void OnTriggerEnter(Collider other)
     {
         Target t = new Target(other.transform.root);
@@ -46,6 +54,9 @@ public partial class EnemyDetection : MonoBehaviour
 
     private partial class Target
     {
+        public Transform Enemy;
+        public Health Health;
+
         public Target(Transform t)
         {
             Enemy = t;

@@ -11,6 +11,12 @@ using UnityEngine;
 
 public partial class EnemyFireable : Fireable
 {
+    public BehaviorEventListener BehaviorAgent;
+    [SerializeField] private DifficultyType difficulty;
+    private Player player;
+    private float projectTime;
+    private Vector3 projectedPosition;
+
     public EnemyFireable()
     {
         // projectedPosition starts at zero, which FireCommand treats as no prediction yet and

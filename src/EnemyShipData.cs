@@ -5,6 +5,12 @@ using UnityEngine;
 [Serializable]
 public class EnemyShipData : ShipDataObject
 {
+	public float Health;
+	public float Speed;
+	public float Damage;
+	public float FireRate;
+	public float Range;
+
 	public EnemyShipData()
 	{
 

@@ -6,6 +6,21 @@ using UnityEngine.AI;
 
 public partial class EnemyTankAI : Enemy
 {	
+	public VehicleController VehicleController;
+	public BoxCollisionEvents FrontCollision;
+	public BoxCollisionEvents BackCollision;
+	public LayerMask Layer;
+	public bool CanBrakeSharpTurns;
+	public float SharpTurnBrake;
+	public bool DriveBackwardsIfStuck;
+	public float DriveBackwardsTime;
+	public bool showDebug;
+
+	private bool ReverseThrottle;
+	private bool ReverseSteering;
+	private bool Drivebackwards;
+	private Tween _drivingBackDelay;
+
 	public EnemyTankAI()
 	{
 		CanBrakeSharpTurns = true;

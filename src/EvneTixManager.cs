@@ -10,6 +10,28 @@ using HedgehogTeam.EasyTouch;
 using EvneTix.ChannelLogin.Common;
 public partial class EvneTixManager : MonoBehaviour
     {
+    public static EvneTixManager instance;
+    private ChannelClient channelClient;
+    private ChannelAdsClient banner;
+    private ChannelAdsClient interstitial;
+    private ChannelAdsClient rewardVideo;
+    private ChannelAdsClient fullVideo;
+    private Action rewardVideoWatchSuccessCallback;
+    private Action rewardVideoFailLoadCallback;
+    private float ShowfullVideoTime;
+    private float ShowinterstitialTime;
+    private float ShowrewardVideoTime;
+    private float runTime;
+    private bool is5Min;
+    private bool is10Min;
+    private bool is20Min;
+    private bool is30Min;
+    private bool is60Min;
+
+    private void Start()
+    {
+        StartCoroutine(LoadAds());
+    }
     private void Awake()  
     {
         if (instance == null)

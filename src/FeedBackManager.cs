@@ -8,6 +8,17 @@ using WelbeVel.UI;
 
 public partial class FeedBackManager : MonoBehaviour
 {
+    public GameObject feedbackObject;
+    public RectTransform goldPosition;
+    public RectTransform cashPosition;
+    public Sprite goldSprite;
+    public Sprite cashSprite;
+
+    private static FeedBackManager _instance;
+    private static ComponentPool _pool;
+
+    public bool Dirty { get; private set; }
+
     private void Awake()
     {
         _instance = this;
@@ -63,6 +74,7 @@ public partial class FeedBackManager : MonoBehaviour
             impl.EndPofsition = endPos;
             impl.Amount = amountPerObject;
             impl.Speed = info.Speed;
+            currencyFeedback.GetComponent<FeedBackObject>().init(endPos, info.Type, info.Speed, amountPerObject, info.CurveOffsetX, info.CurveOffsetY);
 
             //控制物件發射(csuttomCurve)
 

@@ -7,12 +7,28 @@
  * Health directly. SetGunValues and IncreaseDamage adjust the numbers Attack uses, and subclasses
  * can replace spawning, layering and the post-fire hook.
  */
+using System.Collections.Generic;
 using UnityEngine;
 using WelbeVel;
 using WelbeVel.Audio;
 
 public partial class Fireable : MonoBehaviour
 {
+    public SlotType SlotType;
+    public ProjectileType ProjectileType;
+    public bool Controllable;
+    public LayerMask FireLayer;
+    public AudioClip FireClip;
+    public List<Gun> Guns;
+    protected Database.Projectile gun;
+    protected GameObject shell;
+    protected int barrelAmount;
+    protected float damage;
+    protected float fireRate;
+    protected float range;
+    protected bool useDamageRadius;
+    protected float damageIncrease;
+
     protected virtual void Start()
     {
         OnMyGunUpdated();

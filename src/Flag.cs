@@ -8,6 +8,10 @@ using WelbeVel.Audio;
 
 public partial class Flag : MonoBehaviour
 {
+    public Texture Default;
+    private SkinnedMeshRenderer rend;
+    private Material mat;
+
     void Awake()
     {
         rend = GetComponent<SkinnedMeshRenderer>();

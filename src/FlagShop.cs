@@ -8,6 +8,19 @@ using WelbeVel.Utility;
 
 public partial class FlagShop : MonoBehaviour {
 
+	public Image CurrentFlagImage;
+	public Image[] Icons;
+	public Text TextPageCount;
+	public WelbeVel.UI.UIButton NextButton;
+	public WelbeVel.UI.UIButton PreviousButton;
+	public List<Database.Flag> CurrentFlags;
+	public int MaxPages;
+
+	private List<Database.Flag> flags;
+	private Database.Flag defaultFlag;
+	private List<string> unlocked = new List<string>();
+	private int currentPageIndex;
+
 	#region Event Methods
 
 	void Start()

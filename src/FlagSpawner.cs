@@ -8,6 +8,9 @@ using WelbeVel.Audio;
 
 public partial class FlagSpawner : MonoBehaviour
 {
+    public GameObject FlagPrefab;
+    public Texture DefaultFlag;
+
     public Cloth flag { get; protected set; }
     
     public void SpawnFlag()

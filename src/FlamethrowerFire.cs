@@ -1,9 +1,18 @@
+using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 using WelbeVel;
 
 public partial class FlamethrowerFire : MonoBehaviour 
 {
+    public float FlameDuration = 5f;
+
+    private GameObject[] flamethrowerInstances;
+    private ParticleSystem[] flamethrowerEffects;
+    private AudioSource[] flameSounds;
+    private bool flameActive;
+    private Vector2 screenPos;
+
     private void Awake()
     {
         EventManager.RequestTargettingPosition(SetTargettingPosition);
@@ -51,6 +60,23 @@ public partial class FlamethrowerFire : MonoBehaviour
         {
             Singleton<Account>.Instance.SpecialPowerAmounts[SpecialType.Flamethrower] += 1;
         }
+    }
+
+    private IEnumerator StartFlamethrower()
+    {
+        flameActive = true;
+        for (int i = 0; i < flamethrowerEffects.Length; i++)
+            flamethrowerEffects[i].Play();
+        for (int i = 0; i < flameSounds.Length; i++)
+            if (flameSounds[i] != null) flameSounds[i].Play();
+
+        yield return new WaitForSeconds(FlameDuration);
+
+        for (int i = 0; i < flamethrowerEffects.Length; i++)
+            flamethrowerEffects[i].Stop();
+        for (int i = 0; i < flameSounds.Length; i++)
+            if (flameSounds[i] != null) flameSounds[i].Stop();
+        flameActive = false;
     }
 
     private void SetTargettingPosition(Vector2 pos)

@@ -6,6 +6,14 @@
 using UnityEngine;
 public partial class FlowmapAnimator : MonoBehaviour
 {
+	public float flowSpeed;
+
+	private Material currentMaterial;
+	private float cycle;
+	private float halfCycle;
+	private float flowMapOffset0;
+	private float flowMapOffset1;
+
 	void Reset()
 	{
 		flowSpeed = .25f;		

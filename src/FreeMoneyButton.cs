@@ -4,6 +4,11 @@ using WelbeVel.Ads;
 using WelbeVel.Analytics;
 
 public partial class FreeMoneyButton : MonoBehaviour {
+  public CurrencyType Type;
+  public int Amount;
+
+  private WelbeVel.UI.UIButton _button;
+
   protected void Awake() {
     _button = GetComponent<WelbeVel.UI.UIButton>();
     _button.gameObject.SetActive(false);

@@ -6,6 +6,24 @@ using UnityEngine.UI;
 /// </summary>
 public partial class GameCamera : RCCCamera
 {
+    public float offsetRange;
+    public float HoriontalSpeed;
+    public float VerticalSpeed;
+    public float MaxYawAngle;
+    public float MinYawAngle;
+    public AnimationCurve YawCurve;
+    public Slider sensitivitySlider;
+    public Camera MinimapCamera;
+    private ControlType rotateControlInput;
+    private float HorizontalBaseSpeed;
+    private float VerticalBaseSpeed;
+    private float baseY;
+    private float baseHeighOffset;
+    private float maxPitch;
+    private float curX;
+    private float curY;
+    private Transform lockTarget;
+
     public GameCamera()
     {
         offsetRange = 2f;

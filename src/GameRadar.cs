@@ -2,6 +2,14 @@ using UnityEngine;
 
 public partial class GameRadar : Radar
 {
+    public UnityEngine.UI.Image EnemyPrefab;
+    public UnityEngine.UI.Image AllyPrefab;
+    public UnityEngine.UI.Image DestinationPrefab;
+    public UnityEngine.UI.Image TargetSprite;
+
+    private RectTransform target;
+    private float yaw;
+
     void OnEnable()
     {
         EventManager.OnRegisterPlayer += EventManager_OnRegisterPlayer;

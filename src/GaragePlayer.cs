@@ -2,6 +2,23 @@ using UnityEngine;
 using System.Collections.Generic;
 
 public partial class GaragePlayer : CharacterShip {
+    public PlayerShipData PlayerShipData;
+    public Shader selectedShader;
+    public Shader LockedShader;
+    public Material DefaultGunMaterial;
+
+    protected ShipInfo shipInfo;
+    protected bool fetchGunMaterial;
+    protected float timer;
+    protected List<GameObject> _SelectedGuns;
+    protected List<GameObject> _DisabledGuns;
+    protected Material _seletedGunMaterial;
+    protected Material[] _shiptMaterial;
+    protected Material[] _tracksMaterial;
+    protected Material[] _LockedShaderMaterial;
+    protected Material[] _defaultShipMaterial;
+    protected Material[] _defaultTrackMaterial;
+    protected Material[] _defaultGunMaterial;
 
     public GaragePlayer() {
         _SelectedGuns = new List<GameObject>();

@@ -1,8 +1,15 @@
 using UnityEngine;
 using WelbeVel;
+using WelbeVel.Utility;
 
 public partial class GroundEnemy : CharacterShip
 {
+	public TankType GroundType;
+	public bool IsAlly;
+	protected EnemyShipData shipData;
+	protected PlayerShipData playerData;
+	protected float difficultyModifier;
+
 	public GroundEnemy()
 	{
 		difficultyModifier = 1;

@@ -12,6 +12,33 @@ using TelveVan.BoundsBox;
 
 public partial class Gun : MonoBehaviour
 {
+    public Transform Barrel;
+    public Transform[] FirePositions;
+    public ParticleSystem[] MuzzleFlashes;
+    public GameObject RecoilObject;
+    public float KickAmount;
+    public float RotateSpeedY;
+    public float RotateSpeedX;
+    public Vector2 PitchLimit;
+    public float MinYaw;
+    public float MaxYaw;
+    public bool HasRotationLimit;
+    public Vector2 RotationLimit;
+    public bool DoDebug;
+    [SerializeField] private bool _canPitch = true;
+    [SerializeField] private bool _canLock;
+    private float desiredY;
+    private float desiredX;
+    private float startY;
+    private bool inverted;
+    private bool canAttackAngle = true;
+    private bool canRotate = true;
+    private bool isPlayer;
+    private float lastAttackTime;
+    private Transform parent;
+    private Transform lockedTarget;
+    private Tween recoilTween;
+
     public bool CanPitch
     {
         get => _canPitch;

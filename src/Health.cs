@@ -12,6 +12,15 @@ using WelbeVel.Audio;
 
 public partial class Health : MonoBehaviour, IDamageable
 {
+    public float StartHealth = 100f;
+    public AudioClip DestroySound;
+    public AudioSource hitmarkerSound;
+    public Animator hitmarkerAnimator;
+    public Transform lastAttacker;
+
+    protected float currentHealth;
+    protected bool hasDied;
+
     public event Action OnDeath;
     public event Action OnHit;
 

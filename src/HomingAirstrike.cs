@@ -11,6 +11,15 @@ using UnityEngine;
 
 public partial class HomingAirstrike : Projectile
 {
+    public float Speed;
+    public float RotationSpeed;
+
+    private Rigidbody Rigidbody;
+    private Transform player;
+    private Transform Newtarget;
+    private float startSpeed;
+    private Quaternion targetRotation;
+
     public HomingAirstrike()
     {
     }

@@ -4,6 +4,17 @@ using UnityEngine.UI;
 
 public partial class InputManager : MonoBehaviour
 {
+    public GameObject[] ThrottleControls;
+    public GameObject TouchControlsScreen;
+    public float TiltSpeedX = 1f;
+    public float TiltSpeedY = 1f;
+
+    private ControlType rotateControlInput;
+    private bool _PressedThrottle;
+    private bool _PressedBrake;
+    private bool _PressedRight;
+    private bool _PressedLeft;
+
     protected void Awake()
     {
         EventManager.OnMovementSetupChanged += OnMovementSetupChanged;

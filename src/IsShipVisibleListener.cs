@@ -3,6 +3,15 @@ using WelbeVel;
 
 public partial class IsShipVisibleListener : MonoBehaviour
 {
+    public bool VisibilityState;
+
+    private IsShipVisible curShip;
+    private Transform Currentship;
+    private GameObject shipPrefab;
+    private GameObject placeholderPrefab;
+    private System.Action<GameObject> setLayer;
+    private bool isAlive = true;
+
     private void Start()
     {
         gameObject.transform.root.GetComponent<Health>().OnDeath += isShipDead;

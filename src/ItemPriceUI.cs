@@ -6,6 +6,9 @@ using WelbeVel.Utility;
 
 public partial class ItemPriceUI : MonoBehaviour
 {
+    public WelbeVel.Garage.GarageMenu GarageMenu;
+    public CurrencyType Currency;
+    public Text CurrencyText;
     
     public void Start()
     {

@@ -8,6 +8,13 @@ using UnityEngine.SocialPlatforms;
 
 public partial class LeaderboardHighscore : MonoBehaviour 
 {
+    public GameObject NotLoggedInState;
+    public GameObject LoggedInState;
+    public UnityEngine.UI.Text WorldRank;
+    public UnityEngine.UI.Text SocialRank;
+    public UnityEngine.UI.Text TankName;
+    public bool PostScoreOnStart;
+    public LeaderboardData[] LeaderboardIDs;
 
     void OnEnable()
     {
@@ -131,5 +138,7 @@ public partial class LeaderboardHighscore : MonoBehaviour
     [Serializable]
     public partial class LeaderboardData
     {
+        public TankType TankType;
+        public string LeaderBoardID;
     }
 }

@@ -10,6 +10,24 @@ using WelbeVel.Serialize;
 /// Singleton responsible for the level management and saving.
 public partial class LevelManager : MonoBehaviour
 {
+    public enum Difficulty
+    {
+        None,
+        One,
+        Two,
+        Three
+    }
+
+    public static LevelManager Instance;
+    private int currentLevel;
+    private int unlockedLevels;
+    private int currentSpecialMission;
+    private int unlockedSpecialMissions;
+    private int lastNewCompletedLevel;
+    private int lastSpecialMissionCompleted;
+    private List<int> _difficultyUnlocked;
+    private List<int> _specialDifficultyUnlocked;
+
     /// Current level
     public int CurrentLevel { get { return currentLevel; } }
 
@@ -305,6 +323,11 @@ public partial class LevelManager : MonoBehaviour
 
 public partial class EndlessEventsHandler : MonoBehaviour
 {
+    public GameObject[] EnableOnWaveEnd;
+    public GameObject[] EnableOnWaveFailed;
+    public GameObject[] DisableOnWaveClearAnimationFinished;
+    public GameObject[] DisableOnWaveFailedAnimationFinished;
+
     void OnEnable()
     {
         EventManager.OnWaveClear += EventManager_OnWaveEnd;
@@ -404,6 +427,10 @@ public partial class EndlessEventsHandler : MonoBehaviour
 
 public partial class MissionEndStatusEvent : MonoBehaviour
 {
+    public UnityEngine.Events.UnityEvent OnVictory;
+    public UnityEngine.Events.UnityEvent OnDefeat;
+    public UnityEngine.Events.UnityEvent OnAbort;
+
     private void OnEnable()
     {
         MissionEvents.OnMissionComplete += Victory;
@@ -449,6 +476,8 @@ public partial class MissionEndStatusEvent : MonoBehaviour
 /// Used within editor to bind mission start and end to designated functions.
 public partial class MissionStatusEvent : MonoBehaviour
 {
+    public UnityEngine.Events.UnityEvent OnStart;
+
     private void Begin()
     {
         if (OnStart != null)
@@ -471,6 +500,9 @@ public partial class MissionStatusEvent : MonoBehaviour
 /// Used within editor to designate responses to special activation
 public partial class PowerUpsEvent : MonoBehaviour
 {
+    public UnityEngine.Events.UnityEvent<SpecialType> OnClick;
+    public UnityEngine.Events.UnityEvent<SpecialType> OnUse;
+
     private void OnEnable()
     {
         EventManager.OnSpecialClick += OnSpecialClicked;
@@ -533,6 +565,22 @@ public class Bouncing : MonoBehaviour {
 
 public partial class FeedBackObject: WelbeVel.Pool.Impl.PoolableItem
 {
+    public event Action OnDeploy;
+    public event Action<GameObject> OnTravel;
+    public event Action<FeedBackObject> OnArrive;
+    private Action _SaveOnDeploy;
+    private Action<GameObject> _SaveOnTravel;
+    private Action<FeedBackObject> _SaveOnArrive;
+    private RectTransform rectTransform;
+    private bool _move;
+    private float _speed;
+    private ulong _amount;
+    private FeedBackInfo.FeedBackType _currencyType;
+    private Vector3 _endPosition;
+    private Vector3 _tempStartPosition;
+    private Vector3 _curvePosition;
+    private Vector3 _curveMovePosition;
+
     void Awake()
     {
         rectTransform = GetComponent<RectTransform>();
@@ -678,6 +726,18 @@ public partial class FeedBackObject: WelbeVel.Pool.Impl.PoolableItem
 }
 
 public partial class FlamethrowerCollision : MonoBehaviour {
+    public GameObject ImpactEffectPrefab;
+    public AudioClip[] ImpactAudioClips;
+    private float damage;
+    private ParticleSystem collisionParticles;
+    private FlameImpactEffect[] impactEffects;
+    private int currentImpactEffect;
+    private float emmissionRate;
+    private List<ParticleCollisionEvent> collisionEvents = new List<ParticleCollisionEvent>();
+    private Vector3 collisionHitLoc;
+    private Health collisionHealth;
+    private float damageStartTime;
+
 
 
     private class FlameImpactEffect {
@@ -745,6 +805,13 @@ public partial class FlamethrowerCollision : MonoBehaviour {
 
 public partial class CameraShake : MonoBehaviour
 {
+    public float Duration;
+    public float Intensity;
+    public int Vibrato;
+    public float Randomness;
+    private Tween shake;
+    private float prevIntensity;
+
     void OnEnable()
     {
         EventManager.OnGunsFired += EventManager_OnGunsFired;
@@ -772,6 +839,32 @@ public partial class CameraShake : MonoBehaviour
 
 public partial class CameraZoom : MonoBehaviour
 {
+    public enum ZoomType
+    {
+        MoveCamera,
+        FieldOfView,
+        Hybrid
+    }
+
+    public ZoomType zoomtype;
+    public List<float> ZoomValue;
+    public List<float> HeightValue;
+    public List<float> FOVValue;
+    public List<Vector2> YawValue;
+    public float rotationOffset;
+    public float xSensitivity;
+    public float ySensitivity;
+    public bool useScope;
+    public GameObject scope;
+    public GameObject VisionBlock;
+    private bool init;
+    private GameCamera gameCamera;
+    private float defaultRotation;
+    private float defaultHeight;
+    private float oldXSensitivity;
+    private float oldYSensitivity;
+    private int zoomLv;
+
     private void Awake()
     {
         Init();

@@ -23,6 +23,19 @@ using WelbeVel.LoadingScreen;
 /// </summary>
 public partial class LoadInScenes : Singleton<LoadInScenes>
 {
+    public int CurrentMission;
+    public int CurrentCampaign;
+    public int CurrentSpecialMission;
+    public int Difficulty;
+    public bool isSpecialMission;
+    public bool isDailyMission;
+    public int dailyMissionNumber;
+    public bool ShowMissionScreen;
+    public bool ShowAdvertisement;
+    private int currentLevel;
+    private int dmNumber;
+    private List<AsyncOperation> asyncOperators;
+
     /// <summary>
     /// Raised at the end of every ProcessSceneLoading run, after all queued scenes have finished
     /// loading. AudioSequencePlayer uses it as its start signal.

@@ -8,6 +8,10 @@ using System.Collections;
 
 public partial class LoadingText : MonoBehaviour {
 
+	public Text textComponent;
+
+	private string text;
+
 	public void Start () {
 		text = textComponent.text;
 		StartCoroutine(loadingTextEffect(2f));

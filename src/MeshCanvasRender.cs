@@ -5,6 +5,7 @@ using UnityEngine.UI;
 [ExecuteInEditMode]
 public partial class MeshCanvasRender : Graphic 
 {
+	public Vector3 Scale;
 	public Mesh mesh;
 	public float lol;
 	public int hoi;

@@ -5,6 +5,18 @@ using UnityEngine;
 [CreateAssetMenu(fileName = "Mission", menuName = "Warships/Missions", order = 1)]
 public partial class MissionDataObject : ScriptableObject
 {
+	public string Title;
+	public string SubTitle;
+	public string Description;
+	public string TitleLocalisationID;
+	public string DescriptionLocalisationID;
+	public int EasyMoneyReward;
+	public int EasyGoldReward;
+	public int MediumMoneyReward;
+	public int MediumGoldReward;
+	public int HardMoneyReward;
+	public int HardGoldReward;
+
 	public void GetReward(int difficulty, out int soft, out int hard)
 	{
 		if (difficulty == 0)

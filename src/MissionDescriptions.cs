@@ -5,6 +5,10 @@ using I2.Loc;
 
 public partial class MissionDescriptions : MonoBehaviour
 {
+    public Components DescriptionComponents;
+
+    private Localize localise;
+
     private void OnEnable()
     {
         EventManager.OnSetCampaign += new EventManager.GenericDelegate<int>(this.EventManager_SetCampaign);
@@ -521,6 +525,13 @@ public partial class MissionDescriptions : MonoBehaviour
     [Serializable]
     public class Components
     {
+        public Text episodeTitle;
+        public Text missionNumber;
+        public Text missionTitle;
+        public Text missionDescription;
+        public Text missionOverview;
+        public Text gold;
+        public Text money;
     }
     
     

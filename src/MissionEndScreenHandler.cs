@@ -2,6 +2,9 @@ using UnityEngine;
 
 public partial class MissionEndScreenHandler : MonoBehaviour
 {
+	public GameObject WinScreen;
+	public GameObject FailScreen;
+
 	void OnEnable()
 	{
 		EventManager.OnShowWinScreen += EventManager_OnShowWinScreen;

@@ -2,6 +2,20 @@ using UnityEngine;
 
 public partial class MissionFinishEvents : MonoBehaviour
 {
+	[SerializeField] private GameObject[] enableOnMissionComplete;
+	[SerializeField] private GameObject[] disableOnMissionComplete;
+	[SerializeField] private GameObject[] enableOnSpecialMissioncomplete;
+	[SerializeField] private GameObject[] disableOnspecialMissionComplete;
+	[SerializeField] private GameObject[] enableOnMissionFail;
+	[SerializeField] private GameObject[] disableOnMissionFail;
+	[SerializeField] private GameObject[] enableAfterMissionCompleteAnimation;
+	[SerializeField] private GameObject[] disableAfterMissionCompleteAnimation;
+	[SerializeField] private GameObject[] enableAfterMissionFailAnimation;
+	[SerializeField] private GameObject[] disableAfterMissionFailAnimation;
+
+	private Mission.MissionData _missionData;
+	private SpecialMission.MissionData _specialMissionData;
+
 	void OnEnable()
 	{
 		MissionEvents.OnMissionComplete += MissionEvents_OnMissionComplete;

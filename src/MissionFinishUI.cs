@@ -10,11 +10,54 @@ using DG.Tweening;
 public partial class MissionFinishUI : MonoBehaviour {
   [Serializable]
   public partial class StatsBar {
+    public Text CashText;
+    public Text GoldText;
+    public Transform CashObject;
+    public Transform GoldObject;
+    public CanvasGroup CanvasGroup;
+    public float CurrentCashCount;
+    public float CurrentGoldCount;
   }
 
   [Serializable]
   public partial class DifficultyInfo {
+    public string Difficulty;
+    public string LocalisedID;
+    public Color Color;
   }
+
+  public enum eFailType {
+    Complete,
+    Failed
+  }
+
+  public eFailType FailType;
+  public float Speed;
+  public int GoldReward = 2;
+  public WelbeVel.UI.UIButton RewardVideo;
+  public Text CurrentEpisodeText;
+  public Text CurrentMissionText;
+  public Text DifficultyText;
+  public DifficultyInfo[] Difficultys;
+  public StatsBar CurrentCurrency;
+  public StatsBar MissionRewardBar;
+  public StatsBar GoldenShipBonus;
+  public StatsBar UnitsDestroyedBar;
+  public StatsBar ItemDropsBar;
+  public StatsBar RepairBar;
+  public StatsBar TotalBar;
+
+  protected Mission.MissionData _missionData;
+  protected SpecialMission.MissionData _specialMissionData;
+  protected Mission.MissionReward _missionReward;
+  protected SpecialMission.MissionReward _specialMissionReward;
+  protected int _unitsDestroyed;
+  protected int _itemDropsMoney;
+  protected int _itemDropsGold;
+  protected int _repairCost;
+  protected int softBonus;
+  protected int hardBonus;
+  protected System.Collections.Generic.List<Tween> _tweenPool = new System.Collections.Generic.List<Tween>();
 
   protected void Awake() {
     if (RewardVideo != null) {

@@ -9,7 +9,21 @@ public partial class MissionObjectiveUI : MonoBehaviour
 {
     public partial class Objective
     {
+        public ObjectiveCondition condition;
+        public int amount;
+        public List<Text> texts;
+        public List<string> prefix;
     }
+
+    public Text ObjectiveText;
+    public GameObject ObjectiveTextPrefab;
+
+    [SerializeField] private List<Text> _objective;
+    private int _textIndex;
+    private List<Objective> objectives = new List<Objective>();
+    private Mission _mission;
+    private SpecialMission _specialMission;
+    private Transform _player;
 
 
 	protected virtual void Awake()

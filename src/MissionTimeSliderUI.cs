@@ -3,6 +3,16 @@ using UnityEngine.UI;
 
 public partial class MissionTimeSliderUI : MonoBehaviour
 {
+    public Image TimeSlider;
+    public Text ObjectiveDescriptionText;
+
+    private Image sliderBack;
+    private bool active;
+    private float timeLimit;
+    private float startTime;
+    private string objectiveDescription;
+    private System.Text.StringBuilder objectiveStringBuilder;
+
     private void OnEnable()
     {
         EventManager.OnSetObjectiveTimeLimit += SetObjectiveTimeLimit;

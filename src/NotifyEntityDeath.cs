@@ -7,6 +7,8 @@ using UnityEngine;
 
 public partial class NotifyEntityDeath : MonoBehaviour
 {
+    [SerializeField] private string Event;
+
     /// <summary>
     /// The handler is added on enable and removed on disable, so re-enabling the object never
     /// stacks duplicate subscriptions.

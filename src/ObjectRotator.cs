@@ -5,6 +5,11 @@ using UnityEngine;
 
 public partial class ObjectRotator : MonoBehaviour {
 
+	public Transform target;
+	public Vector3 speed;
+
+	private Transform myTransform;
+
 	private void Awake(){
 		myTransform = this.transform;
 	}

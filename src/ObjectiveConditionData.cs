@@ -6,6 +6,12 @@ public partial class ObjectiveConditionData
 {
     public ConditionType ConditionType;
 
+    public MissionDestructibles[] Destructibles; //The targets to destroy or protect
+
+    public Transform Destination; //The destination to reach
+
+    public GameObject[] EnableGameObjects; //The objects to enable
+
     public uint RequiredTargets; //The required amount of targets of this type to complete this condition
 
     public uint[] GroupRequiredTargets; //The required amount of targets of this type to complete this condition

@@ -10,6 +10,8 @@ using WelbeVel.SpinTheWheel;
 
 public partial class PaidSpin : DailySpin
 {
+    private int IAPspinBuyAmount;
+
     protected override void OnEnable()
     {
         base.OnEnable ();

@@ -5,6 +5,13 @@ using WelbeVel.Audio;
 
 public partial class Pickup : MonoBehaviour
 {
+    public PickupType Type;
+    public float Value;
+    public AudioClip PickupSound;
+    private bool pickedUp;
+    private bool isSpecial;
+    private SpecialType special;
+
     public void SetPickup(float value) {
         Value = value;
         pickedUp = false;

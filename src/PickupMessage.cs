@@ -4,6 +4,13 @@ using DG.Tweening;
 
 public partial class PickupMessage : MonoBehaviour
 {
+	public Text Message;
+
+	private RectTransform rect;
+	private float startY;
+	private float tweenHeight;
+	private Tween moveTween;
+
 	void OnEnable()
 	{
 		EventManager.OnPickup += EventManager_OnPickup;

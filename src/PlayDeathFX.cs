@@ -2,6 +2,8 @@ using UnityEngine;
 
 public partial class PlayDeathFX : MonoBehaviour 
 {
+	public ParticleSystem[] fire;
+
 	void Start()
 	{
 		Health health = transform.root.GetComponent<Health>();

@@ -8,6 +8,8 @@ using UnityEngine.UI;
 
 public partial class PlayEndless : MonoBehaviour
 {
+    private UIButton UIButton;
+
     void OnEnable()
     {
         IsCleanButton();

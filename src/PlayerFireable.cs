@@ -4,6 +4,11 @@ using WelbeVel;
 
 public partial class PlayerFireable : Fireable 
 {	
+	private Vector2 screenPos;
+	private Vector2 AimPos;
+	private Transform curTarget;
+	private DifficultyType difficulty;
+
 	public PlayerFireable()
 	{
 		screenPos = Vector2.zero;

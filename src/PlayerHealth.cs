@@ -6,6 +6,10 @@ using WelbeVel.Utility;
 
 public partial class PlayerHealth : DestroyFxHealth 
 {
+    public AudioClip RepairSound;
+
+    private List<Tween> _repairTweans;
+
     public PlayerHealth()
     {
         _repairTweans = new List<Tween>();

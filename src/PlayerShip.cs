@@ -2,6 +2,19 @@ using UnityEngine;
 
 public partial class PlayerShip : CharacterShip
 {
+    public float MaxSideBank;
+    public float MaxForwardBank;
+    public float ForwardBankSpeed;
+    public float SideBankSpeed;
+    public AnimationCurve BankCurve;
+    public Transform ShipObject;
+
+    private EVP.VehicleController edyController;
+    private float forwardBankDir;
+    private float currentSideBank;
+    private float currentForwardBank;
+    private float currentBuoyancy;
+
     public PlayerShip()
     {
         MaxSideBank = 10;

@@ -5,6 +5,24 @@ using System;
 [Serializable]
 public partial class PlayerShipData : ShipDataObject
 {
+	public bool Locked;
+	public bool IAPOnly;
+	public bool DailyRewards;
+	public string DailyRewardText;
+	public int SoftCurrency;
+	public int HardCurrency;
+	public float RewardMultiplier;
+	public float PrimaryGunLvlMin;
+	public float PrimaryGunLvlMax;
+	public float AutomaticGunLvlMin;
+	public float AutomaticGunLvlMax;
+	public float ArmorLvlMin;
+	public float ArmorLvlMax;
+	public float SpeedLvlMin;
+	public float SpeedLvlMax;
+	public GunSlotTypeModifier[] GunModifiers;
+	public UpgradeInfo[] UpgradeItems;
+	public CameraSetting ShopCameraSettings;
 
 	public PlayerShipData()
 	{
@@ -41,12 +59,16 @@ public partial class PlayerShipData : ShipDataObject
 	[Serializable]
 	public class UpgradeInfo
 	{
-		
+		public UpgradeSlotType UpgradeSlot;
+		public UpgradeCurrency[] UpgradeCurrencys;
 	}
 
 	[Serializable]
 	public partial class UpgradeCurrency
 	{
+		public int Currency;
+		public CurrencyType CurrencyType;
+
 		public UpgradeCurrency()
 		{
 			CurrencyType = CurrencyType.SoftCurrency;

@@ -9,6 +9,14 @@ using UnityEngine;
 
 public partial class PoolableEffect : PoolableItem, IEffect
 {
+	#region fields
+
+	[SerializeField] private bool _withChildren = true;
+
+	private ParticleSystem _particleSystem;
+
+	#endregion
+
 	#region methods (called by the engine)
 
 	private void Awake()

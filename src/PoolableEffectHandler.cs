@@ -6,6 +6,7 @@
  */
 using WelbeVel.Effects.Api;
 using WelbeVel.Effects.Impl;
+using WelbeVel.Pool.Api;
 using WelbeVel.Pool.Impl;
 using System.Collections.Generic;
 using UnityEngine;
@@ -16,6 +17,9 @@ public partial class PoolableEffectHandler : EffectHandlerBase
 
 	public partial class Container
 	{
+		public IPoolableItem PoolableItem;
+		public IEffect Effect;
+
 		#region methods
 
 		public Container()
@@ -25,6 +29,18 @@ public partial class PoolableEffectHandler : EffectHandlerBase
 
 		#endregion
 	}
+
+	#endregion
+
+	#region fields
+
+	[SerializeField] private ComponentPool _pool;
+	[SerializeField] private PoolableEffect _prefab;
+	[SerializeField] private int _capacity;
+	[SerializeField] private bool _resizable;
+
+	private int _id;
+	private Queue<Container> _queue;
 
 	#endregion
 

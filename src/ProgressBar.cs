@@ -7,6 +7,11 @@ using UnityEngine.UI;
 using WelbeVel.LoadingScreen;
 
 public partial class ProgressBar : MonoBehaviour {
+	public Image Bar;
+	public Text Text;
+
+	private LoadingScreen ls;
+
 	private void Start(){
 		ls = this.GetComponent<LoadingScreen>();
 	}

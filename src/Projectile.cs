@@ -15,6 +15,19 @@ using WelbeVel.Audio;
 
 public partial class Projectile : MonoBehaviour
 {
+    public GameObject HitFX;
+    public GameObject DestroyFX;
+    public AudioClip HitClip;
+    public AudioClip DestroyClip;
+    public float DamageRadius;
+    public float AddExplosionForce;
+    public float ExplosionRadius;
+    public bool UseDamageRadius;
+    [SerializeField] protected float selfDestructTime = 5;
+    protected float damage;
+    protected Transform shipOrigin;
+    protected Action<Vector3> onHitEnemyCallback;
+
     protected virtual void Awake()
     {
     }

@@ -14,6 +14,9 @@ public partial class ProtectTargetsCondition : ObjectiveCondition
 
     int groupAmount;
 
+    private readonly MissionDestructibles[] destructibles;
+    private readonly Transform[] targets;
+
     uint destinationReachedTargets = 0;
     public uint DestinationReachedTargets => destinationReachedTargets;
 

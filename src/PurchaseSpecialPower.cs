@@ -1,10 +1,19 @@
 using UnityEngine;
+using UnityEngine.UI;
 using WelbeVel.UI;
 using WelbeVel.Utility;
 using WelbeVel;
 
 public partial class PurchaseSpecialPower : MonoBehaviour
 {
+	public SpecialType SpecialType;
+	public int PowerUpAmount;
+	public int Price;
+	public CurrencyType currencyType;
+	public Text PriceText;
+
+	private UIButton UIButton;
+
 	protected void Awake()
 	{
 		UIButton = GetComponent<UIButton>();

@@ -2,6 +2,35 @@ using UnityEngine;
 
 public partial class RCCCamera : MonoBehaviour
 {
+    public Transform playerCar;
+    public Rigidbody playerRigid;
+    public Targetting targetting;
+    public float distance;
+    public float height;
+    public float heightOffset;
+    public float FieldOfView;
+    public float minimumFOV;
+    public float maximumFOV;
+    public bool useSmoothRotation;
+    public float rotationDamping;
+    public Vector3 RotationOffset;
+    public float ZoomDistance;
+    public float HitDistanceDamp;
+    public float desiredRotXOffset;
+    public LayerMask LayerMask;
+    public Vector3 CurrentMovementRotation;
+    protected Transform target;
+    protected Camera cam;
+    protected float yaw;
+    protected float lastYaw;
+    protected float tiltAngle;
+    protected float defaultHeight;
+    protected float currentHeight;
+    protected float desiredHeight;
+    protected float defaultRotXOffset;
+    protected float currentRotXOffset;
+    protected float currentHitDistance;
+
     protected virtual void OnEnable()
     {
         EventManager.OnTargetLocked += EventManager_OnTargetLock;

@@ -5,6 +5,14 @@ using UnityEngine.UI;
 
 public partial class Radar : MonoBehaviour
 {
+    public RectTransform thisRadar;
+    public float Zoom = 1f;
+
+    protected Transform player;
+    protected float Radius;
+    protected List<Blip> Blips = new List<Blip>();
+    private bool initialized;
+
     protected virtual void Initialize()
     {
         SetRadar();
@@ -24,6 +32,8 @@ public partial class Radar : MonoBehaviour
     [Serializable]
     public partial class Blip
     {
+        public Transform target;
+        public Image image;
     }
 
     protected void SetEntitiy(Transform enemy, Image blipPrefab)

@@ -4,6 +4,9 @@ using WelbeVel.Analytics;
 
 public partial class RateScreen : MonoBehaviour
 {
+	public GameObject RateButton;
+	public GameObject Screen;
+
 	void Awake()
 	{
 		RateButton.SetActive(false);

@@ -4,6 +4,8 @@ using UnityEngine;
 public partial class ReachDestinationCondition : ObjectiveCondition
 {
 	private float triggerRadius;
+	private readonly Transform targetDestination;
+	private TriggerObject triggerObject;
 
 	public ReachDestinationCondition(Transform _targetDestination)
 	{

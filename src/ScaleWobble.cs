@@ -6,6 +6,10 @@ using UnityEngine;
 
 public partial class ScaleWobble : MonoBehaviour
 {
+	public Vector3 startScale;
+	public float speed;
+	public float pulseScale;
+
 	private void Update()
 	{
 		Vector3 localScale = Vector3.one;

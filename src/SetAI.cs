@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using UnityEngine;
 using BehaviorDesigner.Runtime;
 using WelbeVel;
@@ -5,6 +6,37 @@ using WelbeVel;
 [System.Serializable]
 [ExecuteInEditMode]
 public partial class SetAI : MonoBehaviour {
+	public bool assignAiType;
+	public AIType aiType;
+	public ExternalBehavior[] AI;
+
+	public bool SetSpeed;
+	public float Speed;
+	public bool SetTargetTag;
+	public string TargetTag;
+
+	public bool GetPosFromGlobalVar;
+	public Transform InvaderAttackPosition;
+	public List<GameObject> PatrolWayPoints;
+	public GameObject ConvoyWayPoint;
+	public bool ConvoyIsAlone;
+	public bool ConvoyRouteToTarget;
+	public List<GameObject> ConvoyRoute;
+	public GameObject ConvoyToDefend;
+
+	ExternalBehavior aiTree;
+	BehaviorTree behavoirTree;
+	SharedFloat _Speed = new SharedFloat();
+	SharedString _TargetTag = new SharedString();
+	SharedBool _InvaderGetPosFromGlobalVar = new SharedBool();
+	SharedTransform _InvaderAttackPosition = new SharedTransform();
+	SharedGameObjectList _PatrolWayPoints = new List<GameObject>();
+	SharedGameObject _ConvoyWayPoint = new SharedGameObject();
+	SharedBool _ConvoyIsAlone = new SharedBool();
+	SharedBool _ConvoyRouteToTarget = new SharedBool();
+	SharedGameObjectList _ConvoyRoute = new List<GameObject>();
+	SharedGameObject _ConvoyToDefend = new SharedGameObject();
+
 	void Start ()
 	{
 		if (Application.isPlaying && assignAiType)

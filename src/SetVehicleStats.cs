@@ -3,6 +3,10 @@ using EVP;
 
 public partial class SetVehicleStats : MonoBehaviour
 {
+	private const float TIRE_GRIP_MIN = 1f;
+	private const float BRAKE_FORCE_MIN = 10000f;
+	private const float ANTI_ROLL_MIN = 0.2f;
+	private const float MIN_AUTOMATIC_DAMAGE = 7f;
 
 	#region Public Methods
 

@@ -2,6 +2,16 @@ using UnityEngine;
 
 public partial class Ship : MonoBehaviour
 {
+    public float Speed;
+    public float Acceleration;
+    public float RotationSpeed;
+    protected float currentSpeed;
+    protected float currentRotation;
+    protected float speedIncrease;
+    protected float steerInput;
+    protected float throttleInput;
+    protected float brakeInput;
+
     #region Public Propterties
     public Rigidbody Rigidbody { get; protected set; }
     public float ShipSize { get; protected set; }

@@ -3,6 +3,27 @@ using System.Collections;
 
 public partial class ShipDeath : Death 
 {
+	public float SinkSpeed;
+	public float rotationSpeed;
+	public float currentForwardBank;
+	public float desiredSideBank;
+	public Ship shipRoot;
+
+	private Transform Ship;
+	private bool rotate;
+	private bool startSink;
+	private bool complete;
+	private bool isSubmerged;
+	private int SinkOnSide;
+	private int SinkForwardsOrBackwards;
+	private float sinkWhenReachedRotation;
+	private float sinkSide;
+	private float currentSideBank;
+	private float shipYside;
+	private float shipYfrontandBack;
+	private float startY;
+	private float shipSize;
+
 	public ShipDeath()
 	{
 		SinkSpeed = 1f;

@@ -1,7 +1,13 @@
+using System.Collections;
 using UnityEngine;
 
 public partial class ShipSinkEffect : MonoBehaviour
 {
+	public Transform sinkEffectTransform;
+	public float sinkEffectDuration = 10f;
+
+	private ParticleSystem[] sinkEffect;
+
 	private void OnDestroy()
 	{
 		Health component = this.transform.root.GetComponent<Health>();
@@ -46,5 +52,15 @@ public partial class ShipSinkEffect : MonoBehaviour
 			this.sinkEffect[i].Play();
 		}
 		base.StartCoroutine(this.SinkDuration());
+	}
+
+	private IEnumerator SinkDuration()
+	{
+		yield return new WaitForSeconds(sinkEffectDuration);
+		for (int i = 0; i < this.sinkEffect.Length; i++)
+		{
+			this.sinkEffect[i].Stop();
+		}
+		this.sinkEffectTransform.gameObject.SetActive(false);
 	}
 }

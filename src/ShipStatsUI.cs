@@ -13,6 +13,24 @@ using WelbeVel.UI;
 
 public partial class ShipStatsUI : MonoBehaviour
 {
+    public WelbeVel.Garage.GarageMenu GarageMenu;
+    public UpgradeSlotType SlotType;
+    public Button Button;
+    public string UpgradeMenu;
+    public Image LevelSliderCurrent;
+    public Image LevelSliderUpgrade;
+    public Image Captain;
+    public Text BarValue;
+    public Text Level;
+    public Gradient FillGradient;
+    public float FillDuration;
+    public Ease Ease;
+
+    private ShipStats _currentStats;
+    private GaragePlayer _oldgaragePlayer;
+    private Tween _currentBarTween;
+    private Tween _upgradeBarTween;
+
     public void Awake()
     {
         // Starting at zero makes the first DOFillAmount tween animate up from empty.

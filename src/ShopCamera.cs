@@ -3,6 +3,13 @@ using DG.Tweening;
 
 public partial class ShopCamera : MonoBehaviour
 {
+    public GameObject Target;
+    public CameraTouchPanel TouchPanel;
+    public CameraSetting CurrentCameraSettings;
+
+    private Tween _tweenOffset;
+    private float currentOffset;
+
     public void SetCameraSettings(CameraSetting cameraSetting)
     {
         CurrentCameraSettings = cameraSetting;

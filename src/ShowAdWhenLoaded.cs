@@ -11,6 +11,10 @@ using System.IO;
 public partial class ShowAdWhenLoaded : MonoBehaviour, IShowAd
 {
 	#region Internal
+	private bool firstRun = true;
+	private bool error;
+	private bool isPreLoad;
+
 	private void Awake(){
 	}
 

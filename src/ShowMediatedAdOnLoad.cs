@@ -7,6 +7,11 @@ using UnityEngine;
 
 public partial class ShowMediatedAdOnLoad : MonoBehaviour, IShowAd
 {
+    [SerializeField] private float timeoutLength = 3f;
+    private float timeoutTimer;
+    private bool timeoutRunning;
+    private bool error;
+
     void Update()
     {
         if (!timeoutRunning)

@@ -3,6 +3,7 @@ using WelbeVel.Utility;
 
 public partial class SpecialFireable : Fireable
 {
+	public SpecialType SpecialPowerType;
 
 	void OnEnable()
 	{

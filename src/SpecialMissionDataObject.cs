@@ -12,6 +12,18 @@ using WelbeVel.UI;
 [CreateAssetMenu(fileName = "SpecialMission", menuName = "Warships/SpecialMissions", order = 1)]
 public partial class SpecialMissionDataObject : ScriptableObject
 {
+    public string Title;
+    public string SubTitle;
+    public string Description;
+    public string TitleLocalisationID;
+    public string DescriptionLocalisationID;
+    public int EasyMoneyReward;
+    public int EasyGoldReward;
+    public int MediumMoneyReward;
+    public int MediumGoldReward;
+    public int HardMoneyReward;
+    public int HardGoldReward;
+
     [Serializable]
     public class Difficulty
     {

@@ -1,9 +1,15 @@
 using UnityEngine;
+using UnityEngine.UI;
 using WelbeVel;
 using WelbeVel.UI;
 
 public partial class SpecialPowerNotification : MonoBehaviour
 {
+	public SpecialType SpecialType;
+	public Text NotificationText;
+	public Color NormalColor;
+	public Color EmptyColor;
+
 	void OnEnable()
 	{
 		Singleton<Account>.Instance.OnChanged += OnChanged;

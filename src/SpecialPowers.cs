@@ -1,4 +1,6 @@
+using System.Collections.Generic;
 using UnityEngine;
+using UnityEngine.UI;
 using WelbeVel;
 
 public partial class SpecialPowers : MonoBehaviour
@@ -7,7 +9,16 @@ public partial class SpecialPowers : MonoBehaviour
 	[System.Serializable]
 	public partial class Power
 	{
+		public SpecialType Type;
+		public Button Button;
+		public Text Label;
+		public GameObject Infinity;
+		public int Amount;
 	}
+
+	public List<Power> Specials;
+	public Color NormalColor = Color.white;
+	public Color EmptyColor = Color.red;
 
 	void Start()
 	{

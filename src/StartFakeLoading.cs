@@ -10,6 +10,8 @@ using UnityEngine.SceneManagement;
 
 public partial class StartFakeLoading : MonoBehaviour
 {
+    public string levelName;
+
     void Start ()
     {
         WelbeVel.Singleton<WelbeVel.LoadingScreen.LoadingScreen>.Instance.LoadFake(UnloadLevel, true);

@@ -1,3 +1,4 @@
+using System.Collections;
 using BehaviorDesigner.Runtime;
 using EVP;
 using UnityEngine;
@@ -5,6 +6,8 @@ using UnityEngine.AI;
 
 public partial class TankDeath : Death
 {
+	public float TimeBeforeDespawn;
+
 	public TankDeath()
 	{
 		this.TimeBeforeDespawn = 5f;
@@ -18,5 +21,11 @@ public partial class TankDeath : Death
 		base.GetComponentInChildren<NavMeshAgent>().enabled = false;
 		base.GetComponentInChildren<BehaviorTree>().enabled = false;
 		base.GetComponent<Rigidbody>().velocity = Vector3.zero;
+	}
+
+	private IEnumerator Despawn()
+	{
+		yield return new WaitForSeconds(TimeBeforeDespawn);
+		Destroy(gameObject);
 	}
 }

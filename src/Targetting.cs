@@ -9,6 +9,29 @@ using UnityEngine.UI;
 /// </summary>
 public partial class Targetting : MonoBehaviour
 {
+    public RectTransform AimCrosshair;
+    public Transform Center;
+    public RectTransform TargetHealth;
+    public Image HealthBar;
+    public Text Name;
+    public LayerMask TargetLayer;
+    public float targetHealthOffset;
+    public bool UseLockOn;
+    public float ZoomDistance;
+    public CameraZoom.ZoomType zoomType;
+
+    private Camera mainCam;
+    private Image aim;
+    private Transform curTarget;
+    private Health curHealth;
+    private Transform lookatTarget;
+    private Vector3 PreviousAimCrosshairPos;
+    private bool locked;
+    private float distance;
+    private float targetSize;
+    private float lockonRange;
+    private float stickyTargetAmount;
+
     //We check autoaim state
     private void Toggle(bool _toggle)
     {

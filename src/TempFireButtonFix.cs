@@ -6,6 +6,8 @@ using UnityEngine;
 
 public partial class TempFireButtonFix : MonoBehaviour
 {	
+	private bool fire;
+
 	// Update is called once per frame
 	public void Update ()
     {

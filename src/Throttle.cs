@@ -11,6 +11,9 @@ public partial class Throttle : Action {
 
     public float DistanceToDeAccelerate;
     public SharedBool ForceThrottle;
+    public SharedTransform Target;
+
+    AirCraftController craft;
 
     public override void OnAwake(){
         craft = gameObject.GetComponent<AirCraftController>();

@@ -12,6 +12,19 @@ using UnityEngine.Serialization;
 
 public partial class TrackMovement : MonoBehaviour
 {
+    public MeshRenderer LeftTrack;
+    public MeshRenderer RightTrack;
+    public float ScrollSpeed;
+    public float RotationSpeed;
+    public float OnSpotTurnSpeed = 1f;
+    public float CompensationSpeed = 1f;
+
+    private EVP.VehicleController controller;
+    private Transform[] LeftWheels;
+    private Transform[] RightWheels;
+    private bool initialized;
+    private float leftOffset;
+    private float rightOffset;
 
     public void Initialize()
     {

@@ -9,6 +9,10 @@ using BehaviorDesigner.Runtime;
 [TaskCategory("WarShip/AirCraft/Movement")]
 public partial class TurnToTarget : Action {
 
+    public SharedTransform Target;
+
+    AirCraftController craft;
+
     public override void OnAwake(){
         craft = gameObject.GetComponent<AirCraftController>();
     }

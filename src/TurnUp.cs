@@ -9,6 +9,8 @@ using BehaviorDesigner.Runtime;
 [TaskCategory("WarShip/AirCraft/Movement")]
 public partial class TurnUp : Action {
 
+    AirCraftController craft;
+
     public override void OnAwake()
     {
         craft = gameObject.GetComponent<AirCraftController>();

@@ -7,6 +7,22 @@ using WelbeVel;
 
 public partial class UpgradeItemUI : MonoBehaviour
 {
+	public WelbeVel.Garage.GarageMenu GarageMenu;
+	public ShipStatsUI ShipStatsUI;
+	public WelbeVel.UI.UIToggleGroup UIToggleGroup;
+	public int ToggleGroupIndex;
+	public UpgradeSlotType SlotType;
+	public WelbeVel.UI.UIButton UpradeButton;
+	public GameObject GoldIcon;
+	public GameObject MoneyIcon;
+	public Image[] UpgradeBarImages;
+	public Text[] UpgradeText;
+	public Color UnlockedColor;
+	public Color LockedColor;
+
+	private UpgradeSlotInfo _currentSlotInfo;
+	private bool _wasSelected;
+
 	protected void Awake()
 	{
 		if (UpradeButton != null)

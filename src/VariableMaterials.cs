@@ -3,6 +3,8 @@ using UnityEngine.SceneManagement;
 using WelbeVel;
 public partial class VariableMaterials : MonoBehaviour
 {
+	public Material[] Materials;
+	public Renderer[] Renderers;
 
 	void Start ()
 	{

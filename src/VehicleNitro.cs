@@ -2,6 +2,15 @@ using UnityEngine;
 
 public partial class VehicleNitro : MonoBehaviour
 {
+    public enum Mode { Impulse, Constant }
+
+    public Mode mode;
+    public KeyCode key;
+    public float value;
+    public float maxVelocity;
+
+    private Rigidbody m_rigidbody;
+
     void OnEnable()
     {
         m_rigidbody = GetComponent<Rigidbody>();

@@ -7,6 +7,8 @@ using UnityEngine;
 
 public partial class WaterFallowSmooth : MonoBehaviour
 {
+    public Transform Target;
+
     private void OnEnable()
     {
         EventManager.OnRegisterPlayer += EventManager_OnRegisterPlayer;

@@ -6,6 +6,9 @@ using UnityEngine;
 [ExecuteInEditMode]
 public partial class WaterLichtSource : MonoBehaviour
 {
+    public Transform LichtSource;
+    public Material WaterMaterial;
+
     private void Update()
     {
         if (LichtSource != null && WaterMaterial != null)

@@ -11,6 +11,7 @@ public partial class WithinRange : Conditional {
 
     public float Distance;
     public bool DiscardY;
+    public SharedTransform Target;
 
     public override TaskStatus OnUpdate()
     {

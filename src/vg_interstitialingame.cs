@@ -24,6 +24,9 @@ public partial class vg_interstitialingame : MonoBehaviour
     public int clickcount;
     public int impressiecount;
     public int showplace;
+    public GameObject instcanvas;
+    public Image instImage;
+    private Texture2D bannerimg;
     /// <summary>
     /// Base URL for every loadbanneringame.php request.
     /// </summary>

@@ -5,6 +5,8 @@ namespace EVP
 {
     public partial class GroundMaterialManager : MonoBehaviour
     {
+		public GroundMaterial[] groundMaterials;
+
         #region Public Methods ***********************************************
 
 		// return the first ground material with a matching physics material

@@ -5,6 +5,12 @@ namespace EVP
 {
     public partial class SceneTools : MonoBehaviour
     {
+        public KeyCode hotkeyReset = KeyCode.R;
+        public KeyCode hotkeyTime = KeyCode.T;
+        public float slowTime = 0.3f;
+
+        bool slowTimeMode = false;
+
         void Start ()
         {
         }

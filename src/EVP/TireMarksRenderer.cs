@@ -4,6 +4,45 @@ namespace EVP
 {
     public partial class TireMarksRenderer : MonoBehaviour
     {
+        public enum Mode { PressureAndSkid, PressureOnly }
+
+        public Mode mode = Mode.PressureAndSkid;
+        public int maxMarks = 1024;
+        public float minDistance = 0.1f;
+        public float groundOffset = 0.02f;
+        public float textureOffsetY = 0.05f;
+        public float fadeOutRange = 0.5f;
+        public float pressureBoost = 0.0f;
+        public Material material;
+
+        // one tire contact sample; posl/posr are the segment's left and right edges
+        class MarkPoint
+        {
+            public Vector3 pos;
+            public Vector3 normal;
+            public Vector4 tangent;
+            public Vector3 posl;
+            public Vector3 posr;
+            public float intensity;
+            public int lastIndex;
+        }
+
+        MarkPoint[] m_markPoints;
+        int m_markCount;
+        int m_markArraySize;
+        Vector3[] m_vertices;
+        Vector3[] m_normals;
+        Vector4[] m_tangents;
+        Color[] m_colors;
+        Vector2[] m_uvs;
+        int[] m_triangles;
+        Vector2[] m_values;
+        int m_segmentCount;
+        int m_segmentArraySize;
+        bool m_segmentsUpdated;
+        Mesh m_mesh;
+        CommonTools.BiasLerpContext m_biasCtx = new CommonTools.BiasLerpContext();
+
         void OnEnable()
         {
             // keep tire effects in world coordinates

@@ -5,6 +5,22 @@ namespace EVP
     [RequireComponent (typeof(ParticleSystem))]
     public partial class TireParticleEmitter : MonoBehaviour
     {
+        public enum Mode { PressureAndSkid, PressureAndVelocity }
+
+        public Mode mode = Mode.PressureAndSkid;
+        public float emissionRate = 10.0f;
+        public float emissionShuffle = 0.2f;
+        public float maxLifetime = 7.0f;
+        public float minVelocity = 1.0f;
+        public float maxVelocity = 10.0f;
+        public float tireVelocityRatio = 0.5f;
+        public bool randomColor = false;
+        public Color Color1 = Color.white;
+        public Color Color2 = Color.white;
+
+        ParticleSystem m_particles;
+        ParticleSystem.EmitParams m_emitParams = new ParticleSystem.EmitParams();
+
         void OnEnable()
         {
             // disable continuous emission by default, allows to use emiter's Emit() method

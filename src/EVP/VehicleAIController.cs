@@ -5,6 +5,20 @@ namespace EVP
     // Simple AI driver
     public partial class VehicleAIController : MonoBehaviour
     {
+        public VehicleController target;
+        public CharacterShip InputData;
+
+        float currentSpeed;
+        float currentRotation;
+        float forwardInput;
+        float reverseInput;
+        float steerInput;
+        float throttleInput;
+        float brakeInput;
+        float handbrakeInput;
+        float minSpeed;
+        float minInput;
+
         // When waking up, setup target if necessary
         void OnEnable()
         {

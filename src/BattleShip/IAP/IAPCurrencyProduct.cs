@@ -8,6 +8,10 @@ namespace BattleShip.IAP
 {
 	public partial class IAPCurrencyProduct : DefaultProduct
 	{
+		public int Amount;
+		public string DiscountUIText;
+		public int FreeChestIndex;
+
 		public IAPCurrencyProduct()
 		{
 			DiscountUIText = String.Empty;

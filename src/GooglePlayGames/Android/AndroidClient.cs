@@ -12,6 +12,8 @@ namespace GooglePlayGames.Android
     {
         private partial class StatsResultCallback : Com.Google.Android.Gms.Common.Api.ResultCallbackProxy<Com.Google.Android.Gms.Games.Stats.Stats_LoadPlayerStatsResultObject>
         {
+            private readonly Action<int, Com.Google.Android.Gms.Games.Stats.PlayerStats> callback;
+
             public StatsResultCallback(Action<int, Com.Google.Android.Gms.Games.Stats.PlayerStats> callback)
             {
                 this.callback = callback;

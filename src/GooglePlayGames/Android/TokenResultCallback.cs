@@ -10,6 +10,8 @@ namespace GooglePlayGames.Android
 {
 	internal partial class TokenResultCallback : Com.Google.Android.Gms.Common.Api.ResultCallbackProxy<TokenResult>
 	{
+		private System.Action<int, string, string, string> callback;
+
 		public TokenResultCallback(System.Action<int, string, string, string> callback)
 		{
 			this.callback = callback;

@@ -10,6 +10,10 @@ namespace UnityStandardAssets.Utility
     public partial class CameraRefocus
     {
         public Camera Camera;
+        public Vector3 Lookatpoint;
+        public Transform Parent;
+
+        private Vector3 m_OrigCameraPos;
         private bool m_Refocus;
 
         public CameraRefocus(Camera camera, Transform parent, Vector3 origCameraPos)

@@ -16,6 +16,22 @@ namespace WelbeVel.Ads
 {
 	public abstract partial class VideoAdButton : MonoBehaviour
 	{
+		public Text FreeCardsNotificationText;
+		public GameObject NotificationIcon;
+		public Image Timer;
+		public WelbeVel.TimeHelper.TimeInfo WaitTime;
+		public int TotalSlots;
+
+		private UIButton button;
+		private HourCheckResult timeResult;
+		private long[] freeSlots;
+		private int nextAvailableSlot = -1;
+		private System.DateTime currentTime;
+		private bool forceTimeUpdate;
+		private float timeCount;
+
+		protected abstract void GetReward();
+
 		protected virtual void Start()
 		{
 			timeResult = TimeEvents.GetLastTimeCheck();

@@ -13,6 +13,8 @@ namespace WelbeVel.Ads
 {
 	public partial class VideoAdHandler : MonoBehaviour
 	{
+		public static VideoAdHandler Instance;
+
 		private void Awake()
 		{
 			Instance = this;

@@ -45,5 +45,43 @@ namespace WelbeVel.Common
         protected virtual void Ini()
         {
         }
+
+        private static S instance;
+        private static object instanceLock;
+        private static bool dontDestroyOnLoad;
+        private bool willDestroy;
+
+        private static S GetInstance()
+        {
+            lock (instanceLock)
+            {
+                if (instance == null)
+                    instance = FindObjectOfType<S>();
+                if (instance == null)
+                    instance = new GameObject(typeof(S).Name).AddComponent<S>();
+                return instance;
+            }
+        }
+
+        protected virtual void Awake()
+        {
+            if (instance != null && instance != this)
+            {
+                // A second copy, such as one in a reloaded scene, gives way to the first.
+                willDestroy = true;
+                Destroy(gameObject);
+                return;
+            }
+            instance = (S)this;
+            if (dontDestroyOnLoad)
+                DontDestroyOnLoad(gameObject);
+            Ini();
+        }
+
+        protected virtual void OnDestroy()
+        {
+            if (instance == this)
+                instance = null;
+        }
     }
 }

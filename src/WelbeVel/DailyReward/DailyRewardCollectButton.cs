@@ -9,6 +9,25 @@ namespace WelbeVel.DailyReward
 {
 	public partial class DailyRewardCollectButton : MonoBehaviour
 	{
+		[SerializeField] private GameObject close;
+		[SerializeField] private GameObject open;
+		[SerializeField] private GameObject done;
+		public Image Glow;
+		public UIButton[] Buttons;
+		public Animator Animator;
+		public GameObject ClaimButton;
+		public Image Cross;
+		public Text ItemAmountText;
+		public Text ItemNameText;
+		public Text DayText;
+		public Image[] Icons;
+
+		public event System.Action OnClick;
+
+		private RewardState _currentState = RewardState.None;
+		private Tween _animTween;
+		private Tween _glowTween;
+
 		private bool Check()
 		{
 			return !(this.close == null) && !(this.open == null) && !(this.done == null);

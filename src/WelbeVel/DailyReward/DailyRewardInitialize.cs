@@ -9,6 +9,11 @@ namespace WelbeVel.DailyReward
 {
     public partial class DailyRewardInitialize : MonoBehaviour
     {
+        public DailyRewardsUI DailyRewardsUI;
+
+        private static bool _showOnlyOnes;
+        private Tween _openMenuDelay;
+
         #region Init
         public virtual void Reset()
         {

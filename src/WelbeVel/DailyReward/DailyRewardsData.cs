@@ -10,6 +10,8 @@ namespace WelbeVel.DailyReward
     [CreateAssetMenu(fileName = "Daily Rewards Data", menuName = "WelbeVel/Daily Rewards Data")]
     public partial class DailyRewardsData : ScriptableObject
     {
+        public List<RewardBase> Days;
+        public List<RewardBase> RandomRewards;
 
         #region Rewards
         /// <summary>

@@ -21,9 +21,32 @@ namespace WelbeVel.DailyReward
         [DataContract]
         public partial class RewardsSaveData
         {
+            public GeneratedRewardSaveData[] GenerateRewards;
+            public int Day;
+            public long LastUnlockTime;
+
             public RewardsSaveData() { }
         }
         #endregion
+        public DailyRewardsData DailyRewardsData;
+        public string DailyRewardMenuName;
+        public int MaxDays;
+        public bool CloseWindowAfterClaim;
+        public DailyRewardCollectButton CollectButtonPrefab;
+        public DailyRewardCollectButton FinalCollectButton;
+        public Transform SpawnParent;
+        public ScrollRect ScrollRect;
+        public Text DaysCountDown;
+        public GameObject DaysCountDownObject;
+        public string DaysToGoLocalization;
+        public string DayToGoLocalization;
+
+        private RewardsSaveData _saveData;
+        private DailyRewardCollectButton[] _collectButtons;
+        private int _effectWaitButton = -1;
+        private bool _needsASave;
+        private bool _showNewRewardsFx;
+        private Tween _closeWindow;
         #endregion
         #region Code
         #region Init

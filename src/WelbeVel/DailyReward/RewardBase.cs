@@ -4,6 +4,12 @@ namespace WelbeVel.DailyReward
 {
     public abstract partial class RewardBase : ScriptableObject
     {
+        [SerializeField] protected string _id;
+        [SerializeField] protected string _name;
+        [SerializeField] protected Sprite _icon;
+        public MinMaxInt AmountMinMax;
+        public int RewardPriority;
+
         #region Properites
         /// <summary>
         /// 必須區分物件是古、鑽石還是飛機
@@ -33,6 +39,14 @@ namespace WelbeVel.DailyReward
         {
             get { return string.Empty; }
         }
+        #endregion
+
+        #region Abstract Methods
+        public abstract bool CanGenerateRewards();
+
+        public abstract GeneratedRewardSaveData GenerateRewards();
+
+        public abstract void ClaimReward(GeneratedRewardSaveData data, Vector3 UIWorldPos, System.Action callBack);
         #endregion
 
         #region Virtual Methods

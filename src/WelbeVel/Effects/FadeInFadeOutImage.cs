@@ -1,4 +1,6 @@
+using System.Collections.Generic;
 using UnityEngine;
+using UnityEngine.UI;
 
 using DG.Tweening;
 
@@ -6,6 +8,18 @@ namespace WelbeVel.Effects
 {
 	public partial class FadeInFadeOutImage : MonoBehaviour
 	{
+		public Graphic[] Graphics;
+		public Color StartColor;
+		public float StartFade;
+		public float StartFadeDuration;
+		public Ease StartEase;
+		public Color EndColor;
+		public float EndFade;
+		public float EndFadeDuration;
+		public Ease EndEase;
+
+		private List<Tween> tweens = new List<Tween>();
+
 		protected virtual void OnEnable()
 		{
 			tweens.Clear();

@@ -5,6 +5,12 @@ namespace WelbeVel.Effects
 {
 	public partial class TextShakeEffect : MonoBehaviour
 	{
+		public Text[] TextObjects;
+		public float MaxScakeX;
+		public float MaxScakeY;
+
+		protected Vector3[] TextPositions;
+
 		protected virtual void Awake()
 		{
 			TextPositions = new Vector3[TextObjects.Length];

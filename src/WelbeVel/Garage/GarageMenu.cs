@@ -1,5 +1,7 @@
 using System.Collections.Generic;
 using UnityEngine;
+using UnityEngine.Events;
+using UnityEngine.UI;
 
 namespace WelbeVel.Garage
 {
@@ -8,6 +10,22 @@ namespace WelbeVel.Garage
     /// </summary>
     public partial class GarageMenu : ItemSelect<GaragePlayer>
     {
+        private static int _menuLoadCount;
+
+        public GameObject BoatPrefab;
+        public Transform ItemParent;
+        public ShopCamera ShopCamera;
+        public Text ItemName;
+        public WelbeVel.UI.UIButton HardCurrencyButton;
+        public WelbeVel.UI.UIButton SoftCurrencyButton;
+        public GameObject AdOffer;
+        public UnityEvent<bool> ItemUnlocked;
+        public UnityEvent<bool> Itemlocked;
+        public UnityEvent<bool> IAPOnly;
+        public UnityEvent<bool> IAPOnlyInvert;
+        public UnityEvent<bool> DailyRewards;
+        public Text DailyRewardText;
+
         protected override void Start()
         {
             _currentItemIndex = Account.Instance.CurrentShipIndex;

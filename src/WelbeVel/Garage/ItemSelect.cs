@@ -1,5 +1,7 @@
+using System;
 using System.Collections.Generic;
 using UnityEngine;
+using UnityEngine.UI;
 
 namespace WelbeVel.Garage
 {
@@ -9,6 +11,19 @@ namespace WelbeVel.Garage
     /// <typeparam name="T">Component type of the selectable items</typeparam>
     public partial class ItemSelect<T> : MonoBehaviour where T : MonoBehaviour
     {
+        private static Dictionary<string, ItemSelect<T>> _instances;
+
+        public string ID;
+        public Button NextButton;
+        public Button PreviousButton;
+        public CameraTouchPanel CameraTouchPanel;
+        public bool CanRotateItem;
+        public bool clampItemSelect;
+
+        public event Action OnItemChanged;
+
+        protected int _currentItemIndex;
+
         static ItemSelect()
         {
             _instances = new Dictionary<string, ItemSelect<T>>();

@@ -7,6 +7,21 @@ namespace WelbeVel.GemMine
 {
     public partial class GemMineCollectButton : MonoBehaviour
     {
+        public Button Button;
+        public Image Glow;
+        public Image Icon;
+        public Image LockImage;
+        public Image BlackAndWhiteOverlay;
+        public Image GemIcon;
+        public Text CollectText;
+        public Text CollectedText;
+        public Text ItemNameText;
+        public Text ItemAmountText;
+        public Text GemAmountText;
+        public Text GoldAmountText;
+
+        public event System.Action OnClick;
+
         public float UnlockDelay { get; set; }
         public RewardState CurrentState { get; protected set; }
         public int ButtonIndex { get; set; }

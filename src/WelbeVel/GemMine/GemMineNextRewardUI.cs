@@ -7,6 +7,12 @@ namespace WelbeVel.GemMine
 {
     public partial class GemMineNextRewardUI : MonoBehaviour
     {
+        public Image Icon;
+        public Text NextRewardText;
+
+        private Image _icon;
+        private Tween[] _iconTween = new Tween[2];
+
         protected void Awake()
         {
             if (Icon != null)

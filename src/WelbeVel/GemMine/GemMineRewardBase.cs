@@ -4,6 +4,12 @@ namespace WelbeVel.GemMine
 {
     public abstract partial class GemMineRewardBase : ScriptableObject
     {
+        [SerializeField] protected string _id;
+        [SerializeField] protected string _name;
+        [SerializeField] protected Sprite _icon;
+        public MinMaxInt AmountMinMax;
+        public MinMaxInt GoldMinMax;
+
         public virtual string id => _id;
         public virtual Sprite Icon => null;
         public virtual string Name => string.Empty;
@@ -21,6 +27,21 @@ namespace WelbeVel.GemMine
         public virtual string GetName(GeneratedRewardSaveData data)
         {
             return Name;
+        }
+
+        public virtual bool CanGenerateRewards()
+        {
+            return false;
+        }
+
+        public virtual GeneratedRewardSaveData GenerateRewards()
+        {
+            return new GeneratedRewardSaveData { id = id };
+        }
+
+        public virtual void ClaimReward(GeneratedRewardSaveData data, Vector3 UIWorldPos, System.Action callBack)
+        {
+            callBack();
         }
 
         protected virtual void ClaimGoldReward(GeneratedRewardSaveData data, Vector3 UIWorldPos)

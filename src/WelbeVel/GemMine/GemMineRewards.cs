@@ -9,10 +9,26 @@ namespace WelbeVel.GemMine
         [System.Serializable]
         public partial class GemMineRewardsSaveData
         {
+            public GeneratedRewardSaveData[] GenerateRewards;
+
             public GemMineRewardsSaveData()
             {
             }
         }
+
+        public GemMineRewardsData GemMineRewardsData;
+        public int MaxSpawn;
+        public GemMineCollectButton CollectButtonPrefab;
+        public GameObject CollectArrows;
+        public Transform SpawnParent;
+        public string ProductId;
+        public WelbeVel.UI.UIButton VideoAdButton;
+
+        private GemMineRewardsSaveData _saveData;
+        private GemMineCollectButton[] _collectButtons;
+        private WelbeVel.IAP.Products.IAPProduct _product;
+        private int _effectWaitButton = -1;
+        private bool _showNewRewardsFx;
 
         public const string SaveDataPlayerPrefs = "GemMineRewards";
 

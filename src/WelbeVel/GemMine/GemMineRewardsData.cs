@@ -8,6 +8,9 @@ namespace WelbeVel.GemMine
     [CreateAssetMenu(fileName = "GemMine Rewards", menuName = "WelbeVel/GemMine Rewards", order = 1)]
     public partial class GemMineRewardsData : ScriptableObject
     {
+        public List<GemMineRewardBase> Days;
+        public List<GemMineRewardBase> RandomRewards;
+
         public virtual GeneratedRewardSaveData[] GenerateRewards(int day, int total)
         {
             List<GeneratedRewardSaveData> listGenerateRewards = new List<GeneratedRewardSaveData>();

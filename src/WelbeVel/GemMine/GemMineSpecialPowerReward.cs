@@ -7,6 +7,8 @@ namespace WelbeVel.GemMine
 {
     public partial class GemMineSpecialPowerReward : GemMineRewardBase
     {
+        public SpecialType SpecialType;
+
         public GemMineSpecialPowerReward()
         {
             _name = "SpecialPower";

@@ -8,6 +8,14 @@ namespace WelbeVel.Hub
 {
     public partial class GemItemUI : MonoBehaviour
     {
+        public Image GemImage;
+        public AudioClip BlinkSound;
+
+        private Vector3 _defaultScale;
+        private Vector3 _defaultPosition;
+        private Tween _scaleTween;
+        private Tween _jumpTween;
+
         protected virtual void Awake()
         {
             _defaultScale = transform.localScale;

@@ -10,7 +10,20 @@ namespace WelbeVel.Hub
         [System.Serializable]
         public partial class TreasureInfo
         {
+            public Sprite BackGroundSprite;
+            public Sprite TreasureSprite;
         }
+
+        public WelbeVel.UI.UIButton UIButton;
+        public Image BackGroundImage;
+        public Image TreasureImage;
+        public Image TimeImage;
+        public Image PulseImage;
+        public AudioClip PulseSound;
+        public TreasureInfo Active;
+        public TreasureInfo InActive;
+
+        public event System.Action OnClick;
 
         public bool IsActive { get; protected set; }
         public bool Pulsed { get; set; }

@@ -8,6 +8,15 @@ namespace WelbeVel.Hud
 {
     public partial class HudObjective : MonoBehaviour
     {
+        public Camera Camera;
+        public Vector2 Offset;
+        public string UnitType;
+        public float UnitScale;
+
+        private static HudObjective _instance;
+        private CanvasScaler _canvasScaler;
+        private List<ObjectiveIcon> _objectiveIcons = new List<ObjectiveIcon>();
+
         /// <summary>
         /// Get HudObjective Instance
         /// </summary>

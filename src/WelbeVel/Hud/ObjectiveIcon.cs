@@ -5,6 +5,19 @@ namespace WelbeVel.Hud
 {
     public partial class ObjectiveIcon : MonoBehaviour
     {
+        public Vector2 ScreenOffset;
+        public Image Arrow;
+        public float AngleOffset;
+        public Text TextLeft;
+        public Text TextRight;
+        public Text TextTop;
+        public Text TextBottem;
+        public HideType HideIcon;
+        public float HideIconDistance;
+
+        [SerializeField] private Image _UIIcon;
+        private Text _currentText;
+
         /// <summary>
         /// Returns the UIIcon object, instantiate if not already exists
         /// </summary>

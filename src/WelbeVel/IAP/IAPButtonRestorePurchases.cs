@@ -9,6 +9,9 @@ namespace WelbeVel.IAP
     /// </summary>
      public partial class IAPButtonRestorePurchases : MonoBehaviour
     {
+        public UIButton Button;
+        public bool DisableIfNotIOS = true;
+
         protected virtual void Start()
         {
             if (Button == null)

@@ -7,6 +7,9 @@ namespace WelbeVel.IAP
     [System.Serializable]
     public partial class IAPInfo : ScriptableObject
     {
+        public IAPProduct[] IAPProducts;
+        public SpecialOfferBase[] SpecialOffers;
+
         /// <summary>
         /// Load and return the IAPInfo asset.
         /// </summary>

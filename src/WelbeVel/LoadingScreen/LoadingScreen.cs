@@ -15,6 +15,20 @@ namespace WelbeVel.LoadingScreen
 {
 	public partial class LoadingScreen : Singleton<LoadingScreen>
 	{
+		public GameObject OverLay;
+		public GameObject BlackOverLay;
+		public Image loadingBar;
+		public bool EnableAd;
+		public float SceneDelay;
+		public float FakeLoad;
+		public event Action OnAdClosedEvent;
+		public event Action OnSafetyCloseEvent;
+		private AsyncOperation async;
+		private bool isVirtuallyDone;
+		private bool isFakeLoading;
+		private float lastAd;
+		private IShowAd ad { get { return GetComponent<IShowAd>(); } }
+
 		public LoadingScreen()
 		{
 			this.EnableAd = true;
@@ -183,7 +197,7 @@ namespace WelbeVel.LoadingScreen
 		/// not started. Otherwise the counter runs and the ad step follows from Update. cb is
 		/// subscribed to both the close and the fail event.
 		/// </summary>
-		public void LoadFake(Action cb, bool forceAd=false){
+		public void LoadFake(Action cb = null, bool forceAd=false){
 			this.FakeLoad = 0;
 			if(this.ad != null){
 				if(cb != null){

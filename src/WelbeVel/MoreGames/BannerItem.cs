@@ -7,6 +7,8 @@ namespace WelbeVel.MoreGames
 {
     public partial class BannerItem : MonoBehaviour
     {
+        public string GameURL;
+
         public void OnClicked()
         {
             Application.OpenURL(GameURL);

@@ -9,6 +9,8 @@ namespace WelbeVel.MoreGames
     /// </summary>
     public partial class MoreGamesButtonVGUI : MonoBehaviour
     {
+        protected UIButton UIButton;
+
         protected virtual void Awake()
         {
             UIButton = GetComponent<UIButton>();

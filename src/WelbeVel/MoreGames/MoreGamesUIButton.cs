@@ -11,6 +11,8 @@ namespace WelbeVel.MoreGames {
     [RequireComponent(typeof(Button))]
     public partial class MoreGamesUIButton : MonoBehaviour {
 
+        protected Button UIButton;
+
         protected virtual void Awake() {
             UIButton = GetComponent<Button>();
             UIButton.gameObject.SetActive(false);

@@ -8,6 +8,9 @@ using UnityEngine.EventSystems;
 namespace WelbeVel.MoreGames {
     public partial class OnPointerUpDown : MonoBehaviour, IPointerDownHandler, IPointerUpHandler {
 
+        public event System.Action PointerDownEvent;
+        public event System.Action PointerUpEvent;
+
         public void OnPointerDown(PointerEventData eventData) {
             if (PointerDownEvent != null) PointerDownEvent();
         }

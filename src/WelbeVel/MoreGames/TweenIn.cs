@@ -10,6 +10,15 @@ namespace WelbeVel.MoreGames
 {
     public partial class TweenIn : MonoBehaviour
     {
+        public enum TweenDirection { None, Left, Right, Up, Down }
+
+        public bool DoOnEbable;
+        public TweenDirection direction;
+        public float From;
+        public float Speed;
+        public Ease Easing;
+        public bool FadeIn;
+
         void OnEnable()
         {
             if (DoOnEbable)

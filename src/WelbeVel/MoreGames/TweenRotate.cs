@@ -9,6 +9,11 @@ namespace WelbeVel.MoreGames {
 
     public partial class TweenRotate : MonoBehaviour {
 
+        public enum RotateDirection { clockWise, antiClockWise }
+
+        public RotateDirection direction;
+        public float Speed;
+
         void OnEnable() {
             (transform as RectTransform).DORotate(new Vector3(0, 0, (direction == RotateDirection.antiClockWise) ? 360 : -360), Speed, RotateMode.FastBeyond360).SetEase(Ease.Linear).SetLoops(-1, LoopType.Incremental).SetUpdate(true);
         }

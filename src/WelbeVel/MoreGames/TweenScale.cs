@@ -9,6 +9,12 @@ namespace WelbeVel.MoreGames {
 
     public partial class TweenScale : MonoBehaviour {
 
+        public float ScaleFactor;
+        public float Speed;
+        public Ease Easing;
+
+        private Tween tween;
+
         public void ScaleBack() {
             if (tween != null && tween.IsPlaying()) tween.Kill();
             tween = transform.DOScale(1, Speed).SetEase(this.Easing);

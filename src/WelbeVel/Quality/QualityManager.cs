@@ -11,8 +11,12 @@ using WelbeVel.Serialize;
 namespace WelbeVel.Quality {
     public partial class QualityManager : Singleton<QualityManager> {
 
+        private QualityData qualityData;
+
         [Serializable]
         public partial class QualityData {
+            public int AntiAliasing;
+            public int TextureQuality;
 
         }
 

@@ -5,6 +5,22 @@ namespace WelbeVel.ShaderFx
 {
 	public partial class WaveFx : MonoBehaviour
 	{
+		public Material WaveMaterial;
+		public Vector3 DefaultWaveColor;
+		public Color DefaultBackground;
+		public float DefaultScale;
+		public float DefaultSpeed;
+		public float DefaultAlpha;
+
+		private Vector3 waveColor;
+		private float waveAlpha;
+		private Tween backgroundTween;
+		private Tween fadeTween;
+		private Tween colorTween;
+		private Tween scaleTween;
+		private Tween speedTween;
+		private Tween alphaTween;
+
 		public void SetAlpha(float value)
 		{
 			if (WaveMaterial == null)

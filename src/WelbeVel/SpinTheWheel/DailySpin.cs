@@ -20,6 +20,32 @@ namespace WelbeVel.SpinTheWheel
 	[RequireComponent(typeof(AudioSource))]
 	public partial class DailySpin : SpinTheWheelBase
 	{
+		public GameObject Wheel;
+		public Image WheelImage;
+		public WelbeVel.UI.UIButton SpinButton;
+		public Text SpinCounterText;
+		public GameObject SpinEffect;
+		public WelbeVel.Effects.TextShakeEffect TextShakeEffect;
+		public WelbeVel.ShaderFx.WaveFx WaveFx;
+		public AudioClip StartWheelSound;
+		public float StartScale;
+		public float EndScale;
+		public float duration;
+		public bool UseAnimationCurve;
+		public AnimationCurve SpinCurve;
+		public Ease EaseType;
+		public bool DebugWheel;
+		public int CurrentItem;
+
+		public event Action SpinWheelStarted;
+		public Action SpinWheelComplete;
+		public Action<DailySpin> OnSpinComplete;
+
+		protected int totalSpins;
+		protected int spinCounter;
+		protected Tween[] wheeltween;
+		protected AudioSource audioSource;
+
 		/// <summary>
 		/// Width of each slice in degrees; 8 items give 45.
 		/// </summary>

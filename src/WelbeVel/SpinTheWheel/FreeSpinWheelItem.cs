@@ -8,6 +8,11 @@ namespace WelbeVel.SpinTheWheel
 {
 	public partial class FreeSpinWheelItem : WheelItemBase
 	{
+		public SpinTheWheelBase SpinTheWheelObject;
+		public bool UseRandomAmount;
+
+		protected int randomItem;
+
 		public FreeSpinWheelItem()
 		{
 			UseRandomAmount = true;

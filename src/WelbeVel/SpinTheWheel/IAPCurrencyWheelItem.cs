@@ -6,6 +6,8 @@ namespace WelbeVel.SpinTheWheel
 {
 	public partial class IAPCurrencyWheelItem : WheelItemBase
 	{
+		public int MaxAmount;
+
 		public IAPCurrencyWheelItem()
 		{
 			Amount = 50;

@@ -11,6 +11,11 @@ namespace WelbeVel.SpinTheWheel
 {
 	public partial class IAPObjectWheelItem : WheelItemBase
 	{
+		public string ProductId;
+
+		protected IAPProduct IAPProduct;
+		protected DefaultProduct spinProduct;
+
 		public IAPObjectWheelItem()
 		{
 			ProductId = string.Empty;

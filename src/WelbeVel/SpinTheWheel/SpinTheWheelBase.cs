@@ -7,6 +7,16 @@ namespace WelbeVel.SpinTheWheel
 {
 	public partial class SpinTheWheelBase : MonoBehaviour
 	{
+		public WheelItemBase[] WheelItems;
+
+		public event Action OnSpinChanged;
+
+		protected int _spinCount;
+		protected long _NextFreeSpin;
+		protected int _generateItem = -1;
+		protected int _lastGenerateItem = -1;
+		protected int _chancesOfWinningCurrentItem;
+
 		public virtual int SpinCount
 		{
 			get { return _spinCount; }

@@ -8,6 +8,29 @@ namespace WelbeVel.SpinTheWheel
 {
 	public abstract partial class WheelItemBase : MonoBehaviour
 	{
+		public string LocalisedID;
+		public float ChancesOfWinning;
+		public int Amount;
+		public int Modifier;
+		public Image WinningItem;
+		public Image Overlay;
+		public float OverlayDuration;
+		public Ease OverlayEase;
+		public float StartScale;
+		public float EndScale;
+		public float ScaleDuration;
+		public AudioClip WinningSound;
+		[SerializeField] protected string singleItemName;
+		[SerializeField] protected Text itemNameText;
+		[SerializeField] protected Ease scaleEase;
+
+		protected Color overlayColorOn;
+		protected Color overlayColorOff;
+		protected bool ColorInitalized;
+		protected Tweener[] tweeners = new Tweener[2];
+
+		public abstract void GetReward();
+
 		public virtual string PopupMessage { get
 			{
 				if(!string.IsNullOrEmpty(LocalisedID))

@@ -5,6 +5,7 @@
  * later. SetText writes the same label to all three buttons, so switching state never changes the
  * visible text.
  */
+using System;
 using UnityEngine;
 using UnityEngine.Events;
 
@@ -12,6 +13,12 @@ namespace WelbeVel.UI
 {
     public partial class ButtonStateGroup : MonoBehaviour
     {
+        public UIButton ActiveButton;
+        public UIButton InActiveButton;
+        public UIButton SelectedButton;
+        public Action OnClick;
+        [SerializeField] protected State _buttonState;
+
         public State ButtonState
         {
             set{ 

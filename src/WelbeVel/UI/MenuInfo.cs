@@ -16,6 +16,11 @@ namespace WelbeVel.UI
     [Serializable]
     public partial class MenuInfo
     {
+        public RectTransform MenuRect;
+        public UnityEvent MenuOpen;
+        public UnityEvent MenuClosed;
+        public UnityEvent MenuDisable;
+
         /// <summary>
         /// Pairs an effect with whether the menu still treats it as one to wait for.
         /// </summary>

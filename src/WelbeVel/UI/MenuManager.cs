@@ -11,6 +11,21 @@ namespace WelbeVel.UI
 {
     public partial class MenuManager : MonoBehaviour
     {
+        public MenuInfo[] Menus;
+        public string StartupMenu;
+        public string OutOfFocusMenu;
+        public bool IgnoreStartupMenu;
+        public event Action<MenuInfo> OnMenuChanged;
+        private static MenuManager _instance;
+        protected static List<MenuSceneLoadInfo> _menuSceneLoadInfo;
+        protected Dictionary<MessageType, MessageWindowsInfo> messagesWindows = new Dictionary<MessageType, MessageWindowsInfo>();
+        protected List<MenuInfo> _history = new List<MenuInfo>();
+        protected bool _started;
+        protected float _resetTimeScale = 1;
+        protected MenuInfo _currentEffectMenu;
+        protected MenuInfo _pendingMenu;
+        protected MenuState _pendingMenuState;
+
         public static MenuManager Instance
         {
             get

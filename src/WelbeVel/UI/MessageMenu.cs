@@ -16,6 +16,15 @@ namespace WelbeVel.UI
 {
 	public partial class MessageMenu : MonoBehaviour, IMenuClose
 	{
+		public MessageType MessageType;
+		public Text TitelText;
+		public Text Text;
+		public UIButton[] ConfirmButton;
+		public UIButton[] CancelButton;
+		public int MenuIndex;
+		protected UnityEvent OnConformClick;
+		protected UnityEvent OnCancelClick;
+
 		public virtual string Titel
 		{
 			get

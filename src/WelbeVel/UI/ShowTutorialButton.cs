@@ -10,6 +10,11 @@ namespace WelbeVel.UI
 {
     public partial class ShowTutorialButton : MonoBehaviour
     {
+        public ButtonState ActiveState;
+
+        private UIButton _UIButton;
+        private TutorialUI _currentTutorialUI;
+
         protected virtual void Awake()
         {
             _UIButton = GetComponent<UIButton>();

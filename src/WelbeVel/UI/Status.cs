@@ -13,6 +13,16 @@ namespace WelbeVel.UI
 {
 	public partial class Status: MonoBehaviour 
 	{
+		public Image HealthBar;
+		public Image speedBar;
+		public Text SpeedText;
+
+		private Player _Player;
+		private Color startColor;
+		private Tween dangerTween;
+		private bool isMetric;
+		private string speedUnit;
+
 		protected void Awake()
 		{
 			_Player = UnityEngine.Object.FindObjectOfType<Player>();

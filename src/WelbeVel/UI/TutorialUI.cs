@@ -12,6 +12,11 @@ namespace WelbeVel.UI
 {
     public partial class TutorialUI : UISwitchMenu
     {
+        public UIButton[] CancelButtons;
+        public bool Active;
+
+        private bool _unlocked;
+
         protected override void Awake()
         {
             // Awake replaces the base Awake, so buttons are registered here and no initial

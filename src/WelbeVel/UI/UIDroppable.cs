@@ -18,6 +18,11 @@ namespace WelbeVel.UI
     [RequireComponent(typeof(Rigidbody2D), typeof(Collider2D))]
     public partial class UIDroppable : UIButton
     {
+        public Transform Target;
+        public BoxCollider2D myColl;
+
+        private UIDraggable curDragable;
+
         protected override void Awake()
         {
             base.Awake();

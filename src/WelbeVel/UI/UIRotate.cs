@@ -8,6 +8,9 @@ namespace WelbeVel.UI
 {
     public partial class UIRotate : MonoBehaviour
     {
+        public Transform target;
+        public Vector3 speed;
+
         void Awake()
         {
             if(target == null)

@@ -5,6 +5,9 @@ using UnityStandardAssets.CrossPlatformInput;
 
 namespace WelbeVel.UI {
     public partial class UISlider : Slider, IBeginDragHandler, IEndDragHandler {
+
+    	public UnityEngine.Events.UnityEvent<PointerEventData> onBeginDrag;
+    	public UnityEngine.Events.UnityEvent<PointerEventData> onDrag;
     
     
     	public virtual void OnBeginDrag(PointerEventData eventData) {

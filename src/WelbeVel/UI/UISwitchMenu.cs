@@ -10,6 +10,11 @@ namespace WelbeVel.UI
 {
     public partial class UISwitchMenu : UIToggleGroup
     {
+        public RectTransform[] Menus;
+        public PageExpressionInfo[] PageExpressions;
+        public UnityEngine.Events.UnityEvent<int> OnIndexChanged;
+        protected RectTransform CurrentMenu;
+
         protected override int MaxSelection
         {
             get

@@ -12,6 +12,19 @@ namespace WelbeVel.UI
 {
     public partial class UIToggleGroup : MonoBehaviour
     {
+        public UIButton[] UIButtons;
+        public UIButton NextButton;
+        public UIButton PreviousButton;
+        public ButtonState ButtonActiveState;
+        public bool InvertButtonActiveState;
+        public ButtonState NextType;
+        public ButtonState PreviousType;
+        public bool AllowSwitchOff;
+        public bool CanLoop;
+        public event System.Action<int> OnSelected;
+        [SerializeField] protected int selectedIndex;
+        protected UIButton SelectedButton;
+
         public virtual int SelectedIndex
         {
             get

@@ -17,6 +17,7 @@ namespace UnityEngine
         public static string dataPath { get { return Path.Combine(dataFolder, "Data"); } }
         public static string streamingAssetsPath { get { return Path.Combine(dataFolder, "StreamingAssets"); } }
         public static string version { get; set; } = "1.0";
+        public static string identifier { get; set; } = "com.game.naval";
         public static int targetFrameRate { get; set; } = -1;
 
         public static void OpenURL(string url) { openedUrls.Add(url); Debug.Log("OpenURL: " + url); }

@@ -4,7 +4,7 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-    public static class EngineHost
+    public static partial class EngineHost
     {
         // Registers the code that builds a scene's objects, as its scene file would, under its build index and name.
         public static void RegisterScene(int buildIndex, string name, Action build)

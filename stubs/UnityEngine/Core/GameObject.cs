@@ -50,14 +50,17 @@ namespace UnityEngine
             if (type == typeof(RectTransform) && transform != null && !(transform is RectTransform))
             {
                 var old = transform;
-                var rt = (RectTransform)AddInternal(type, false);
+                var rt = new RectTransform { owner = this };
                 rt.CopyFrom(old);
-                components.Remove(rt);
                 components[components.IndexOf(old)] = rt;
+                transform = rt;
                 old.destroyed = true;
                 return rt;
             }
             if (typeof(Transform).IsAssignableFrom(type) && transform != null) return transform;
+            foreach (RequireComponent r in type.GetCustomAttributes(typeof(RequireComponent), true))
+                foreach (var required in new[] { r.m_Type0, r.m_Type1 })
+                    if (required != null && GetComponent(required) == null) AddInternal(required, lifecycle);
             var c = (Component)Activator.CreateInstance(type, true);
             c.owner = this;
             Serializer.FillDefaults(c);

@@ -8,6 +8,7 @@ namespace UnityEngine
         {
             "Default", "TransparentFX", "Ignore Raycast", "", "Water", "UI", "", "",
             "Enemy", "Ally", "PlayerFire", "EnemyFire", "EnemyDetection", "PlayerTriggers", "SpecialPower", "Wheels",
+            "EnemySpawner",
         };
 
         int m_Mask;

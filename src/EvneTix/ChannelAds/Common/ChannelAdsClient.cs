@@ -8,6 +8,14 @@ namespace EvneTix.ChannelAds.Common
 #if UNITY_ANDROID || UNITY_IOS
 		public class  ChannelAdsClient : AndroidJavaProxy
 		{
+				private AndroidJavaObject AdsView;
+
+				public ChannelAdsClient () : base (EvneTix.Channel.GarletraUtils.ChannelAdsListenerName)
+				{
+						AndroidJavaObject activity = new AndroidJavaClass (EvneTix.Channel.GarletraUtils.UnityActivityClassName).GetStatic<AndroidJavaObject> ("currentActivity");
+						AdsView = new AndroidJavaObject (EvneTix.Channel.GarletraUtils.ChannelAdsClassName, activity, this);
+				}
+
 				public event EventHandler<EventArgs> OnAdLoaded;
 				public event EventHandler<AdCallbackEventArgs> OnAdFailedToLoad;
                 public event EventHandler<EventArgs> OnAdOpening;

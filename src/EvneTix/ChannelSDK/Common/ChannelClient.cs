@@ -20,6 +20,14 @@ namespace EvneTix.ChannelSDK.Common
     /// </summary>
     public partial class ChannelClient : AndroidJavaProxy
     {
+        private AndroidJavaObject channelClient;
+
+        public ChannelClient() : base(GarletraUtils.ChannelListenerName)
+        {
+            AndroidJavaObject activity = new AndroidJavaClass(GarletraUtils.UnityActivityClassName).GetStatic<AndroidJavaObject>("currentActivity");
+            channelClient = new AndroidJavaObject(GarletraUtils.ChannelClassName, activity, this);
+        }
+
         /// <summary>
         /// 支付初始化失败回调
         /// </summary>

@@ -17,6 +17,9 @@ namespace WelbeVel.Effects.Impl
     /// </summary>
     public partial class EffectHandlerCollection : MonoBehaviour
     {
+        private Dictionary<int, IEffectHandler> _effectHandlers;
+        private bool _isDebugging;
+
         /// <summary>
         /// Returns how many IEffectHanders we have
         /// </summary>

@@ -15,6 +15,24 @@ namespace WelbeVel.IAP.SpecialOffers
 	/// </summary>
 	public abstract partial class SpecialOfferBase : ScriptableObject, IProduct
 	{
+		[SerializeField] protected string id;
+		protected IAPInfo iapInfo;
+
+		/// <summary>
+		/// The IAPInfo asset the offer's products are looked up in.
+		/// </summary>
+		protected IAPInfo IAPInfo => iapInfo != null ? iapInfo : (iapInfo = IAPInfo.LoadIAPInfo());
+
+		/// <summary>
+		/// True while the offer is running.
+		/// </summary>
+		public abstract bool IsSpecialOffer { get; }
+
+		/// <summary>
+		/// The product the offer sells now, or null.
+		/// </summary>
+		public abstract IAPProduct GetProduct();
+
 		/// <summary>
 		/// ID of the product specified within the SpecialOfferInfo
 		/// </summary>

@@ -16,6 +16,11 @@ namespace WelbeVel.InfoScreens.Impl
 {
 	public partial class InfoOverlay : StateMachineBase, IShowable, IState
 	{
+		public GameObject Screen;
+		private IScreen _screen;
+		private bool _isShowing;
+
+
 		public bool IsShowing{
 			get{ return this._isShowing; }
 		}

@@ -15,6 +15,19 @@ namespace WelbeVel.InfoScreens.Impl
 {
 	public partial class InfoOverlayMultipleScreens : StateMachineBase, IShowable, IState, INext, IPrev
 	{
+		#region FIELDS
+		public 	GameObject 		OverlayScreen;
+		public 	InfoScreen[] 	Screens;
+		private IScreen 		_overlayScreen;
+		private IScreen[] 		_screens;
+		private IScreen 		_currentScreen;
+		private HideState 		_hideState;
+		private ShowState 		_showState;
+		private int 			_index;
+		private bool 			_isShowing;
+		#endregion
+
+
 		#region CONSTRUCTOR
 		public InfoOverlayMultipleScreens(){}
 		#endregion

@@ -11,6 +11,9 @@ namespace WelbeVel.InfoScreens.Impl
 {
 	public partial class InfoScreen : MonoBehaviour, IScreen, IShowable
 	{
+		private bool _isShowing;
+
+
 		public bool IsShowing{
 			get{ return this._isShowing; }
 		}

@@ -11,6 +11,12 @@ namespace WelbeVel.InfoScreens.Impl
 {
 	public partial class InfoScreenManager : StateMachineBase, IShowable
 	{
+		#region FIELDS
+		private static 	InfoScreenManager 	_instance;
+		private 		bool 				_isShowing;
+		#endregion
+
+
 		#region CONSTRUCTOR
 		public InfoScreenManager(){
 		

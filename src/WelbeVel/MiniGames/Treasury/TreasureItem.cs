@@ -6,6 +6,11 @@ namespace WelbeVel.MiniGames.Treasury
     [System.Serializable]
     public abstract partial class TreasureItem : ScriptableObject, System.ICloneable
     {
+        [SerializeField] protected int _rarity;
+        [SerializeField] protected int _weight;
+        [SerializeField] protected float _cap;
+        [SerializeField] protected Color _color;
+
         /// <summary>
         /// Used along with Weight to get the probability of this type of treasure.
         /// </summary>

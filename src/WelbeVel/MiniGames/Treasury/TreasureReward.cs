@@ -11,6 +11,7 @@ namespace WelbeVel.MiniGames.Treasury
 	public partial class TreasureReward
 	{
 		public TreasureInfoSaveData TreasureInfo;
+		public List<TreasureItem> Rewards;
 		public TreasureReward()
 		{
 

@@ -15,6 +15,13 @@ namespace WelbeVel.MiniGames.Treasury
     [CreateAssetMenu(fileName = "Treasury Item", menuName = "WelbeVel/Treasury Item", order = 1)]
     public partial class TreasuryItemsData : ScriptableObject
     {
+        public List<TreasureChest> TreasureChest;
+        public List<TreasureItem> TreasuryItems;
+        public int MaxSlots;
+        public string SaveId;
+
+        public event Action OnChanged;
+
         #region Treasure Save Data
 
         /// <summary>

@@ -14,6 +14,12 @@ namespace WelbeVel.Pool.Impl {
 
     public partial class ComponentPool : PoolBase {
 
+        private Queue<IPoolableItem> _queue;
+        private IPoolableItem _prefab;
+        private bool _resizable;
+        private int _capacity;
+        private bool _usePoolAsParent;
+
         /// <summary>
         /// Counts only items waiting in the queue, not items currently popped and in use.
         /// </summary>

@@ -12,7 +12,36 @@ namespace WelbeVel.Pool.Impl {
 
     public abstract partial class PoolBase : MonoBehaviour, IPool {
 
+        public UnityEvent OnInstantiatedEvent;
+        public UnityEvent OnCleanedEvent;
+        public UnityEvent<IPoolableItem> OnPoppedEvent;
+        public UnityEvent<IPoolableItem> OnPushedEvent;
+        public UnityEvent<bool> OnDebugStateChangedEvent;
+
+        protected bool _isDebugging;
+
+        public abstract int Count { get; }
+
+        public abstract int AliveCount { get; }
+
         #region Public Implementations
+
+        /// <summary>
+        /// A pool made with only a prefab and a capacity grows when it runs out.
+        /// </summary>
+        public virtual void Instantiation(IPoolableItem prefab, int capacity) { Instantiation(prefab, capacity, true); }
+
+        public abstract void Instantiation(IPoolableItem prefab, int capacity, bool resizable);
+
+        public abstract void Instantiation(IPoolableItem prefab, int capacity, bool resizable, bool debugState);
+
+        public abstract void Instantiation(IPoolableItem prefab, int capacity, bool resizable, bool usePoolAsParent, bool debugState);
+
+        public abstract IPoolableItem Pop();
+
+        public abstract IPoolableItem Pop(bool handleAutomatic);
+
+        public abstract void Push(IPoolableItem item);
 
         /// <summary>
         /// Raises the event even when the state does not change.
@@ -35,6 +64,10 @@ namespace WelbeVel.Pool.Impl {
         public virtual IPoolableItem Pop(Vector3 position, Quaternion rotation, bool handleAutomatic) { return null; }
 
         #endregion Public Implementations
+
+        protected abstract IPoolableItem ReturnNewItem();
+
+        protected abstract void Clean();
 
         protected void DebugLog(string message) {
             // Prints the pool's name in green followed by the message in bold, using console rich

@@ -13,6 +13,11 @@ namespace WelbeVel.Pool.Impl {
 
         public event Action OnReady;
 
+        protected bool _isAlive;
+        protected bool _isAutomatic;
+        protected bool _isEnabled;
+        protected IPool _pool;
+
         #region IPoolableImpls
 
         public GameObject GameObject {

@@ -11,6 +11,10 @@ namespace WelbeVel.Quality.UI
 {
 	public partial class QualitySettingsUI : MonoBehaviour
 	{
+		public Slider AntiAliasingSilder;
+		public Slider TextureQuality;
+		public AudioClip ButtonSound;
+
 		protected virtual void OnEnable()
 		{
 			if (AntiAliasingSilder != null)

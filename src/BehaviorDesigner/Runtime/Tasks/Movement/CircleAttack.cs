@@ -19,6 +19,9 @@ namespace BehaviorDesigner.Runtime.Tasks.Movement
     [HelpURL("http://www.opsive.com/assets/BehaviorDesigner/Movement/documentation.php?id=23")]
     public class CircleAttack : NavMeshMovement
     {
+        [Tooltip("The GameObject that the agent circles around")]
+        public SharedGameObject target;
+
         [Tooltip("the size of the circle that the ai will follow")]
         public SharedFloat CircleRadius = 30;
 
@@ -48,6 +51,9 @@ namespace BehaviorDesigner.Runtime.Tasks.Movement
         private int changeSideOn;
 
         private float lastHealth;
+        private Health objectHealth;
+        private Vector3 lastTargetPosition;
+        private Vector3 lastCirclePosition;
 
         public override void OnStart()
         {

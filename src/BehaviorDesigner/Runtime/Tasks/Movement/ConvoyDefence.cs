@@ -20,6 +20,13 @@ namespace BehaviorDesigner.Runtime.Tasks.Movement
         [Tooltip("Start moving towards the target if the target is further than the specified distance")]
         public SharedFloat moveDistance = 2;
         public SharedFloat stopDistance;
+        [Tooltip("The GameObject that the agent is following")]
+        public SharedGameObject target;
+        public SharedGameObject ConvoyToBeDefended;
+        public SharedGameObjectList Agents;
+        public SharedGameObjectList DefencivePositions;
+        private GameObject assingedPosition;
+        private Vector3 lastTargetPosition;
       
         private bool hasMoved;
         /// <summary>

@@ -37,6 +37,13 @@ namespace BehaviorDesigner.Runtime.Tasks.Movement
         /// </summary>
         public SharedFloat DefencePositionsDistance = 10;
 
+        [Tooltip("The GameObject that the agent is following")]
+        public SharedGameObject target;
+        public SharedGameObjectList RouteToTarget;
+        public SharedGameObjectList DefendPositions;
+        private List<GameObject> agentsCopy;
+        private Vector3 lastTargetPosition;
+
         private bool hasMoved;
 
 

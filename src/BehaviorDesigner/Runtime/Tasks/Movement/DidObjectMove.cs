@@ -23,6 +23,8 @@ namespace BehaviorDesigner.Runtime.Tasks.Movement
         private bool isStandingStill;
         private float distance;
         private bool inRange;
+        public SharedGameObject TargetObject;
+        private Vector3 lastTargetLocation;
 
         public override void OnStart()
         {
@@ -56,6 +58,16 @@ namespace BehaviorDesigner.Runtime.Tasks.Movement
                 return TaskStatus.Success;
 
             return TaskStatus.Failure;
+        }
+
+        /// <summary>
+        /// Gives the target a second; if it is then still inside MoveRadius of where it stood, it
+        /// counts as standing still.
+        /// </summary>
+        private System.Collections.IEnumerator StaysOnPosition()
+        {
+            yield return new WaitForSeconds(1f);
+            isStandingStill = Vector3.SqrMagnitude(TargetObject.Value.transform.position - lastTargetLocation) < radius;
         }
     }
 }

@@ -17,6 +17,8 @@ namespace BehaviorDesigner.Runtime.Tasks.Movement
         public SharedFloat fleedDistance = 20f;
         [Tooltip("The distance to look ahead when fleeing")]
         public SharedFloat lookAheadDistance = 5f;
+        [Tooltip("The GameObject that the agent is fleeing from")]
+        public SharedGameObject target;
 
         // Update is called once per frame
         public override TaskStatus OnUpdate()

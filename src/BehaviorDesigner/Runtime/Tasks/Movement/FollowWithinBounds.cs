@@ -25,6 +25,13 @@ namespace BehaviorDesigner.Runtime.Tasks.Movement
         public SharedFloat MoveRadius;
         [Tooltip("checks if the object can go back when the target dissapeared, use with: CanSeeObject")]
         public SharedBool TargetInSight;
+        [Tooltip("The GameObject that the agent is following")]
+        public SharedGameObject target;
+        public SharedGameObject Target2;
+        public SharedGameObject Targetplayer;
+        private GameObject backupTarget;
+        private Vector3 startPosition;
+        private Vector3 lastTargetPosition;
 
         /// <summary>
         /// Both distances are squared and compared with MoveRadius squared; with MoveRadius 20 the

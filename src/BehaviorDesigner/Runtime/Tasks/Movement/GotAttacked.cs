@@ -22,6 +22,7 @@ namespace BehaviorDesigner.Runtime.Tasks.Movement
 
 
         public bool ResetReturnedObject = true;
+        public SharedGameObject returnedObject;
         /// <summary>
         /// -1 means no deadline is stored.
         /// </summary>
@@ -35,6 +36,8 @@ namespace BehaviorDesigner.Runtime.Tasks.Movement
         private bool gotHealth = false;
         private float lastHealth;
         private float currentHealth;
+        private Health health;
+        private Transform attacker;
 
         public override void OnAwake()
         {

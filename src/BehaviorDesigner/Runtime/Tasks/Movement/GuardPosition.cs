@@ -20,6 +20,7 @@ namespace BehaviorDesigner.Runtime.Tasks.Movement
 
 
         private bool hasMoved;
+        private Vector3 startPosition;
 
         public override void OnAwake()
         {

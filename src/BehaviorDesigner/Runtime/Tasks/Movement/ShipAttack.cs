@@ -20,6 +20,7 @@ namespace BehaviorDesigner.Runtime.Tasks.Movement
         /// <summary>
         /// Squared distances in the same order as objects; rebuilt on every choseTarget call.
         /// </summary>
+        protected List<GameObject> objects;
         protected List<float> objectdistance;
         protected float lastDistance;
 
@@ -42,6 +43,11 @@ namespace BehaviorDesigner.Runtime.Tasks.Movement
         /// Forces useTags on and puts target first among the candidates.
         /// </summary>
         public SharedBool useTagsAndTarget;
+
+        public SharedGameObject target;
+        public SharedGameObject returnedObject;
+        private BehaviorEventListener listener;
+        private GameObject attackTarget;
 
         public ShipAttack()
         {

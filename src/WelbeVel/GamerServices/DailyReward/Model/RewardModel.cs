@@ -5,6 +5,10 @@ using System;
 using ScriptableObject_.DailyReward;
 using UnityEngine;
 
+namespace ScriptableObject_.DailyReward
+{
+}
+
 namespace WelbeVel.GamerServices.DailyReward.Model
 {
     [Serializable]

@@ -12,6 +12,15 @@ namespace WelbeVel.GamerServices.DailyReward.View
 {
 	public partial class DailyRewardMediator : MonoBehaviour
 	{
+        public RewardModel[] Rewards;
+        public bool ResetAfterAbscence;
+        public bool ResetAfterMaxDays;
+
+        [System.NonSerialized] public DailyRewardModel model;
+        protected DailyRewardController controller;
+        protected IDailyRewardView view;
+        protected DailyRewardService service;
+
         protected virtual void Awake()
         {
             controller = new DailyRewardController();

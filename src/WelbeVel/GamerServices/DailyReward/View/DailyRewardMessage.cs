@@ -9,6 +9,11 @@ namespace WelbeVel.GamerServices.DailyReward.View
 {
     public partial class DailyRewardMessage : MonoBehaviour, IDailyRewardView
 	{
+        public static DailyRewardMessage Instance;
+        public float DelayedCall;
+        public string RewardMenu;
+        private IDailyRewardModel model;
+
         public IDailyRewardModel Model { get { return model; } set { model = value; } }
 
         public event Action<int> ClaimReward;

@@ -5,6 +5,9 @@ namespace WelbeVel.GamerServices.DailyReward.View
 {
     public partial class DailyRewardShower : MonoBehaviour
     {
+        public DailyRewardMediator DWM;
+        public string RewardMenu;
+
         void Awake()
         {
             DWM.gameObject.SetActive(true);

@@ -11,6 +11,9 @@ namespace WelbeVel.GamerServices.DailyReward.View
 {
 	public partial class DailyRewardUI : MonoBehaviour, IDailyRewardView
 	{
+        [SerializeField] private DailyCard[] dailyCards;
+        private IDailyRewardModel model;
+
         public IDailyRewardModel Model { get { return model; } set { model = value; } }
 
         public event Action<int> ClaimReward;

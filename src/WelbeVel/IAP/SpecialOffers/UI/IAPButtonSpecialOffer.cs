@@ -11,6 +11,17 @@ namespace WelbeVel.IAP.SpecialOffers.UI
 {
     public partial class IAPButtonSpecialOffer : IAPButtonDefault
     {
+        public GameObject DiscountGameObject;
+        public GameObject TimerObject;
+        public GameObject DefaultPriceGameObject;
+        public Text DefaultPrice;
+        public Text DiscountText;
+        public Text TimerText;
+
+        protected DefaultProduct defaultProduct;
+        protected SpecialOfferBase currentSpecialOffer;
+        protected DateTime OfferEndTime;
+
         public IAPButtonSpecialOffer() => OfferEndTime = new DateTime();
 
         public override void SetProduct(string id)

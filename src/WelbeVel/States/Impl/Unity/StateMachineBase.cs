@@ -12,6 +12,13 @@ namespace WelbeVel.States.Impl.Unity
 {
 	public abstract partial class StateMachineBase : MonoBehaviour, IStateMachine
 	{
+		#region FIELDS
+		public 	string 				AnalyticsScreenID;
+		protected List<IState> 		_states = new List<IState>();
+		protected IState 			_currentState;
+		#endregion
+
+
 		#region METHODS
 		public 	virtual	void 				AddState(IState state){ this._states.Add(state); }
 		public 	virtual	int 				Count(){ return this._states.Count; }

@@ -13,10 +13,13 @@ namespace BehaviorDesigner.Runtime.Tasks.Basic.UnityNavMeshAgent
     [TaskCategoryAttribute("Basic/NavMeshAgent")]
     public partial class GetRemainingDistance : Action
     {
+        [TooltipAttribute("The GameObject that the task operates on. If null the task GameObject is used.")]
+        public SharedGameObject targetGameObject;
         [SharedRequired]
         [TooltipAttribute("The remaining distance")]
         public SharedFloat storeValue;
         private NavMeshAgent navMeshAgent;
+        private GameObject prevGameObject;
 
         public override void OnStart()
         {

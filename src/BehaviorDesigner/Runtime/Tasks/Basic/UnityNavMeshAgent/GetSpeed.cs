@@ -13,6 +13,8 @@ namespace BehaviorDesigner.Runtime.Tasks.Basic.UnityNavMeshAgent
     [TaskDescriptionAttribute("Gets the maximum movement speed when following a path. Returns Success.")]
     public partial class GetSpeed : Action
     {
+        [TooltipAttribute("The GameObject that the task operates on. If null the task GameObject is used.")]
+        public SharedGameObject targetGameObject;
         /// <summary>
         /// Must be bound to a shared variable, since OnUpdate overwrites its Value.
         /// </summary>
@@ -20,6 +22,7 @@ namespace BehaviorDesigner.Runtime.Tasks.Basic.UnityNavMeshAgent
         [TooltipAttribute("The NavMeshAgent speed")]
         public SharedFloat storeValue;
         private NavMeshAgent navMeshAgent;
+        private GameObject prevGameObject;
 
         public override void OnStart()
         {

@@ -13,7 +13,12 @@ namespace BehaviorDesigner.Runtime.Tasks.Basic.UnityNavMeshAgent
     [TaskCategoryAttribute("Basic/NavMeshAgent")]
     public partial class Move : Action
     {
+        [TooltipAttribute("The GameObject that the task operates on. If null the task GameObject is used.")]
+        public SharedGameObject targetGameObject;
+        [TooltipAttribute("The relative movement vector")]
+        public SharedVector3 offset;
         private NavMeshAgent navMeshAgent;
+        private GameObject prevGameObject;
 
         public override void OnStart()
         {

@@ -14,8 +14,11 @@ namespace BehaviorDesigner.Runtime.Tasks.Basic.UnityNavMeshAgent
     public partial class ResetPath : Action
     {
         [TooltipAttribute("The GameObject that the task operates on. If null the task GameObject is used.")]
+        public SharedGameObject targetGameObject;
+        [TooltipAttribute("The GameObject that the task operates on. If null the task GameObject is used.")]
         public bool targetSelf;
         private NavMeshAgent navMeshAgent;
+        private GameObject prevGameObject;
 
         public override void OnStart()
         {

@@ -13,7 +13,10 @@ namespace BehaviorDesigner.Runtime.Tasks.Basic.UnityNavMeshAgent
     [TaskCategoryAttribute("Basic/NavMeshAgent")]
     public partial class Resume : Action
     {
+        [TooltipAttribute("The GameObject that the task operates on. If null the task GameObject is used.")]
+        public SharedGameObject targetGameObject;
         private NavMeshAgent navMeshAgent;
+        private GameObject prevGameObject;
 
         public override void OnStart()
         {

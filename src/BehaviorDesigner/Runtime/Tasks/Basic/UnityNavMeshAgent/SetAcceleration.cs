@@ -13,9 +13,12 @@ namespace BehaviorDesigner.Runtime.Tasks.Basic.UnityNavMeshAgent
     [TaskCategoryAttribute("Basic/NavMeshAgent")]
     public partial class SetAcceleration : Action
     {
+        [TooltipAttribute("The GameObject that the task operates on. If null the task GameObject is used.")]
+        public SharedGameObject targetGameObject;
         [TooltipAttribute("The NavMeshAgent acceleration")]
         public SharedFloat acceleration;
         private NavMeshAgent navMeshAgent;
+        private GameObject prevGameObject;
 
         public override void OnStart()
         {

@@ -13,9 +13,12 @@ namespace BehaviorDesigner.Runtime.Tasks.Basic.UnityNavMeshAgent
     [TaskCategoryAttribute("Basic/NavMeshAgent")]
     public partial class SetAngularSpeed : Action
     {
+        [TooltipAttribute("The GameObject that the task operates on. If null the task GameObject is used.")]
+        public SharedGameObject targetGameObject;
         [TooltipAttribute("The NavMeshAgent angular speed")]
         public SharedFloat angularSpeed;
         private NavMeshAgent navMeshAgent;
+        private GameObject prevGameObject;
 
         public override void OnStart()
         {

@@ -13,7 +13,12 @@ namespace BehaviorDesigner.Runtime.Tasks.Basic.UnityNavMeshAgent
     [TaskDescriptionAttribute("Sets the destination of the agent in world-space units. Returns Success if the destination is valid.")]
     public partial class SetDestination : Action
     {
+        [TooltipAttribute("The GameObject that the task operates on. If null the task GameObject is used.")]
+        public SharedGameObject targetGameObject;
+        [TooltipAttribute("The NavMeshAgent destination")]
+        public SharedVector3 destination;
         private NavMeshAgent navMeshAgent;
+        private GameObject prevGameObject;
 
         public override void OnStart()
         {

@@ -13,9 +13,12 @@ namespace BehaviorDesigner.Runtime.Tasks.Basic.UnityNavMeshAgent
     [TaskDescriptionAttribute("Sets the maximum movement speed when following a path. Returns Success.")]
     public partial class SetSpeed : Action
     {
+        [TooltipAttribute("The GameObject that the task operates on. If null the task GameObject is used.")]
+        public SharedGameObject targetGameObject;
         [TooltipAttribute("The NavMeshAgent speed")]
         public SharedFloat speed;
         private NavMeshAgent navMeshAgent;
+        private GameObject prevGameObject;
 
         public override void OnStart()
         {

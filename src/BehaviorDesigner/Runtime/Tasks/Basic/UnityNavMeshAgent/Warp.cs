@@ -13,7 +13,12 @@ namespace BehaviorDesigner.Runtime.Tasks.Basic.UnityNavMeshAgent
     [TaskDescriptionAttribute("Warps agent to the provided position. Returns Success.")]
     public partial class Warp : Action
     {
+        [TooltipAttribute("The GameObject that the task operates on. If null the task GameObject is used.")]
+        public SharedGameObject targetGameObject;
+        [TooltipAttribute("The position to warp to")]
+        public SharedVector3 newPosition;
         private NavMeshAgent navMeshAgent;
+        private GameObject prevGameObject;
 
         public override void OnStart()
         {

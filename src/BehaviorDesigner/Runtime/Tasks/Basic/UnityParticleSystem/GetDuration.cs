@@ -12,10 +12,13 @@ namespace BehaviorDesigner.Runtime.Tasks.Basic.UnityParticleSystem
     [TaskDescriptionAttribute("Stores the duration of the Particle System.")]
     public partial class GetDuration : Action
     {
+        [TooltipAttribute("The GameObject that the task operates on. If null the task GameObject is used.")]
+        public SharedGameObject targetGameObject;
         [RequiredField]
         [TooltipAttribute("The duration of the ParticleSystem")]
         public SharedFloat storeResult;
         private UnityEngine.ParticleSystem particleSystem;
+        private GameObject prevGameObject;
 
         public override void OnStart()
         {

@@ -12,10 +12,13 @@ namespace BehaviorDesigner.Runtime.Tasks.Basic.UnityParticleSystem
     [TaskCategoryAttribute("Basic/ParticleSystem")]
     public partial class GetEnableEmission : Action
     {
+        [TooltipAttribute("The GameObject that the task operates on. If null the task GameObject is used.")]
+        public SharedGameObject targetGameObject;
         [RequiredField]
         [TooltipAttribute("Is the Particle System emitting particles?")]
         public SharedBool storeResult;
         private UnityEngine.ParticleSystem particleSystem;
+        private GameObject prevGameObject;
 
         public override void OnStart()
         {

@@ -12,10 +12,13 @@ namespace BehaviorDesigner.Runtime.Tasks.Basic.UnityParticleSystem
     [TaskCategoryAttribute("Basic/ParticleSystem")]
     public partial class GetLoop : Action
     {
+        [TooltipAttribute("The GameObject that the task operates on. If null the task GameObject is used.")]
+        public SharedGameObject targetGameObject;
         [TooltipAttribute("Should the ParticleSystem loop?")]
         [RequiredField]
         public SharedBool storeResult;
         private UnityEngine.ParticleSystem particleSystem;
+        private GameObject prevGameObject;
 
         public override void OnStart()
         {

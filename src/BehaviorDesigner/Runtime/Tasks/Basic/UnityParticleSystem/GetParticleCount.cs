@@ -12,10 +12,13 @@ namespace BehaviorDesigner.Runtime.Tasks.Basic.UnityParticleSystem
     [TaskDescriptionAttribute("Stores the particle count of the Particle System.")]
     public partial class GetParticleCount : Action
     {
+        [TooltipAttribute("The GameObject that the task operates on. If null the task GameObject is used.")]
+        public SharedGameObject targetGameObject;
         [TooltipAttribute("The particle count of the ParticleSystem")]
         [RequiredField]
         public SharedFloat storeResult;
         private UnityEngine.ParticleSystem particleSystem;
+        private GameObject prevGameObject;
 
         public override void OnStart()
         {

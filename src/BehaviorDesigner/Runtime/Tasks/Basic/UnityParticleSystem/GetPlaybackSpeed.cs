@@ -12,6 +12,8 @@ namespace BehaviorDesigner.Runtime.Tasks.Basic.UnityParticleSystem
     [TaskCategoryAttribute("Basic/ParticleSystem")]
     public partial class GetPlaybackSpeed : Action
     {
+        [TooltipAttribute("The GameObject that the task operates on. If null the task GameObject is used.")]
+        public SharedGameObject targetGameObject;
         [TooltipAttribute("The playback speed of the ParticleSystem")]
         [RequiredField]
         public SharedFloat storeResult;
@@ -19,6 +21,7 @@ namespace BehaviorDesigner.Runtime.Tasks.Basic.UnityParticleSystem
         /// Cached per target and reused across runs.
         /// </summary>
         private UnityEngine.ParticleSystem particleSystem;
+        private GameObject prevGameObject;
 
         public override void OnStart()
         {

@@ -12,10 +12,13 @@ namespace BehaviorDesigner.Runtime.Tasks.Basic.UnityParticleSystem
     [TaskDescriptionAttribute("Is the Particle System paused?")]
     public partial class IsPaused : Conditional
     {
+        [TooltipAttribute("The GameObject that the task operates on. If null the task GameObject is used.")]
+        public SharedGameObject targetGameObject;
         /// <summary>
         /// Cached per target.
         /// </summary>
         private UnityEngine.ParticleSystem particleSystem;
+        private GameObject prevGameObject;
 
         public override void OnStart()
         {

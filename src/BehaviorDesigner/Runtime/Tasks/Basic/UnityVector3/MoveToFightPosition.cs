@@ -17,6 +17,8 @@ namespace BehaviorDesigner.Runtime.Tasks.Basic.UnityVector3
     {
         public SharedBool GetPositionFromGlobalVariables;
         public SharedString GlobalVariableName;
+        public SharedTransform FightPosition;
+        private SharedTransformList allPositions;
 
         private int tankNumber;
         private bool initialised;

@@ -14,6 +14,8 @@ namespace Com.Google.Android.Gms.Common.Api {
 	  where R : Result {
 		public ResultCallbackProxy() : base("com/google/android/gms/common/api/ResultCallback") {}
 
+		public abstract void OnResult(R arg_Result_1);
+
 		public void onResult(R arg_Result_1) { OnResult(arg_Result_1); }
 		public void onResult(AndroidJavaObject arg_Result_1) {
 			IntPtr ptr = arg_Result_1.GetRawObject();

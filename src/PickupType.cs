@@ -1,0 +1,10 @@
+public enum PickupType
+{
+    Gold,
+    Cash,
+    Repair,
+    Torpedo,
+    Airstrike,
+    Flamethrower,
+    DamageIncrease
+}

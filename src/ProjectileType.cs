@@ -1,0 +1,7 @@
+public enum ProjectileType
+{
+    None,
+    FlakCannon,
+    HomingMissile,
+    Flamethrower
+}

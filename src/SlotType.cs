@@ -1,0 +1,12 @@
+public enum SlotType
+{
+    MainGunsA1,
+    MainGunsA2,
+    SideGunsB,
+    SideGunsC,
+    SideGunsD,
+    JPMainGunsA1,
+    JPSideGunsB2,
+    JPSideGunsC,
+    JPSideGunsD
+}

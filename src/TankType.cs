@@ -1,0 +1,6 @@
+public enum TankType
+{
+    German_PanzerIV,
+    German_Panther,
+    UK_Crocodile
+}

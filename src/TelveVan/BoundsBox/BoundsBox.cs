@@ -1,0 +1,21 @@
+/*
+ * A box around an object, in its local space, that aimers use to find the nearest point to shoot
+ * at.
+ */
+using UnityEngine;
+
+namespace TelveVan.BoundsBox
+{
+    public class BoundsBox : MonoBehaviour
+    {
+        public Bounds Bounds;
+
+        public Vector3 ClosestPoint(Vector3 point)
+        {
+            Vector3 local = transform.InverseTransformPoint(point);
+            Vector3 min = Bounds.center - Bounds.size * 0.5f, max = Bounds.center + Bounds.size * 0.5f;
+            local = new Vector3(Mathf.Clamp(local.x, min.x, max.x), Mathf.Clamp(local.y, min.y, max.y), Mathf.Clamp(local.z, min.z, max.z));
+            return transform.TransformPoint(local);
+        }
+    }
+}

@@ -1,0 +1,7 @@
+public enum UpgradeSlotType
+{
+    PrimairyGun,
+    SecondaryGun,
+    Armor,
+    Speed
+}

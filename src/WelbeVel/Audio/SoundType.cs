@@ -1,0 +1,9 @@
+namespace WelbeVel.Audio
+{
+    public enum SoundType
+    {
+        Music,
+        FX,
+        UI
+    }
+}

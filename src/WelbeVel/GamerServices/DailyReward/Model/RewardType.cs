@@ -1,0 +1,4 @@
+namespace WelbeVel.GamerServices.DailyReward.Model
+{
+    public enum RewardType { Money, Gold, Ship1 }
+}

@@ -1,0 +1,11 @@
+namespace WelbeVel.Hud
+{
+    public enum Alignment
+    {
+        None,
+        Top,
+        Bottem,
+        Left,
+        Right
+    }
+}

@@ -1,0 +1,9 @@
+namespace WelbeVel.Hud
+{
+    public enum HideType
+    {
+        None,
+        HideIcon,
+        HideUnitText
+    }
+}

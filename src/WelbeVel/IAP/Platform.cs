@@ -1,0 +1,4 @@
+namespace WelbeVel.IAP
+{
+    public enum Platform { Android, Iphone, windowsPhone }
+}

@@ -1,0 +1,7 @@
+namespace WelbeVel.IAP.Products
+{
+    public interface IProduct
+    {
+        string ID { get; set; }
+    }
+}

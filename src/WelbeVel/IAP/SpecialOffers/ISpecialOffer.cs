@@ -1,0 +1,7 @@
+namespace WelbeVel.IAP.SpecialOffers
+{
+    public interface ISpecialOffer
+    {
+        string Discount { get; }
+    }
+}

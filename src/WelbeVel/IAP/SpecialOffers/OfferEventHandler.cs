@@ -1,0 +1,4 @@
+namespace WelbeVel.IAP.SpecialOffers
+{
+    public delegate void OfferEventHandler(SpecialOfferBase specialOffer, bool isSpecialOffer);
+}

@@ -1,0 +1,4 @@
+namespace WelbeVel.IAP.SpecialOffers
+{
+    public enum ProductOrder { InOrder, Random }
+}

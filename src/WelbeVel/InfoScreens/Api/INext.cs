@@ -1,0 +1,7 @@
+namespace WelbeVel.InfoScreens.Api
+{
+    public interface INext
+    {
+        void Next();
+    }
+}

@@ -1,0 +1,8 @@
+namespace WelbeVel.InfoScreens.Api
+{
+    public interface IScreen
+    {
+        void Show();
+        void Hide();
+    }
+}

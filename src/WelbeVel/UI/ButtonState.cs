@@ -1,0 +1,10 @@
+namespace WelbeVel.UI
+{
+    public enum ButtonState
+    {
+        Selected,
+        HideButton,
+        DisableInteractable,
+        DisableObject
+    }
+}

@@ -1,0 +1,11 @@
+namespace WelbeVel.UI
+{
+    public enum MenuState
+    {
+        Open,
+        Close,
+        Disable,
+        Visable,
+        Hide
+    }
+}

@@ -1,0 +1,8 @@
+namespace WelbeVel.UI
+{
+    public enum MessageType
+    {
+        Default,
+        Okay
+    }
+}

@@ -1,0 +1,10 @@
+namespace WelbeVel.UI
+{
+    public enum State
+    {
+        None,
+        Active,
+        InActive,
+        Selected
+    }
+}

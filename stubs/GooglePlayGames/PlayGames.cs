@@ -1,0 +1,95 @@
+// Stand-in for Google Play Games plugin types the game names (client interface, leaderboard data, Java result wrappers); nothing signs in.
+using UnityEngine;
+using UnityEngine.SocialPlatforms;
+
+namespace GooglePlayGames
+{
+    public interface IClientImpl
+    {
+    }
+}
+
+namespace GooglePlayGames.BasicApi
+{
+    public class LeaderboardScoreData
+    {
+        public IScore PlayerScore { get; internal set; }
+    }
+}
+
+namespace GooglePlayGames.Android
+{
+    public class TokenResult : Com.Google.Android.Gms.Common.Api.Result
+    {
+        private readonly int statusCode;
+        private readonly string authCode, email, idToken;
+
+        public TokenResult(int statusCode, string authCode, string email, string idToken)
+        {
+            this.statusCode = statusCode;
+            this.authCode = authCode;
+            this.email = email;
+            this.idToken = idToken;
+        }
+
+        public int getStatusCode() { return statusCode; }
+        public string getAuthCode() { return authCode; }
+        public string getEmail() { return email; }
+        public string getIdToken() { return idToken; }
+    }
+}
+
+namespace Google.Developers
+{
+    public class JavaInterfaceProxy : AndroidJavaProxy
+    {
+        public JavaInterfaceProxy(string javaInterface) : base(javaInterface)
+        {
+        }
+    }
+}
+
+namespace Com.Google.Android.Gms.Common.Api
+{
+    public interface Result
+    {
+    }
+
+    public interface ResultCallback<R> where R : Result
+    {
+    }
+
+    public class Status
+    {
+        private readonly int statusCode;
+
+        public Status(int statusCode)
+        {
+            this.statusCode = statusCode;
+        }
+
+        public int getStatusCode() { return statusCode; }
+    }
+}
+
+namespace Com.Google.Android.Gms.Games.Stats
+{
+    public class PlayerStats
+    {
+    }
+
+    public class Stats_LoadPlayerStatsResultObject : Com.Google.Android.Gms.Common.Api.Result
+    {
+        private readonly Com.Google.Android.Gms.Common.Api.Status status;
+        private readonly PlayerStats playerStats;
+
+        public Stats_LoadPlayerStatsResultObject(Com.Google.Android.Gms.Common.Api.Status status, PlayerStats playerStats)
+        {
+            this.status = status;
+            this.playerStats = playerStats;
+        }
+
+        public Com.Google.Android.Gms.Common.Api.Status getStatus() { return status; }
+        public PlayerStats getPlayerStats() { return playerStats; }
+    }
+}

@@ -1,0 +1,33 @@
+// The engine stand-in's own host API (not Unity's), continued: input, screen size, sounds, animator state and particle collisions.
+namespace UnityEngine
+{
+    public static partial class EngineHost
+    {
+        // A key pressed now counts as gone down in the next frame the host steps.
+        public static void SetKey(KeyCode key, bool down)
+        {
+            if (!down) Input.keysDown.Remove(key);
+            else if (!Input.keysDown.ContainsKey(key)) Input.keysDown[key] = Time.frameCount + 1;
+        }
+
+        public static void SetAxis(string axisName, float value) { Input.axes[axisName] = value; }
+        public static void SetAcceleration(Vector3 acceleration) { Input.acceleration = acceleration; }
+        public static void SetScreen(int width, int height) { Screen.width = width; Screen.height = height; }
+
+        // A silent sound asset of the given length in seconds.
+        public static AudioClip CreateAudioClip(string name, float length) { return new AudioClip { name = name, clipLength = length }; }
+
+        // The state an Animator was last told to Play, and a parameter's value (a set trigger reads true; unset reads null).
+        public static string AnimatorState(Animator animator) { return animator.state; }
+        public static object AnimatorParameter(Animator animator, string name) { return animator.parameters.TryGetValue(name, out var v) ? v : null; }
+
+        // A particle of the system hits the other object at the point: both sides get OnParticleCollision, and the system's GetCollisionEvents reports it this frame.
+        public static void ParticleCollision(ParticleSystem system, GameObject other, Vector3 intersection)
+        {
+            if (system.collisionFrame != Time.frameCount) { system.collisions.Clear(); system.collisionFrame = Time.frameCount; }
+            system.collisions.Add(new ParticleCollisionEvent { other = other, intersection = intersection });
+            system.gameObject.SendMessage("OnParticleCollision", other, SendMessageOptions.DontRequireReceiver);
+            other.SendMessage("OnParticleCollision", system.gameObject, SendMessageOptions.DontRequireReceiver);
+        }
+    }
+}
