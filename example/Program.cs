@@ -26,7 +26,9 @@ public static class Program
             return SceneManager.GetActiveScene().name == "GUI";
         });
         Console.WriteLine(started ? $"Scene 1 \"{SceneManager.GetActiveScene().name}\" is active at {Time.time:0.00}s." : "The menu scene never became active.");
+        var menu = started ? WelbeVel.UI.MenuManager.Instance.currentMenu : null;
+        if (menu != null) Console.WriteLine($"MenuManager opened its StartupMenu: \"{menu.Id}\" ({menu.Name}).");
         EngineHost.Reset();
-        return started ? 0 : 1;
+        return menu != null ? 0 : 1;
     }
 }

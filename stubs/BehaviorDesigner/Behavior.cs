@@ -26,7 +26,7 @@ namespace BehaviorDesigner.Runtime
         readonly List<SharedVariable> variables = new List<SharedVariable>();
         readonly Dictionary<string, List<System.Action>> events = new Dictionary<string, List<System.Action>>();
         Task root;
-        bool started;
+        bool hasStarted;
         int executions;
 
         public TaskStatus ExecutionStatus { get; private set; }
@@ -39,7 +39,7 @@ namespace BehaviorDesigner.Runtime
             {
                 DisableBehavior();
                 externalBehavior = value;
-                if (started && isActiveAndEnabled) EnableBehavior();
+                if (hasStarted && isActiveAndEnabled) EnableBehavior();
             }
         }
 
@@ -59,8 +59,8 @@ namespace BehaviorDesigner.Runtime
         }
         public void SendEvent(string name) { if (events.TryGetValue(name, out var list)) foreach (var handler in list.ToArray()) handler(); }
 
-        void Start() { started = true; EnableBehavior(); }
-        void OnEnable() { if (started) EnableBehavior(); }
+        void Start() { hasStarted = true; EnableBehavior(); }
+        void OnEnable() { if (hasStarted) EnableBehavior(); }
         void OnDisable() { DisableBehavior(); }
 
         // Builds this tree's own copy of the ExternalBehavior's tasks, wakes them and hands the tree to the BehaviorManager.

@@ -55,7 +55,7 @@ namespace DG.Tweening
             {
                 int n = Math.Max(2, (int)(vibrato * duration));
                 var path = new N4[n + 1];
-                for (int i = 1; i < n; i++) path[i] = V(punch) * ((n - i) / (float)n) * (i % 2 == 1 ? 1f : -Mathf.Clamp01(elasticity));
+                for (int i = 1; i < n; i++) path[i] = V(punch) * ((n - i + 1) / (float)n) * (i % 2 == 1 ? 1f : -Mathf.Clamp01(elasticity));
                 return path;
             };
             return t;
@@ -72,7 +72,7 @@ namespace DG.Tweening
                 var dir = Quaternion.Euler(UnityEngine.Random.Range(0f, 360f), UnityEngine.Random.Range(0f, 360f), 0f) * Vector3.forward;
                 for (int i = 1; i < n; i++)
                 {
-                    path[i] = V(dir) * (strength * (n - i) / n);
+                    path[i] = V(dir) * (strength * (n - i + 1) / n);
                     dir = Quaternion.Euler(UnityEngine.Random.Range(-randomness, randomness), UnityEngine.Random.Range(-randomness, randomness), 0f) * -dir;
                 }
                 return path;

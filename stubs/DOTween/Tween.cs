@@ -168,7 +168,11 @@ namespace DG.Tweening
         {
             void Update()
             {
-                foreach (var t in tweens.ToArray()) t.Advance(t.unscaled ? Time.unscaledDeltaTime : Time.deltaTime);
+                foreach (var t in tweens.ToArray())
+                {
+                    try { t.Advance(t.unscaled ? Time.unscaledDeltaTime : Time.deltaTime); }
+                    catch (Exception e) { Debug.LogException(e); t.Kill(); }
+                }
             }
 
             void OnDestroy() { if (runner == this) tweens.Clear(); }

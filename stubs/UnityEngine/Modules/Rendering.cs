@@ -151,7 +151,10 @@ namespace UnityEngine
 
     public class MeshRenderer : Renderer { }
     public class SkinnedMeshRenderer : Renderer { }
-    public class Cloth : Component { }
+    public class Cloth : Component
+    {
+        public void ClearTransformMotion() { }
+    }
 
     public static class Gizmos
     {
