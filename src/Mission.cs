@@ -60,7 +60,7 @@ public class Mission : MonoBehaviour
 
 	private void Start()
 	{
-		MissionEvents.RegisterMissionData(new MissionData(Database.Instance.GetMission(LoadInScenes.Instance.CurrentMission)));
+		RegisterData();
 		_globalObjective = new GlobalMissionObjective(GlobalConditions);
 		_globalObjective.Begin();
 		MissionEvents.MissionBegin();
@@ -94,6 +94,16 @@ public class Mission : MonoBehaviour
 			return;
 		}
 		_finished = true;
+		Complete();
+	}
+
+	protected virtual void RegisterData()
+	{
+		MissionEvents.RegisterMissionData(new MissionData(Database.Instance.GetMission(LoadInScenes.Instance.CurrentMission)));
+	}
+
+	protected virtual void Complete()
+	{
 		MissionEvents.MissionComplete();
 	}
 

@@ -1,1 +1,0 @@
-static class ZzScene3Tmp { [System.Runtime.CompilerServices.ModuleInitializer] internal static void Init() { var w = new System.IO.StreamWriter("/tmp/scene3-console.log") { AutoFlush = true }; System.Console.SetOut(w); } }
