@@ -39,4 +39,15 @@ public class StartupTests : GameRun
         Assert.Equal(250, SecurePlayerPrefs.GetInt("Gold"));
         Assert.Equal("Captain", SecurePlayerPrefs.GetString("Name"));
     }
+
+    [Fact]
+    public void APlainPrefIsReadOnceThenKeptEncrypted()
+    {
+        Start();
+        PlayerPrefs.SetInt("Legacy", 7);
+        Assert.Equal(7, SecurePlayerPrefs.GetInt("Legacy", 3));
+
+        PlayerPrefs.DeleteKey("Legacy");
+        Assert.Equal(7, SecurePlayerPrefs.GetInt("Legacy", 3));
+    }
 }
