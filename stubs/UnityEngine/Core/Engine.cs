@@ -342,9 +342,23 @@ namespace UnityEngine
                 if (d.Value <= Time.time) { destroyQueue.Remove(d); if (!d.Key.destroyed) DestroyNow(d.Key); }
         }
 
+        // Sends an application message (OnApplicationFocus, OnApplicationPause, OnApplicationQuit) to every enabled behaviour on an active object.
+        internal static void SendApplicationMessage(string method, object[] args = null)
+        {
+            foreach (var go in gameObjects.ToArray())
+            {
+                if (go.destroyed || !go.activeInHierarchy) continue;
+                foreach (var c in go.components.ToArray())
+                    if (c is Behaviour b && b.enableCalled && !b.destroyed) Call(b, method, args);
+            }
+        }
+
         internal static void Reset()
         {
+            SendApplicationMessage("OnApplicationQuit");
             foreach (var go in gameObjects.ToArray()) if (go.transform.parent == null) DestroyNow(go);
+            // What the teardown itself created ends with the process, with no more messages.
+            foreach (var go in gameObjects) { go.destroyed = true; foreach (var c in go.components) c.destroyed = true; }
             gameObjects.Clear(); pendingStart.Clear(); coroutines.Clear(); invokes.Clear(); destroyQueue.Clear(); loadQueue.Clear(); scenes.Clear();
             active = null; fixedAccumulator = 0f;
             Time.Reset();

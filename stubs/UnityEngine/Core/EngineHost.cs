@@ -39,7 +39,11 @@ namespace UnityEngine
             return condition();
         }
 
-        // Ends the running game as a quit would: every object destroyed, scenes unloaded, time back to 0, PlayerPrefs read again from the file.
+        // The application loses or regains focus, or is paused or resumed, as the device does it.
+        public static void SetFocus(bool hasFocus) { Engine.SendApplicationMessage("OnApplicationFocus", new object[] { hasFocus }); }
+        public static void SetPause(bool paused) { Engine.SendApplicationMessage("OnApplicationPause", new object[] { paused }); }
+
+        // Ends the running game as a quit would: OnApplicationQuit, every object destroyed (and what the teardown creates), scenes unloaded, time back to 0, PlayerPrefs read again from the file.
         public static void Reset() { Engine.Reset(); }
     }
 }
