@@ -196,6 +196,17 @@ public partial class Account : WelbeVel.Singleton<Account>
         EventManager.OnRequestSpecialAmount -= new EventManager.GenericDelegate<System.Action<SpecialType, int>>(this.EventManager_OnRequestSpecialAmount);
     }
 
+    private void OnApplicationPause(bool pause)
+    {
+        if (pause)
+            Save();
+    }
+
+    private void OnApplicationQuit()
+    {
+        Save();
+    }
+
     public virtual bool PurchaseItem(int value, CurrencyType currencyType)
     {
         int val = currencyType == CurrencyType.HardCurrency ? Instance.HardCurrency : Instance.SoftCurrency;

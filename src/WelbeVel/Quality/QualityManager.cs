@@ -67,10 +67,8 @@ namespace WelbeVel.Quality {
             // yields nothing.
             Instance.qualityData = SerializeToString.XmlDeserializeFromString<QualityData>(PlayerPrefs.GetString("QualityData", string.Empty)) ?? new QualityData();
 
-            // Here the stored value goes straight to QualitySettings without the setter's
-            // level-to-samples mapping.
-            QualitySettings.antiAliasing = Instance.qualityData.AntiAliasing;
-            QualitySettings.masterTextureLimit = Instance.qualityData.TextureQuality;
+            AntiAliasing = Instance.qualityData.AntiAliasing;
+            TextureQuality = Instance.qualityData.TextureQuality;
         }
 
         /// <summary>

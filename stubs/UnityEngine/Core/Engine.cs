@@ -362,6 +362,7 @@ namespace UnityEngine
             gameObjects.Clear(); pendingStart.Clear(); coroutines.Clear(); invokes.Clear(); destroyQueue.Clear(); loadQueue.Clear(); scenes.Clear();
             active = null; fixedAccumulator = 0f;
             Time.Reset();
+            QualitySettings.Reset();
             PlayerPrefs.Save();
             PlayerPrefs.Reload();
         }

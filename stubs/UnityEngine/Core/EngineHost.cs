@@ -43,7 +43,7 @@ namespace UnityEngine
         public static void SetFocus(bool hasFocus) { Engine.SendApplicationMessage("OnApplicationFocus", new object[] { hasFocus }); }
         public static void SetPause(bool paused) { Engine.SendApplicationMessage("OnApplicationPause", new object[] { paused }); }
 
-        // Ends the running game as a quit would: OnApplicationQuit, every object destroyed (and what the teardown creates), scenes unloaded, time back to 0, PlayerPrefs read again from the file.
+        // Ends the running game as a quit would: OnApplicationQuit, every object destroyed (and what the teardown creates), scenes unloaded, time back to 0, quality settings back to their defaults, PlayerPrefs read again from the file.
         public static void Reset() { Engine.Reset(); }
     }
 }

@@ -1,4 +1,4 @@
-// Stand-in for Unity's rendering types (Texture, Texture2D, Sprite, Shader, Material, Mesh, MeshFilter, renderers, Cloth, Gizmos, QualitySettings, SystemInfo): plain state the code sets and reads.
+// Stand-in for Unity's rendering types (Texture, Texture2D, Sprite, Shader, Material, Mesh, MeshFilter, renderers, Cloth, Gizmos, QualitySettings, SystemInfo): plain state the code sets and reads; QualitySettings go back to their defaults on a quit.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -165,6 +165,7 @@ namespace UnityEngine
     {
         public static int antiAliasing { get; set; }
         public static int masterTextureLimit { get; set; }
+        internal static void Reset() { antiAliasing = 0; masterTextureLimit = 0; }
     }
 
     public static class SystemInfo
