@@ -76,7 +76,7 @@ public partial class GaragePlayer : CharacterShip {
 
     protected Material[] TracksSelectedMaterial {
         get {
-            if (_tracksMaterial == null) {
+            if (_tracksMaterial == null && _defaultTrackMaterial != null) {
                 _tracksMaterial = new Material[_defaultTrackMaterial.Length];
                 for (int i = 0; i < _tracksMaterial.Length; i++) {
                     _tracksMaterial[i] = new Material(selectedShader);
@@ -169,7 +169,7 @@ public partial class GaragePlayer : CharacterShip {
     public void CreateNewSet(UpgradeSlotType slot, int level, bool selected) {
         switch (slot) {
             case UpgradeSlotType.PrimairyGun:
-                SetGunShader(selected ? ShipSeletedMaterial : _defaultGunMaterial);
+                SetGunShader(selected ? new[] { SeletedGunMaterial } : _defaultGunMaterial);
                 break;
             case UpgradeSlotType.SecondaryGun:
                 Fireable[] fireables = GetComponents<Fireable>();

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.UI;
@@ -28,7 +29,8 @@ namespace WelbeVel.Garage
 
         protected override void Start()
         {
-            _currentItemIndex = Account.Instance.CurrentShipIndex;
+            // The account keeps an index into Database.Tanks; the garage lists the shop ships only.
+            _currentItemIndex = Singleton<Database>.Instance.Tanks.Take(Account.Instance.CurrentShipIndex).Count(x => x.ShopItem);
             base.Start();
             if (LoadInScenes.Instance != null && LoadInScenes.Instance.ShowMissionScreen)
             {
@@ -93,7 +95,7 @@ namespace WelbeVel.Garage
             item.ResetAllMaterials();
             if (ShopCamera != null)
                 ShopCamera.SetCameraSettings(item.PlayerShipData.ShopCameraSettings);
-            Account.Instance.CurrentShipIndex = index;
+            Account.Instance.CurrentShipIndex = Singleton<Database>.Instance.Tanks.FindIndex(x => x.ID == item.ShipID);
             Debug.Log("攥着");
         }
 

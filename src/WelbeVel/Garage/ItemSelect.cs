@@ -128,11 +128,9 @@ namespace WelbeVel.Garage
                     return;
                 }
                 CurrentItemIndex++;
-                ShowItem(CurrentItemIndex);
                 return;
             }
             CurrentItemIndex = (int)Mathf.Repeat(CurrentItemIndex + 1, Items.Count);
-            ShowItem(CurrentItemIndex);
         }
 
         public void ShowPreviousItem()
@@ -144,11 +142,9 @@ namespace WelbeVel.Garage
                     return;
                 }
                 CurrentItemIndex--;
-                ShowItem(CurrentItemIndex);
                 return;
             }
             CurrentItemIndex = (int)Mathf.Repeat(CurrentItemIndex - 1, Items.Count);
-            ShowItem(CurrentItemIndex);
         }
 
         public static ItemSelect<T> GetInstance(string id)

@@ -47,13 +47,19 @@ namespace UnityEngine
                 if (t == typeof(string)) value = "";
                 else if (t.IsArray) value = Array.CreateInstance(t.GetElementType(), 0);
                 else if (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>)) value = Activator.CreateInstance(t);
-                else if (IsSerializableClass(t) && t.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) != null)
+                else if (IsSerializableClass(t))
                 {
-                    value = Activator.CreateInstance(t, true);
+                    value = Create(t);
                     FillDefaults(value, depth + 1);
                 }
                 if (value != null) f.SetValue(target, value);
             }
+        }
+
+        // As Unity's serializer: the parameterless constructor when there is one, else an object with no constructor run.
+        static object Create(Type t)
+        {
+            return t.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) != null ? Activator.CreateInstance(t, true) : System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(t);
         }
 
         // Copies serialized values from one object to another as Instantiate does, pointing references inside the copy at the copies.
@@ -80,7 +86,7 @@ namespace UnityEngine
             }
             var t = v.GetType();
             if (t.IsValueType || !IsSerializableClass(t)) return v;
-            var clone = Activator.CreateInstance(t, true);
+            var clone = Create(t);
             CopyFields(v, clone, map);
             if (v is Events.UnityEventBase e) ((Events.UnityEventBase)clone).CopyListeners(e);
             return clone;

@@ -7,6 +7,7 @@ namespace WelbeVel.IAP.Products
 
         protected override void ProductPurchase()
         {
+            Singleton<Account>.Instance.CanShowAd = false;
         }
     }
 }

@@ -24,8 +24,9 @@ namespace WelbeVel.IAP.SpecialOffers.UI
         protected override void OnDisable()
         {
             base.OnDisable();
-            if (specialOfferBase != null)
-                specialOfferBase.OnNewOffer -= SetButtonInformation;
+            foreach (var offer in Singleton<IAPManager>.Instance.GetSpecialOffers())
+                if (offer != null)
+                    offer.OnNewOffer -= SetButtonInformation;
         }
 
         protected virtual void SetSpecialOffer()
@@ -38,7 +39,13 @@ namespace WelbeVel.IAP.SpecialOffers.UI
                 SetButtonInformation(specialOfferBase, specialOfferBase.IsSpecialOffer);
             }
             else
+            {
+                // An offer that starts later shows when it is raised.
+                foreach (var offer in Singleton<IAPManager>.Instance.GetSpecialOffers())
+                    if (offer != null)
+                        offer.OnNewOffer += SetButtonInformation;
                 SpecialOfferGameObject.SetActive(false);
+            }
         }
 
         protected virtual void SetButtonInformation(SpecialOfferBase specialOffer, bool isSpecialOffer)
