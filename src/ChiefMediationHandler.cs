@@ -20,6 +20,8 @@ public partial class ChiefMediationHandler : MonoBehaviour
 
 	private float deltaTime;
 
+	private RewardBasedVideoAd rewardBasedVideo;
+
 	private static string outputMessage;
 
 	private void Awake ()
@@ -31,6 +33,7 @@ public partial class ChiefMediationHandler : MonoBehaviour
 
 	public void Start ()
 	{
+		RequestRewardBasedVideo ();
 	}
 
 	public void Update ()
@@ -82,6 +85,19 @@ public partial class ChiefMediationHandler : MonoBehaviour
 
 	public void RequestRewardBasedVideo ()
 	{
+		// RewardBasedVideoAd is a singleton, so its handlers are joined only once.
+		if (rewardBasedVideo == null)
+		{
+			rewardBasedVideo = RewardBasedVideoAd.Instance;
+			rewardBasedVideo.OnAdLoaded += HandleRewardBasedVideoLoaded;
+			rewardBasedVideo.OnAdFailedToLoad += HandleRewardBasedVideoFailedToLoad;
+			rewardBasedVideo.OnAdOpening += HandleRewardBasedVideoOpened;
+			rewardBasedVideo.OnAdStarted += HandleRewardBasedVideoStarted;
+			rewardBasedVideo.OnAdRewarded += HandleRewardBasedVideoRewarded;
+			rewardBasedVideo.OnAdClosed += HandleRewardBasedVideoClosed;
+			rewardBasedVideo.OnAdLeavingApplication += HandleRewardBasedVideoLeftApplication;
+		}
+		rewardBasedVideo.LoadAd (CreateAdRequest (), string.Empty);
 	}
 
 	public void ShowInterstitial ()
@@ -93,6 +109,10 @@ public partial class ChiefMediationHandler : MonoBehaviour
 
     public void ShowRewardBasedVideo ()
 	{
+		if (rewardBasedVideo != null && rewardBasedVideo.IsLoaded ())
+			rewardBasedVideo.Show ();
+		else
+			print ("Reward based video ad is not ready yet");
 	}
 
 

@@ -351,7 +351,7 @@ namespace WelbeVel.DailyReward
                 return;
 
             var allCollected = true;
-            for (var i = 0; i < DailyRewardsData.RandomRewards.Count; i++)
+            for (var i = 0; i < _saveData.GenerateRewards.Length; i++)
             {
                 if (_saveData.GenerateRewards[i].State == RewardState.UnLocked)
                     allCollected = false;

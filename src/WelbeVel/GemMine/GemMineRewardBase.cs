@@ -1,3 +1,4 @@
+using DG.Tweening;
 using UnityEngine;
 
 namespace WelbeVel.GemMine
@@ -31,17 +32,25 @@ namespace WelbeVel.GemMine
 
         public virtual bool CanGenerateRewards()
         {
-            return false;
+            return true;
         }
 
         public virtual GeneratedRewardSaveData GenerateRewards()
         {
-            return new GeneratedRewardSaveData { id = id };
+            var result = new GeneratedRewardSaveData { id = id };
+            result.ItemAmount = UnityEngine.Random.Range(AmountMinMax.Min, AmountMinMax.Max);
+            result.GoldAmount = UnityEngine.Random.Range(GoldMinMax.Min, GoldMinMax.Max);
+            result.RewardPriority = result.ItemAmount * 100 + result.GoldAmount;
+            return result;
         }
 
+        /// <summary>
+        /// Pays the reward's gold and calls back once its coins have flown in.
+        /// </summary>
         public virtual void ClaimReward(GeneratedRewardSaveData data, Vector3 UIWorldPos, System.Action callBack)
         {
-            callBack();
+            ClaimGoldReward(data, UIWorldPos);
+            DOVirtual.DelayedCall(2.5f, callBack.Invoke);
         }
 
         protected virtual void ClaimGoldReward(GeneratedRewardSaveData data, Vector3 UIWorldPos)

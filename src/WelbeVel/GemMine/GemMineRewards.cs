@@ -179,5 +179,17 @@ namespace WelbeVel.GemMine
         protected void OnVideoAdButtonClick()
         {
         }
+
+        /// <summary>
+        /// A free card: unlocks the first locked reward without its gems.
+        /// </summary>
+        public void UnlockNextReward()
+        {
+            GeneratedRewardSaveData locked = System.Array.Find(_saveData.GenerateRewards, a => a.State == RewardState.Locked);
+            if (locked != null)
+                locked.State = RewardState.UnLocked;
+
+            MenuUpdate();
+        }
     }
 }

@@ -23,6 +23,7 @@ namespace UnityEngine
         internal static readonly List<Registered> registered = new List<Registered>();
         internal static readonly List<SceneData> scenes = new List<SceneData>();
         internal static readonly List<AsyncOperation> loadQueue = new List<AsyncOperation>();
+        internal static readonly List<ScriptableObject> loadedAssets = new List<ScriptableObject>();
         internal static readonly SceneData dontDestroy = new SceneData { name = "DontDestroyOnLoad" };
         internal static SceneData building, active;
         internal static event Action FixedStep;
@@ -299,6 +300,7 @@ namespace UnityEngine
             try { reg?.build?.Invoke(); }
             catch (Exception e) { Debug.LogException(e); }
             finally { building = null; }
+            foreach (var so in loadedAssets.ToArray()) { loadedAssets.Remove(so); Call(so, "Awake"); Call(so, "OnEnable"); }
             foreach (var go in gameObjects.ToArray())
                 if (go.sceneData == data && go.transform.parent == null && go.activeSelf && !go.destroyed) Activate(go);
             SceneManagement.SceneManager.RaiseLoaded(data, mode);

@@ -68,6 +68,9 @@ namespace WelbeVel.MiniGames.Treasury
             int level = customLevel;
             int difLevels = 0;
 
+            if (treasureChest != null)
+                result.Value = treasureChest.Value;
+
             return result;
         }
 
@@ -248,7 +251,19 @@ namespace WelbeVel.MiniGames.Treasury
 
         public virtual List<TreasureItem> OpenTreasure(TreasureInfoSaveData treasureInfo)
         {
-            return null;
+            var chest = GetTreasureChest(treasureInfo);
+            var rewards = new List<TreasureItem>();
+            foreach (var item in TreasuryItems)
+            {
+                var reward = (TreasureItem)item.Clone();
+                reward.SetDataBasedOnChest(chest);
+                rewards.Add(reward);
+            }
+
+            TreasureSaveData.Remove(treasureInfo);
+            Save();
+
+            return AssignValuesToRewardTypes(rewards, treasureInfo.Value);
         }
 
         /// <summary>
@@ -266,7 +281,7 @@ namespace WelbeVel.MiniGames.Treasury
                     slotIndex++;
 
 
-            return slotIndex < MaxSlots;
+            return slotIndex >= MaxSlots;
         }
 
         #region Test Features 

@@ -105,8 +105,8 @@ namespace WelbeVel.GamerServices.DailyReward.Controller
 
         public void Reset()
         {
-            // Model.Reset also zeroes MaxDays and both reset flags. Save then writes day 0 and the
-            // current SecureTime.
+            // Model.Reset also clears the claimed flags and both reset flags. Save then writes day 0
+            // and the current SecureTime.
             Model.Reset();
             Save();
         }
@@ -154,19 +154,19 @@ namespace WelbeVel.GamerServices.DailyReward.Controller
 
         private void SetRewarded()
         {
-            // With MaxDays 7, day 5 becomes 6 and is saved. Day 6 becomes 7 and skips this save;
-            // under ResetAfterMaxDays it is then reset and saved as 0. OnRewarded gets the new day
-            // before any reset.
-            Model.CurrentDay += 1;
-            onRewarded(Model.CurrentDay);
-            if (Model.CurrentDay < Model.MaxDays)
-            {
-                Save();
-            }
-
+            // With MaxDays 7, day 6 becomes 7, the last day, and is saved. Under ResetAfterMaxDays
+            // the next reward starts a new streak: day 7 is reset to 0 and becomes 1. Without it,
+            // days past the last are not saved.
             if (Model.ResetAfterMaxDays && Model.CurrentDay >= Model.MaxDays)
             {
                 Reset();
+            }
+
+            Model.CurrentDay += 1;
+            onRewarded(Model.CurrentDay);
+            if (Model.CurrentDay <= Model.MaxDays)
+            {
+                Save();
             }
         }
 

@@ -85,13 +85,14 @@ namespace WelbeVel.GamerServices.DailyReward.Model
 
         public void Reset()
         {
-            // Also zeroes MaxDays and both reset flags, which stay so until they are set again, as
-            // the controller's Init does.
+            // Also clears the claimed flags and both reset flags, which stay so until they are set
+            // again, as the controller's Init does. MaxDays is kept.
             currentDay = 0;
             lastRewardedTime = DateTime.MinValue;
-            maxDays = 0;
             resetAfterAbsence = false;
             resetAfterMaxDays = false;
+            claimedRewards = new bool[maxDays];
+            SecurePlayerPrefs.SetString("claimedRewards", claimedRewards.XmlSerializeToString());
         }
 
         public virtual void ClaimReward(int index)
