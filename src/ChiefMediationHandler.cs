@@ -2,7 +2,8 @@
  * A MonoBehaviour that publishes itself as the static Instance used by LoadingScreen and
  * ShowAdWhenLoaded. It exposes entry points for banners, interstitials and rewarded videos,
  * alongside Google Mobile Ads event handlers. Each handler logs its event through print. The
- * interstitial close handler also requests the next interstitial.
+ * interstitial close handler also requests the next interstitial and raises the close of the
+ * loading screen's ad (IShowAd).
  */
 using System;
 using GoogleMobileAds.Api;//admob
@@ -18,6 +19,10 @@ public partial class ChiefMediationHandler : MonoBehaviour
 
 	public InterstitialAd interstitial = new InterstitialAd (string.Empty);
 
+	private BannerView bannerView;
+
+	private bool bannerLoaded;
+
 	private float deltaTime;
 
 	private static string outputMessage;
@@ -31,6 +36,8 @@ public partial class ChiefMediationHandler : MonoBehaviour
 
 	public void Start ()
 	{
+		RequestBanner ();
+		RequestInterstitial ();
 	}
 
 	public void Update ()
@@ -42,37 +49,59 @@ public partial class ChiefMediationHandler : MonoBehaviour
 
 	private AdRequest CreateAdRequest ()
 	{
-        return null;
+        return new AdRequest.Builder ().Build ();
     }
 
 
     public void RequestBanner (Action OnBannerLoaded=null)
     {
+        DestroyBanner ();
+        bannerView = new BannerView (string.Empty, AdSize.SmartBanner, AdPosition.Bottom);
+        bannerView.OnAdLoaded += HandleAdLoaded;
+        bannerView.OnAdLoaded += (sender, args) => {
+            bannerLoaded = true;
+            if (OnBannerLoaded != null) OnBannerLoaded ();
+        };
+        bannerView.OnAdFailedToLoad += HandleAdFailedToLoad;
+        bannerView.OnAdOpening += HandleAdOpened;
+        bannerView.OnAdClosed += HandleAdClosed;
+        bannerView.OnAdLeavingApplication += HandleAdLeftApplication;
+        bannerView.LoadAd (CreateAdRequest ());
     }
 
     public bool LoadedBanner ()
     {
-        return false;
+        return bannerLoaded;
     }
 
     public void DestroyBanner ()
     {
-       
+        if (bannerView != null) bannerView.Destroy ();
+        bannerView = null;
+        bannerLoaded = false;
     }
 
     public void HideBanner ()
     {
-	
+		if (bannerView != null) bannerView.Hide ();
 	}
 
 	public void ShowBanner ()
 	{
-       
+        if (bannerView != null) bannerView.Show ();
     }
 
 
     public void RequestInterstitial ()
     {       
+		if (interstitial != null) interstitial.Destroy ();
+		interstitial = new InterstitialAd (string.Empty);
+		interstitial.OnAdLoaded += HandleInterstitialLoaded;
+		interstitial.OnAdFailedToLoad += HandleInterstitialFailedToLoad;
+		interstitial.OnAdOpening += HandleInterstitialOpened;
+		interstitial.OnAdClosed += HandleInterstitialClosed;
+		interstitial.OnAdLeavingApplication += HandleInterstitialLeftApplication;
+		interstitial.LoadAd (CreateAdRequest ());
 	}
 
 	private void RequestNativeExpressAdView ()
@@ -86,7 +115,8 @@ public partial class ChiefMediationHandler : MonoBehaviour
 
 	public void ShowInterstitial ()
 	{
-		
+		if (interstitial.IsLoaded ())
+			interstitial.Show ();
 	}
 
    
@@ -152,6 +182,9 @@ public partial class ChiefMediationHandler : MonoBehaviour
         print ("HandleInterstitialClosed event received");
         // Requesting again right after a close starts loading the next interstitial.
         RequestInterstitial ();
+        // The loading screen waits on its ad for the close.
+        IShowAd ad = LoadingScreen.Instance.GetComponent<IShowAd> ();
+        if (ad != null) ad.InvokeClose ();
     }
 
     public void HandleInterstitialLeftApplication (object sender, EventArgs args)

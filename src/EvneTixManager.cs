@@ -8,6 +8,9 @@ using EvneTix.ChannelAds.Common;
 using EvneTix.ChannelSDK.Common;
 using HedgehogTeam.EasyTouch;
 using EvneTix.ChannelLogin.Common;
+using WelbeVel;
+using WelbeVel.IAP;
+using WelbeVel.IAP.Products;
 public partial class EvneTixManager : MonoBehaviour
     {
     public static EvneTixManager instance;
@@ -83,6 +86,7 @@ public partial class EvneTixManager : MonoBehaviour
     /// </summary>
     public void Pay(string productID)
     {
+        channelClient.InitiatePurchase(productID);
     }
     /// <summary>
     /// 支付成功回调
@@ -131,7 +135,7 @@ public partial class EvneTixManager : MonoBehaviour
     /// </summary>
     public bool IsLoadReviveRewardVideo()
     {
-        if (rewardVideo.IsLoaded())
+        if (!rewardVideo.IsLoaded())
             rewardVideo.LoadChannelAds();
 
         return rewardVideo.IsLoaded();
@@ -468,6 +472,12 @@ public partial class EvneTixManager : MonoBehaviour
     /// <param name="productID"></param>
     private void ProcessResult(string productID)
     {
+        IAPProduct product = Singleton<IAPManager>.Instance.GetProduct(productID);
+        if (product != null)
+        {
+            product.OnProductPurchase();
+            Singleton<IAPManager>.Instance.OnPurchase.Invoke(product);
+        }
     }
     #endregion
     /// <summary>

@@ -114,6 +114,9 @@ public partial class LeaderboardHighscore : MonoBehaviour
         {
             return;
         }
+
+        PlayGamesPlatform.Instance.LoadScores(leaderboard, LeaderboardStart.PlayerCentered, 1, LeaderboardCollection.Public, LeaderboardTimeSpan.AllTime, OnWorldScoreLoaded);
+        PlayGamesPlatform.Instance.LoadScores(leaderboard, LeaderboardStart.PlayerCentered, 1, LeaderboardCollection.Social, LeaderboardTimeSpan.AllTime, OnSocialScoreLoaded);
     }
 
     private void OnWorldScoreLoaded(LeaderboardScoreData data)

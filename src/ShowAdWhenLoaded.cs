@@ -21,6 +21,7 @@ public partial class ShowAdWhenLoaded : MonoBehaviour, IShowAd
 	private void Start(){
 		if(this.firstRun){
 			this.firstRun = false;
+			this.Preload();
 		}
 	}
 
@@ -75,6 +76,7 @@ public partial class ShowAdWhenLoaded : MonoBehaviour, IShowAd
 	#region Callbacks
 	public void Preload ()
     {
+		ChiefMediationHandler.Instance.RequestInterstitial();
 	}
 
 	private void OnReceive ()
@@ -94,5 +96,6 @@ public partial class ShowAdWhenLoaded : MonoBehaviour, IShowAd
 	}
 
 	public void InvokeClose(){
+		this.OnClose();
 	}
 }

@@ -2,7 +2,8 @@
  * Fetches a banner from the house ad server and shows it as a full-screen overlay that pauses
  * play. loadbanner reads an XML banner description, loads its image into instImage, activates
  * instcanvas, stops time and stores the next allowed show time, then reports an impression.
- * clicked reports a click using the stored banner fields and then resumes play.
+ * clicked reports a click using the stored banner fields and then resumes play; closenow also
+ * hides the canvas. Start loads a banner once the stored next show time has passed.
  */
 using System;
 using System.Collections;
@@ -49,6 +50,10 @@ public partial class vg_interstitialingame : MonoBehaviour
 
     private void Start()
     {
+        // A banner is asked for once the last one's show timeout has passed.
+        int cur_time = (int)(System.DateTime.UtcNow - new System.DateTime(1970, 1, 1, 0, 0, 0, System.DateTimeKind.Utc)).TotalSeconds;
+        if (cur_time >= PlayerPrefs.GetInt("vginstshowtimeoutpromo", 0))
+            base.StartCoroutine(loadbanner());
     }
 
     public void clicked()
@@ -70,6 +75,7 @@ public partial class vg_interstitialingame : MonoBehaviour
     {
 
         yield return 1;
+        instcanvas.SetActive(false);
     }
 
     private IEnumerator makeclick()

@@ -1,4 +1,5 @@
-// Stand-in for Google Play Games plugin types the game names (client interface, leaderboard data, Java result wrappers); nothing signs in.
+// Stand-in for Google Play Games plugin types the game names (client interface, the platform's score loads, leaderboard data, Java result wrappers); nothing signs in, so a score load answers with no score (not authorized).
+using System;
 using UnityEngine;
 using UnityEngine.SocialPlatforms;
 
@@ -7,10 +8,27 @@ namespace GooglePlayGames
     public interface IClientImpl
     {
     }
+
+    public class PlayGamesPlatform
+    {
+        public static PlayGamesPlatform Instance { get; } = new PlayGamesPlatform();
+
+        public void LoadScores(string leaderboardId, BasicApi.LeaderboardStart start, int rowCount, BasicApi.LeaderboardCollection collection, BasicApi.LeaderboardTimeSpan timeSpan, Action<BasicApi.LeaderboardScoreData> callback)
+        {
+            Debug.Log("LoadScores can only be called after authentication.");
+            callback(new BasicApi.LeaderboardScoreData());
+        }
+    }
 }
 
 namespace GooglePlayGames.BasicApi
 {
+    public enum LeaderboardStart { TopScores = 1, PlayerCentered = 2 }
+
+    public enum LeaderboardCollection { Public = 1, Social = 2 }
+
+    public enum LeaderboardTimeSpan { Daily = 1, Weekly = 2, AllTime = 3 }
+
     public class LeaderboardScoreData
     {
         public IScore PlayerScore { get; internal set; }

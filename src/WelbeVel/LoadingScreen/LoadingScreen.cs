@@ -135,6 +135,7 @@ namespace WelbeVel.LoadingScreen
 			// not below 250, so the overlay closes after 0.1 s instead of 2 s.
 			if(this.lastAd + 180f < Time.realtimeSinceStartup){
 				Debug.Log ("[interstitial] number 3!");
+				if(this.ad != null) this.ad.Show();
 				SetAdCooldown();
 				UnscaledInvoke("SafetyClose", 2f);
 			}else{

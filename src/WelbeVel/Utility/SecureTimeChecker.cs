@@ -7,17 +7,19 @@ namespace WelbeVel.Utility {
 
 	public static class SecureTimeChecker
 	{
-		static string[] servers = {"time.nist.gov", "time-b.nist.gov", "time-a.nist.gov", "nist1-ny.ustiming.org", "nist1-chi.ustiming.org", "ntp-nist.ldsbc.edu", "nist1-la.ustiming.org"};
+		// The daytime servers asked in turn, and their port.
+		public static string[] servers = {"time.nist.gov", "time-b.nist.gov", "time-a.nist.gov", "nist1-ny.ustiming.org", "nist1-chi.ustiming.org", "ntp-nist.ldsbc.edu", "nist1-la.ustiming.org"};
+		public static int port = 13;
 		
 		public static DateTime GetNISTDate() 
 		{
 			DateTime dateTime = DateTime.MinValue;
 			string str = string.Empty;
-			for (int i = 0; i < 7; i++) 
+			for (int i = 0; i < servers.Length; i++) 
 			{
 				try
 				{
-				TcpClient tcpc = new TcpClient(servers[i], 13);
+				TcpClient tcpc = new TcpClient(servers[i], port);
 				StreamReader sr = new StreamReader(tcpc.GetStream());
 				str = sr.ReadToEnd();
 				Debug.Log(str);

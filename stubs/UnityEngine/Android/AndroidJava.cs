@@ -1,4 +1,4 @@
-// Stand-in for Unity's Android Java bridge (AndroidJavaObject, AndroidJavaClass, AndroidJavaProxy): there is no Java VM, so fields and calls give default values or null; only the channel SDK's payment answers, through its listener, as failed.
+// Stand-in for Unity's Android Java bridge (AndroidJavaObject, AndroidJavaClass, AndroidJavaProxy): there is no Java VM, so fields and calls give default values or null; the channel SDK logs each call and answers through its listener: a payment as failed, an ad as loaded, then shown (rewarded) and closed.
 using System;
 using System.Linq;
 using System.Reflection;
@@ -9,6 +9,7 @@ namespace UnityEngine
     {
         private readonly string className;
         private readonly object[] args;
+        private bool adLoaded;
 
         public AndroidJavaObject(string className, params object[] args)
         {
@@ -24,6 +25,8 @@ namespace UnityEngine
         public T Call<T>(string methodName, params object[] args)
         {
             Answer(methodName);
+            if (methodName == "IsLoaded" && typeof(T) == typeof(bool))
+                return (T)(object)adLoaded;
             return default(T);
         }
 
@@ -32,13 +35,35 @@ namespace UnityEngine
             return IntPtr.Zero;
         }
 
-        // The channel SDK (com.ykg.channelSDK) answers a payment on the listener it was built with: unpaid.
+        // The channel SDK (com.ykg.channelSDK, com.ykg.channelAds) answers on the listener it was built with: a payment unpaid; an ad loads, and shows to its end and closes.
         private void Answer(string methodName)
         {
-            if (className != "com.ykg.channelSDK.Android.ChannelControl" || !methodName.StartsWith("InitiatePurchase"))
+            if (className.StartsWith("com.ykg."))
+                Debug.Log("Java " + className + "." + methodName);
+            if (className == "com.ykg.channelSDK.Android.ChannelControl" && methodName.StartsWith("InitiatePurchase"))
+                Tell("onPurchaseFailed", "payment unavailable: not paid");
+            if (className != "com.ykg.channelAds.ChannelAdsClient")
                 return;
+            if (methodName == "CreateChannelAds" || methodName == "LoadChannelAds")
+            {
+                adLoaded = true;
+                Tell("onAdLoaded");
+            }
+            else if (methodName == "ShowChannelAds" && !adLoaded)
+                Tell("onAdFailedToLoad", "no ad loaded");
+            else if (methodName == "ShowChannelAds")
+            {
+                adLoaded = false;
+                Tell("onAdOpening");
+                Tell("onAdRewarded", "reward");
+                Tell("onAdClosed");
+            }
+        }
+
+        private void Tell(string callback, params object[] values)
+        {
             foreach (AndroidJavaProxy listener in args.OfType<AndroidJavaProxy>())
-                listener.Invoke("onPurchaseFailed", new object[] { "payment unavailable: not paid" });
+                listener.Invoke(callback, values);
         }
     }
 

@@ -337,6 +337,8 @@ namespace UnityEngine
             RunInvokes();
             ResumeCoroutines(null);
             CallAll("LateUpdate");
+            CallAll("OnGUI");
+            GUI.tap = null;
             ResumeCoroutines(typeof(WaitForEndOfFrame));
             foreach (var d in destroyQueue.ToArray())
                 if (d.Value <= Time.time) { destroyQueue.Remove(d); if (!d.Key.destroyed) DestroyNow(d.Key); }
