@@ -1,5 +1,6 @@
 // The menu scene's reward area: the daily rewards window, the login streak, the wheels, the gem mine with its treasure
-// chests and video button, the coins that fly to the HUD, and the rewarded-video handler.
+// chests and video button, the coins that fly to the HUD, and the rewarded-video handler. The ship rewards unlock the
+// garage's Panzer IV (daily rewards, login streak) and Panther (gem mine); the paid wheel can win an in-app product.
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
@@ -60,6 +61,7 @@ public static partial class Scenes
         var data = ScriptableObject.CreateInstance<DailyRewardsData>();
         data.Days.Add(DailyReward<MoneyReward>("Cash", 100, 100));
         data.Days.Add(DailyReward<GoldReward>("Gold", 5, 5));
+        data.Days.Add(DailyReward<IAPReward>("Ship", 1, 1));
         data.RandomRewards.Add(DailyReward<MoneyReward>("RandomCash", 50, 150));
 
         var panel = Ui("DailyRewardsWindow", canvas);
@@ -110,7 +112,7 @@ public static partial class Scenes
         {
             new RewardModel { Name = "Cash", Amount = 200, RewardType = RewardType.Money },
             new RewardModel { Name = "Gold", Amount = 4, RewardType = RewardType.Gold },
-            new RewardModel { Name = "Cash", Amount = 300, RewardType = RewardType.Money },
+            new RewardModel { Name = "Panzer IV", Amount = 1, ShipName = PanzerIV, RewardType = RewardType.Ship1 },
         };
         mediator.ResetAfterAbscence = true;
         mediator.ResetAfterMaxDays = true;
@@ -161,6 +163,11 @@ public static partial class Scenes
         type.FreeWheelScript = Wheel<DailySpin>("FreeSpin", panel, type.FreeWheel.transform, type.SpinBtn, counter);
         type.IAPWheelScript = Wheel<PaidSpin>("PaidSpin", panel, type.IAPWheel.transform, type.SpinBtn, counter);
         type.IAPWheelScript.enabled = false;
+        // The paid wheel's third slice wins the gold chest product.
+        var product = Ui("GoldChestSlice", type.IAPWheelScript.Wheel.transform).gameObject.AddComponent<IAPObjectWheelItem>();
+        product.ProductId = GoldChestProduct;
+        product.ChancesOfWinning = 20;
+        type.IAPWheelScript.WheelItems = new[] { type.IAPWheelScript.WheelItems[0], type.IAPWheelScript.WheelItems[1], product };
         type.IAPWheel.SetActive(false);
 
         var paid = (PaidSpin)type.IAPWheelScript;
@@ -223,7 +230,7 @@ public static partial class Scenes
         Set(chest, "_name", "Treasure Chest");
         chest.TreasuryItemsData = treasury;
         data.Days.Add(chest);
-        data.Days.Add(GemReward<GemMineGemReward>("MoreGems", 12, 5));
+        data.Days.Add(GemReward<GemMineIAPReward>("Panther", 1, 5));
         data.RandomRewards.Add(GemReward<GemMineGemReward>("RandomGems", 10, 4));
 
         var panel = Ui("GemMineWindow", canvas);

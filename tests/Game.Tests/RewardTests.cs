@@ -8,6 +8,7 @@ using UnityEngine.UI;
 using WelbeVel;
 using WelbeVel.Ads;
 using WelbeVel.DailyReward;
+using WelbeVel.Garage;
 using WelbeVel.GamerServices.DailyReward.Model;
 using WelbeVel.GamerServices.DailyReward.View;
 using WelbeVel.GemMine;
@@ -42,6 +43,13 @@ public class RewardTests : GameRun
     static RectTransform Panel(string id) { return Menus.GetMenuInfo(id).MenuRect; }
     static bool Shown(string id) { return Panel(id).gameObject.activeSelf; }
     static Account Account { get { return Account.Instance; } }
+
+    // A ship reward: the garage's ship unlocked and fully upgraded, as the rewards write its stats.
+    static bool ShipGiven(string id)
+    {
+        var ship = ((GarageMenu)ItemSelect<GaragePlayer>.GetInstance("Shop")).Items.Find(i => i.ShipID == id);
+        return ship.ShipStats.Unlocked && ship.ShipStats.Upgrades.All(u => u.Level == 5);
+    }
 
     // A player's tap: ignored by a button that is not interactable.
     static void Tap(Component button) { button.GetComponent<Button>().OnPointerClick(new PointerEventData(null)); }
@@ -107,6 +115,31 @@ public class RewardTests : GameRun
         Assert.Equal(100, Account.SoftCurrency);
     }
 
+    [Fact]
+    public void TheDailyWindowsShipDayUnlocksThePanzerIVInTheGarageForGood()
+    {
+        Start();
+        Assert.True(EngineHost.RunUntil(() => Shown(Scenes.DailyRewardsMenu), 90));
+        Assert.False(ShipGiven(Scenes.PanzerIV));
+        // Days 1 and 2 taken, and a day gone by.
+        var save = DailySave;
+        save.GenerateRewards[0].State = save.GenerateRewards[1].State = RewardState.Collected;
+        save.LastUnlockTime = DateTime.UtcNow.AddMinutes(-1).Ticks;
+        DailySave = save;
+        Relaunch();
+        Assert.True(EngineHost.RunUntil(() => Shown(Scenes.DailyRewardsMenu), 90));
+        var day = Panel(Scenes.DailyRewardsMenu).GetComponentsInChildren<DailyRewardCollectButton>()[2];
+        Assert.Equal(RewardState.UnLocked, day.CurrentState);
+        Tap(day.Buttons[0]);
+        Assert.True(ShipGiven(Scenes.PanzerIV));
+        Assert.True(EngineHost.RunUntil(() => !Shown(Scenes.DailyRewardsMenu), 200));
+        Assert.Equal(RewardState.Collected, DailySave.GenerateRewards[2].State);
+
+        Relaunch();
+        Assert.True(ShipGiven(Scenes.PanzerIV));
+        Assert.Equal((0, 0), (Account.SoftCurrency, Account.HardCurrency));
+    }
+
     // ---- Job 14: login streak ----
 
     static DailyCard[] Cards { get { return Panel(Scenes.LoginStreakMenu).GetComponentsInChildren<DailyCard>(true); } }
@@ -144,7 +177,7 @@ public class RewardTests : GameRun
     }
 
     [Fact]
-    public void TheLastStreakDayIsClaimableAndTheNextDayStartsANewStreak()
+    public void TheLastStreakDaysShipIsClaimableAndKeptAndTheNextDayStartsANewStreak()
     {
         Start();
         PlayerPrefs.SetInt("REWARDED_DAY_PREFIX", 2);
@@ -153,16 +186,19 @@ public class RewardTests : GameRun
         Relaunch();
         Assert.True(EngineHost.RunUntil(() => Shown(Scenes.LoginStreakMenu), 90));
         Assert.Equal("got,got,claim", CardStates);
+        Assert.False(ShipGiven(Scenes.PanzerIV));
         Tap(Cards[2].Button);
-        Assert.Equal(300, Account.SoftCurrency);
+        Assert.True(ShipGiven(Scenes.PanzerIV));
+        Assert.Equal(0, Account.SoftCurrency);
 
         StreakDayPassed();
         Relaunch();
         Assert.True(EngineHost.RunUntil(() => Shown(Scenes.LoginStreakMenu), 90));
         Assert.Equal("claim,locked,locked", CardStates);
         Assert.Equal(1, PlayerPrefs.GetInt("REWARDED_DAY_PREFIX", 0));
+        Assert.True(ShipGiven(Scenes.PanzerIV));
         Tap(Cards[0].Button);
-        Assert.Equal(500, Account.SoftCurrency);
+        Assert.Equal(200, Account.SoftCurrency);
     }
 
     // ---- Job 15: the wheels ----
@@ -198,7 +234,7 @@ public class RewardTests : GameRun
     }
 
     [Fact]
-    public void TheSwitchFlipsToThePaidWheelWhoseBuyButtonsAddSpinsAndTheGlowFollowsTheSpinsLeft()
+    public void TheSwitchFlipsToThePaidWheelWhoseBoughtSpinsWinItsProductAndTheGlowFollowsTheSpinsLeft()
     {
         Start();
         var panel = OpenFromMainMenu("WheelButton", Scenes.WheelMenu);
@@ -218,8 +254,11 @@ public class RewardTests : GameRun
         Tap(panel.Find("Buy3"));
         ((PaidSpin)paid).BuySpins(2);
         Assert.Equal((3, 3), (paid.SpinCount, SecurePlayerPrefs.GetInt("SpinTheWheel_IAPSpins", -1)));
+        // The wheel made to stop on the gold chest slice: its product pays 550 gold.
+        paid.WheelItems[0].ChancesOfWinning = paid.WheelItems[1].ChancesOfWinning = 0;
         SpinAndWait(wheels, paid);
-        Assert.Equal(paid.CurrentItem == 0 ? (50, 2) : (0, 4), (Account.HardCurrency, paid.SpinCount));
+        Assert.Equal((2, 550, 2), (paid.CurrentItem, Account.HardCurrency, paid.SpinCount));
+        Assert.Equal(550, SecurePlayerPrefs.GetInt("PurchasedIAPCurrency", 0));
 
         // Back on the main menu the glow shows while either wheel has spins.
         var glow = Panel(Scenes.MainMenu).GetComponentInChildren<DailySpinGlow>().Glow;
@@ -243,7 +282,7 @@ public class RewardTests : GameRun
     }
 
     [Fact]
-    public void GemMineCardsUnlockAsTheGemsReachEachStepPayWhenTappedAndAFullRowIsReplaced()
+    public void GemMineCardsUnlockAsTheGemsReachEachStepPayTheirGoldPowersAndShipAndAFullRowIsReplaced()
     {
         Start();
         // No code in the game adds gems: the run seeds them where GemMineCollectedGems reads them.
@@ -273,7 +312,11 @@ public class RewardTests : GameRun
         Assert.True(EngineHost.RunUntil(() => cards.All(c => c.CurrentState == RewardState.Locked), 600));
         Assert.Equal((5, 4), (GemMineCollectedGems.CollectedGems, GemMineCollectedGems.CollectedRewards));
         Assert.All(cards, c => Assert.Equal("10", c.ItemAmountText.text));
-        Assert.True(EngineHost.RunUntil(() => Account.HardCurrency == 11 + 2 + 12 + 5, 2000));
+        // The last card was the Panther: the ship and 5 gold.
+        Assert.True(EngineHost.RunUntil(() => Account.HardCurrency == 11 + 2 + 5, 2000));
+        Assert.True(ShipGiven(Scenes.Panther));
+        Relaunch();
+        Assert.True(ShipGiven(Scenes.Panther));
     }
 
     // ---- Job 17: treasure chests ----

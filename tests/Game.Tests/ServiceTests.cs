@@ -1,11 +1,14 @@
 using System;
 using System.IO;
+using System.Reflection;
+using EvneTix.ChannelSDK.Common;
 using HouseAds;
 using NistDaytime;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using WelbeVel;
+using WelbeVel.IAP;
 using WelbeVel.LoadingScreen;
 using WelbeVel.UI;
 using WelbeVel.Utility;
@@ -128,7 +131,7 @@ public class ServiceTests : GameRun
         }
     }
 
-    // A payment answers unpaid and credits nothing; a used-up revive video is loaded again when asked for.
+    // A payment for the gold chest answers unpaid and credits nothing; a used-up revive video is loaded again when asked for.
     [Fact]
     public void APaymentAnswersUnpaidAndAUsedVideoReloads()
     {
@@ -136,31 +139,46 @@ public class ServiceTests : GameRun
         int gold = Account.Instance.HardCurrency, cash = Account.Instance.SoftCurrency;
         using (var log = new Log())
         {
-            EvneTixManager.instance.Pay("gold_pack_1");
+            EvneTixManager.instance.Pay(Scenes.GoldChestProduct);
             Assert.Contains("Java com.ykg.channelSDK.Android.ChannelControl.InitiatePurchase", log.Text);
             Assert.Contains("购买商品失败：payment unavailable: not paid", log.Text);
         }
-        Assert.Equal((gold, cash), (Account.Instance.HardCurrency, Account.Instance.SoftCurrency));
+        Assert.Equal((gold, cash, true), (Account.Instance.HardCurrency, Account.Instance.SoftCurrency, Account.Instance.CanShowAd));
+        Assert.Equal(0, SecurePlayerPrefs.GetInt("PurchasedIAPCurrency", 0));
 
         EvneTixManager.instance.ShowrewardVideo();
         Assert.True(EvneTixManager.instance.IsLoadReviveRewardVideo());
     }
 
-    // The settings' GUI buttons (drawn by ControlsUI.OnGUI) and the back key reach the channel SDK.
+    // The channel paid (only a test answers so, as the SDK calls its listener back): the product bought is given; the
+    // gold chest adds its gold and no-ads stays bought after a restart.
+    [Fact]
+    public void APaidProductIsGivenAndNoAdsIsKept()
+    {
+        Start();
+        var channel = (ChannelClient)typeof(EvneTixManager).GetField("channelClient", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(EvneTixManager.instance);
+        channel.onPurchaseSuccess(Scenes.GoldChestProduct);
+        Assert.Equal(550, Account.Instance.HardCurrency);
+        Assert.Equal("550 Gold", MenuManager.Instance.currentMenu.MenuRect.GetComponent<MessageMenu>().TitelText.text);
+        channel.onPurchaseSuccess(Scenes.NoAdsProductId);
+
+        Restart();
+        Assert.Equal((550, false), (Account.Instance.HardCurrency, Account.Instance.CanShowAd));
+        Assert.True(IAPManager.Instance.GetProduct(Scenes.NoAdsProductId).IsPurchased);
+    }
+
+    // The settings menu's GUI buttons (drawn by ControlsUI.OnGUI) and the back key reach the channel SDK; closed, the menu draws none.
     [Fact]
     public void TheSettingsGuiButtonsAndTheBackKeyReachTheChannel()
     {
         Start();
-        var panel = new GameObject("Settings", typeof(RectTransform));
-        var row = new GameObject("Controls", typeof(RectTransform));
-        row.transform.SetParent(panel.transform, false);
-        var controls = new GameObject("ControlsUI", typeof(RectTransform));
-        controls.transform.SetParent(row.transform, false);
-        controls.AddComponent<ControlsUI>();
-        EngineHost.Step();
-
         using (var log = new Log())
         {
+            EngineHost.TapGUI(new Vector2(120, 590));
+            EngineHost.Step();
+            Tap("SettingsBTN");
+            EngineHost.Step();
+            Assert.Equal(Scenes.SettingsMenu, MenuManager.Instance.currentMenu.Id);
             foreach (var at in new[] { new Vector2(120, 590), new Vector2(120, 290), new Vector2(120, 440), new Vector2(400, 100) })
             {
                 EngineHost.TapGUI(at);
