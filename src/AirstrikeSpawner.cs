@@ -1,7 +1,32 @@
 using UnityEngine;
 
-public static class AirstrikeSpawner
+// Calls in the player's airstrike. The mission's PowerUpsEvent.OnUse hands it each special power
+// used; for an airstrike its aircraft appears above the player and fires its load at the enemy
+// nearest the player, or at any enemy when none is near. The homing missiles search for their
+// targets with TargetDead and FindClosedTarget.
+public partial class AirstrikeSpawner : MonoBehaviour
 {
+    public GameObject Aircraft;
+    public Vector3 SpawnOffset;
+    public float TargetRange = 250f;
+
+    public void Spawn(SpecialType type)
+    {
+        if (type != SpecialType.Airstrike)
+            return;
+
+        Transform player = EventManager.RequestPlayer();
+        Transform target = FindClosedTarget(player, TargetRange);
+        if (target == null)
+            target = EventManager.RequestRandomEnemy(player);
+        if (target == null)
+            return;
+
+        Aircraft.transform.position = player.position + SpawnOffset;
+        Aircraft.SetActive(true);
+        Aircraft.GetComponent<IFireLoad>().Use(target);
+    }
+
     public static bool TargetDead(Transform target)
     {
         if (target == null)

@@ -19,9 +19,13 @@ public partial class CameraTouchPanel : MonoBehaviour, IPointerDownHandler, IPoi
 
     #endregion
 
+    // In a mission a drag turns the game camera (and the guns with it) as tilting does, until the
+    // finger lifts.
     public void OnDrag(PointerEventData eventData)
     {
         force += eventData.delta * Time.deltaTime * multiplier;
+        EventManager.UpdateXAcceleration((Invert == false ? eventData.delta.x : -eventData.delta.x) * multiplier);
+        EventManager.UpdateYAcceleration(eventData.delta.y * multiplier);
     }
 
     public void OnPointerDown(PointerEventData eventData)
@@ -30,6 +34,8 @@ public partial class CameraTouchPanel : MonoBehaviour, IPointerDownHandler, IPoi
 
     public void OnPointerUp(PointerEventData eventData)
     {
+        EventManager.UpdateXAcceleration(0);
+        EventManager.UpdateYAcceleration(0);
     }
 
     public Quaternion GetRotation()

@@ -127,6 +127,12 @@ public partial class CharacterShip : Ship {
         ins.transform.localEulerAngles = Vector3.zero;
 
         SetShipLayer(ins);
+
+        // The ship's size is its hull's length, the longest side of its colliders.
+        float size = 0;
+        foreach (Collider col in ins.GetComponentsInChildren<Collider>())
+            size = Mathf.Max(size, Mathf.Max(col.bounds.size.x, col.bounds.size.z));
+        SetShipSize(size);
     }
 
     protected virtual void GetGunValues(SlotType slot, out float damage, out float fireRate, out float range) {

@@ -1,9 +1,10 @@
 /*
  * Tears down a destroyed unit. It switches off the ship's control, tread animation, guns, physics
  * and colliders, and bends the turret models out of place. It drops an explosion effect onto the
- * ground below, then dissolves the model with a per-object material before destroying it. A death
- * handler such as EnemyHealth.Death calls these pieces in turn, and PlayDeathShaderFx owns the
- * final Destroy. OnDestroy frees the copied material and the unparented explosion instance.
+ * ground below, plays the unit's Death (sinking, stopping), then dissolves the model with a
+ * per-object material before destroying it. A death handler such as EnemyHealth.Death calls these
+ * pieces in turn, and PlayDeathShaderFx owns the final Destroy. OnDestroy frees the copied
+ * material and the unparented explosion instance.
  */
 using DG.Tweening;
 using UnityEngine;
@@ -46,6 +47,18 @@ public partial class DestroyFxHealth: Health
         if (track != null)
             track.enabled = false;
         if (AudioSource != null) AudioSource.PlayOneShot(DestroySound);
+
+        // The unit's Death plays first (a ship sinks, a tank stops); the wreck dissolves when it
+        // completes.
+        var death = GetComponentInChildren<Death>();
+        if (death != null)
+            death.DoDeath(() => Dissolve(duration, endValue));
+        else
+            Dissolve(duration, endValue);
+    }
+
+    private void Dissolve(float duration, float endValue)
+    {
         if (DestroyMaterial != null)
         {
             // A per-object copy lets the random offset and the dissolve tween differ per unit
@@ -56,7 +69,7 @@ public partial class DestroyFxHealth: Health
                           
             // After a 0.6 s delay, _Dissolve tweens to endValue over duration, and the object is
             // destroyed only when the tween completes; with EnemyHealth's 8 and 1 the wreck lasts
-            // about 8.6 s.
+            // about 8.6 s after its Death.
             _NewDestroyMaterial.DOFloat(endValue, "_Dissolve", duration).SetDelay(0.6f).OnComplete(() => Destroy(gameObject));
         }
         else

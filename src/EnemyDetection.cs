@@ -1,7 +1,7 @@
 /*
  * Tracks vehicles inside this trigger by root transform. While any remain, each frame it picks the
- * one with the lowest current health and turns this object toward it. When the current target
- * leaves, FireOnEnemy receives null.
+ * living one with the lowest current health, turns this object toward it and hands it to
+ * FireOnEnemy. When the current target leaves, FireOnEnemy receives null.
  */
 using System.Collections;
 using System.Collections.Generic;
@@ -43,11 +43,16 @@ public partial class EnemyDetection : MonoBehaviour
     {
         while (targets.Count > 0)
         {
+            // A wreck leaves no trigger exit, so the dead and the destroyed are dropped here.
+            targets.RemoveAll(x => x.Enemy == null || !x.Health.IsAlive());
+            if (targets.Count == 0)
+                break;
             // The sort is ascending, so targets[0] is the weakest; each root needs a Health for
             // the comparison.
             targets.Sort((x, y) => x.Health.CurrentHealth.CompareTo(y.Health.CurrentHealth));
             curTarget = targets[0].Enemy;
             transform.rotation = Quaternion.LookRotation(curTarget.position - transform.position);
+            FireOnEnemy.Invoke(curTarget);
             yield return null;
         }
     }

@@ -59,6 +59,7 @@ public partial class FlamethrowerFire : MonoBehaviour
         else 
         {
             Singleton<Account>.Instance.SpecialPowerAmounts[SpecialType.Flamethrower] += 1;
+            Singleton<Account>.Instance.AccountChanged();
         }
     }
 

@@ -47,8 +47,9 @@ public partial class HomingAirstrike : Projectile
         Action<Vector3> onHitCallback = null)
     {
         // The transform passed in is stored as the initial homing target before the base class
-        // records damage and the callback.
-        Newtarget = _target;
+        // records damage and the callback. A fireable passes the fire position it fired from
+        // instead: a missile never homes on its own gun, and finds its target as Update does.
+        Newtarget = _target.GetComponentInParent<Gun>() == null ? _target : null;
 
         base.SetProjectile(_target, targetPos, dam, useDamageRadius, onHitCallback);
 

@@ -1,4 +1,5 @@
 using UnityEngine;
+using WelbeVel;
 
 public partial class PlayerShip : CharacterShip
 {
@@ -38,17 +39,120 @@ public partial class PlayerShip : CharacterShip
         EventManager.OnBrakeInputChanged += EventManager_OnBrakeInputChanged;
         EventManager.OnSteeringInputChanged += EventManager_OnSteeringInputChanged;
         EventManager.OnThrottleInputChanged += EventManager_OnThrottleInputChanged;
+        EventManager.OnRequestPlayer += EventManager_OnRequestPlayer;
+        EventManager.OnRequestSpecialDamage += EventManager_OnRequestSpecialDamage;
+    }
+
+    protected override void OnDisable()
+    {
+        base.OnDisable();
+
+        EventManager.OnBrakeInputChanged -= EventManager_OnBrakeInputChanged;
+        EventManager.OnSteeringInputChanged -= EventManager_OnSteeringInputChanged;
+        EventManager.OnThrottleInputChanged -= EventManager_OnThrottleInputChanged;
+        EventManager.OnRequestPlayer -= EventManager_OnRequestPlayer;
+        EventManager.OnRequestSpecialDamage -= EventManager_OnRequestSpecialDamage;
+        edyController.throttleInput = 0;
     }
 
     protected override void Update()
     {
         base.Update();
+        Bank();
+        Navigation();
     }
 
+    // The vehicle drives at the speed Navigation settled on; Navigation turns the hull itself.
+    protected override void FixedUpdate()
+    {
+        base.FixedUpdate();
+        edyController.throttleInput = currentSpeed / Speed;
+    }
+
+    // The player's saved ship is spawned at the spawn point and set up from its upgrades.
     protected override void Start()
     {
         base.Start();
+        PlayerSpawner spawner = FindObjectOfType<PlayerSpawner>();
+        if (spawner != null)
+            transform.SetPositionAndRotation(spawner.transform.position, spawner.transform.rotation);
+        SpawnShip(Singleton<Database>.Instance.Tanks[Singleton<Account>.Instance.CurrentShipIndex].ID);
         EventManager.RegisterPlayer(transform);
+    }
+
+    protected override void InitializeShip(ShipObject obj)
+    {
+        base.InitializeShip(obj);
+
+        Health health = GetComponent<Health>();
+        health.StartHealth = setVehicleStats.GetArmor(GetUpgradeFactor(UpgradeSlotType.Armor));
+        health.ResetHealth();
+        setVehicleStats.PassVehicleSpeed(GetUpgradeFactor(UpgradeSlotType.Speed));
+
+        foreach (SpecialFireable special in GetComponentsInChildren<SpecialFireable>())
+            special.InitializeSpecial(GetMainDamage());
+
+        SpawnFlag();
+    }
+
+    // An upgrade slot's stat between the ship's minimum and maximum, by its level out of 5.
+    private float GetUpgradeFactor(UpgradeSlotType slot)
+    {
+        PlayerShipData playerData = (PlayerShipData)Data;
+        return Mathf.Lerp(playerData.GetUpgradeLevel(slot), playerData.GetUpgradeLevel(slot, true), ShipStats.GetUpgrade(slot).Level / 5f);
+    }
+
+    private float GetMainDamage()
+    {
+        return setVehicleStats.GetPrimaryDamage(GetUpgradeFactor(UpgradeSlotType.PrimairyGun));
+    }
+
+    protected override void GetGunValues(SlotType slot, out float damage, out float fireRate, out float range)
+    {
+        GunSlotTypeModifier modifier = ((PlayerShipData)Data).GetGunModifiers(slot);
+        bool controllable = Data.GunSlots.Find(x => x.SlotType == slot).Controllable;
+
+        damage = (controllable ? GetMainDamage() : setVehicleStats.GetAutomaticDamage(GetUpgradeFactor(UpgradeSlotType.SecondaryGun))) * modifier.DamageMultiplier;
+        fireRate = modifier.FireRate;
+        range = modifier.Range;
+    }
+
+    // The gun a slot shows for its upgrade level, as the garage shows it.
+    protected override GameObject GetGunForSlot(SlotType slot, bool controllable)
+    {
+        UpgradeSlotType upgradeSlotType = controllable ? UpgradeSlotType.PrimairyGun : UpgradeSlotType.SecondaryGun;
+        ShipDataObject.GunSlot gunSlot = Data.GunSlots.Find(x => x.SlotType == slot);
+
+        int index = Mathf.RoundToInt(ShipStats.GetUpgrade(upgradeSlotType).Level / 5f * gunSlot.UpgradeGunNames.Length - 1);
+        index = Mathf.Clamp(index, 0, gunSlot.UpgradeGunNames.Length - 1);
+        return Singleton<Database>.Instance.GetGun(gunSlot.UpgradeGunNames[index]).Prefab;
+    }
+
+    // Every gun slot fires flak shells, as the enemies' do.
+    protected override ProjectileType GetProjectileForSlot(SlotType slot)
+    {
+        return ProjectileType.FlakCannon;
+    }
+
+    protected override Fireable AddFireableComponent()
+    {
+        return gameObject.AddComponent<PlayerFireable>();
+    }
+
+    protected override void OnSpeedChanged()
+    {
+        EventManager.PlayerSpeedChanged(currentSpeed / Speed);
+    }
+
+    private Transform EventManager_OnRequestPlayer()
+    {
+        return transform;
+    }
+
+    // The flamethrower and the airstrike hit as hard as the main guns.
+    private float EventManager_OnRequestSpecialDamage(SpecialType type)
+    {
+        return GetMainDamage();
     }
 
     private void Bank()

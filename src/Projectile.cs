@@ -1,10 +1,11 @@
 /*
  * Base projectile behaviour. Once spawned it carries damage to whatever it collides with and then
  * removes itself. SetProjectile stores the damage, the firing ship's root, whether area damage
- * applies, and an optional hit callback. On collision, the code finds a Health on the hit object,
- * its root or a parent. It applies damage, records the attacker, plays hit or destroy effects and
- * sound, and optionally damages everything else in DamageRadius. It always despawns afterward. A
- * timed SelfDestruct started on enable removes projectiles that never hit anything.
+ * applies, and an optional hit callback, and sends the shell flying at its target. On collision,
+ * the code finds a Health on the hit object, its root or a parent. It applies damage, records the
+ * attacker, plays hit or destroy effects and sound, and optionally damages everything else in
+ * DamageRadius. It always despawns afterward. A timed SelfDestruct started on enable removes
+ * projectiles that never hit anything.
  */
 using System;
 using System.Collections.Generic;
@@ -24,6 +25,7 @@ public partial class Projectile : MonoBehaviour
     public float ExplosionRadius;
     public bool UseDamageRadius;
     [SerializeField] protected float selfDestructTime = 5;
+    [SerializeField] protected float speed = 150;
     protected float damage;
     protected Transform shipOrigin;
     protected Action<Vector3> onHitEnemyCallback;
@@ -49,6 +51,10 @@ public partial class Projectile : MonoBehaviour
         shipOrigin = start.root;
         UseDamageRadius = useDamageRadius;
         onHitEnemyCallback = callback;
+
+        // The shell flies straight from where it was fired towards the target at its speed.
+        transform.LookAt(target);
+        GetComponent<Rigidbody>().velocity = transform.forward * speed;
     }
 
     protected virtual void OnCollisionEnter(Collision collision)

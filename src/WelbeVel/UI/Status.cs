@@ -28,14 +28,10 @@ namespace WelbeVel.UI
 			_Player = UnityEngine.Object.FindObjectOfType<Player>();
 
 			startColor = HealthBar.color;
-		}
-
-
-		void Start()
-		{
+			// Set before OnEnable shows the first speed.
 			isMetric = RegionInfo.CurrentRegion.IsMetric;
 			speedUnit = isMetric ? "Kmh" : "Mph";
-        }
+		}
 
 		protected virtual void OnEnable()
 		{

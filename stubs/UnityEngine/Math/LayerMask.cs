@@ -3,12 +3,12 @@ namespace UnityEngine
 {
     public struct LayerMask
     {
-        // Unity's built-in layers, then the layers the game names (its TagManager is not shipped).
+        // Unity's built-in layers, then the layers the game names (its TagManager is not shipped) and the player's own.
         static readonly string[] layerNames =
         {
             "Default", "TransparentFX", "Ignore Raycast", "", "Water", "UI", "", "",
             "Enemy", "Ally", "PlayerFire", "EnemyFire", "EnemyDetection", "PlayerTriggers", "SpecialPower", "Wheels",
-            "EnemySpawner",
+            "EnemySpawner", "Player",
         };
 
         int m_Mask;

@@ -11,6 +11,7 @@ namespace UnityEngine
         const float Lifetime = 5f, RateOverTime = 10f;
         [SerializeField] float m_Duration = 5f;
         [SerializeField] bool m_Looping = true;
+        [SerializeField] bool m_PlayOnAwake = true;
         [SerializeField] int m_MaxNumParticles = 1000;
         [SerializeField] float m_SimulationSpeed = 1f;
         [SerializeField] bool m_EmissionEnabled = true;
@@ -26,7 +27,7 @@ namespace UnityEngine
         public EmissionModule emission { get { return new EmissionModule(this); } }
         public float playbackSpeed { get { return m_SimulationSpeed; } set { m_SimulationSpeed = value; } }
 
-        void Awake() { Play(false); }
+        void Awake() { if (m_PlayOnAwake) Play(false); }
 
         void Sync()
         {
@@ -115,6 +116,7 @@ namespace UnityEngine
             internal MainModule(ParticleSystem system) { this.system = system; }
             public float duration { get { return system.m_Duration; } set { system.m_Duration = value; } }
             public bool loop { get { return system.m_Looping; } set { system.m_Looping = value; } }
+            public bool playOnAwake { get { return system.m_PlayOnAwake; } set { system.m_PlayOnAwake = value; } }
             public int maxParticles { get { return system.m_MaxNumParticles; } set { system.m_MaxNumParticles = value; } }
         }
 

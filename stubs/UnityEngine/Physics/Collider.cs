@@ -9,6 +9,8 @@ namespace UnityEngine
         public bool enabled { get { return m_Enabled; } set { m_Enabled = value; } }
         public bool isTrigger { get { return m_IsTrigger; } set { m_IsTrigger = value; } }
         public Rigidbody attachedRigidbody { get { return GetComponentInParent<Rigidbody>(); } }
+        // The world-space box around the collider.
+        public Bounds bounds { get { var s = shape; return new Bounds(s.c, s.Extents() * 2f); } }
 
         internal virtual ColliderShape shape { get { return new ColliderShape { c = transform.position }; } }
     }
@@ -68,6 +70,8 @@ namespace UnityEngine
             for (int i = 0; i < 3; i++) q += ax[i] * Mathf.Clamp(Vector3.Dot(d, ax[i]), -h[i], h[i]);
             return q;
         }
+
+        public Vector3 Extents() { return box ? new Vector3(Extent(Vector3.right), Extent(Vector3.up), Extent(Vector3.forward)) : new Vector3(r, r, r); }
 
         float Extent(Vector3 l)
         {

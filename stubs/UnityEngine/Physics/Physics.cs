@@ -1,4 +1,4 @@
-// Stand-in for Unity's Physics: raycasts and sphere overlaps against the colliders, and the fixed-step simulation that moves rigidbodies and sends trigger and collision messages.
+// Stand-in for Unity's Physics: raycasts and sphere overlaps against the colliders, and the fixed-step simulation that moves rigidbodies and sends trigger and collision messages between layers the collision matrix lets meet.
 using System.Collections.Generic;
 using System.Linq;
 
@@ -9,6 +9,7 @@ namespace UnityEngine
         const int DefaultRaycastLayers = ~(1 << 2);
         static bool hooked;
         static HashSet<(Collider, Collider)> touching = new HashSet<(Collider, Collider)>();
+        static readonly bool[,] ignored = new bool[32, 32];
 
         public static Vector3 gravity { get; set; } = new Vector3(0f, -9.81f, 0f);
 
@@ -38,6 +39,10 @@ namespace UnityEngine
             var probe = new ColliderShape { c = position, r = radius };
             return Colliders(layerMask).Where(c => ColliderShape.Overlap(probe, c.shape, out _, out _)).ToArray();
         }
+
+        // The project's layer collision matrix: pairs of layers whose colliders neither collide nor trigger.
+        public static void IgnoreLayerCollision(int layer1, int layer2, bool ignore = true) { ignored[layer1, layer2] = ignored[layer2, layer1] = ignore; }
+        public static bool GetIgnoreLayerCollision(int layer1, int layer2) { return ignored[layer1, layer2]; }
 
         static IEnumerable<Collider> Colliders(int layerMask)
         {
@@ -73,7 +78,7 @@ namespace UnityEngine
                 {
                     Collider a = all[i], b = all[j];
                     Rigidbody ra = bodies[i], rb = bodies[j];
-                    if (ReferenceEquals(ra, rb)) continue;
+                    if (ReferenceEquals(ra, rb) || ignored[a.gameObject.layer, b.gameObject.layer]) continue;
                     bool trigger = a.isTrigger || b.isTrigger;
                     bool dynA = ra != null && !ra.isKinematic, dynB = rb != null && !rb.isKinematic;
                     if (!trigger && !dynA && !dynB) continue;

@@ -1,0 +1,206 @@
+// Jobs 24-30: the player's ship in mission 1, from the start, through the HUD the player taps.
+using System;
+using System.IO;
+using System.Linq;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.UI;
+using WelbeVel.UI;
+using Xunit;
+
+public class CombatTests : GameRun, IDisposable
+{
+    readonly StringWriter log = new StringWriter();
+    GameObject player;
+
+    // Starts the game, picks mission 1 on Normal (with the saved ship, or the given one) and runs until its scenes are in.
+    void StartMission(string shipId = null)
+    {
+        Start();
+        if (shipId != null) Account.Instance.CurrentShipIndex = Database.Instance.Tanks.FindIndex(x => x.ID == shipId);
+        Console.SetOut(log);
+        int done = 0;
+        Action onDone = () => done++;
+        LoadInScenes.OnDoneHandler += onDone;
+        EventManager.SetCampain(0);
+        EventManager.SetMission(1);
+        EventManager.SetDifficulty(0);
+        LoadInScenes.Instance.StartScenes();
+        Assert.True(EngineHost.RunUntil(() => done == 1, 600));
+        LoadInScenes.OnDoneHandler -= onDone;
+        EngineHost.Run(5);
+        player = GameObject.FindWithTag("Player");
+    }
+
+    static T Hud<T>(string path) where T : Component { return GameObject.Find("HUD/" + path).GetComponent<T>(); }
+    static PointerEventData Pointer(Vector2 delta = default) { return new PointerEventData(null) { delta = delta }; }
+    static void Press(string path) { Hud<EventTrigger>(path).OnPointerDown(Pointer()); }
+    static void Release(string path) { Hud<EventTrigger>(path).OnPointerUp(Pointer()); }
+    static void Seconds(float seconds) { EngineHost.Run((int)(seconds * 60)); }
+    static Health HealthOf(string name) { return GameObject.Find(name).GetComponent<Health>(); }
+    static Projectile[] Flying() { return UnityEngine.Object.FindObjectsOfType<Projectile>(); }
+
+    // Moves a mission ship to a place in front of the player, as sailing there would.
+    static Transform Put(string name, Vector3 at)
+    {
+        var ship = GameObject.Find(name).transform;
+        ship.position = at;
+        return ship;
+    }
+
+    // No run may log an exception.
+    void IDisposable.Dispose()
+    {
+        Console.SetOut(new StreamWriter(Console.OpenStandardOutput()) { AutoFlush = true });
+        base.Dispose();
+        Assert.DoesNotContain("Exception", log.ToString());
+    }
+
+    [Fact]
+    public void ThrottleAndTurnButtonsSailTheShipAndTheSpeedShowsOnTheHud()
+    {
+        StartMission();
+        EventManager.SetMovementControl((int)ThrottleType.Paddels);
+        Assert.True(Hud<Transform>("Paddels").gameObject.activeSelf);
+        Assert.False(GameObject.Find("HUD").transform.Find("Joystick").gameObject.activeSelf);
+        var status = Hud<Status>("Status");
+        Assert.Equal("0", status.SpeedText.text.Split(' ')[0]);
+
+        Press("Paddels/Throttle");
+        Press("Paddels/Left");
+        Seconds(2);
+        Release("Paddels/Throttle");
+        Release("Paddels/Left");
+        Assert.True(player.transform.position.z > 3);
+        Assert.InRange(player.transform.eulerAngles.y, 300, 350);
+        Assert.InRange(status.speedBar.fillAmount, 0.9f, 1f);
+        Assert.Matches(@"^[1-9]\d* <size=16>(Kmh|Mph)</size>$", status.SpeedText.text);
+
+        // Left and right together do not turn; without throttle the ship keeps its speed, and the brake slows it.
+        Seconds(1.5f);
+        var heading = player.transform.eulerAngles.y;
+        Press("Paddels/Left");
+        Press("Paddels/Right");
+        Seconds(1);
+        Assert.Equal(heading, player.transform.eulerAngles.y, 2);
+        Assert.InRange(status.speedBar.fillAmount, 0.9f, 1f);
+        Press("Paddels/Brake");
+        Seconds(1);
+        Assert.InRange(status.speedBar.fillAmount, 0.4f, 0.6f);
+
+        EventManager.SetMovementControl((int)ThrottleType.Joystick);
+        Assert.True(Hud<Transform>("Joystick").gameObject.activeSelf);
+        Assert.False(GameObject.Find("HUD").transform.Find("Paddels").gameObject.activeSelf);
+    }
+
+    [Fact]
+    public void TheCameraTurnsByTouchAndTiltLocksOnEnemiesZoomsAndShakes()
+    {
+        StartMission();
+        var camera = UnityEngine.Object.FindObjectOfType<GameCamera>();
+        var panel = Hud<CameraTouchPanel>("TouchControls/CameraTouchPanel");
+        Func<float, float> drag = dx =>
+        {
+            panel.OnDrag(Pointer(new Vector2(dx, 0)));
+            Seconds(0.5f);
+            panel.OnPointerUp(Pointer());
+            Seconds(1.5f);
+            return Mathf.DeltaAngle(0, camera.transform.eulerAngles.y);
+        };
+        var yaw = drag(25);
+        Assert.InRange(yaw, 5, 90);
+        Seconds(0.5f);
+        Assert.Equal(yaw, Mathf.DeltaAngle(0, camera.transform.eulerAngles.y), 1);
+
+        // The slider doubles the sensitivity, and a drag turns twice as far; the setting is kept.
+        Assert.Equal(0, drag(-25), 0);
+        Hud<Slider>("Sensitivity").value = 2;
+        Assert.Equal(2 * yaw, drag(25), 0);
+        Assert.Equal(2, PlayerPrefs.GetFloat("Sensitivity"));
+
+        // Tilting the phone turns it too, with the touch panel hidden.
+        EventManager.SetCameraControl((int)ControlType.Tilt);
+        Assert.False(GameObject.Find("HUD").transform.Find("TouchControls").gameObject.activeSelf);
+        var before = camera.transform.eulerAngles.y;
+        EngineHost.SetAcceleration(new Vector3(-0.5f, -1, 0));
+        Seconds(0.5f);
+        Assert.True(Mathf.DeltaAngle(before, camera.transform.eulerAngles.y) < -10);
+
+        // The next mission starts with the kept sensitivity.
+        EngineHost.Reset();
+        StartMission();
+        Assert.Equal(2, Hud<Slider>("Sensitivity").value);
+        Assert.Equal(10, UnityEngine.Object.FindObjectOfType<GameCamera>().HoriontalSpeed);
+    }
+
+    [Fact]
+    public void AimingAtAnEnemyLocksOnAndShowsItsNameAndHealthAnAllyShowsGreen()
+    {
+        StartMission();
+        Transform locked = null;
+        EventManager.GenericDelegate<Transform> onLock = t => locked = t;
+        EventManager.OnTargetLocked += onLock;
+        var aim = Hud<Targetting>("Targetting");
+
+        Put("AllyShip", new Vector3(0, 0, 100));
+        Seconds(0.2f);
+        Assert.Equal(Color.green, aim.AimCrosshair.GetComponent<Image>().color);
+        Assert.Null(locked);
+        Assert.Equal("铠装坦克", aim.Name.text);
+
+        Put("AllyShip", new Vector3(-40, 0, 60));
+        var enemy = Put("EnemyShip", new Vector3(0, 0, 150));
+        HealthOf("EnemyShip").Damage(25);
+        Seconds(0.2f);
+        EventManager.OnTargetLocked -= onLock;
+        Assert.Equal(enemy, locked);
+        Assert.Equal(Color.red, aim.AimCrosshair.GetComponent<Image>().color);
+        Assert.Equal("铠装坦克 IV", aim.Name.text);
+        Assert.True(aim.TargetHealth.gameObject.activeSelf);
+        Assert.Equal(0.75f, aim.HealthBar.fillAmount, 3);
+    }
+
+    [Fact]
+    public void TheFireButtonShootsTheAimedOrLockedTargetAndTheSideGunsTheWeakestInRange()
+    {
+        StartMission();
+        var shake = Camera.main.transform;
+        var enemy = HealthOf("EnemyShip");
+        var boss = HealthOf("BossShip");
+
+        // Aimed at the enemy 320 ahead, out of lock-on and side-gun range: one volley of two shells however long the button is held.
+        Press("Fire");
+        Seconds(0.1f);
+        Assert.NotEqual(Vector3.zero, shake.localPosition);
+        Seconds(0.4f);
+        Release("Fire");
+        Assert.Equal(2, Flying().Length);
+        Seconds(2.5f);
+        Assert.Empty(Flying());
+        Assert.Equal(30.5f, enemy.CurrentHealth, 3);
+        Assert.Equal(300, boss.CurrentHealth);
+
+        // Both in side-gun range: the side guns shoot the weaker until it dies, then turn on the other.
+        Put("EnemyShip", new Vector3(60, 0, 180));
+        Put("BossShip", new Vector3(-60, 0, 180));
+        Seconds(2);
+        Assert.Equal(30.5f - 15.6f, enemy.CurrentHealth, 3);
+        Assert.Equal(300, boss.CurrentHealth);
+        Seconds(3);
+        Assert.False(enemy.IsAlive());
+        Assert.Equal(300 - 15.6f, boss.CurrentHealth, 3);
+
+        // Locked on, the main guns' shells fly at the target.
+        var target = Put("BossShip", new Vector3(0, 0, 150));
+        Seconds(0.2f);
+        var before = Flying();
+        Press("Fire");
+        EngineHost.Step();
+        Release("Fire");
+        var fired = Flying().Except(before).ToArray();
+        Assert.InRange(fired.Length, 2, 4);
+        Assert.All(fired, p => Assert.True(Vector3.Angle(p.GetComponent<Rigidbody>().velocity, target.position - p.transform.position) < 5));
+        Seconds(1.5f);
+        Assert.True(boss.CurrentHealth <= 300 - 15.6f - 69.5f);
+    }
+}
