@@ -203,4 +203,185 @@ public class CombatTests : GameRun, IDisposable
         Seconds(1.5f);
         Assert.True(boss.CurrentHealth <= 300 - 15.6f - 69.5f);
     }
+
+    static SpecialPowers.Power Special(SpecialType type) { return Hud<SpecialPowers>("SpecialPowers").Specials.Find(x => x.Type == type); }
+
+    // Taps a special power's button and returns its label.
+    static string Use(SpecialType type)
+    {
+        Special(type).Button.onClick.Invoke();
+        return Special(type).Label.text;
+    }
+
+    static void Stock(SpecialType type, int amount)
+    {
+        Account.Instance.SpecialPowerAmounts[type] = amount;
+        Account.Instance.AccountChanged();
+    }
+
+    [Fact]
+    public void EachSpecialPowerSpendsOneAndFiresOrRepairsAndNoneIsLeftToUseAtZero()
+    {
+        StartMission();
+        HealthOf("EnemyShip").Damage(100);
+        var boss = HealthOf("BossShip");
+        Stock(SpecialType.Missile, 1);
+        Stock(SpecialType.Airstrike, 1);
+        Stock(SpecialType.Torpedo, 3);
+        Stock(SpecialType.Repair, 2);
+
+        // A missile homes on the boss, the last enemy afloat; the airstrike's plane comes over the player and its missile follows.
+        Assert.Equal("0", Use(SpecialType.Missile));
+        Seconds(5);
+        Assert.Equal(300 - 69.5f, boss.CurrentHealth, 3);
+        Assert.Equal("0", Use(SpecialType.Airstrike));
+        Assert.Equal(60, GameObject.Find("AirstrikePlane").transform.position.y);
+        Seconds(8);
+        Assert.Equal(300 - 2 * 69.5f, boss.CurrentHealth, 3);
+
+        // Three torpedoes run 750 ahead, one straight and one to each side.
+        Assert.Equal("2", Use(SpecialType.Torpedo));
+        var torpedoes = Flying();
+        Assert.Equal(3, torpedoes.Length);
+        Assert.Equal(new[] { -1, 0, 1 }, torpedoes.Select(t => Math.Sign(Mathf.Round(t.GetComponent<Rigidbody>().velocity.x))).OrderBy(x => x));
+
+        // Repair heals the hull; at 0 the button is refused and its label shows it.
+        var hull = player.GetComponent<Health>();
+        hull.Damage(40);
+        Assert.Equal("1", Use(SpecialType.Repair));
+        Assert.Equal(hull.StartHealth, hull.CurrentHealth);
+        Assert.Equal("0", Use(SpecialType.Repair));
+        hull.Damage(40);
+        Assert.Equal("0", Use(SpecialType.Repair));
+        Assert.Equal(hull.StartHealth - 40, hull.CurrentHealth, 3);
+        Assert.Equal(Hud<SpecialPowers>("SpecialPowers").EmptyColor, Special(SpecialType.Repair).Label.color);
+    }
+
+    [Fact]
+    public void TheCrocodilesFlamethrowerIsFreeAndBurnsWhatItTouchesForItsDuration()
+    {
+        StartMission("UK_Crocodile");
+        Assert.True(Special(SpecialType.Flamethrower).Infinity.activeSelf);
+        var flames = player.GetComponentInChildren<FlamethrowerCollision>().GetComponent<ParticleSystem>();
+        Assert.False(flames.isPlaying);
+
+        Assert.Equal("0", Use(SpecialType.Flamethrower));
+        Assert.True(flames.isPlaying);
+        var ship = Put("AllyShip", new Vector3(0, 0, 30));
+        EngineHost.ParticleCollision(flames, ship.GetComponentInChildren<Collider>().gameObject, ship.position);
+        Seconds(0.5f);
+        Assert.InRange(100 - ship.GetComponent<Health>().CurrentHealth, 0.09f * 69.5f, 0.11f * 69.5f);
+        Seconds(5);
+        Assert.False(flames.isPlaying);
+    }
+
+    [Fact]
+    public void HitsSinkAnEnemyOnceItDropsAPickupAndIsRemovedAPropBreaksAndThePlayersDeathFailsTheMission()
+    {
+        StartMission();
+        var killed = new System.Collections.Generic.List<Transform>();
+        bool failed = false;
+        EventManager.GenericDelegate<Transform> onKill = killed.Add;
+        MissionEvents.Event onFail = () => failed = true;
+        EventManager.OnEnemyKilled += onKill;
+        MissionEvents.OnMissionFail += onFail;
+        try
+        {
+            var enemy = GameObject.Find("EnemyShip");
+            var model = enemy.GetComponentInChildren<ShipObject>().transform;
+            var health = enemy.GetComponent<Health>();
+            for (int i = 0; i < 4; i++) health.Damage(40);
+            Assert.Equal(new[] { enemy.transform }, killed);
+            Assert.Equal("Hitmarker", EngineHost.AnimatorState(GameObject.FindWithTag("Hitmarker").GetComponent<Animator>()));
+            Assert.Contains(UnityEngine.Object.FindObjectsOfType<ParticleSystem>(), p => p.name == "Explosion(Clone)" && p.isPlaying && p.transform.position.y > 0 && p.transform.position.y < 0.2f);
+            var drop = UnityEngine.Object.FindObjectsOfType<Pickup>().Single(p => p.transform.position == enemy.transform.position);
+            Assert.Contains(drop.Type, Scenes.Pickups);
+
+            Seconds(10);
+            Assert.True(model.position.y < 0);
+            Assert.True(EngineHost.RunUntil(() => enemy == null, 3000));
+
+            var crate = GameObject.Find("Crate").GetComponent<DestructiblePropHealth>();
+            crate.Damage(50);
+            Assert.False(crate.PropAlive.activeSelf);
+            Assert.True(crate.PropDestroyed.activeSelf);
+            Assert.True(crate.PropDestroyed.GetComponentInChildren<ParticleSystem>().isPlaying);
+            Assert.Equal(crate.transform, killed.Last());
+
+            Assert.False(failed);
+            player.GetComponent<Health>().Damage(1000);
+            Assert.True(failed);
+        }
+        finally
+        {
+            EventManager.OnEnemyKilled -= onKill;
+            MissionEvents.OnMissionFail -= onFail;
+        }
+    }
+
+    [Fact]
+    public void SailingOverPickupsPaysEachOnceAndOnlyThePlayerCollectsAnEnemysDrop()
+    {
+        StartMission();
+        var message = Hud<PickupMessage>("PickupMessage").Message;
+        Press("Joystick/Throttle");
+        Assert.True(EngineHost.RunUntil(() => Account.Instance.SoftCurrency != 0, 600));
+        Assert.Equal(200, Account.Instance.SoftCurrency);
+        Assert.Equal("+200 纸币", message.text);
+        Assert.True(EngineHost.RunUntil(() => Account.Instance.SpecialPowerAmounts[SpecialType.Torpedo] != 0, 600));
+        Assert.Equal("+1 鱼雷", message.text);
+        Assert.Equal("1", Special(SpecialType.Torpedo).Label.text);
+        Release("Joystick/Throttle");
+        Seconds(2);
+        Assert.Equal(200, Account.Instance.SoftCurrency);
+        Assert.Equal(1, Account.Instance.SpecialPowerAmounts[SpecialType.Torpedo]);
+        Assert.DoesNotContain(UnityEngine.Object.FindObjectsOfType<Pickup>(), p => p.transform.position.x == 0);
+
+        // The enemy's drop: the boss passing over it leaves it, the player takes it.
+        var enemy = GameObject.Find("EnemyShip").transform;
+        enemy.GetComponent<Health>().Damage(100);
+        var drop = UnityEngine.Object.FindObjectsOfType<Pickup>().Single(p => p.transform.position == enemy.position);
+        Put("BossShip", enemy.position);
+        Seconds(1);
+        Assert.NotNull(drop ? drop : null);
+        player.transform.position = drop.transform.position - new Vector3(0, 0, 10);
+        Seconds(1);
+        Assert.Null(drop ? drop : null);
+    }
+
+    [Fact]
+    public void TheHudShowsHealthWithARedPulseWhenLowRadarBlipsAndTheBossAndConvoyBars()
+    {
+        StartMission();
+        var status = Hud<Status>("Status");
+        var hull = player.GetComponent<Health>();
+        var start = status.HealthBar.color;
+        hull.Damage(hull.StartHealth * 0.4f);
+        Assert.Equal(0.6f, status.HealthBar.fillAmount, 3);
+        Seconds(0.3f);
+        Assert.Equal(start, status.HealthBar.color);
+        hull.Damage(hull.StartHealth * 0.4f);
+        Seconds(0.3f);
+        Assert.Equal(0.2f, status.HealthBar.fillAmount, 3);
+        Assert.NotEqual(start, status.HealthBar.color);
+        Assert.Equal(1, status.HealthBar.color.r);
+
+        var radar = Hud<GameRadar>("Radar").thisRadar;
+        Assert.Equal(3, radar.GetComponentsInChildren<Image>().Length);
+        HealthOf("EnemyShip").Damage(100);
+        EngineHost.Step();
+        Assert.Equal(2, radar.GetComponentsInChildren<Image>().Length);
+
+        var boss = Hud<BossSliderUI>("BossSlider");
+        HealthOf("BossShip").Damage(150);
+        EngineHost.Step();
+        Assert.True(boss.HideObject.activeSelf);
+        Assert.Equal("敌人老大: Panzer IV", boss.BossName.text);
+        Assert.Equal(0.5f, boss.BossSlider.fillAmount, 3);
+
+        var convoy = Hud<ConvoyUI>("Convoy");
+        Assert.True(convoy.ConvoySliderObj.activeSelf);
+        HealthOf("AllyShip").Damage(50);
+        Assert.Equal(0.5f, convoy.ConvoySlider.fillAmount, 3);
+    }
 }
