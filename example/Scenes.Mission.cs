@@ -5,7 +5,6 @@ using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
-using WelbeVel.Pool.Impl;
 using WelbeVel.UI;
 
 public static partial class Scenes
@@ -50,11 +49,9 @@ public static partial class Scenes
         box.size = new Vector3(5000, 10, 5000);
     }
 
-    // Essentials: the projectile pool, the enemy tracker, the player's spawn point and ship, the camera, the HUD and the airstrike.
+    // Essentials: the enemy tracker, the player's spawn point and ship, the camera, the HUD and the airstrike.
     static void BuildEssentials()
     {
-        var pool = new GameObject("ParticlePool") { tag = "ParticlePool" };
-        pool.AddComponent<ProjectilePool>();
         new GameObject("EnemyTracker").AddComponent<EnemyTracker>();
         new GameObject("PlayerSpawner").AddComponent<PlayerSpawner>();
 
@@ -88,12 +85,13 @@ public static partial class Scenes
         ship.Acceleration = 5;
         ship.RotationSpeed = 30;
         ship.BankCurve = new AnimationCurve(new Keyframe(0, 0), new Keyframe(1, 1));
-        ship.ShipObject = ship.SpawnParent = Part("ShipObject", go.transform).transform;
+        ship.ShipObject = ship.SpawnParent = Child("ShipObject", go.transform).transform;
         ship.FireLayer = LayerMask.GetMask("Default", "Water", "Enemy");
-        var flag = Part("FlagSpawner", ship.ShipObject).AddComponent<FlagSpawner>();
+        var flag = Child("FlagSpawner", ship.ShipObject).AddComponent<FlagSpawner>();
         flag.FlagPrefab = MissionAsset("Flag");
+        flag.DefaultFlag = Resources.Load<Texture>("Flags/Default_Texture");
 
-        var specials = Part("Specials", go.transform);
+        var specials = Child("Specials", go.transform);
         Special(specials.transform, SpecialType.Torpedo, ProjectileType.FlakCannon, new Vector3(0, 1, 0));
         Special(specials.transform, SpecialType.Missile, ProjectileType.HomingMissile, new Vector3(0, 4, 0));
         return ship;
@@ -102,14 +100,14 @@ public static partial class Scenes
     // A special power's weapon: its launcher gun with one fire position.
     static void Special(Transform parent, SpecialType type, ProjectileType projectile, Vector3 at)
     {
-        var weapon = Part(type.ToString(), parent);
+        var weapon = Child(type.ToString(), parent);
         var fireable = weapon.AddComponent<SpecialFireable>();
         fireable.SpecialPowerType = type;
         fireable.ProjectileType = projectile;
-        var launcher = Part("Launcher", weapon.transform);
+        var launcher = Child("Launcher", weapon.transform);
         launcher.transform.localPosition = at;
         var gun = launcher.AddComponent<Gun>();
-        gun.FirePositions = new[] { Part("FirePosition", launcher.transform).transform };
+        gun.FirePositions = new[] { Child("FirePosition", launcher.transform).transform };
         fireable.Guns.Add(gun);
     }
 
@@ -117,7 +115,7 @@ public static partial class Scenes
     static GameCamera BuildCamera()
     {
         var rig = new GameObject("GameCamera");
-        var view = Part("MainCamera", rig.transform);
+        var view = Child("MainCamera", rig.transform);
         view.tag = "MainCamera";
         view.AddComponent<Camera>();
         var shake = view.AddComponent<CameraShake>();
@@ -252,9 +250,9 @@ public static partial class Scenes
         crate.AddComponent<BoxCollider>().size = new Vector3(4, 4, 4);
         var prop = crate.AddComponent<DestructiblePropHealth>();
         prop.StartHealth = 50;
-        prop.PropAlive = Part("Alive", crate.transform);
-        prop.PropDestroyed = Part("Destroyed", crate.transform);
-        Part("Smoke", prop.PropDestroyed.transform).AddComponent<ParticleSystem>();
+        prop.PropAlive = Child("Alive", crate.transform);
+        prop.PropDestroyed = Child("Destroyed", crate.transform);
+        Child("Smoke", prop.PropDestroyed.transform).AddComponent<ParticleSystem>();
 
         Object.Instantiate(MissionAsset(PickupType.Cash + "Pickup"), new Vector3(0, 0, 40), Quaternion.identity);
         Object.Instantiate(MissionAsset(PickupType.Torpedo + "Pickup"), new Vector3(0, 0, 60), Quaternion.identity);
@@ -279,7 +277,7 @@ public static partial class Scenes
         health.ExplosionParticlePrefab = MissionAsset("Explosion");
         health.ExplosionLayerMask = LayerMask.GetMask("Water");
         health.DestroyMaterial = new Material((Shader)null) { name = "Dissolve" };
-        Part("AI", go.transform).AddComponent<BehaviorEventListener>();
+        Child("AI", go.transform).AddComponent<BehaviorEventListener>();
         var ship = go.AddComponent<T>();
         ship.TankType = type;
         return ship;
@@ -310,12 +308,5 @@ public static partial class Scenes
         var image = HudImage(name, parent);
         image.gameObject.SetActive(false);
         return image;
-    }
-
-    static GameObject Part(string name, Transform parent)
-    {
-        var go = new GameObject(name);
-        go.transform.SetParent(parent, false);
-        return go;
     }
 }

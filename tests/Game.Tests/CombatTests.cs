@@ -53,7 +53,7 @@ public class CombatTests : GameRun, IDisposable
     {
         Console.SetOut(new StreamWriter(Console.OpenStandardOutput()) { AutoFlush = true });
         base.Dispose();
-        Assert.DoesNotContain("Exception", log.ToString());
+        Assert.True(!log.ToString().Contains("Exception"), log.ToString());
     }
 
     [Fact]

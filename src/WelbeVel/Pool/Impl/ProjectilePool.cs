@@ -1,6 +1,7 @@
 /*
- * Answers the requests for projectiles and effects: each prefab asked for gets its own resizable
- * ComponentPool under this object, and a spawn pops an item from it. The prefab carries the
+ * Answers the requests for projectiles and effects, from the menu scene on and across loads: each
+ * prefab asked for gets its own resizable ComponentPool under this object, and a spawn pops an
+ * item from it. The prefab carries the
  * PoolableItem (a PoolableEffect for an effect). A despawned item is made ready, which pushes it
  * back to its pool; an effect readies itself once its particles have died out.
  */
@@ -10,7 +11,7 @@ using WelbeVel.Pool.Api;
 
 namespace WelbeVel.Pool.Impl
 {
-    public partial class ProjectilePool : MonoBehaviour
+    public partial class ProjectilePool : Singleton<ProjectilePool>
     {
         public int Capacity = 10;
 
