@@ -18,6 +18,11 @@ public class CombatTests : GameRun, IDisposable
     {
         Start();
         if (shipId != null) Account.Instance.CurrentShipIndex = Database.Instance.Tanks.FindIndex(x => x.ID == shipId);
+        LoadMission();
+    }
+
+    void LoadMission()
+    {
         Console.SetOut(log);
         int done = 0;
         Action onDone = () => done++;
@@ -57,6 +62,32 @@ public class CombatTests : GameRun, IDisposable
     }
 
     [Fact]
+    public void TheChosenShipSpawnsAtTheSpawnPointWithItsSavedUpgradesAndFlag()
+    {
+        Start();
+        // The garage's choice, flag and upgrades as the shop keeps them: the Tiger with its main guns and armour at level 5.
+        var stats = CharacterShip.CreateDefaultShipsStats();
+        stats.GetUpgrade(UpgradeSlotType.PrimairyGun).Level = 5;
+        stats.GetUpgrade(UpgradeSlotType.Armor).Level = 5;
+        SecurePlayerPrefs.SetString(Scenes.Tiger + "_Stats", WelbeVel.Serialize.SerializeToString.XmlSerializeToString(stats));
+        Account.Instance.CurrentShipIndex = Database.Instance.Tanks.FindIndex(x => x.ID == Scenes.Tiger);
+        Account.Instance.CurrentFlag = "Pirate";
+        LoadMission();
+
+        var ship = player.GetComponent<PlayerShip>();
+        Assert.Equal(Scenes.Tiger, ship.ShipID);
+        Assert.Equal(GameObject.Find("PlayerSpawner").transform.position, player.transform.position);
+        Assert.Equal(35 + 60 * 0.9f, player.GetComponent<Health>().StartHealth, 3);
+        Assert.Equal(35 + 115 * 0.8f, EventManager.RequestSpecialDamage(SpecialType.Flamethrower), 3);
+        Assert.Equal(8, player.GetComponent<EVP.VehicleController>().maxSpeedForward, 3);
+        Assert.Equal(30, ship.ShipSize);
+        var main = ship.Fireables.Single(f => f.Controllable);
+        Assert.Equal(new[] { "Cannon_128mm(Clone)", "Cannon_128mm(Clone)" }, main.Guns.Select(g => g.name));
+        Assert.Equal(new[] { "AA_20mm(Clone)", "AA_20mm(Clone)" }, ship.Fireables.Single(f => !f.Controllable).Guns.Select(g => g.name));
+        Assert.Equal(Resources.Load<Texture>("Flags/Pirate_Texture"), player.GetComponentInChildren<Flag>().GetComponent<SkinnedMeshRenderer>().material.mainTexture);
+    }
+
+    [Fact]
     public void ThrottleAndTurnButtonsSailTheShipAndTheSpeedShowsOnTheHud()
     {
         StartMission();
@@ -64,7 +95,7 @@ public class CombatTests : GameRun, IDisposable
         Assert.True(Hud<Transform>("Paddels").gameObject.activeSelf);
         Assert.False(GameObject.Find("HUD").transform.Find("Joystick").gameObject.activeSelf);
         var status = Hud<Status>("Status");
-        Assert.Equal("0", status.SpeedText.text.Split(' ')[0]);
+        Assert.Matches(@"^0 <size=16>(Kmh|Mph)</size>$", status.SpeedText.text);
 
         Press("Paddels/Throttle");
         Press("Paddels/Left");
