@@ -15,7 +15,7 @@ public static partial class Scenes
     static HouseAdServer houseAds;
     static DaytimeServer daytime;
 
-    // The settings that point the game at this machine: the house ad link and the daytime servers; and the Essentials scene.
+    // The settings that point the game at this machine: the house ad link and the daytime servers.
     static void RegisterServices()
     {
         if (houseAds == null) houseAds = new HouseAdServer();
@@ -23,7 +23,6 @@ public static partial class Scenes
         vg_interstitialingame.houseadslink = houseAds.Url;
         SecureTimeChecker.servers = new[] { "127.0.0.1" };
         SecureTimeChecker.port = daytime.Port;
-        EngineHost.RegisterScene(3, "Essentials", BuildEssentials);
     }
 
     static partial void BuildServiceArea(Transform canvas, RectTransform main, List<MenuInfo> menus, Database database)
@@ -69,8 +68,8 @@ public static partial class Scenes
 
     public static readonly float[] MusicLengths = { 60f, 45f };
 
-    // A mission's Essentials scene: the music player and its playlist, played once the mission's scenes are in.
-    static void BuildEssentials()
+    // In a mission's Essentials scene: the music player and its playlist, played once the mission's scenes are in.
+    static void BuildMusic()
     {
         var music = new GameObject("Music");
         music.AddComponent<AudioSource>();
