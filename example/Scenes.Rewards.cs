@@ -74,7 +74,7 @@ public static partial class Scenes
         window.CollectButtonPrefab = DayButton("DayButton", prefabs);
         window.FinalCollectButton = DayButton("FinalDayButton", panel);
         menus.Add(Menu(DailyRewardsMenu, "Daily Rewards", panel));
-        RewardButton("DailyRewardsButton", main).gameObject.AddComponent<OpenMenuButton>().MenuName = DailyRewardsMenu;
+        UiButton("DailyRewardsButton", main).gameObject.AddComponent<OpenMenuButton>().MenuName = DailyRewardsMenu;
 
         new GameObject("DailyRewardInitialize").AddComponent<DailyRewardInitialize>().DailyRewardsUI = window;
     }
@@ -98,8 +98,8 @@ public static partial class Scenes
         button.Animator = rect.gameObject.AddComponent<Animator>();
         button.Icons = new[] { Ui("Icon", rect).gameObject.AddComponent<Image>() };
         button.Buttons = new[] { rect.gameObject.AddComponent<UIButton>() };
-        button.ItemAmountText = RewardLabel("Amount", rect);
-        button.DayText = RewardLabel("Day", rect);
+        button.ItemAmountText = Label("Amount", rect);
+        button.DayText = Label("Day", rect);
         return button;
     }
 
@@ -121,17 +121,17 @@ public static partial class Scenes
         {
             var rect = Ui("Card" + (i + 1), panel);
             var card = cards[i] = rect.gameObject.AddComponent<DailyCard>();
-            card.DayText = RewardLabel("Day", rect);
-            card.TitelText = RewardLabel("Title", rect);
-            card.AmmountText = RewardLabel("Amount", rect);
+            card.DayText = Label("Day", rect);
+            card.TitelText = Label("Title", rect);
+            card.AmmountText = Label("Amount", rect);
             card.Button = rect.gameObject.AddComponent<UIButton>();
             card.ClaimedObject = Ui("Claimed", rect).gameObject;
             card.LockedObject = Ui("Locked", rect).gameObject;
         }
         Set(panel.gameObject.AddComponent<DailyRewardUI>(), "dailyCards", cards);
-        RewardButton("Close", panel).onClick.AddListener(() => MenuManager.Instance.CloseMenu(LoginStreakMenu));
+        UiButton("Close", panel).onClick.AddListener(() => MenuManager.Instance.CloseMenu(LoginStreakMenu));
         menus.Add(Menu(LoginStreakMenu, "Login Rewards", panel));
-        RewardButton("LoginStreakButton", main).gameObject.AddComponent<OpenMenuButton>().MenuName = LoginStreakMenu;
+        UiButton("LoginStreakButton", main).gameObject.AddComponent<OpenMenuButton>().MenuName = LoginStreakMenu;
 
         var shower = Ui("DailyRewardShower", canvas).gameObject.AddComponent<DailyRewardShower>();
         shower.DWM = mediator;
@@ -146,17 +146,17 @@ public static partial class Scenes
         type.Sign = Ui("Sign", panel).gameObject.AddComponent<Image>();
         type.DailySpinSign = RewardSprite("DailySpinSign");
         type.IAPSpinSign = RewardSprite("IAPSpinSign");
-        type.IAPSpinBtnText = RewardLabel("ModeCaption", panel);
-        type.ChangeWheelText = RewardLabel("ChangeCaption", panel);
+        type.IAPSpinBtnText = Label("ModeCaption", panel);
+        type.ChangeWheelText = Label("ChangeCaption", panel);
         type.IAPBtnGlow = Ui("ChangeGlow", panel).gameObject.AddComponent<Image>();
-        type.BackBtn = RewardButton("Back", panel);
-        type.ChangeWheelBtn = RewardButton("ChangeWheel", panel);
-        type.SpinBtn = RewardButton("Spin", panel);
+        type.BackBtn = UiButton("Back", panel);
+        type.ChangeWheelBtn = UiButton("ChangeWheel", panel);
+        type.SpinBtn = UiButton("Spin", panel);
         type.FreeSpinBtn = Ui("FreeSpinBadge", panel).gameObject;
         type.TweenStartPos = Ui("TweenStart", panel);
         type.TweenEndPos = Ui("TweenEnd", panel);
         type.TweenEndPos.position = new Vector3(100, 0, 0);
-        var counter = RewardLabel("SpinCount", panel);
+        var counter = Label("SpinCount", panel);
 
         type.FreeWheel = Ui("FreeWheel", panel).gameObject;
         type.IAPWheel = Ui("IAPWheel", panel).gameObject;
@@ -173,14 +173,14 @@ public static partial class Scenes
         var paid = (PaidSpin)type.IAPWheelScript;
         foreach (int amount in new[] { 1, 3, 5 })
         {
-            var buy = RewardButton("Buy" + amount, panel);
+            var buy = UiButton("Buy" + amount, panel);
             buy.onClick.AddListener(() => paid.BuySpins(amount));
             type.IAPBuyButtons.Add(buy.gameObject);
         }
         type.ChangeWheelBtn.onClick.AddListener(() => type.OnChangeSpinType(true));
         menus.Add(Menu(WheelMenu, "Daily Spins", panel));
 
-        var open = RewardButton("WheelButton", main);
+        var open = UiButton("WheelButton", main);
         open.gameObject.AddComponent<OpenMenuButton>().MenuName = WheelMenu;
         var glow = open.gameObject.AddComponent<DailySpinGlow>();
         glow.Glow = Ui("Glow", open.transform).gameObject;
@@ -247,27 +247,27 @@ public static partial class Scenes
         button.LockImage = Ui("Lock", card).gameObject.AddComponent<Image>();
         button.BlackAndWhiteOverlay = Ui("Overlay", card).gameObject.AddComponent<Image>();
         button.GemIcon = Ui("Gem", card).gameObject.AddComponent<Image>();
-        button.CollectText = RewardLabel("Collect", card);
-        button.CollectedText = RewardLabel("Collected", card);
-        button.ItemNameText = RewardLabel("Name", card);
-        button.ItemAmountText = RewardLabel("Amount", card);
-        button.GemAmountText = RewardLabel("Gems", card);
-        button.GoldAmountText = RewardLabel("GoldAmount", card);
-        panel.gameObject.AddComponent<GemMineNextRewardUI>().NextRewardText = RewardLabel("NextReward", panel);
+        button.CollectText = Label("Collect", card);
+        button.CollectedText = Label("Collected", card);
+        button.ItemNameText = Label("Name", card);
+        button.ItemAmountText = Label("Amount", card);
+        button.GemAmountText = Label("Gems", card);
+        button.GoldAmountText = Label("GoldAmount", card);
+        panel.gameObject.AddComponent<GemMineNextRewardUI>().NextRewardText = Label("NextReward", panel);
 
-        var video = RewardButton("VideoAd", panel);
+        var video = UiButton("VideoAd", panel);
         mine.VideoAdButton = video;
         var ad = video.gameObject.AddComponent<GemMineVideoAdButton>();
         ad.GemMineRewards = mine;
-        ad.FreeCardsNotificationText = RewardLabel("FreeCards", video.transform);
+        ad.FreeCardsNotificationText = Label("FreeCards", video.transform);
         ad.NotificationIcon = Ui("Notification", video.transform).gameObject;
         ad.Timer = Ui("Timer", video.transform).gameObject.AddComponent<Image>();
         ad.WaitTime = new TimeInfo(0, 0, 30);
         ad.TotalSlots = 3;
 
-        RewardButton("Back", panel).onClick.AddListener(() => MenuManager.Instance.CloseCurrentMenu());
+        UiButton("Back", panel).onClick.AddListener(() => MenuManager.Instance.CloseCurrentMenu());
         menus.Add(Menu(GemMineMenu, "Gold Mine", panel));
-        RewardButton("GemMineButton", main).gameObject.AddComponent<OpenMenuButton>().MenuName = GemMineMenu;
+        UiButton("GemMineButton", main).gameObject.AddComponent<OpenMenuButton>().MenuName = GemMineMenu;
     }
 
     static T GemReward<T>(string id, int amount, int gold) where T : GemMineRewardBase
@@ -281,10 +281,6 @@ public static partial class Scenes
         return reward;
     }
 
-
-    static Text RewardLabel(string name, Transform parent) { return Ui(name, parent).gameObject.AddComponent<Text>(); }
-
-    static UIButton RewardButton(string name, Transform parent) { return Ui(name, parent).gameObject.AddComponent<UIButton>(); }
 
     static Sprite RewardSprite(string name)
     {

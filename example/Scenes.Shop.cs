@@ -145,7 +145,7 @@ public static partial class Scenes
             item.UnlockedColor = Color.green;
             item.LockedColor = Color.yellow;
         }
-        BackButton(panel);
+        AddBackButton(panel);
         return panel;
     }
 
@@ -172,7 +172,7 @@ public static partial class Scenes
         shop.PreviousButton.onClick.AddListener(shop.Previous);
         UiButton("Special", panel).onClick.AddListener(shop.ShowSpecial);
         UiButton("National", panel).onClick.AddListener(shop.ShowNational);
-        BackButton(panel);
+        AddBackButton(panel);
         return panel;
     }
 
@@ -195,7 +195,7 @@ public static partial class Scenes
             count.NormalColor = Color.white;
             count.EmptyColor = Color.red;
         }
-        BackButton(panel);
+        AddBackButton(panel);
         return panel;
     }
 
@@ -215,7 +215,7 @@ public static partial class Scenes
         foreach (var offer in new[] { IapButton<IAPButtonCurrentSpecialOffer>("CurrentOffer", panel, "", true), IapButton<IAPButtonRandomSpecialOffer>("RandomOffer", panel, "", true) })
             offer.SpecialOfferGameObject = offer.TitelText.transform.parent.gameObject;
         UiButton("RestorePurchases", panel).gameObject.AddComponent<IAPButtonRestorePurchases>();
-        BackButton(panel);
+        AddBackButton(panel);
         return panel;
     }
 
@@ -247,10 +247,5 @@ public static partial class Scenes
         if (label != null)
             button.Text = Label("Label", button.transform, label);
         return button;
-    }
-
-    static void BackButton(Transform panel)
-    {
-        UiButton("Back", panel).onClick.AddListener(() => MenuManager.Instance.CloseCurrentMenu());
     }
 }
