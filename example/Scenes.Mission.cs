@@ -237,11 +237,27 @@ public static partial class Scenes
         hitmarker.AddComponent<Animator>();
     }
 
-    // Mission 1: the mission (destroy both enemy ships), an enemy ship ahead and the boss, an ally, a destructible crate and two pickups.
+    // Mission 1: the mission (destroy both enemy ships), an enemy ship ahead and the boss, an ally, a destructible crate and two pickups;
+    // far out, the fighting units: an enemy tank making for its fight position, one on its patrol route, a ground gun,
+    // the ally convoy on its way to its waypoint and a bomber after it.
     static void BuildMission1()
     {
+        var prefabs = new GameObject("Prefabs").transform;
+        prefabs.gameObject.SetActive(false);
+        var invader = Place(EnemyPrefab<EnemyTankAI>(prefabs, "EnemyTank", TankType.German_PanzerIV, AIType.Invader), new Vector3(-300, 0, 900));
+        invader.GetComponent<SetAI>().InvaderAttackPosition = new GameObject("FightPosition") { transform = { position = new Vector3(-100, 0, 500) } }.transform;
+        var patrol = EnemyPrefab<EnemyTankAI>(prefabs, "PatrolTank", TankType.German_PanzerIV, AIType.Patrol);
+        patrol.GetComponent<SetAI>().PatrolWayPoints = new List<GameObject> { new GameObject("PatrolPoint1") { transform = { position = new Vector3(300, 0, 700) } }, new GameObject("PatrolPoint2") { transform = { position = new Vector3(100, 0, 600) } } };
+        Place(patrol, new Vector3(300, 0, 900));
+        Place(GroundGun(prefabs, "GroundGun", TankType.German_PanzerIV), new Vector3(400, 0, -400));
+        var convoy = EnemyPrefab<AllyConvoy>(prefabs, "AllyConvoy", TankType.German_PanzerIV, AIType.Convoy);
+        convoy.GetComponent<SetAI>().ConvoyWayPoint = new GameObject("ConvoyWayPoint") { transform = { position = new Vector3(-400, 0, 400) } };
+        convoy.GetComponent<SetAI>().ConvoyIsAlone = true;
+        convoy = Place(convoy, new Vector3(-400, 0, -300), 0);
+        Place(Aircraft(prefabs, "Bomber"), new Vector3(-400, 40, 1800)).GetComponent<BehaviorDesigner.Runtime.BehaviorTree>().SetVariableValue("Target", convoy.transform);
+
         var first = Target<Enemy, EnemyHealth>("EnemyShip", "Enemy", TankType.German_PanzerIV, new Vector3(0, 0, 320));
-        var second = Target<Enemy, EnemyHealth>("BossShip", "Enemy", TankType.German_PanzerIV, new Vector3(120, 0, 340));
+        var second = Target<Enemy, EnemyHealth>("BossShip", "Enemy", TankType.German_Panther, new Vector3(120, 0, 340));
         second.IsBoss = true;
         second.GetComponent<Health>().StartHealth = 300;
         Target<AllyShip, AllyHealth>("AllyShip", "Ally", TankType.German_Panther, new Vector3(-40, 0, 60));
@@ -263,6 +279,14 @@ public static partial class Scenes
         var mission = new GameObject("Mission").AddComponent<Mission>();
         var destroy = new ObjectiveConditionData { ConditionType = ConditionType.DestroyTargets, Destructibles = new[] { targets }, RequiredTargets = 2 };
         mission.Objectives.Add(new MissionObjective { ObjectiveDescription = "Destroy the enemy ships", ObjectiveConditionData = new List<ObjectiveConditionData> { destroy } });
+    }
+
+    // A prefab instance the mission places, keeping the prefab's name, facing south or the given heading.
+    static T Place<T>(T prefab, Vector3 at, float heading = 180) where T : Component
+    {
+        var unit = Object.Instantiate(prefab.gameObject, at, Quaternion.Euler(0, heading, 0));
+        unit.name = prefab.name;
+        return unit.GetComponent<T>();
     }
 
     // A ship the mission places: its vehicle, its health with the wreck's explosion and dissolve, and the "AI" child its guns listen to.

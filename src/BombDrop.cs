@@ -1,7 +1,8 @@
 /*
  * Base class for aircraft weapons. Use starts FireAway only when the weapon is neither firing nor
- * reloading. Subclasses override FireAway and start Reload, which clears firing and blocks further
- * use for RechargeTime seconds. The base FireAway does nothing.
+ * reloading. FireAway starts Reload, which clears firing and blocks further use for RechargeTime
+ * seconds; the base FireAway drops one Bomb from the aircraft at the target with the airstrike
+ * damage, and subclasses override it.
  */
 using System.Collections;
 using UnityEngine;
@@ -21,6 +22,7 @@ public partial class BombDrop : MonoBehaviour, IFireLoad
 
     protected virtual void Awake()
     {
+        damage = EventManager.RequestSpecialDamage(SpecialType.Airstrike);
     }
 
     public bool IsReloading => reloading;
@@ -39,7 +41,12 @@ public partial class BombDrop : MonoBehaviour, IFireLoad
 
     protected virtual IEnumerator FireAway(Transform target)
     {
-        yield break;
+        isFiring = true;
+        StartCoroutine(Reload());
+        var bomb = EventManager.RequestSpawnProjectile(Bomb);
+        bomb.transform.position = transform.position;
+        bomb.GetComponent<Projectile>().SetProjectile(transform, target.position, damage, true);
+        yield return null;
     }
 
     protected IEnumerator Reload()

@@ -117,7 +117,7 @@ public partial class EnemyTankAI : Enemy
 
     protected void OnCollisionBack(Collider collision, bool OnCollision)
     {
-        if (!DriveBackwardsIfStuck || Layer.value == (Layer.value & 1 << collision.gameObject.layer))
+        if (!DriveBackwardsIfStuck || Layer.value == (Layer.value | 1 << collision.gameObject.layer))
             return;
 
         if (OnCollision)

@@ -1,15 +1,18 @@
 /*
  * Keeps the enemies registered in a mission until they are killed, and answers the request for a
  * random living one. A killed enemy that drops a pickup drops a random one of the Database's
- * pickups where it died.
+ * pickups where it died. The convoy escorts registered as nav agents are kept in the behaviour
+ * trees' global "Agents" list until they are killed.
  */
 using System.Collections.Generic;
+using BehaviorDesigner.Runtime;
 using UnityEngine;
 using WelbeVel;
 
 public partial class EnemyTracker : MonoBehaviour
 {
     private List<Transform> enemies = new List<Transform>();
+    private SharedGameObjectList agents = new List<GameObject>();
 
     private void OnEnable()
     {
@@ -17,6 +20,9 @@ public partial class EnemyTracker : MonoBehaviour
         EventManager.OnEnemyKilled += EventManager_OnEnemyKilled;
         EventManager.OnRequestRandomEnemy += EventManager_OnRequestRandomEnemy;
         EventManager.OnDropPickup += EventManager_OnDropPickup;
+        EventManager.OnRegisterNavAgent += EventManager_OnRegisterNavAgent;
+        EventManager.OnAgentKilled += EventManager_OnAgentKilled;
+        GlobalVariables.Instance.SetVariable("Agents", agents);
     }
 
     private void OnDisable()
@@ -25,6 +31,18 @@ public partial class EnemyTracker : MonoBehaviour
         EventManager.OnEnemyKilled -= EventManager_OnEnemyKilled;
         EventManager.OnRequestRandomEnemy -= EventManager_OnRequestRandomEnemy;
         EventManager.OnDropPickup -= EventManager_OnDropPickup;
+        EventManager.OnRegisterNavAgent -= EventManager_OnRegisterNavAgent;
+        EventManager.OnAgentKilled -= EventManager_OnAgentKilled;
+    }
+
+    private void EventManager_OnRegisterNavAgent(Transform agent)
+    {
+        agents.Value.Add(agent.root.gameObject);
+    }
+
+    private void EventManager_OnAgentKilled(Transform agent)
+    {
+        agents.Value.Remove(agent.root.gameObject);
     }
 
     private void EventManager_OnRegisterEnemy(Transform enemy)

@@ -58,7 +58,7 @@ public partial class GroundEnemy : CharacterShip
 	{
 		if (shipData != null)
 		{
-			damage = (shipData.Damage * difficultyModifier) / shipData.GunSlots.Count;
+			damage = (shipData.Damage * difficultyModifier) / playerData.GunSlots.Count;
 			fireRate = shipData.FireRate;
 			range = shipData.Range;
 		}

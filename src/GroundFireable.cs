@@ -23,8 +23,10 @@ public class GroundFireable : Fireable
 
 	private void OnDisable()
 	{
+		// When the gun is destroyed its detection child may already be gone.
 		var temp = GetComponentInChildren<EnemyDetection>();
-		temp.FireOnEnemy.RemoveListener(AutomaticFireOnTarget);
+		if (temp != null)
+			temp.FireOnEnemy.RemoveListener(AutomaticFireOnTarget);
 	}
 
 	void AutomaticFireOnTarget(Transform target)

@@ -74,6 +74,7 @@ public partial class LoadInScenes : Singleton<LoadInScenes>
     {
         EventManager.OnSetCampaign += EventManager_SetCampaign;
         EventManager.OnSetDifficulty += EventManager_SetDifficulty;
+        EventManager.OnRequestDifficulty += EventManager_RequestDifficulty;
         EventManager.OnSetMission += EventManager_SetMission;
         EventManager.OnSetSpecialMission += EventManager_SetSpecialMission;
         EventManager.OnLoadNextMission += EventManager_LoadNextMission;
@@ -87,6 +88,7 @@ public partial class LoadInScenes : Singleton<LoadInScenes>
     {
         EventManager.OnSetCampaign -= EventManager_SetCampaign;
         EventManager.OnSetDifficulty -= EventManager_SetDifficulty;
+        EventManager.OnRequestDifficulty -= EventManager_RequestDifficulty;
         EventManager.OnSetMission -= EventManager_SetMission;
         EventManager.OnSetSpecialMission -= EventManager_SetSpecialMission;
         EventManager.OnLoadNextMission -= EventManager_LoadNextMission;
@@ -133,6 +135,15 @@ public partial class LoadInScenes : Singleton<LoadInScenes>
         Debug.Log("Difficulty is now: " + item.Value);
         GlobalVariables.Instance.SetVariable("DifficultyLevel", item);
         Difficulty = item.Value;
+    }
+
+    /// <summary>
+    /// Enemies scale their health and damage by the difficulty as the mission's objectives do: a
+    /// quarter more for each step above Easy.
+    /// </summary>
+    float EventManager_RequestDifficulty()
+    {
+        return 1f + 0.25f * Difficulty;
     }
 
     public void StartScenes()

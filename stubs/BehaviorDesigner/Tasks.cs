@@ -1,4 +1,4 @@
-// Stand-in for Behavior Designer's task classes (Task, Action, Conditional, ParentTask, Composite, Sequence, Selector, BehaviorReference) and how a tree runs them.
+// Stand-in for Behavior Designer's task classes (Task, Action, Conditional, ParentTask, Composite, Sequence, Selector, Parallel, Repeater, BehaviorReference), conditional aborts, and how a tree runs them.
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
@@ -6,6 +6,8 @@ using UnityEngine;
 namespace BehaviorDesigner.Runtime.Tasks
 {
     public enum TaskStatus { Inactive, Failure, Success, Running }
+
+    public enum AbortType { None, Self, LowerPriority, Both }
 
     public abstract class Task
     {
@@ -87,15 +89,82 @@ namespace BehaviorDesigner.Runtime.Tasks
                 int i = CurrentChildIndex();
                 if (i < 0 || i >= children.Count) return TaskStatus.Failure;
                 if (!Owner.CountExecution()) return TaskStatus.Running;
+                int abort = children[i].status == TaskStatus.Running ? Aborting(i) : -1;
+                if (abort >= 0) { children[i].Abort(); OnConditionalAbort(abort); continue; }
                 last = children[i].Run();
                 if (last == TaskStatus.Running) return last;
                 OnChildExecuted(last);
             }
             return last;
         }
+
+        // Conditional aborts, looked at while child i runs on: a conditional before it in a Self composite, or an earlier
+        // LowerPriority composite sibling's conditionals, whose result changed; returns that child's index, or -1.
+        int Aborting(int i)
+        {
+            var self = this as Composite;
+            for (int j = 0; j < i; j++)
+            {
+                if (children[j] is Conditional c && self != null && (self.AbortType == AbortType.Self || self.AbortType == AbortType.Both) && c.OnUpdate() != c.status) return j;
+                if (children[j] is Composite lower && (lower.AbortType == AbortType.LowerPriority || lower.AbortType == AbortType.Both) && lower.ConditionsChanged()) return j;
+            }
+            return -1;
+        }
     }
 
-    public abstract class Composite : ParentTask { }
+    public abstract class Composite : ParentTask
+    {
+        [SerializeField] protected AbortType abortType;
+
+        public AbortType AbortType { get { return abortType; } }
+
+        // The composite's leading conditionals, run again: true when one now answers otherwise than when it last ran.
+        internal bool ConditionsChanged()
+        {
+            foreach (var child in children)
+            {
+                if (!(child is Conditional) || child.status == TaskStatus.Inactive) break;
+                if (child.OnUpdate() != child.status) return true;
+            }
+            return false;
+        }
+    }
+
+    public abstract class Decorator : ParentTask { }
+
+    // Runs its child count times, or forever; with endOnFailure it stops at the first failure.
+    public class Repeater : Decorator
+    {
+        public SharedInt count = 1;
+        public SharedBool repeatForever;
+        public SharedBool endOnFailure;
+        int executionCount;
+        TaskStatus executionStatus = TaskStatus.Inactive;
+
+        public override bool CanExecute() { return (repeatForever.Value || executionCount < count.Value) && (!endOnFailure.Value || executionStatus != TaskStatus.Failure); }
+        public override void OnChildExecuted(TaskStatus childStatus) { executionCount++; executionStatus = childStatus; }
+        public override void OnEnd() { executionCount = 0; executionStatus = TaskStatus.Inactive; }
+    }
+
+    // Runs all its children each tick: fails as soon as one fails (ending the others), succeeds when all have succeeded.
+    public class Parallel : Composite
+    {
+        TaskStatus[] results = new TaskStatus[0];
+
+        public override void OnStart() { results = new TaskStatus[children.Count]; }
+
+        internal override TaskStatus Execute()
+        {
+            for (int i = 0; i < children.Count; i++)
+                if (results[i] == TaskStatus.Inactive || results[i] == TaskStatus.Running) results[i] = children[i].Run();
+            if (System.Array.IndexOf(results, TaskStatus.Failure) >= 0)
+            {
+                foreach (var child in children) child.Abort();
+                return TaskStatus.Failure;
+            }
+            return System.Array.IndexOf(results, TaskStatus.Running) >= 0 ? TaskStatus.Running : TaskStatus.Success;
+        }
+    }
 
     public class Sequence : Composite
     {
@@ -105,6 +174,7 @@ namespace BehaviorDesigner.Runtime.Tasks
         public override int CurrentChildIndex() { return index; }
         public override bool CanExecute() { return index < children.Count && childStatus != TaskStatus.Failure; }
         public override void OnChildExecuted(TaskStatus childStatus) { index++; this.childStatus = childStatus; }
+        public override void OnConditionalAbort(int childIndex) { index = childIndex; childStatus = TaskStatus.Inactive; }
         public override void OnEnd() { index = 0; childStatus = TaskStatus.Inactive; }
     }
 
@@ -116,6 +186,7 @@ namespace BehaviorDesigner.Runtime.Tasks
         public override int CurrentChildIndex() { return index; }
         public override bool CanExecute() { return index < children.Count && childStatus != TaskStatus.Success; }
         public override void OnChildExecuted(TaskStatus childStatus) { index++; this.childStatus = childStatus; }
+        public override void OnConditionalAbort(int childIndex) { index = childIndex; childStatus = TaskStatus.Inactive; }
         public override void OnEnd() { index = 0; childStatus = TaskStatus.Inactive; }
     }
 

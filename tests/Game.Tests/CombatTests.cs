@@ -398,21 +398,21 @@ public class CombatTests : GameRun, IDisposable
         Assert.Equal(1, status.HealthBar.color.r);
 
         var radar = Hud<GameRadar>("Radar").thisRadar;
-        Assert.Equal(3, radar.GetComponentsInChildren<Image>().Length);
+        Assert.Equal(7, radar.GetComponentsInChildren<Image>().Length);
         HealthOf("EnemyShip").Damage(100);
         EngineHost.Step();
-        Assert.Equal(2, radar.GetComponentsInChildren<Image>().Length);
+        Assert.Equal(6, radar.GetComponentsInChildren<Image>().Length);
 
         var boss = Hud<BossSliderUI>("BossSlider");
         HealthOf("BossShip").Damage(150);
         EngineHost.Step();
         Assert.True(boss.HideObject.activeSelf);
-        Assert.Equal("敌人老大: Panzer IV", boss.BossName.text);
+        Assert.Equal("敌人老大: Panther", boss.BossName.text);
         Assert.Equal(0.5f, boss.BossSlider.fillAmount, 3);
 
         var convoy = Hud<ConvoyUI>("Convoy");
         Assert.True(convoy.ConvoySliderObj.activeSelf);
         HealthOf("AllyShip").Damage(50);
-        Assert.Equal(0.5f, convoy.ConvoySlider.fillAmount, 3);
+        Assert.Equal(0.75f, convoy.ConvoySlider.fillAmount, 3);
     }
 }

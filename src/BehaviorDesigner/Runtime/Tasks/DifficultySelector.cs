@@ -34,12 +34,12 @@ namespace BehaviorDesigner.Runtime.Tasks
         }
 
         /// <summary>
-        /// The selector can always execute.
+        /// The selector runs its chosen child once: it can execute until that child has finished.
         /// </summary>
         /// <returns>True if the task can execute.</returns>
         public override bool CanExecute()
         {
-            return true;
+            return executionStatus == TaskStatus.Inactive;
         }
 
         /// <summary>
