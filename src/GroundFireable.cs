@@ -53,4 +53,10 @@ public class GroundFireable : Fireable
 		
 		return go;
 	}
+
+	// The shells fly on the fire layer of the gun's side: an ally gun's as the player's.
+	protected override void SetLayer(GameObject go)
+	{
+		go.SetLayerRecursively(LayerMask.NameToLayer(gameObject.layer == LayerMask.NameToLayer("Ally") ? "PlayerFire" : "EnemyFire"));
+	}
 }

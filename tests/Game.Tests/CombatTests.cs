@@ -254,7 +254,7 @@ public class CombatTests : GameRun, IDisposable
     public void EachSpecialPowerSpendsOneAndFiresOrRepairsAndNoneIsLeftToUseAtZero()
     {
         StartMission();
-        HealthOf("EnemyShip").Damage(100);
+        foreach (var name in new[] { "EnemyShip", "EnemyTank Invader", "PatrolTank Patrol", "GroundGun" }) HealthOf(name).Damage(1000);
         var boss = HealthOf("BossShip");
         Stock(SpecialType.Missile, 1);
         Stock(SpecialType.Airstrike, 1);

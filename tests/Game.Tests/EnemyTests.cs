@@ -41,27 +41,49 @@ public class EnemyTests : GameRun, IDisposable
         Assert.True(!log.ToString().Contains("Exception"), log.ToString());
     }
 
+    // Moves the player to a place, as sailing there would, and returns its hull's health after the given seconds.
+    float LossAt(Vector3 at, float seconds)
+    {
+        var hull = player.GetComponent<Health>();
+        hull.ResetHealth();
+        player.transform.position = at;
+        Seconds(seconds);
+        return hull.StartHealth - hull.CurrentHealth;
+    }
+
     [Fact]
     public void EnemyTanksAndTheGroundGunRegisterDriveTheirPathsAndFireAtThePlayerInRangeTheConvoyDrives()
     {
-        StartMission();
+        // On Hard enemies have half again their health and damage, and lead the player.
+        StartMission(2);
         var invader = Find("EnemyTank");
         var patrol = Find("PatrolTank");
         var convoy = Find("AllyConvoy");
-        Assert.Equal(100, HealthOf("EnemyTank").StartHealth);
-        Assert.Equal(100, HealthOf("PatrolTank").StartHealth);
+        Assert.Equal(150, HealthOf("EnemyTank").StartHealth);
+        Assert.Equal(150, HealthOf("GroundGun").StartHealth);
+        Assert.Equal(300, HealthOf("AllyConvoy").StartHealth);
         Assert.Equal(10, invader.GetComponent<EVP.VehicleController>().maxSpeedForward);
         Assert.Equal(2, invader.GetComponents<EnemyFireable>().Length);
-        Seconds(10);
-        Console.Out.Flush();
-        Assert.True(invader.transform.position.z < 850, invader.transform.position.ToString());
-        Assert.True(patrol.transform.position.z < 850, patrol.transform.position.ToString());
-        Assert.True(convoy.transform.position.z > -250, convoy.transform.position.ToString());
+        Assert.Equal(7, GameObject.Find("HUD/Radar/Map").GetComponentsInChildren<UnityEngine.UI.Image>().Length);
 
-        var hull = player.GetComponent<Health>();
-        var full = hull.CurrentHealth;
-        player.transform.position = invader.transform.position + invader.transform.forward * 100;
-        Seconds(5);
-        Assert.True(hull.CurrentHealth < full, hull.CurrentHealth + " " + full);
+        // They make for the fight position and along the patrol route; the convoy for its waypoint.
+        Seconds(10);
+        Assert.InRange(invader.transform.position.z, 500, 850);
+        Assert.InRange(patrol.transform.position.z, 690, 850);
+        Assert.InRange(convoy.transform.position.z, -250, 400);
+
+        // Out of range nothing fires; in front of a tank or the ground gun the player is hit.
+        Assert.Equal(0, LossAt(new Vector3(0, 0, 0), 3));
+        Assert.True(LossAt(invader.transform.position + invader.transform.forward * 100, 5) > 0);
+        var gun = Find("GroundGun").transform;
+        Assert.Equal(4, gun.GetComponentsInChildren<Gun>().Length);
+        var loss = LossAt(gun.position + new Vector3(0, 0, 100), 2.5f);
+        Assert.Equal(0, loss % (20 * 1.5f / 2 / 2), 3);
+        Assert.True(loss > 0);
+
+        // The convoy's bar falls when it is hit.
+        var bar = GameObject.Find("HUD/Convoy/ConvoyBar/Fill").GetComponent<UnityEngine.UI.Image>();
+        HealthOf("AllyConvoy").Damage(150);
+        Assert.Equal(0.75f, bar.fillAmount, 3);
     }
 }
