@@ -72,7 +72,7 @@ public static partial class Scenes
         ship.TankType = type;
         ship.FrontCollision = Bumper("FrontCollision", go.transform, 17);
         ship.BackCollision = Bumper("BackCollision", go.transform, -17);
-        ship.Layer = LayerMask.GetMask("Water");
+        ship.Layer = LayerMask.GetMask("Water", "PlayerTriggers");
         ship.FireLayer = LayerMask.GetMask("Default", "Water", "Player", "Ally");
         var brain = Child("AI", go.transform);
         ship.Navigator = brain.AddComponent<NavMeshAgent>();

@@ -254,7 +254,7 @@ public static partial class Scenes
         convoy.GetComponent<SetAI>().ConvoyWayPoint = new GameObject("ConvoyWayPoint") { transform = { position = new Vector3(-400, 0, 400) } };
         convoy.GetComponent<SetAI>().ConvoyIsAlone = true;
         convoy = Place(convoy, new Vector3(-400, 0, -300), 0);
-        Place(Aircraft(prefabs, "Bomber"), new Vector3(-400, 40, 1800)).GetComponent<BehaviorDesigner.Runtime.BehaviorTree>().SetVariableValue("Target", convoy.transform);
+        Place(Aircraft(prefabs, "Bomber"), new Vector3(-400, 40, -2500), 0).GetComponent<BehaviorDesigner.Runtime.BehaviorTree>().SetVariableValue("Target", convoy.transform);
 
         var first = Target<Enemy, EnemyHealth>("EnemyShip", "Enemy", TankType.German_PanzerIV, new Vector3(0, 0, 320));
         var second = Target<Enemy, EnemyHealth>("BossShip", "Enemy", TankType.German_Panther, new Vector3(120, 0, 340));

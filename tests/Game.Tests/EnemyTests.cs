@@ -86,4 +86,136 @@ public class EnemyTests : GameRun, IDisposable
         HealthOf("AllyConvoy").Damage(150);
         Assert.Equal(0.75f, bar.fillAmount, 3);
     }
+
+    [Fact]
+    public void TheBomberFliesAtTheConvoyBanksDropsABombThatHitsClimbsAndReloads()
+    {
+        StartMission();
+        var convoy = HealthOf("AllyConvoy");
+        var plane = Find("Bomber").GetComponent<AirCraftController>();
+        var bombs = plane.GetComponent<BombDrop>();
+        // The bomber comes up 300 behind the convoy, off to its side, as flying there would bring it.
+        plane.transform.position = convoy.transform.position + new Vector3(60, 40, -300);
+        var start = plane.transform.forward;
+        Assert.True(EngineHost.RunUntil(() => bombs.IsReloading, 1200));
+        Assert.True(Vector3.Angle(start, plane.transform.forward) > 5);
+        Assert.Equal(0.5f, plane.Throttle, 3);
+        var height = plane.transform.position.y;
+        Seconds(2);
+        Assert.True(convoy.CurrentHealth < convoy.StartHealth, convoy.CurrentHealth.ToString());
+        Assert.True(plane.transform.position.y > height + 10);
+
+        // While reloading (3 s) a second drop is refused; after it the bomber may drop again.
+        var hit = convoy.CurrentHealth;
+        bombs.Use(convoy.transform);
+        Seconds(0.5f);
+        Assert.Equal(hit, convoy.CurrentHealth);
+        Assert.True(bombs.IsReloading);
+        Seconds(0.6f);
+        Assert.False(bombs.IsReloading);
+        bombs.Use(convoy.transform);
+        Assert.True(bombs.IsReloading);
+    }
+
+    // A unit from its prefab, placed as the endless waves or a mission would place it.
+    static T Spawn<T>(T prefab, Vector3 at) where T : Component
+    {
+        return UnityEngine.Object.Instantiate(prefab.gameObject, at, Quaternion.Euler(0, 180, 0)).GetComponent<T>();
+    }
+
+    static Vector3 Destination(Component unit) { return unit.GetComponentInChildren<UnityEngine.AI.NavMeshAgent>().destination; }
+
+    [Fact]
+    public void TheTreesFollowAndCircleAnAttackerEscortTheConvoyAndLieInAmbush()
+    {
+        StartMission();
+        var prefabs = new GameObject("Prefabs").transform;
+        prefabs.gameObject.SetActive(false);
+        int shots = 0;
+
+        // An endless wave's enemy (Easy: the difficulty selector's first tree) fires at the player once it sees it; hit by
+        // the player's side guns, it circles its attacker 40 away.
+        var enemy = Spawn(Database.Instance.GetEnemyTank(TankType.German_PanzerIV).GetComponent<EnemyTankAI>(), new Vector3(0, 0, 140));
+        EngineHost.Step();
+        enemy.GetComponentInChildren<BehaviorEventListener>().OnShipAttack += t => shots++;
+        Seconds(1.5f);
+        Assert.True(shots > 0);
+        Assert.Equal(player.transform, enemy.GetComponent<Health>().lastAttacker);
+        Assert.Equal(40, Vector3.Distance(Destination(enemy), player.transform.position), 0);
+
+        // An escort registers as a nav agent and takes its post around the convoy.
+        var convoy = Find("AllyConvoy");
+        var escort = Scenes.EnemyPrefab<EnemyTankAI>(prefabs, "Escort", TankType.German_PanzerIV, AIType.ConvoyDefence);
+        escort.GetComponent<SetAI>().ConvoyToDefend = convoy;
+        escort = Spawn(escort, convoy.transform.position + new Vector3(30, 0, 0));
+        Seconds(0.5f);
+        var agents = (SharedGameObjectList)GlobalVariables.Instance.GetVariable("Agents");
+        Assert.Equal(new[] { escort.gameObject }, agents.Value);
+        var posts = (SharedGameObjectList)convoy.GetComponentInChildren<BehaviorTree>().GetVariable("DefencivePositions");
+        Assert.Equal(3, posts.Value.Count);
+        Assert.InRange(Vector3.Distance(posts.Value[0].transform.position, Destination(escort)), 0, 3);
+
+        // An ambusher fires only once it has stood still for a second.
+        var ambusher = Spawn(Scenes.EnemyPrefab<EnemyTankAI>(prefabs, "Ambusher", TankType.German_PanzerIV, AIType.Ambush), new Vector3(0, 0, -120));
+        EngineHost.Step();
+        int ambush = 0;
+        ambusher.GetComponentInChildren<BehaviorEventListener>().OnShipAttack += t => ambush++;
+        Seconds(0.5f);
+        Assert.Equal(0, ambush);
+        Seconds(1);
+        Assert.True(ambush > 0);
+    }
+
+    [Fact]
+    public void AFailedMissileSpawnStillReloadsAndATankBacksOffUntilSomethingUnmaskedIsBehindIt()
+    {
+        StartMission();
+        // With no projectile pool the airstrike's missile cannot spawn: the plane reloads rather than staying "firing".
+        var pool = UnityEngine.Object.FindObjectOfType<WelbeVel.Pool.Impl.ProjectilePool>();
+        pool.enabled = false;
+        var plane = UnityEngine.Object.FindObjectOfType<AirstrikeSpawner>().Aircraft;
+        plane.SetActive(true);
+        var drop = plane.GetComponent<HomingMissileDrop>();
+        drop.Use(Find("EnemyTank").transform);
+        pool.enabled = true;
+        Assert.False(drop.IsFiring);
+        Assert.True(drop.IsReloading);
+        Assert.Contains("NullReferenceException", log.ToString());
+        log.GetStringBuilder().Clear();
+
+        // Something ahead makes the tank back off; water behind it (a masked layer) does not stop that, a rock does.
+        var tank = Find("EnemyTank").GetComponent<EnemyTankAI>();
+        var vehicle = tank.GetComponent<EVP.VehicleController>();
+        var rock = new GameObject("Rock").AddComponent<BoxCollider>();
+        var sea = GameObject.Find("Sea").GetComponent<BoxCollider>();
+        Seconds(1);
+        tank.FrontCollision.OnCollision.Invoke(rock, true);
+        EngineHost.Step();
+        Assert.True(vehicle.throttleInput < 0);
+        tank.BackCollision.OnCollision.Invoke(sea, true);
+        EngineHost.Step();
+        Assert.True(vehicle.throttleInput < 0);
+        tank.BackCollision.OnCollision.Invoke(rock, true);
+        EngineHost.Step();
+        Assert.True(vehicle.throttleInput > 0);
+    }
+
+    [Fact]
+    public void TheDifficultySelectorRunsItsDifficultysChildOnceAndWithinRangeFailsOutOfRange()
+    {
+        StartMission(1);
+        var tree = ScriptableObject.CreateInstance<ExternalBehavior>();
+        var selector = new DifficultySelector { gameDifficulty = new SharedInt { Name = "DifficultyLevel", IsShared = true, IsGlobal = true } };
+        foreach (var distance in new[] { 10f, 50f, 10f }) selector.Children.Add(new WithinRange { Distance = distance, Target = player.transform });
+        tree.BehaviorSource.RootTask = selector;
+        var watch = new GameObject("Watch").AddComponent<BehaviorTree>();
+        Scenes.Set(watch, "externalBehavior", tree);
+        foreach (var (away, status) in new[] { (40, TaskStatus.Success), (60, TaskStatus.Failure) })
+        {
+            watch.transform.position = player.transform.position + new Vector3(0, 0, away);
+            watch.EnableBehavior();
+            EngineHost.Run(2);
+            Assert.Equal(status, watch.ExecutionStatus);
+        }
+    }
 }
