@@ -23,8 +23,10 @@ public class GroundFireable : Fireable
 
 	private void OnDisable()
 	{
+		// When the gun is destroyed its detection child may already be gone.
 		var temp = GetComponentInChildren<EnemyDetection>();
-		temp.FireOnEnemy.RemoveListener(AutomaticFireOnTarget);
+		if (temp != null)
+			temp.FireOnEnemy.RemoveListener(AutomaticFireOnTarget);
 	}
 
 	void AutomaticFireOnTarget(Transform target)
@@ -50,5 +52,11 @@ public class GroundFireable : Fireable
 		SetLayer(go);
 		
 		return go;
+	}
+
+	// The shells fly on the fire layer of the gun's side: an ally gun's as the player's.
+	protected override void SetLayer(GameObject go)
+	{
+		go.SetLayerRecursively(LayerMask.NameToLayer(gameObject.layer == LayerMask.NameToLayer("Ally") ? "PlayerFire" : "EnemyFire"));
 	}
 }
