@@ -15,10 +15,11 @@ public static partial class Scenes
     public static void RegisterMissionScenes()
     {
         EngineHost.RegisterScene(2, Campaign, BuildCampaign);
-        EngineHost.RegisterScene(3, Essentials, BuildEssentials);
-        EngineHost.RegisterScene(4, "VictoryAnimation", null);
-        EngineHost.RegisterScene(5, "DefeatAnimation", null);
+        EngineHost.RegisterScene(3, Essentials, () => { BuildEssentials(); BuildMissionUi(); });
+        EngineHost.RegisterScene(4, "VictoryAnimation", () => BuildFinishAnimation<MissionFinishEvents>("Victory", "enableOnMissionComplete", "MissionCompleteAnimationFinished"));
+        EngineHost.RegisterScene(5, "DefeatAnimation", () => BuildFinishAnimation<MissionFinishEvents>("Defeat", "enableOnMissionFail", "MissionFailAnimationFinished"));
         EngineHost.RegisterScene(6, Mission1, BuildMission1);
+        RegisterCampaignScenes();
         SetLayerCollisions();
     }
 

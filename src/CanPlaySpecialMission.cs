@@ -120,7 +120,7 @@ public partial class CanPlaySpecialMission : MonoBehaviour
     {
         if (LevelManager.Instance != null)
         {
-            int difficultyUnlocked = LevelManager.Instance.GetDifficultyUnlocked(index + 1);
+            int difficultyUnlocked = LevelManager.Instance.GetSpecialDifficultyUnlocked(index + 1);
             SpecialMissionDataObject mission = Database.Instance.GetSpecialMission(selectedLevel);
             
 

@@ -15,6 +15,18 @@ public class GlobalCondition : ObjectiveCondition
 		base.Begin();
 	}
 
+	// The HUD shows and refreshes the global condition's own texts.
+	public override void SetConditionUpdatedCallback(System.Action<int> cb, int index)
+	{
+		globalCondition.SetConditionUpdatedCallback(cb, index);
+	}
+
+	public override int GetConditionAmount() { return globalCondition.GetConditionAmount(); }
+
+	public override System.Collections.Generic.List<string> GetPrefixes() { return globalCondition.GetPrefixes(); }
+
+	public override System.Collections.Generic.List<string> GetSuffix() { return globalCondition.GetSuffix(); }
+
 	public override void Stop()
 	{
 		globalCondition.GlobalConditionSuccess -= ConditionSuccess;

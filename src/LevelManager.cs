@@ -181,7 +181,7 @@ public partial class LevelManager : MonoBehaviour
 
         if (LoadInScenes.Instance.CurrentSpecialMission == unlockedSpecialMissions)
         {
-            if (unlockedSpecialMissions < lastSpecialMissionCompleted)
+            if (unlockedSpecialMissions < Database.Instance.SpecialMissions.Count)
             {
                 unlockedSpecialMissions += 1;
                 if (!LoadInScenes.Instance.isDailyMission)
@@ -191,7 +191,9 @@ public partial class LevelManager : MonoBehaviour
         if (!LoadInScenes.Instance.isDailyMission)
         {
             PlayerPrefs.SetInt("CompletedSpecial" + LoadInScenes.Instance.CurrentSpecialMission + "Difficulty" + LoadInScenes.Instance.Difficulty, 1);
-            UnlockedDifficulty(LoadInScenes.Instance.CurrentSpecialMission, (DifficultyType)LoadInScenes.Instance.Difficulty);
+            while (_specialDifficultyUnlocked.Count <= LoadInScenes.Instance.CurrentSpecialMission) _specialDifficultyUnlocked.Add(0);
+            _specialDifficultyUnlocked[LoadInScenes.Instance.CurrentSpecialMission] = Mathf.Max(_specialDifficultyUnlocked[LoadInScenes.Instance.CurrentSpecialMission], LoadInScenes.Instance.Difficulty + 1);
+            PlayerPrefs.SetString("SpecialDifficultyUnlocked", SerializeToString.XmlSerializeToString(_specialDifficultyUnlocked));
         }
 
         PlayerPrefs.SetInt("AskToRate", PlayerPrefs.GetInt("AskToRate", 0) + 1);
@@ -241,6 +243,8 @@ public partial class LevelManager : MonoBehaviour
     /// Did we just complete a level?
     public bool DidJustComplete()
     {
+        if (LoadInScenes.Instance.isSpecialMission)
+            return LoadInScenes.Instance.CurrentSpecialMission == lastSpecialMissionCompleted;
         if (LoadInScenes.Instance.CurrentMission == lastNewCompletedLevel)
         {
             return true;
@@ -251,7 +255,7 @@ public partial class LevelManager : MonoBehaviour
     public static bool IsLevelCompleted(int level = -1, int difficulty = -1)
     {
         if (LoadInScenes.Instance.isSpecialMission)
-            return IsSpecialMissioncompleted(level = -1, difficulty);
+            return IsSpecialMissioncompleted(level, difficulty);
 
         if (level < 0)
             level = LoadInScenes.Instance.CurrentMission;
@@ -477,6 +481,12 @@ public partial class MissionEndStatusEvent : MonoBehaviour
 public partial class MissionStatusEvent : MonoBehaviour
 {
     public UnityEngine.Events.UnityEvent OnStart;
+
+    /// Bound in the editor to what completes an enable-objects objective.
+    public void ClearEnableGameObjectsCondition()
+    {
+        MissionEvents.ClearEnableGameObjectsCondition();
+    }
 
     private void Begin()
     {

@@ -171,7 +171,7 @@ public partial class LoadInScenes : Singleton<LoadInScenes>
             var campaignName = "Campaign" + GetCampaignName(campaign);
 
             bool missionIsLoaded = false;
-            var islastCampaignMission = LevelManager.IsLastLevelOfCampaign(mission, mission);
+            var islastCampaignMission = LevelManager.IsLastLevelOfCampaign(mission, campaign);
 
                 // Special missions always sit on CampaignBulge, as in LoadScenesSpecial, so the
                 // campaign name is replaced here.

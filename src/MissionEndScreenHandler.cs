@@ -17,6 +17,25 @@ public partial class MissionEndScreenHandler : MonoBehaviour
 		EventManager.OnShowFailScreen -= EventManager_OnShowFailScreen;
 	}
 
+	// The finish screens' buttons. Past the last level of a difficulty, or after a special or daily mission, Next shows DifficultyFinished.
+	public void LoadNextMission()
+	{
+		if (LoadInScenes.Instance.isSpecialMission || LoadInScenes.Instance.isDailyMission || LoadInScenes.Instance.CurrentMission >= 29)
+			EventManager.DifficultyCompleted();
+		else
+			EventManager.LoadNextMission();
+	}
+
+	public void RestartMission()
+	{
+		EventManager.RestartMission();
+	}
+
+	public void LoadMenu()
+	{
+		EventManager.LoadMenu();
+	}
+
 	void EventManager_OnShowWinScreen()
 	{
 		WinScreen.SetActive(true);

@@ -43,7 +43,7 @@ public partial class MissionFinishEvents : MonoBehaviour
 		MissionEvents.OnSpecialMissionComplete -= MissionEvents_OnSpecialMissionComplete;
 		MissionEvents.OnMissionFail -= MissionEvents_OnMissionFail;
 		EventManager.OnMissionComplete -= EventManager_OnMissionComplete;
-		MissionEvents.OnSkipMission -= MissionEvents_OnSkippedMission;
+		MissionEvents.OnMissionComplete -= MissionEvents_OnSkippedMission;
 		MissionEvents.OnMissionFail -= MissionEvents_OnSkippedMission;
 		EventManager.OnMissionFail -= EventManager_OnMissionFail;
 		
@@ -63,7 +63,6 @@ public partial class MissionFinishEvents : MonoBehaviour
 
     public void MissionCompleteAnimationFinished()
 	{
-		EventManager_OnMissionComplete();
         EventManager.MissionComplete();
         EventManager.ShowWinScreen();
 
@@ -72,7 +71,6 @@ public partial class MissionFinishEvents : MonoBehaviour
 
 	public void MissionFailAnimationFinished()
 	{
-        EventManager_OnMissionFail();
         EventManager.MissionFail();
 		EventManager.ShowFailScreen();
 	}

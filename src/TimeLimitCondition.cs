@@ -20,11 +20,13 @@ public class TimeLimitCondition : ObjectiveCondition
 	public override void Begin()
 	{
 		remainingTime = timeLimit;
+		EventManager.SetObjectiveTimeLimit(timeLimit, remainingTime, GetPrefixes()[0]);
 		base.Begin();
 	}
 
 	public override void Stop()
 	{
+		EventManager.HideObjectiveTimeLimit();
 		base.Stop();
 	}
 

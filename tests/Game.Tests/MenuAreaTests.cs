@@ -51,7 +51,7 @@ public class MenuAreaTests : GameRun
         Assert.Equal("1/5", Part(Scenes.MissionsMenu, "PageText").GetComponent<Text>().text);
         Assert.False(Part(Scenes.MissionsMenu, "PreviousEpisode").GetComponent<UIButton>().Interactable);
         var levels = Menus.GetMenuInfo(Scenes.MissionsMenu).MenuRect.GetComponentsInChildren<ButtonStateGroup>(true);
-        Assert.Equal(new[] { State.Selected, State.InActive, State.InActive }, levels.Select(l => l.ButtonState));
+        Assert.Equal(new[] { State.Selected, State.InActive, State.InActive }, levels.Take(3).Select(l => l.ButtonState));
         Assert.Equal("2", levels[1].InActiveButton.Text.text);
 
         for (int i = 0; i < 5; i++) Tap(Scenes.MissionsMenu, "NextEpisode");

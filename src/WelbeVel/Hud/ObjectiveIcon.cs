@@ -26,7 +26,10 @@ namespace WelbeVel.Hud
             get
             {
                 if (_UIIcon == null)
-                    _UIIcon = Instantiate(UIIcon, transform);
+                {
+                    _UIIcon = new GameObject("UIIcon", typeof(RectTransform)).AddComponent<Image>();
+                    _UIIcon.transform.SetParent(transform, false);
+                }
                 return _UIIcon;
             }
         }

@@ -9,7 +9,7 @@ namespace UnityEngine
 {
     internal static class Engine
     {
-        internal sealed class SceneData { public string name; public int buildIndex = -1; public bool loaded = true; public readonly int handle = ++nextHandle; }
+        internal sealed class SceneData { public string name; public int buildIndex = -1; public bool loaded = true, unloading; public readonly int handle = ++nextHandle; }
         internal sealed class Registered { public int index; public string name; public Action build; }
         sealed class InvokeEntry { public MonoBehaviour owner; public string method; public float time; public float rate; }
 

@@ -1,6 +1,8 @@
-// Stand-in for Unity's Animator (parameters and the state last played, kept as plain state), AnimationCurve with Keyframe, and Gradient.
+// Stand-in for Unity's Animator (parameters and the state last played; the controller's clips play with the frames and fire their AnimationEvents by name),
+// AnimationClip with its AnimationEvents, RuntimeAnimatorController, AnimationCurve with Keyframe, and Gradient.
 using System;
 using System.Collections.Generic;
+using System.Linq;
 
 namespace UnityEngine
 {
@@ -9,11 +11,64 @@ namespace UnityEngine
         internal readonly Dictionary<string, object> parameters = new Dictionary<string, object>();
         internal string state = "";
 
-        public void Play(string stateName, int layer = -1, float normalizedTime = float.NegativeInfinity) { state = stateName; }
+        AnimationClip clip;
+        float clipTime;
+
+        public RuntimeAnimatorController runtimeAnimatorController { get; set; }
+
+        public void Play(string stateName, int layer = -1, float normalizedTime = float.NegativeInfinity) { state = stateName; Begin(runtimeAnimatorController?.Find(stateName)); }
         public void SetFloat(string name, float value) { parameters[name] = value; }
         public void SetTrigger(string name) { parameters[name] = true; }
         // Leaves the recorder's playback mode, which this stand-in never enters.
         public void StopPlayback() { }
+
+        // The controller's first clip is its entry state: it plays from the start each time the animator is enabled.
+        void OnEnable() { if (runtimeAnimatorController != null && runtimeAnimatorController.animationClips.Length > 0) Begin(runtimeAnimatorController.animationClips[0]); }
+
+        void Begin(AnimationClip next)
+        {
+            clip = next;
+            clipTime = 0f;
+        }
+
+        // Advances the playing clip and sends each event it passes to the object's components by its function name; the clip stops at its end.
+        void Update()
+        {
+            if (clip == null) return;
+            var playing = clip;
+            float from = clipTime;
+            clipTime += Time.deltaTime;
+            bool end = clipTime >= playing.length;
+            if (end) clip = null;
+            foreach (var e in playing.events)
+                if (e.time >= from && (e.time < clipTime || end))
+                    gameObject.SendMessage(e.functionName, e.stringParameter, SendMessageOptions.DontRequireReceiver);
+        }
+    }
+
+    public class AnimationEvent
+    {
+        public string functionName = "";
+        public string stringParameter = "";
+        public float time;
+    }
+
+    public class AnimationClip : Object
+    {
+        readonly List<AnimationEvent> eventList = new List<AnimationEvent>();
+
+        // Without curves, a clip lasts until its last event.
+        public float length { get { return eventList.Count == 0 ? 0f : eventList.Max(e => e.time); } }
+        public AnimationEvent[] events { get { return eventList.ToArray(); } set { eventList.Clear(); eventList.AddRange(value); } }
+        public void AddEvent(AnimationEvent evt) { eventList.Add(evt); }
+    }
+
+    // The animator controller asset: its states' clips, the first one the entry state.
+    public class RuntimeAnimatorController : Object
+    {
+        internal AnimationClip[] clips = new AnimationClip[0];
+        public AnimationClip[] animationClips { get { return clips; } }
+        internal AnimationClip Find(string name) { return clips.FirstOrDefault(c => c.name == name); }
     }
 
     public struct Keyframe

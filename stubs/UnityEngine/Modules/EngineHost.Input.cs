@@ -17,6 +17,9 @@ namespace UnityEngine
         // A silent sound asset of the given length in seconds.
         public static AudioClip CreateAudioClip(string name, float length) { return new AudioClip { name = name, clipLength = length }; }
 
+        // An animator controller asset whose states play the clips, the first one on entry.
+        public static RuntimeAnimatorController CreateAnimatorController(string name, params AnimationClip[] clips) { return new RuntimeAnimatorController { name = name, clips = clips }; }
+
         // The state an Animator was last told to Play, and a parameter's value (a set trigger reads true; unset reads null).
         public static string AnimatorState(Animator animator) { return animator.state; }
         public static object AnimatorParameter(Animator animator, string name) { return animator.parameters.TryGetValue(name, out var v) ? v : null; }

@@ -1,4 +1,4 @@
-// Stand-in for Unity's SceneManager and Scene: scenes by build index or name, Single and Additive, loaded from the host's registered scene code.
+// Stand-in for Unity's SceneManager and Scene: scenes by build index or name, Single and Additive, loaded from the host's registered scene code; a scene reads not loaded once its unload starts.
 using System.Linq;
 using UnityEngine.Events;
 
@@ -13,7 +13,7 @@ namespace UnityEngine.SceneManagement
 
         public string name { get { return data?.name; } }
         public int buildIndex { get { return data == null ? -1 : data.buildIndex; } }
-        public bool isLoaded { get { return data != null && data.loaded; } }
+        public bool isLoaded { get { return data != null && data.loaded && !data.unloading; } }
         public int handle { get { return data == null ? 0 : data.handle; } }
         public string path { get { return data == null ? "" : "Assets/Scenes/" + data.name + ".unity"; } }
         public int rootCount { get { return GetRootGameObjects().Length; } }
@@ -74,6 +74,7 @@ namespace UnityEngine.SceneManagement
         {
             var data = Engine.scenes.FirstOrDefault(s => s.handle == scene.handle && scene.isLoaded);
             if (data == null) { Debug.LogError("Scene to unload is invalid"); return null; }
+            data.unloading = true;
             var op = new AsyncOperation { unload = data };
             Engine.loadQueue.Insert(0, op);
             return op;
