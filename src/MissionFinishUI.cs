@@ -65,6 +65,11 @@ public partial class MissionFinishUI : MonoBehaviour {
     }
   }
 
+  // The finish screen paused the game; time runs again once it goes, with its scene.
+  protected void OnDisable() {
+    Time.timeScale = 1f;
+  }
+
   public void ShowMissionFinishScreen(Mission.MissionData missionData) {
     if (RewardVideo != null)
       RewardVideo.Interactable = true;

@@ -81,4 +81,61 @@ public class MissionFlowTests : GameRun, IDisposable
         Assert.Equal(new[] { "CampaignBulge", "Essentials", "VictoryAnimation", "DefeatAnimation", "Mission2" }, LoadedScenes().Where(s => s != "DontDestroyOnLoad"));
         Assert.Equal("Objectives/Destroy Targets Objective<color=orange>0/2</color>", TextOf("ObjectiveHUD/Objectives/ObjectiveLine(Clone)"));
     }
+
+    const string Menu = "MenuCanvas/MissionsMenu/";
+
+    // Sinks every enemy ship in the mission.
+    static void SinkAll() { foreach (var enemy in UnityEngine.Object.FindObjectsOfType<EnemyHealth>()) enemy.Damage(100000); EngineHost.Run(5); }
+    static GameObject Part(string root, string path) { return Find(root).transform.Find(path).gameObject; }
+    static (int, int) Money() { return (Account.Instance.SoftCurrency, Account.Instance.HardCurrency); }
+
+    [Fact]
+    public void Job22AWinPlaysTheVictoryThenPaysTheTallyOnceUnlocksTheNextLevelAndNextRestartAndMenuWork()
+    {
+        Start();
+        var (soft, gold) = Money();
+        Open(Scenes.MissionsMenu);
+        Load(() => Tap(Menu + "Battle"));
+        var music = UnityEngine.Object.FindObjectOfType<AudioSequencePlayer>().GetComponent<AudioSource>();
+        SinkAll();
+        int kills = GameStats.Instance.UnitsDestroyed;
+        Assert.True(Find("Victory/VictoryBanner").activeSelf);
+        Assert.False(Part("FinishCanvas", "WinPanel").activeSelf);
+        Seconds(2.1f);
+        Assert.True(Part("FinishCanvas", "WinPanel").activeSelf && Part("FinishCanvas", "WinButtons").activeSelf);
+        Assert.Equal((0f, 0f), (Time.timeScale, music.volume));
+        EngineHost.Run(120);
+        Assert.Equal((soft + 500 + kills, gold + 5), Money());
+        Assert.Equal("+ " + (500 + kills), TextOf("FinishCanvas/WinPanel/Total/Cash"));
+        Assert.Equal((2, 1), (SecurePlayerPrefs.GetInt("completedLevel", 0), PlayerPrefs.GetInt("Completed1Difficulty0", 0)));
+
+        // The video doubles the mission's reward.
+        Part("FinishCanvas", "WinPanel/RewardVideo").GetComponent<UIButton>().onClick.Invoke();
+        EngineHost.Run(120);
+        Assert.Equal((soft + 1000 + kills, gold + 10), Money());
+
+        Load(() => Tap("FinishCanvas/WinButtons/Next"));
+        Assert.Equal(new[] { "CampaignBulge", "Essentials", "VictoryAnimation", "DefeatAnimation", "Mission2" }, LoadedScenes().Where(s => s != "DontDestroyOnLoad"));
+
+        Assert.True(EngineHost.RunUntil(() => Time.timeScale == 1f, 600));
+
+        // A fail plays the defeat, then the fail tally; Restart brings the mission back on its campaign scene, Menu the menus.
+        GameObject.FindWithTag("Player").GetComponent<Health>().Damage(100000);
+        EngineHost.Run(5);
+        Assert.True(Find("Defeat/DefeatBanner").activeSelf);
+        Seconds(2.1f);
+        Assert.True(Part("FinishCanvas", "FailPanel").activeSelf && Part("FinishCanvas", "FailButtons").activeSelf);
+        Load(() => Tap("FinishCanvas/FailButtons/Restart"));
+        Assert.Equal(new[] { "CampaignBulge", "Essentials", "VictoryAnimation", "DefeatAnimation", "Mission2" }, LoadedScenes().Where(s => s != "DontDestroyOnLoad"));
+        Assert.Equal(0, GameStats.Instance.UnitsDestroyed);
+
+        // The skip dialog wins the mission; Menu goes back to the menus.
+        Tap("ObjectiveHUD/SkipDialog/Skip");
+        Assert.Null(Find("ObjectiveHUD"));
+        Seconds(2.1f);
+        Assert.True(Part("FinishCanvas", "WinPanel").activeSelf);
+        Assert.Equal(3, SecurePlayerPrefs.GetInt("completedLevel", 0));
+        Load(() => Tap("FinishCanvas/WinButtons/Menu"));
+        Assert.Equal("GUI", SceneManager.GetActiveScene().name);
+    }
 }
