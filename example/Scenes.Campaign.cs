@@ -124,13 +124,13 @@ public static partial class Scenes
         return rect;
     }
 
-    // The daily missions menu: two missions (of missions 4, 8, 12 and 15) with their texts, difficulty buttons, Start, reroll and reroll by video,
+    // The daily missions menu: two missions (of missions 8, 12, 15 and 20) with their texts, difficulty buttons, Start, reroll and reroll by video,
     // the day's timers and the reroll counters.
     static RectTransform BuildDailyMissionsMenu(Transform canvas, Database database)
     {
         var rect = Ui("DailyMissionsMenu", canvas);
         var daily = rect.gameObject.AddComponent<DailyMissionsHandler>();
-        daily.missions = new[] { database.Missions[3], database.Missions[7], database.Missions[11], database.Missions[14] };
+        daily.missions = new[] { database.Missions[7], database.Missions[11], database.Missions[14], database.Missions[19] };
         var rerolls = new List<GameObject>();
         var timers = new List<Text>();
         var counters = new List<Text>();
@@ -249,6 +249,7 @@ public static partial class Scenes
         var fail = FinishPanel("FailPanel", canvas, MissionFinishUI.eFailType.Failed);
         var events = canvas.gameObject.AddComponent<MissionFinishEvents>();
         Set(events, "disableOnMissionComplete", new[] { hud.gameObject });
+        Set(events, "disableOnspecialMissionComplete", new[] { hud.gameObject });
         Set(events, "disableOnMissionFail", new[] { hud.gameObject });
         Set(events, "enableAfterMissionCompleteAnimation", new[] { win.gameObject });
         Set(events, "enableAfterMissionFailAnimation", new[] { fail.gameObject });
@@ -306,7 +307,7 @@ public static partial class Scenes
     }
 
     // An animation scene: the banner the finish events enable plays its clip, whose last event (at 2 s) calls the finish handler on the banner.
-    static void BuildFinishAnimation<T>(string clipName, string listField, string finishedEvent) where T : MonoBehaviour
+    static void BuildFinishAnimation<T>(string clipName, string finishedEvent, params string[] listFields) where T : MonoBehaviour
     {
         var root = new GameObject(clipName);
         var banner = Child(clipName + "Banner", root.transform);
@@ -315,6 +316,7 @@ public static partial class Scenes
         var clip = new AnimationClip { name = clipName };
         clip.AddEvent(new AnimationEvent { functionName = finishedEvent, time = 2f });
         banner.AddComponent<Animator>().runtimeAnimatorController = EngineHost.CreateAnimatorController(clipName, clip);
-        Set(root.AddComponent<T>(), listField, new[] { banner });
+        var events = root.AddComponent<T>();
+        foreach (var field in listFields) Set(events, field, new[] { banner });
     }
 }

@@ -16,8 +16,8 @@ public static partial class Scenes
     {
         EngineHost.RegisterScene(2, Campaign, BuildCampaign);
         EngineHost.RegisterScene(3, Essentials, () => { BuildEssentials(); BuildMissionUi(); });
-        EngineHost.RegisterScene(4, "VictoryAnimation", () => BuildFinishAnimation<MissionFinishEvents>("Victory", "enableOnMissionComplete", "MissionCompleteAnimationFinished"));
-        EngineHost.RegisterScene(5, "DefeatAnimation", () => BuildFinishAnimation<MissionFinishEvents>("Defeat", "enableOnMissionFail", "MissionFailAnimationFinished"));
+        EngineHost.RegisterScene(4, "VictoryAnimation", () => BuildFinishAnimation<MissionFinishEvents>("Victory", "MissionCompleteAnimationFinished", "enableOnMissionComplete", "enableOnSpecialMissioncomplete"));
+        EngineHost.RegisterScene(5, "DefeatAnimation", () => BuildFinishAnimation<MissionFinishEvents>("Defeat", "MissionFailAnimationFinished", "enableOnMissionFail"));
         EngineHost.RegisterScene(6, Mission1, BuildMission1);
         RegisterCampaignScenes();
         SetLayerCollisions();

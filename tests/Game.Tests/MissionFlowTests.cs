@@ -138,4 +138,70 @@ public class MissionFlowTests : GameRun, IDisposable
         Load(() => Tap("FinishCanvas/WinButtons/Menu"));
         Assert.Equal("GUI", SceneManager.GetActiveScene().name);
     }
+
+    // Wins the loaded mission: its ships sink, the victory plays and the finish screen shows.
+    static void Win()
+    {
+        SinkAll();
+        Seconds(2.1f);
+        Assert.True(Part("FinishCanvas", "WinPanel").activeSelf);
+        EngineHost.Run(120);
+    }
+
+    [Fact]
+    public void Job20ASpecialMissionWinsAndUnlocksTheNextAndTheDailyMissionsRerollStartAndPayDoubleOnce()
+    {
+        Start();
+        var (soft, gold) = Money();
+        Open(Scenes.SpecialMissionsMenu);
+        const string specials = "MenuCanvas/SpecialMissionsMenu/";
+        Assert.Equal(("Strike 1", "800", "8"), (TextOf(specials + "Description/MissionTitle"), TextOf(specials + "Description/Money"), TextOf(specials + "Description/Gold")));
+        Assert.False(Find(specials + "Difficulty/Hard").GetComponent<UIButton>().Interactable);
+        Load(() => Tap(specials + "Battle"));
+        Assert.True(Loaded("SpecialMission1") && Loaded("CampaignBulge"));
+        Win();
+        int kills = GameStats.Instance.UnitsDestroyed;
+        Assert.Equal((soft + 800 + kills, gold + 8), Money());
+        Assert.Equal((2, 1), (LevelManager.Instance.UnlockedSpecialMissions, LevelManager.Instance.GetSpecialDifficultyUnlocked(1)));
+        Tap("FinishCanvas/WinButtons/Next");
+        Assert.True(Find("FinishCanvas/DifficultyFinished/SpecialCompleted").activeSelf);
+
+        Load(() => Tap("FinishCanvas/DifficultyFinished/MainMenu"));
+        Open(Scenes.SpecialMissionsMenu);
+        var levels = Find("MenuCanvas/SpecialMissionsMenu").GetComponent<CanPlaySpecialMission>().buttons;
+        Assert.Equal(new[] { State.Active, State.Selected, State.InActive }, levels.Select(l => l.ButtonState));
+        levels[0].ActiveButton.onClick.Invoke();
+        Assert.True(Find(specials + "Difficulty/Hard").GetComponent<UIButton>().Interactable);
+        Assert.Equal(("400", "0"), (TextOf(specials + "Description/Money"), TextOf(specials + "Description/Gold")));
+
+        // The daily missions: two with their double reward and timers; three rerolls, one by video; then none is offered.
+        Open(Scenes.DailyMissionsMenu);
+        const string daily = "MenuCanvas/DailyMissionsMenu/";
+        var missions = Find("MenuCanvas/DailyMissionsMenu").GetComponent<DailyMissionsHandler>().missions;
+        Func<int, MissionDataObject> shown = m => missions[SecurePlayerPrefs.GetInt("dailyMission" + m + "Number", -1)];
+        Assert.Equal((shown(1).SubTitle, (2 * shown(1).EasyMoneyReward).ToString()), (TextOf(daily + "Mission1/Name"), TextOf(daily + "Mission1/Money")));
+        Assert.Equal(shown(2).SubTitle, TextOf(daily + "Mission2/Name"));
+        Assert.Matches(@"^\d+:\d+:\d+$", TextOf(daily + "Mission1/Timer"));
+        Tap(daily + "Mission1/Reroll");
+        Assert.Equal(("2", 2), (TextOf(daily + "Mission2/Reroll/Rerolls"), SecurePlayerPrefs.GetInt("missionRerolls", 0)));
+        Tap(daily + "Mission2/Reroll/VideoReroll");
+        EngineHost.Run(60);
+        Assert.Equal("1", TextOf(daily + "Mission1/Reroll/Rerolls"));
+        Tap(daily + "Mission2/Reroll");
+        EngineHost.Step();
+        Assert.Null(Find(daily + "Mission1/Reroll"));
+
+        (soft, gold) = Money();
+        var mission = shown(1);
+        Tap(daily + "Mission1/Difficulty1");
+        Load(() => Tap(daily + "Mission1/Start"));
+        Assert.Equal((int.Parse(mission.name.Substring(7)), true, 1), (LoadInScenes.Instance.CurrentMission, LoadInScenes.Instance.isDailyMission, LoadInScenes.Instance.Difficulty));
+        Assert.True(Loaded(mission.name.Replace("Mission0", "Mission")));
+        Win();
+        Assert.Equal((soft + 2 * mission.MediumMoneyReward + GameStats.Instance.UnitsDestroyed, gold + mission.MediumGoldReward), Money());
+        Assert.Equal(1, SecurePlayerPrefs.GetInt("dailyMission1Completed", 0));
+        Load(() => Tap("FinishCanvas/WinButtons/Menu"));
+        Open(Scenes.DailyMissionsMenu);
+        Assert.True(Find(daily + "Mission1/Completed").activeSelf);
+    }
 }
