@@ -185,7 +185,9 @@ public static partial class Scenes
             destination.position = new Vector3(0, 0, 200);
             var marker = destination.gameObject.AddComponent<ObjectiveIcon>();
             Set(marker, "_UIIcon", Ui("DestinationIcon", destination).gameObject.AddComponent<Image>());
-            marker.TextBottem = Text("Distance", marker.UIIcon.transform);
+            marker.Arrow = Ui("Arrow", marker.UIIcon.transform).gameObject.AddComponent<Image>();
+            marker.TextLeft = Text("Left", marker.UIIcon.transform); marker.TextRight = Text("Right", marker.UIIcon.transform);
+            marker.TextTop = Text("Top", marker.UIIcon.transform); marker.TextBottem = Text("Bottom", marker.UIIcon.transform);
             Objective(mission, "Reach the harbour", new ObjectiveConditionData { ConditionType = ConditionType.ReachDestination, Destination = destination });
         }
         else if (typeof(T) == typeof(Mission) && n == 3)
@@ -212,7 +214,7 @@ public static partial class Scenes
             Objective(mission, "Sink the fleet", new ObjectiveConditionData { ConditionType = ConditionType.SubscribeToGlobal, GlobalIndex = 0 });
         }
         else if (typeof(T) == typeof(Mission) && n == 5)
-            objectives.Add(new ObjectiveConditionData { ConditionType = ConditionType.TimeLimit, TimeLimit = 60 });
+            objectives.Add(new ObjectiveConditionData { ConditionType = ConditionType.TimeLimit, TimeLimit = 10 });
         mission.Objectives.Insert(0, new MissionObjective { ObjectiveDescription = "Destroy the enemy ships", ObjectiveConditionData = objectives });
     }
 

@@ -204,4 +204,54 @@ public class MissionFlowTests : GameRun, IDisposable
         Open(Scenes.DailyMissionsMenu);
         Assert.True(Find(daily + "Mission1/Completed").activeSelf);
     }
+
+    // The objective HUD's lines shown now.
+    static string Objectives() { return string.Join(" | ", Find("ObjectiveHUD/Objectives").GetComponentsInChildren<Text>().Select(t => t.text)); }
+    static void Sink(string ship) { Find(ship).GetComponent<Health>().Damage(100000); EngineHost.Run(5); }
+    static void SailTo(string place) { GameObject.FindWithTag("Player").transform.position = Find(place).transform.position; EngineHost.Run(10); }
+
+    [Fact]
+    public void Job21EachObjectiveShowsOnTheHudAdvancesAndCompletesOrFailsTheMission()
+    {
+        // Mission 2: destroy both ships, then reach the marked harbour.
+        StartAfterFirstWin();
+        Open(Scenes.MissionsMenu);
+        Load(() => Tap(Menu + "Battle"));
+        Assert.Equal("Objectives/Objectives Text 1/2 | Objectives/Destroy Targets Objective<color=orange>0/2</color>", Objectives());
+        Sink("EnemyShip");
+        Assert.EndsWith("<color=orange>1/2</color>", Objectives());
+        Sink("EnemyShip2");
+        Assert.Equal("Objectives/Objectives Text 2/2 | Objectives/Reach Destination Objective", Objectives());
+        Assert.Equal("220 m", Find("ObjectiveHUD/Markers/DestinationIcon").GetComponentInChildren<Text>().text);
+        SailTo("Destination");
+        Assert.True(Find("Victory/VictoryBanner").activeSelf);
+
+        // Mission 3: protect the ally while the timer runs; losing it fails the mission.
+        Seconds(2.1f);
+        Load(() => Tap("FinishCanvas/WinButtons/Next"));
+        Assert.Equal("Objectives/Objectives Text 1/1 | Objectives/Protect Targets Objective<color=green>1/1</color> | Objectives/Time Limit Objective <color=orange>00:19</color>", Objectives());
+        Seconds(1.5f);
+        Assert.Equal(("Objectives/Time Limit Objective - 18s", true), (TextOf("ObjectiveHUD/TimeSlider/Description"), Find("ObjectiveHUD/TimeSlider/Fill").GetComponent<Image>().enabled));
+        Sink("AllyShip");
+        Assert.True(Find("Defeat/DefeatBanner").activeSelf);
+
+        // Mission 4: the checkpoint it enables is reached, then the global objective sinks both ships.
+        Seconds(2.1f);
+        Load(() => Tap("FinishCanvas/FailButtons/Menu"));
+        EventManager.SetMission(4);
+        Load(() => LoadInScenes.Instance.StartScenes());
+        Assert.Equal("Objectives/Objectives Text 1/2 | Reach the checkpoint", Objectives());
+        SailTo("Checkpoint");
+        Assert.Equal("Objectives/Objectives Text 2/2 | Objectives/Destroy Targets Objective<color=orange>0/2</color>", Objectives());
+        Sink("EnemyShip");
+        Assert.EndsWith("<color=orange>1/2</color>", Objectives());
+        Sink("EnemyShip2");
+        Assert.True(Find("Victory/VictoryBanner").activeSelf);
+
+        // Mission 5: the time runs out before the ships are sunk.
+        Seconds(2.1f);
+        Load(() => Tap("FinishCanvas/WinButtons/Next"));
+        Seconds(10.2f);
+        Assert.True(Find("Defeat/DefeatBanner").activeSelf);
+    }
 }
