@@ -67,6 +67,7 @@ public class EnemyTests : GameRun, IDisposable
         Assert.Equal(7, GameObject.Find("HUD/Radar/Map").GetComponentsInChildren<UnityEngine.UI.Image>().Length);
 
         // They make for the fight position and along the patrol route; the convoy for its waypoint.
+        player.GetComponent<Health>().StartHealth = 100000; player.GetComponent<Health>().ResetHealth(); // outlives the drive: a death would now show the defeat screen, which pauses the game
         Seconds(10);
         Assert.InRange(invader.transform.position.z, 500, 850);
         Assert.InRange(patrol.transform.position.z, 690, 850);
