@@ -1,5 +1,5 @@
-// Jobs 19-23: every mission the menus reach (the missions, special and daily menus in the menu scene, the Database's missions), the campaign and
-// mission scenes, the objective HUD and the finish screens in Essentials, and the victory and defeat animation scenes.
+// Jobs 19-23: every mission the menus reach (the missions, special and daily menus and the endless button in the menu scene, the Database's
+// missions), the campaign and mission scenes, the objective HUD and the finish screens in Essentials, the animation scenes, and endless.
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
@@ -27,6 +27,9 @@ public static partial class Scenes
             int number = n;
             EngineHost.RegisterScene(40 + n, "SpecialMission" + n, () => BuildMission<SpecialMission>(number));
         }
+        EngineHost.RegisterScene(44, "Endless", BuildEndless);
+        EngineHost.RegisterScene(45, "EndlessClearAnimation", () => BuildFinishAnimation<EndlessEventsHandler>("EndlessClear", "WaveClearedAnimationFinished", "EnableOnWaveEnd"));
+        EngineHost.RegisterScene(46, "EndlessFailAnimation", () => BuildFinishAnimation<EndlessEventsHandler>("EndlessFail", "WaveFailedAnimationFinished", "EnableOnWaveFailed"));
     }
 
     // The menu scene's part: every mission in the Database (named "Mission01".., as the daily missions read their number) and the special missions,
@@ -72,6 +75,9 @@ public static partial class Scenes
         AddOpenMenuButton(main, "DailyMissionsBTN", DailyMissionsMenu);
 
         new GameObject("GameStats").AddComponent<GameStats>();
+        var modes = Ui("Modes", main);
+        Ui("PlayEndless", modes).gameObject.AddComponent<UIButton>().gameObject.AddComponent<PlayEndless>();
+        foreach (var enemy in database.Enemies) enemy.Prefab.AddComponent<Stats>();
     }
 
     static void SetRewards(MissionDataObject mission, int money, int gold)
@@ -320,5 +326,59 @@ public static partial class Scenes
         banner.AddComponent<Animator>().runtimeAnimatorController = EngineHost.CreateAnimatorController(clipName, clip);
         var events = root.AddComponent<T>();
         foreach (var field in listFields) Set(events, field, new[] { banner });
+    }
+
+    public const string WaveCompleteMenu = "WaveComplete", EndOfEndlessMenu = "EndofEndless", EmergencyRepairMenu = "EmergencyRepair";
+
+    // Endless: the wave manager with three spawn points and one enemy type of weight 1 (2 enemies in wave 1, one more each wave), and its
+    // menus: the wave-complete screen (pays, then Next Wave), the emergency repair (by video, or Close) and the end screen with the leaderboard.
+    static void BuildEndless()
+    {
+        var spawns = new GameObject("Spawns").transform;
+        for (int i = 0; i < 3; i++) Child("Spawn" + i, spawns).transform.position = new Vector3(120 * (i - 1), 0, 300);
+        var endless = new GameObject("EndlessManager").AddComponent<EndlessManager>();
+        endless.SpawnsParent = spawns;
+        endless.Enemies = new[] { new EndlessManager.EndlessEnemy { TankType = TankType.German_PanzerIV, Weight = 1 } };
+        endless.StartWeight = 2;
+        endless.WeightIncreasePerLevel = 1;
+        endless.StatsIncreasePerLevel = 10;
+        endless.BossSpawnInterval = 5;
+        endless.MaxEnemiesOnLevel = 3;
+
+        var canvas = new GameObject("EndlessCanvas", typeof(RectTransform), typeof(Canvas));
+        var menus = canvas.AddComponent<MenuManager>();
+        var complete = EndlessPanel("WaveComplete", canvas.transform, MissionFinishUI.eFailType.Complete);
+        var next = Ui("NextWave", complete.transform).gameObject.AddComponent<Button>();
+        next.onClick.AddListener(() => menus.CloseMenu(WaveCompleteMenu));
+        next.onClick.AddListener(endless.LoadNextWave);
+        var end = EndlessPanel("EndOfEndless", canvas.transform, MissionFinishUI.eFailType.Failed);
+        Ui("Restart", end.transform).gameObject.AddComponent<Button>().onClick.AddListener(end.RestartEndless);
+        LeaderboardPanel(end.transform, true).gameObject.SetActive(true);
+        var repair = Ui("EmergencyRepair", canvas.transform);
+        var repairs = repair.gameObject.AddComponent<EmergencyRepair>();
+        Ui("Repair", repair).gameObject.AddComponent<Button>().onClick.AddListener(repairs.WatchAd);
+        Ui("Close", repair).gameObject.AddComponent<Button>().onClick.AddListener(repairs.Close);
+        repair.gameObject.SetActive(false);
+        menus.Menus = new[] { Menu(WaveCompleteMenu, "Wave Complete", (RectTransform)complete.transform), Menu(EndOfEndlessMenu, "End of Endless", (RectTransform)end.transform), Menu(EmergencyRepairMenu, "Emergency Repair", repair) };
+        menus.Menus[0].TimeScale = menus.Menus[1].TimeScale = 0f;
+    }
+
+    static EndlessFinishUI EndlessPanel(string name, Transform canvas, MissionFinishUI.eFailType type)
+    {
+        var panel = Ui(name, canvas);
+        panel.gameObject.SetActive(false);
+        var ui = panel.gameObject.AddComponent<EndlessFinishUI>();
+        ui.FailType = type;
+        ui.Speed = 0.2f;
+        ui.CurrentCurrency = Bar("Currency", panel);
+        ui.SpecialWeaponShopCurrency = Bar("ShopCurrency", panel);
+        ui.MissionRewardBar = Bar("WaveReward", panel);
+        ui.GoldenShipBonus = Bar("ShipBonus", panel);
+        ui.UnitsDestroyedBar = Bar("UnitsDestroyed", panel);
+        ui.ItemDropsBar = Bar("ItemDrops", panel);
+        ui.RepairBar = Bar("Repair", panel);
+        ui.TotalBar = Bar("Total", panel);
+        ui.RewardVideo = Ui("RewardVideo", panel).gameObject.AddComponent<UIButton>();
+        return ui;
     }
 }

@@ -98,13 +98,13 @@ public partial class EndlessFinishUI : MissionFinishUI {
 
           SetBarStats(MissionRewardBar, 0f, WaveReward, HardCurrencyReward, false, true);
           SetBarStats(GoldenShipBonus, Speed, softBonus, hardBonus, false, true);
-          SetBarStats(TotalBar, Speed * 2f, WaveReward, HardCurrencyReward, false, true);
+          SetBarStats(TotalBar, Speed * 2f, WaveReward + softBonus, HardCurrencyReward + hardBonus, false, true);
 
           CurrentCurrency.CashText.text = SpecialWeaponShopCurrency.CashText.text = Account.Instance.SoftCurrency.ToString();
           CurrentCurrency.GoldText.text = SpecialWeaponShopCurrency.GoldText.text = Account.Instance.HardCurrency.ToString();
 
-          Account.Instance.SoftCurrency += WaveReward;
-          Account.Instance.HardCurrency += HardCurrencyReward;
+          Account.Instance.SoftCurrency += WaveReward + softBonus;
+          Account.Instance.HardCurrency += HardCurrencyReward + hardBonus;
 
           PulseEffect(CurrentCurrency, Account.Instance.SoftCurrency, Account.Instance.HardCurrency, Speed * 3f);
           break;
@@ -134,6 +134,8 @@ public partial class EndlessFinishUI : MissionFinishUI {
           int gold = HardCurrencyReward + hardBonus + _itemDropsGold;
 
           SetBarStats(TotalBar, Speed * 5f, soft, gold, false, true);
+          Account.Instance.SoftCurrency += soft;
+          Account.Instance.HardCurrency += gold;
           break;
         }
     }
@@ -166,6 +168,12 @@ public partial class EndlessFinishUI : MissionFinishUI {
           break;
         }
     }
+  }
+
+  // The end screen's Restart: a new run from wave 1, with time running again.
+  public void RestartEndless() {
+    Time.timeScale = 1f;
+    EventManager.RestartEndless();
   }
 
   protected void OnRepairClick() {

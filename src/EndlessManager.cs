@@ -139,6 +139,8 @@ public partial class EndlessManager : MonoBehaviour
 
 	private void Start()
 	{
+		// The player may have registered before this scene came in.
+		player = FindObjectOfType<Player>();
 		StartWave();
 	}
 

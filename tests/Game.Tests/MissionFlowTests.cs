@@ -30,7 +30,7 @@ public class MissionFlowTests : GameRun, IDisposable
     static string[] LoadedScenes() { return Enumerable.Range(0, SceneManager.sceneCount).Select(i => SceneManager.GetSceneAt(i).name).ToArray(); }
     static void Seconds(float seconds) { EngineHost.Run((int)(seconds * 60)); }
 
-    // Runs the tap that loads scenes until the loader is done, and a few frames more.
+    // Runs the tap that loads scenes until the loader is done and its loading screen (or ad) is gone, and a few frames more.
     static void Load(Action tap)
     {
         int done = 0;
@@ -39,6 +39,7 @@ public class MissionFlowTests : GameRun, IDisposable
         tap();
         Assert.True(EngineHost.RunUntil(() => done == 1, 1200));
         LoadInScenes.OnDoneHandler -= onDone;
+        Assert.True(EngineHost.RunUntil(() => !WelbeVel.Singleton<WelbeVel.LoadingScreen.LoadingScreen>.Instance.OverLay.activeSelf, 600));
         EngineHost.Run(5);
     }
 
@@ -229,9 +230,9 @@ public class MissionFlowTests : GameRun, IDisposable
         // Mission 3: protect the ally while the timer runs; losing it fails the mission.
         Seconds(2.1f);
         Load(() => Tap("FinishCanvas/WinButtons/Next"));
-        Assert.Equal("Objectives/Objectives Text 1/1 | Objectives/Protect Targets Objective<color=green>1/1</color> | Objectives/Time Limit Objective <color=orange>00:19</color>", Objectives());
-        Seconds(1.5f);
-        Assert.Equal(("Objectives/Time Limit Objective - 18s", true), (TextOf("ObjectiveHUD/TimeSlider/Description"), Find("ObjectiveHUD/TimeSlider/Fill").GetComponent<Image>().enabled));
+        Assert.Matches(@"^Objectives/Objectives Text 1/1 \| Objectives/Protect Targets Objective<color=green>1/1</color> \| Objectives/Time Limit Objective <color=orange>00:1\d</color>$", Objectives());
+        Assert.Matches(@"^Objectives/Time Limit Objective - 1\ds$", TextOf("ObjectiveHUD/TimeSlider/Description"));
+        Assert.True(Find("ObjectiveHUD/TimeSlider/Fill").GetComponent<Image>().enabled);
         Sink("AllyShip");
         Assert.True(Find("Defeat/DefeatBanner").activeSelf);
 
@@ -253,5 +254,48 @@ public class MissionFlowTests : GameRun, IDisposable
         Load(() => Tap("FinishCanvas/WinButtons/Next"));
         Seconds(10.2f);
         Assert.True(Find("Defeat/DefeatBanner").activeSelf);
+    }
+
+    static int EnemiesLeft() { return UnityEngine.Object.FindObjectsOfType<EnemyHealth>().Length; }
+
+    [Fact]
+    public void Job23EndlessWavesPayTheWaveClearOfferOneRepairThenTheEndScreenPaysSavesTheKillsAndPostsTheScore()
+    {
+        Start();
+        var (soft, gold) = Money();
+        Load(() => Find("MenuCanvas/MainMenu/Modes/PlayEndless").GetComponent<UIButton>().onClick.Invoke());
+        Assert.True(Loaded("Endless") && Loaded("EndlessClearAnimation") && Loaded("EndlessFailAnimation") && Loaded("CampaignBulge"));
+        Assert.Equal((2, "Objectives/Endless Objective 1"), (EnemiesLeft(), Objectives().Split(" | ").Last()));
+        SinkAll();
+        Assert.True(Find("EndlessClear/EndlessClearBanner").activeSelf);
+        Seconds(2.1f);
+        EngineHost.Run(60);
+        Assert.True(Find("EndlessCanvas/WaveComplete").activeSelf);
+        Assert.Equal((soft + 100 + 2, gold + 1, 0f), (Account.Instance.SoftCurrency, Account.Instance.HardCurrency, Time.timeScale));
+
+        Tap("EndlessCanvas/WaveComplete/NextWave");
+        EngineHost.Run(30);
+        Assert.Equal((3, "Objectives/Endless Objective 2"), (EnemiesLeft(), Objectives().Split(" | ").Last()));
+
+        // The first death offers a repair by video, which repairs the ship and starts the wave again; the second ends the run.
+        var hull = GameObject.FindWithTag("Player").GetComponent<Health>();
+        hull.Damage(100000);
+        EngineHost.Step();
+        Assert.True(Find("EndlessCanvas/EmergencyRepair").activeSelf);
+        Tap("EndlessCanvas/EmergencyRepair/Repair");
+        EngineHost.Run(60);
+        Assert.Null(Find("EndlessCanvas/EmergencyRepair"));
+        Assert.Equal((hull.StartHealth, 3), (hull.CurrentHealth, EnemiesLeft()));
+        (soft, gold) = Money();
+        hull.Damage(100000);
+        EngineHost.Step();
+        Assert.Null(Find("EndlessCanvas/EmergencyRepair"));
+        Seconds(2.1f);
+        EngineHost.Run(60);
+        Assert.True(Find("EndlessCanvas/EndOfEndless").activeSelf);
+        Assert.Equal((soft + 100 + 125 + 2 + 2 - GameStats.Instance.DamageCost, gold + 2), Money());
+        Assert.Equal((2, 0), (SecurePlayerPrefs.GetInt("EndlessKills", 0), GameStats.Instance.DamageCost));
+        Load(() => Tap("EndlessCanvas/EndOfEndless/Restart"));
+        Assert.Equal((2, "Objectives/Endless Objective 1"), (EnemiesLeft(), Objectives().Split(" | ").Last()));
     }
 }
