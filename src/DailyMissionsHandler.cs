@@ -403,10 +403,15 @@ public partial class DailyMissionsHandler : MonoBehaviour
 		string value = ProtectedTime.GetUTCTime().AddDays(1.0).Date.ToBinary().ToString();
 		SecurePlayerPrefs.SetString("tomorrow", value);
 		this.tomorrow = DateTime.FromBinary(Convert.ToInt64(SecurePlayerPrefs.GetString("tomorrow", string.Empty)));
-		SecurePlayerPrefs.SetInt("missionRerolls", 3);
+		this.missionRerolls = 3;
+		SecurePlayerPrefs.SetInt("missionRerolls", this.missionRerolls);
+		for (int i = 0; i < this.rerollCounters.Length; i++)
+		{
+			this.rerollCounters[i].text = this.missionRerolls.ToString();
+		}
 		for (int i = 0; i < this.rerollObj.Length; i++)
 		{
-			this.rerollObj[i].SetActive(false);
+			this.rerollObj[i].SetActive(true);
 		}
 	}
 

@@ -204,6 +204,12 @@ public class MissionFlowTests : GameRun, IDisposable
         Load(() => Tap("FinishCanvas/WinButtons/Menu"));
         Open(Scenes.DailyMissionsMenu);
         Assert.True(Find(daily + "Mission1/Completed").activeSelf);
+
+        // A new day brings three rerolls and new missions.
+        SecurePlayerPrefs.SetString("tomorrow", DateTime.UtcNow.AddDays(-2).ToBinary().ToString());
+        Restart();
+        Open(Scenes.DailyMissionsMenu);
+        Assert.Equal(("3", 0, false), (TextOf(daily + "Mission1/Reroll/Rerolls"), SecurePlayerPrefs.GetInt("dailyMission1Completed", 1), Find(daily + "Mission1/Completed") != null));
     }
 
     // The objective HUD's lines shown now.
@@ -297,5 +303,50 @@ public class MissionFlowTests : GameRun, IDisposable
         Assert.Equal((2, 0), (SecurePlayerPrefs.GetInt("EndlessKills", 0), GameStats.Instance.DamageCost));
         Load(() => Tap("EndlessCanvas/EndOfEndless/Restart"));
         Assert.Equal((2, "Objectives/Endless Objective 1"), (EnemiesLeft(), Objectives().Split(" | ").Last()));
+    }
+
+    // Opens the missions menu on a save with levels up to 29 unlocked (it shows episode 5), goes back to the level's episode and battles the level.
+    static void Battle(int level, int episode)
+    {
+        Open(Scenes.MissionsMenu);
+        for (int i = episode; i < 5; i++) Find(Menu + "PreviousEpisode").GetComponent<UIButton>().onClick.Invoke();
+        Find("MenuCanvas/MissionsMenu").GetComponent<CanPlayMission>().buttons[level - 1].ActiveButton.onClick.Invoke();
+        Load(() => Tap(Menu + "Battle"));
+    }
+
+    [Fact]
+    public void AWinPaysOnceWhereverTheAnimationEventGoesUnlocksTheCampaignsHardLevelsAndTheLastLevelShowsDifficultyFinished()
+    {
+        Start();
+        SecurePlayerPrefs.SetInt("completedLevel", 29);
+        Restart();
+        Battle(10, 2);
+        // A marker without its icon gets one on the HUD.
+        new GameObject("Buoy").AddComponent<WelbeVel.Hud.ObjectiveIcon>();
+        EngineHost.Step();
+        Assert.NotNull(Find("ObjectiveHUD/Markers/UIIcon"));
+
+        // The animation event reaches the finish events that list the finish panel: it pays once.
+        var (soft, gold) = Money();
+        SinkAll();
+        Find("Victory/VictoryBanner").GetComponent<Animator>().enabled = false;
+        Find("FinishCanvas").GetComponent<MissionFinishEvents>().MissionCompleteAnimationFinished();
+        EngineHost.Run(120);
+        Assert.Equal((soft + 1400 + GameStats.Instance.UnitsDestroyed, gold + 14), Money());
+        Assert.Equal(1, LevelManager.Instance.GetDifficultyUnlocked(4));
+
+        Load(() => Tap("FinishCanvas/WinButtons/Menu"));
+        Open(Scenes.MissionsMenu);
+        Find("MenuCanvas/MissionsMenu").GetComponent<CanPlayMission>().buttons[6].ActiveButton.onClick.Invoke();
+        Assert.True(Find(Menu + "Difficulty/Hard").GetComponent<UIButton>().Interactable);
+
+        // The last level: Next shows DifficultyFinished, which offers the next difficulty from mission 4.
+        Battle(29, 5);
+        Win();
+        Tap("FinishCanvas/WinButtons/Next");
+        Assert.True(Find("FinishCanvas/DifficultyFinished/GameCompleted/HigherDifficulty").activeSelf);
+        Load(() => Tap("FinishCanvas/DifficultyFinished/GameCompleted/HigherDifficulty/NewDifficulty"));
+        Assert.Equal((4, 1), (LoadInScenes.Instance.CurrentMission, LoadInScenes.Instance.Difficulty));
+        Assert.True(Loaded("Mission4") && Loaded("CampaignBaltics"));
     }
 }
