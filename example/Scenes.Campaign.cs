@@ -90,9 +90,9 @@ public static partial class Scenes
     static ButtonStateGroup LevelButton(string name, Transform parent)
     {
         var level = Ui(name, parent).gameObject.AddComponent<ButtonStateGroup>();
-        level.ActiveButton = LabelledButton("Active", level.transform);
-        level.InActiveButton = LabelledButton("InActive", level.transform);
-        level.SelectedButton = LabelledButton("Selected", level.transform);
+        level.ActiveButton = UiButton("Active", level.transform, "");
+        level.InActiveButton = UiButton("InActive", level.transform, "");
+        level.SelectedButton = UiButton("Selected", level.transform, "");
         return level;
     }
 
@@ -102,12 +102,10 @@ public static partial class Scenes
         var texts = Ui("Description", rect);
         rect.gameObject.AddComponent<MissionDescriptions>().DescriptionComponents = new MissionDescriptions.Components
         {
-            episodeTitle = Text("EpisodeTitle", texts), missionNumber = Text("MissionNumber", texts), missionTitle = Text("MissionTitle", texts),
-            missionDescription = Text("MissionDescription", texts), missionOverview = Text("Overview", texts), gold = Text("Gold", texts), money = Text("Money", texts),
+            episodeTitle = Label("EpisodeTitle", texts), missionNumber = Label("MissionNumber", texts), missionTitle = Label("MissionTitle", texts),
+            missionDescription = Label("MissionDescription", texts), missionOverview = Label("Overview", texts), gold = Label("Gold", texts), money = Label("Money", texts),
         };
     }
-
-    static Text Text(string name, Transform parent) { return Ui(name, parent).gameObject.AddComponent<Text>(); }
 
     // The special missions menu: one page of level buttons, the difficulty group, the description and Battle.
     static RectTransform BuildSpecialMissionsMenu(Transform canvas)
@@ -118,7 +116,7 @@ public static partial class Scenes
         for (int n = 1; n <= SpecialMissionCount; n++) specials.buttons.Add(LevelButton("Special" + n, rect.GetChild(0)));
         var difficulty = Ui("Difficulty", rect).gameObject.AddComponent<UIToggleGroup>();
         difficulty.ButtonActiveState = ButtonState.Selected;
-        difficulty.UIButtons = new[] { LabelledButton("Normal", difficulty.transform), LabelledButton("Hard", difficulty.transform), LabelledButton("Veteran", difficulty.transform) };
+        difficulty.UIButtons = new[] { UiButton("Normal", difficulty.transform, ""), UiButton("Hard", difficulty.transform, ""), UiButton("Veteran", difficulty.transform, "") };
         specials.DifficultyToggleGroup = difficulty;
         specials.HardButton = difficulty.UIButtons[1];
         specials.VeteranButton = difficulty.UIButtons[2];
@@ -144,7 +142,7 @@ public static partial class Scenes
         {
             int number = m;
             var block = Ui("Mission" + m, rect);
-            var texts = new DailyMissionsHandler.Descriptions { missionName = Text("Name", block), missionDescription = Text("Description", block), gold = Text("Gold", block), Money = Text("Money", block) };
+            var texts = new DailyMissionsHandler.Descriptions { missionName = Label("Name", block), missionDescription = Label("Description", block), gold = Label("Gold", block), Money = Label("Money", block) };
             if (m == 1) daily.DescriptionComponentsMission1 = texts; else daily.DescriptionComponentsMission2 = texts;
             for (int d = 0; d < 3; d++)
             {
@@ -155,9 +153,9 @@ public static partial class Scenes
             var reroll = Ui("Reroll", block).gameObject;
             reroll.AddComponent<Button>().onClick.AddListener(m == 1 ? (UnityEngine.Events.UnityAction)daily.RefreshMission1 : daily.RefreshMission2);
             Ui("VideoReroll", reroll.transform).gameObject.AddComponent<Button>().onClick.AddListener(() => daily.WatchAdForRefresh(number));
-            counters.Add(Text("Rerolls", reroll.transform));
+            counters.Add(Label("Rerolls", reroll.transform));
             rerolls.Add(reroll);
-            timers.Add(Text("Timer", block));
+            timers.Add(Label("Timer", block));
             var done = Ui("Completed", block).gameObject;
             done.SetActive(false);
             if (m == 1) daily.mission1Deactive = done; else daily.mission2Deactive = done;
@@ -192,8 +190,8 @@ public static partial class Scenes
             var marker = destination.gameObject.AddComponent<ObjectiveIcon>();
             Set(marker, "_UIIcon", Ui("DestinationIcon", destination).gameObject.AddComponent<Image>());
             marker.Arrow = Ui("Arrow", marker.UIIcon.transform).gameObject.AddComponent<Image>();
-            marker.TextLeft = Text("Left", marker.UIIcon.transform); marker.TextRight = Text("Right", marker.UIIcon.transform);
-            marker.TextTop = Text("Top", marker.UIIcon.transform); marker.TextBottem = Text("Bottom", marker.UIIcon.transform);
+            marker.TextLeft = Label("Left", marker.UIIcon.transform); marker.TextRight = Label("Right", marker.UIIcon.transform);
+            marker.TextTop = Label("Top", marker.UIIcon.transform); marker.TextBottem = Label("Bottom", marker.UIIcon.transform);
             Objective(mission, "Reach the harbour", new ObjectiveConditionData { ConditionType = ConditionType.ReachDestination, Destination = destination });
         }
         else if (typeof(T) == typeof(Mission) && n == 3)
@@ -235,15 +233,15 @@ public static partial class Scenes
     {
         var hud = new GameObject("ObjectiveHUD", typeof(RectTransform), typeof(Canvas), typeof(CanvasScaler)).transform;
         var objectives = Ui("Objectives", hud).gameObject.AddComponent<MissionObjectiveUI>();
-        objectives.ObjectiveText = Text("ObjectiveText", objectives.transform);
+        objectives.ObjectiveText = Label("ObjectiveText", objectives.transform);
         var holder = Ui("Prefabs", hud).gameObject;
         holder.SetActive(false);
-        objectives.ObjectiveTextPrefab = Text("ObjectiveLine", holder.transform).gameObject;
+        objectives.ObjectiveTextPrefab = Label("ObjectiveLine", holder.transform).gameObject;
         var slider = Ui("TimeSlider", hud).gameObject;
         slider.AddComponent<Image>();
         var time = slider.AddComponent<MissionTimeSliderUI>();
         time.TimeSlider = Ui("Fill", slider.transform).gameObject.AddComponent<Image>();
-        time.ObjectiveDescriptionText = Text("Description", slider.transform);
+        time.ObjectiveDescriptionText = Label("Description", slider.transform);
         var markers = Ui("Markers", hud).gameObject.AddComponent<HudObjective>();
         markers.UnitType = "m";
         markers.UnitScale = 1;
@@ -253,8 +251,8 @@ public static partial class Scenes
         skipButton.AddComponent<Button>().onClick.AddListener(skipButton.AddComponent<MissionSkipper>().SkipMission);
 
         var canvas = new GameObject("FinishCanvas", typeof(RectTransform), typeof(Canvas)).transform;
-        var win = FinishPanel("WinPanel", canvas, MissionFinishUI.eFailType.Complete);
-        var fail = FinishPanel("FailPanel", canvas, MissionFinishUI.eFailType.Failed);
+        var win = FinishPanel<MissionFinishUI>("WinPanel", canvas, MissionFinishUI.eFailType.Complete);
+        var fail = FinishPanel<MissionFinishUI>("FailPanel", canvas, MissionFinishUI.eFailType.Failed);
         var events = canvas.gameObject.AddComponent<MissionFinishEvents>();
         Set(events, "disableOnMissionComplete", new[] { hud.gameObject });
         Set(events, "disableOnspecialMissionComplete", new[] { hud.gameObject });
@@ -288,13 +286,13 @@ public static partial class Scenes
 
     // A finish screen's tally: the difficulty, the current currency and the reward, ship bonus, units, drops, repair and total bars, and the
     // double-reward video button.
-    static MissionFinishUI FinishPanel(string name, Transform canvas, MissionFinishUI.eFailType type)
+    static T FinishPanel<T>(string name, Transform canvas, MissionFinishUI.eFailType type) where T : MissionFinishUI
     {
         var panel = Ui(name, canvas);
-        var ui = panel.gameObject.AddComponent<MissionFinishUI>();
+        var ui = panel.gameObject.AddComponent<T>();
         ui.FailType = type;
         ui.Speed = 0.2f;
-        ui.DifficultyText = Text("Difficulty", panel);
+        ui.DifficultyText = Label("Difficulty", panel);
         ui.Difficultys = new[] { "Normal", "Hard", "Veteran" }.Select(d => new MissionFinishUI.DifficultyInfo { Difficulty = d, Color = Color.white }).ToArray();
         ui.CurrentCurrency = Bar("Currency", panel);
         ui.MissionRewardBar = Bar("MissionReward", panel);
@@ -311,7 +309,7 @@ public static partial class Scenes
     static MissionFinishUI.StatsBar Bar(string name, Transform parent)
     {
         var bar = Ui(name, parent);
-        return new MissionFinishUI.StatsBar { CashText = Text("Cash", bar), GoldText = Text("Gold", bar), CashObject = bar, GoldObject = bar };
+        return new MissionFinishUI.StatsBar { CashText = Label("Cash", bar), GoldText = Label("Gold", bar), CashObject = bar, GoldObject = bar };
     }
 
     // An animation scene: the banner the finish events enable plays its clip, whose last event (at 2 s) calls the finish handler on the banner.
@@ -365,20 +363,8 @@ public static partial class Scenes
 
     static EndlessFinishUI EndlessPanel(string name, Transform canvas, MissionFinishUI.eFailType type)
     {
-        var panel = Ui(name, canvas);
-        panel.gameObject.SetActive(false);
-        var ui = panel.gameObject.AddComponent<EndlessFinishUI>();
-        ui.FailType = type;
-        ui.Speed = 0.2f;
-        ui.CurrentCurrency = Bar("Currency", panel);
-        ui.SpecialWeaponShopCurrency = Bar("ShopCurrency", panel);
-        ui.MissionRewardBar = Bar("WaveReward", panel);
-        ui.GoldenShipBonus = Bar("ShipBonus", panel);
-        ui.UnitsDestroyedBar = Bar("UnitsDestroyed", panel);
-        ui.ItemDropsBar = Bar("ItemDrops", panel);
-        ui.RepairBar = Bar("Repair", panel);
-        ui.TotalBar = Bar("Total", panel);
-        ui.RewardVideo = Ui("RewardVideo", panel).gameObject.AddComponent<UIButton>();
+        var ui = FinishPanel<EndlessFinishUI>(name, canvas, type);
+        ui.SpecialWeaponShopCurrency = Bar("ShopCurrency", ui.transform);
         return ui;
     }
 }

@@ -49,13 +49,6 @@ public static partial class Scenes
         return back;
     }
 
-    static UIButton LabelledButton(string name, Transform parent)
-    {
-        var button = Ui(name, parent).gameObject.AddComponent<UIButton>();
-        button.Text = Ui("Text", button.transform).gameObject.AddComponent<Text>();
-        return button;
-    }
-
     // A page text that shows "{Current}/{Total}".
     static PageExpressionInfo[] PageText(Transform parent)
     {
@@ -70,8 +63,8 @@ public static partial class Scenes
         for (int i = 0; i < pages.Length; i++) pages[i] = Ui("Episode" + (i + 1), rect);
         var switchMenu = rect.gameObject.AddComponent<UISwitchMenu>();
         switchMenu.Menus = pages;
-        switchMenu.NextButton = LabelledButton("NextEpisode", rect);
-        switchMenu.PreviousButton = LabelledButton("PreviousEpisode", rect);
+        switchMenu.NextButton = UiButton("NextEpisode", rect, "");
+        switchMenu.PreviousButton = UiButton("PreviousEpisode", rect, "");
         switchMenu.NextType = switchMenu.PreviousType = ButtonState.DisableInteractable;
         switchMenu.PageExpressions = PageText(rect);
 
@@ -79,15 +72,15 @@ public static partial class Scenes
         for (int i = 0; i < 3; i++)
         {
             var level = Ui("Level" + (i + 1), pages[0]).gameObject.AddComponent<ButtonStateGroup>();
-            level.ActiveButton = LabelledButton("Active", level.transform);
-            level.InActiveButton = LabelledButton("InActive", level.transform);
-            level.SelectedButton = LabelledButton("Selected", level.transform);
+            level.ActiveButton = UiButton("Active", level.transform, "");
+            level.InActiveButton = UiButton("InActive", level.transform, "");
+            level.SelectedButton = UiButton("Selected", level.transform, "");
             levels.Add(level);
         }
 
         var difficulty = Ui("Difficulty", rect).gameObject.AddComponent<UIToggleGroup>();
         difficulty.ButtonActiveState = ButtonState.Selected;
-        difficulty.UIButtons = new[] { LabelledButton("Normal", difficulty.transform), LabelledButton("Hard", difficulty.transform), LabelledButton("Veteran", difficulty.transform) };
+        difficulty.UIButtons = new[] { UiButton("Normal", difficulty.transform, ""), UiButton("Hard", difficulty.transform, ""), UiButton("Veteran", difficulty.transform, "") };
         var missions = rect.gameObject.AddComponent<CanPlayMission>();
         missions.buttons = levels;
         missions.DifficultyToggleGroup = difficulty;
