@@ -114,9 +114,7 @@ public static partial class Scenes
         rect.gameObject.AddComponent<UISwitchMenu>().Menus = new[] { Ui("Specials", rect) };
         var specials = rect.gameObject.AddComponent<CanPlaySpecialMission>();
         for (int n = 1; n <= SpecialMissionCount; n++) specials.buttons.Add(LevelButton("Special" + n, rect.GetChild(0)));
-        var difficulty = Ui("Difficulty", rect).gameObject.AddComponent<UIToggleGroup>();
-        difficulty.ButtonActiveState = ButtonState.Selected;
-        difficulty.UIButtons = new[] { UiButton("Normal", difficulty.transform, ""), UiButton("Hard", difficulty.transform, ""), UiButton("Veteran", difficulty.transform, "") };
+        var difficulty = DifficultyGroup(rect);
         specials.DifficultyToggleGroup = difficulty;
         specials.HardButton = difficulty.UIButtons[1];
         specials.VeteranButton = difficulty.UIButtons[2];

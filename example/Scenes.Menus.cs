@@ -49,6 +49,15 @@ public static partial class Scenes
         return back;
     }
 
+    // The Normal, Hard and Veteran buttons of a difficulty toggle group.
+    static UIToggleGroup DifficultyGroup(Transform parent)
+    {
+        var difficulty = Ui("Difficulty", parent).gameObject.AddComponent<UIToggleGroup>();
+        difficulty.ButtonActiveState = ButtonState.Selected;
+        difficulty.UIButtons = new[] { UiButton("Normal", difficulty.transform, ""), UiButton("Hard", difficulty.transform, ""), UiButton("Veteran", difficulty.transform, "") };
+        return difficulty;
+    }
+
     // A page text that shows "{Current}/{Total}".
     static PageExpressionInfo[] PageText(Transform parent)
     {
@@ -69,18 +78,9 @@ public static partial class Scenes
         switchMenu.PageExpressions = PageText(rect);
 
         var levels = new List<ButtonStateGroup>();
-        for (int i = 0; i < 3; i++)
-        {
-            var level = Ui("Level" + (i + 1), pages[0]).gameObject.AddComponent<ButtonStateGroup>();
-            level.ActiveButton = UiButton("Active", level.transform, "");
-            level.InActiveButton = UiButton("InActive", level.transform, "");
-            level.SelectedButton = UiButton("Selected", level.transform, "");
-            levels.Add(level);
-        }
+        for (int i = 0; i < 3; i++) levels.Add(LevelButton("Level" + (i + 1), pages[0]));
 
-        var difficulty = Ui("Difficulty", rect).gameObject.AddComponent<UIToggleGroup>();
-        difficulty.ButtonActiveState = ButtonState.Selected;
-        difficulty.UIButtons = new[] { UiButton("Normal", difficulty.transform, ""), UiButton("Hard", difficulty.transform, ""), UiButton("Veteran", difficulty.transform, "") };
+        var difficulty = DifficultyGroup(rect);
         var missions = rect.gameObject.AddComponent<CanPlayMission>();
         missions.buttons = levels;
         missions.DifficultyToggleGroup = difficulty;
