@@ -23,10 +23,8 @@ public class GroundFireable : Fireable
 
 	private void OnDisable()
 	{
-		// When the gun is destroyed its detection child may already be gone.
 		var temp = GetComponentInChildren<EnemyDetection>();
-		if (temp != null)
-			temp.FireOnEnemy.RemoveListener(AutomaticFireOnTarget);
+		temp.FireOnEnemy.RemoveListener(AutomaticFireOnTarget);
 	}
 
 	void AutomaticFireOnTarget(Transform target)

@@ -122,6 +122,7 @@ namespace UnityEngine
             if (obj is GameObject go)
             {
                 var parent = go.transform.parent;
+                DisableTree(go);
                 DestroyTree(go);
                 if (parent != null) parent.children.Remove(go.transform);
             }
@@ -136,6 +137,13 @@ namespace UnityEngine
                 if (obj is ScriptableObject) { Call(obj, "OnDisable"); Call(obj, "OnDestroy"); }
                 obj.destroyed = true;
             }
+        }
+
+        // As in Unity, the whole hierarchy is disabled, parent first, before any of it is destroyed.
+        static void DisableTree(GameObject go)
+        {
+            foreach (var c in go.components.ToArray()) if (c is Behaviour b) Disable(b);
+            foreach (var child in go.transform.children.ToArray()) DisableTree(child.gameObject);
         }
 
         static void DestroyTree(GameObject go)
