@@ -170,9 +170,8 @@ public partial class EndlessFinishUI : MissionFinishUI {
     }
   }
 
-  // The end screen's Restart: a new run from wave 1, with time running again.
+  // The end screen's Restart: a new run from wave 1.
   public void RestartEndless() {
-    Time.timeScale = 1f;
     EventManager.RestartEndless();
   }
 
