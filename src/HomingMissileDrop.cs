@@ -1,8 +1,8 @@
 /*
  * Fires one homing missile at a target per use. Awake fetches the homing-missile shell from the
- * Database and the airstrike damage from EventManager. FireAway marks the weapon as firing, starts
- * the inherited reload, then spawns the projectile at the aircraft's position and aims it at the
- * target with that damage; a failed spawn still leaves the weapon reloading, not firing.
+ * Database and the airstrike damage from EventManager. FireAway marks the weapon as firing, spawns
+ * the projectile at the aircraft's position and aims it at the target with that damage. It then
+ * starts the inherited reload.
  */
 using System.Collections;
 using UnityEngine;
@@ -23,8 +23,8 @@ public class HomingMissileDrop : BombDrop
     protected override IEnumerator FireAway(Transform target)
     {
         isFiring = true;
-        StartCoroutine(Reload());
         Attack(target);
+        StartCoroutine(Reload());
         yield return null;
     }
 

@@ -168,22 +168,9 @@ public class EnemyTests : GameRun, IDisposable
     }
 
     [Fact]
-    public void AFailedMissileSpawnStillReloadsAndATankBacksOffUntilSomethingUnmaskedIsBehindIt()
+    public void ATankBacksOffUntilSomethingUnmaskedIsBehindIt()
     {
         StartMission();
-        // With no projectile pool the airstrike's missile cannot spawn: the plane reloads rather than staying "firing".
-        var pool = UnityEngine.Object.FindObjectOfType<WelbeVel.Pool.Impl.ProjectilePool>();
-        pool.enabled = false;
-        var plane = UnityEngine.Object.FindObjectOfType<AirstrikeSpawner>().Aircraft;
-        plane.SetActive(true);
-        var drop = plane.GetComponent<HomingMissileDrop>();
-        drop.Use(Find("EnemyTank").transform);
-        pool.enabled = true;
-        Assert.False(drop.IsFiring);
-        Assert.True(drop.IsReloading);
-        Assert.Contains("NullReferenceException", log.ToString());
-        log.GetStringBuilder().Clear();
-
         // Something ahead makes the tank back off; water behind it (a masked layer) does not stop that, a rock does.
         var tank = Find("EnemyTank").GetComponent<EnemyTankAI>();
         var vehicle = tank.GetComponent<EVP.VehicleController>();

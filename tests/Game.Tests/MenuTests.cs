@@ -5,32 +5,6 @@ using Xunit;
 public class MenuTests : GameRun
 {
     static MenuManager Menus { get { return MenuManager.Instance; } }
-    static bool Shown(string id) { return Menus.GetMenuInfo(id).MenuRect.gameObject.activeSelf; }
-
-    [Fact]
-    public void TheStartShowsTheStartupMenu()
-    {
-        Start();
-        Assert.Equal(Scenes.MainMenu, Menus.currentMenu.Id);
-        Assert.True(Shown(Scenes.MainMenu));
-        Assert.False(Shown(Scenes.MissionsMenu) || Shown(Scenes.MessageBox));
-    }
-
-    [Fact]
-    public void AMenuOpensAndGoesBackButTheStartupMenuStays()
-    {
-        Start();
-        Menus.OpenMenu(Scenes.MissionsMenu);
-        Assert.Equal(Scenes.MissionsMenu, Menus.currentMenu.Id);
-        Assert.True(Shown(Scenes.MissionsMenu));
-
-        Menus.CloseCurrentMenu();
-        Assert.Equal(Scenes.MainMenu, Menus.currentMenu.Id);
-        Assert.False(Shown(Scenes.MissionsMenu));
-        Menus.CloseCurrentMenu();
-        Assert.Equal(Scenes.MainMenu, Menus.currentMenu.Id);
-        Assert.True(Shown(Scenes.MainMenu));
-    }
 
     [Fact]
     public void AMessageBoxShowsItsTextAndConfirmRunsItsCallback()

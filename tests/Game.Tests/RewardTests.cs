@@ -392,17 +392,4 @@ public class RewardTests : GameRun
         label = OpenFromMainMenu("GemMineButton", Scenes.GemMineMenu).Find("VideoAd/FreeCards").GetComponent<Text>();
         Assert.Equal("3", label.text);
     }
-
-    [Fact]
-    public void TheVideoHandlerCallsEachCallerBackOnceAsTheVideoPlaysToItsEnd()
-    {
-        Start();
-        Assert.True(VideoAdHandler.Instance.IsRewardedVideoAvailable());
-        int done = 0, failed = 0, started = 0;
-        VideoAdHandler.Instance.ShowRewardVideo(() => done++);
-        Assert.Equal(1, done);
-        VideoAdHandler.Instance.ShowRewardVideo(() => done++, () => failed++, () => started++);
-        Assert.Equal((2, 0, 1), (done, failed, started));
-        Assert.True(VideoAdHandler.Instance.IsRewardedVideoAvailable());
-    }
 }

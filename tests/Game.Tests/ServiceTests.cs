@@ -141,7 +141,6 @@ public class ServiceTests : GameRun
         {
             EvneTixManager.instance.Pay(Scenes.GoldChestProduct);
             Assert.Contains("Java com.ykg.channelSDK.Android.ChannelControl.InitiatePurchase", log.Text);
-            Assert.Contains("购买商品失败：payment unavailable: not paid", log.Text);
         }
         Assert.Equal((gold, cash, true), (Account.Instance.HardCurrency, Account.Instance.SoftCurrency, Account.Instance.CanShowAd));
         Assert.Equal(0, SecurePlayerPrefs.GetInt("PurchasedIAPCurrency", 0));

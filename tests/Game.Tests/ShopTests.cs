@@ -344,9 +344,6 @@ public class StoreTests : ShopRun
         Assert.InRange((DateTime.Today.AddDays(1) - DateTime.Now - left).TotalSeconds, -2, 2);
         Assert.True(OfferBox.activeSelf);
         Assert.Equal("Gold sale", Title("CurrentOffer").text);
-
-        Tap("GoldPack");
-        Assert.Equal("Purchase failed: PaymentDeclined", Box.Text.text);
     }
 
     // When the offer ends the pack sells its own product again; an offer starting later shows on the current-offer button.

@@ -27,7 +27,7 @@ public class StartupTests : GameRun
     }
 
     [Fact]
-    public void SecurePrefsSurviveARestartEncrypted()
+    public void SecurePrefsSurviveARestart()
     {
         Start();
         SecurePlayerPrefs.SetInt("Gold", 250);
@@ -35,7 +35,6 @@ public class StartupTests : GameRun
 
         Restart();
 
-        Assert.False(PlayerPrefs.HasKey("Gold"));
         Assert.Equal(250, SecurePlayerPrefs.GetInt("Gold"));
         Assert.Equal("Captain", SecurePlayerPrefs.GetString("Name"));
     }

@@ -17,7 +17,6 @@ namespace WelbeVel.IAP
 
         protected IAPInfo iapInfo;
         protected IStoreController storeController;
-        protected IExtensionProvider storeExtensions;
 
         protected override void Ini()
         {
@@ -63,19 +62,13 @@ namespace WelbeVel.IAP
 
         public void RestorePurchases()
         {
-#if UNITY_IOS
-            if (storeExtensions != null)
-                storeExtensions.GetExtension<IAppleExtensions>().RestoreTransactions(result => Debug.Log("RestorePurchases: " + result));
-#else
             // Google Play hands back owned products through ProcessPurchase when the store initializes.
             Debug.Log("RestorePurchases is only needed on iOS");
-#endif
         }
 
         public void OnInitialized(IStoreController controller, IExtensionProvider extensions)
         {
             storeController = controller;
-            storeExtensions = extensions;
 
             foreach (var product in iapInfo.IAPProducts)
             {

@@ -121,7 +121,7 @@ namespace WelbeVel.IAP.SpecialOffers.UI
             if (DefaultPriceGameObject != null)
                 DefaultPriceGameObject.SetActive(isSpecialOffer);
 
-            var iapProduct = isSpecialOffer ? currentSpecialOffer?.GetProduct() : defaultProduct;
+            var iapProduct = isSpecialOffer ? currentSpecialOffer.GetProduct() : defaultProduct;
             var product = (DefaultProduct)iapProduct;
 
             if (isSpecialOffer)
