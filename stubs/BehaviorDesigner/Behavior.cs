@@ -24,13 +24,11 @@ namespace BehaviorDesigner.Runtime
         [SerializeField] ExternalBehavior externalBehavior;
         [SerializeField] bool restartWhenComplete;
         readonly List<SharedVariable> variables = new List<SharedVariable>();
-        readonly Dictionary<string, List<System.Action>> events = new Dictionary<string, List<System.Action>>();
         Task root;
         bool hasStarted;
         int executions;
 
         public TaskStatus ExecutionStatus { get; private set; }
-        public bool RestartWhenComplete { get { return restartWhenComplete; } set { restartWhenComplete = value; } }
 
         public ExternalBehavior ExternalBehavior
         {
@@ -52,12 +50,8 @@ namespace BehaviorDesigner.Runtime
             variable.SetValue(value is SharedVariable shared ? shared.GetValue() : value);
         }
 
-        public void RegisterEvent(string name, System.Action handler)
-        {
-            if (!events.TryGetValue(name, out var list)) events[name] = list = new List<System.Action>();
-            list.Add(handler);
-        }
-        public void SendEvent(string name) { if (events.TryGetValue(name, out var list)) foreach (var handler in list.ToArray()) handler(); }
+        // No task of the game's trees waits for an event, so none is told of it.
+        public void SendEvent(string name) { }
 
         void Start() { hasStarted = true; EnableBehavior(); }
         void OnEnable() { if (hasStarted) EnableBehavior(); }

@@ -1,4 +1,4 @@
-// Stand-in for Unity Standard Assets' CrossPlatformInputManager (mobile input): named virtual buttons that keep their state.
+// Stand-in for Unity Standard Assets' CrossPlatformInputManager (mobile input): named virtual buttons the game registers and presses.
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -24,35 +24,14 @@ namespace UnityStandardAssets.CrossPlatformInput
             buttons[name].Pressed();
         }
 
-        public static bool GetButton(string name) { return buttons.TryGetValue(name, out var b) && b.GetButton; }
-        public static bool GetButtonDown(string name) { return buttons.TryGetValue(name, out var b) && b.GetButtonDown; }
-        public static bool GetButtonUp(string name) { return buttons.TryGetValue(name, out var b) && b.GetButtonUp; }
-
-        // A press or release seen by the game's next Update: down and up hold only in the frame after the one they happened in.
         public class VirtualButton
         {
-            int pressedFrame = -5, releasedFrame = -5;
-            bool pressed;
-
             public VirtualButton(string name) { this.name = name; }
 
             public string name { get; private set; }
-            public bool GetButton { get { return pressed; } }
-            public bool GetButtonDown { get { return pressedFrame - Time.frameCount == -1; } }
-            public bool GetButtonUp { get { return releasedFrame == Time.frameCount - 1; } }
-
-            public void Pressed()
-            {
-                if (pressed) return;
-                pressed = true;
-                pressedFrame = Time.frameCount;
-            }
-
-            public void Released()
-            {
-                pressed = false;
-                releasedFrame = Time.frameCount;
-            }
+            // Nothing in the game reads a virtual button's state back.
+            public void Pressed() { }
+            public void Released() { }
         }
     }
 }

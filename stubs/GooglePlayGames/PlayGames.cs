@@ -42,14 +42,6 @@ namespace GooglePlayGames.Android
         private readonly int statusCode;
         private readonly string authCode, email, idToken;
 
-        public TokenResult(int statusCode, string authCode, string email, string idToken)
-        {
-            this.statusCode = statusCode;
-            this.authCode = authCode;
-            this.email = email;
-            this.idToken = idToken;
-        }
-
         public int getStatusCode() { return statusCode; }
         public string getAuthCode() { return authCode; }
         public string getEmail() { return email; }
@@ -81,11 +73,6 @@ namespace Com.Google.Android.Gms.Common.Api
     {
         private readonly int statusCode;
 
-        public Status(int statusCode)
-        {
-            this.statusCode = statusCode;
-        }
-
         public int getStatusCode() { return statusCode; }
     }
 }
@@ -100,12 +87,6 @@ namespace Com.Google.Android.Gms.Games.Stats
     {
         private readonly Com.Google.Android.Gms.Common.Api.Status status;
         private readonly PlayerStats playerStats;
-
-        public Stats_LoadPlayerStatsResultObject(Com.Google.Android.Gms.Common.Api.Status status, PlayerStats playerStats)
-        {
-            this.status = status;
-            this.playerStats = playerStats;
-        }
 
         public Com.Google.Android.Gms.Common.Api.Status getStatus() { return status; }
         public PlayerStats getPlayerStats() { return playerStats; }

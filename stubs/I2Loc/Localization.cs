@@ -12,19 +12,6 @@ namespace I2.Loc
 
         public static event Action OnLocalizeEvent;
 
-        public static string CurrentLanguage
-        {
-            get { return current; }
-            set { if (current == value) return; current = value; OnLocalizeEvent?.Invoke(); }
-        }
-
-        // Adds a language's translations, as a language source asset would hold them.
-        public static void AddSource(string language, IDictionary<string, string> terms)
-        {
-            if (!languages.TryGetValue(language, out var table)) languages[language] = table = new Dictionary<string, string>();
-            foreach (var t in terms) table[t.Key] = t.Value;
-        }
-
         public static string GetTranslation(string term)
         {
             return term != null && languages.TryGetValue(current, out var table) && table.TryGetValue(term, out var text) ? text : null;

@@ -38,7 +38,6 @@ public static class ZPlayerPrefs
     static void Write(string name, string value) { PlayerPrefs.SetString(Encrypt(name), Encrypt(value)); }
 
     public static bool HasKey(string name) { return PlayerPrefs.HasKey(Encrypt(name)); }
-    public static void DeleteKey(string name) { PlayerPrefs.DeleteKey(Encrypt(name)); }
     public static void Save() { PlayerPrefs.Save(); }
 
     public static void SetInt(string name, int value) { Write(name, value.ToString(CultureInfo.InvariantCulture)); }

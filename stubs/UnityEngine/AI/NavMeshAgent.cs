@@ -13,13 +13,11 @@ namespace UnityEngine.AI
         public float speed { get { return m_Speed; } set { m_Speed = value; } }
         public float angularSpeed { get { return m_AngularSpeed; } set { m_AngularSpeed = value; } }
         public float acceleration { get { return m_Acceleration; } set { m_Acceleration = value; } }
-        public float stoppingDistance { get { return m_StoppingDistance; } set { m_StoppingDistance = value; } }
         public int avoidancePriority { get { return m_AvoidancePriority; } set { m_AvoidancePriority = value; } }
         public bool updatePosition { get; set; } = true;
         public bool updateRotation { get; set; } = true;
         public bool isStopped { get; set; }
         public bool hasPath { get; private set; }
-        public bool pathPending { get { return false; } }
         public bool isOnNavMesh { get { return isActiveAndEnabled; } }
         public Vector3 velocity { get; set; }
         public Vector3 destination { get { return hasPath ? target : transform.position; } set { SetDestination(value); } }

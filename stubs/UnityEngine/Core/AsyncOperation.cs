@@ -14,7 +14,6 @@ namespace UnityEngine
         public bool allowSceneActivation { get; set; } = true;
         public bool isDone { get; private set; }
         public float progress { get; private set; }
-        public int priority { get; set; }
         public event Action<AsyncOperation> completed;
 
         internal void Step() { steps++; progress = Math.Min(0.9f, steps * 0.1f); }

@@ -26,10 +26,8 @@ namespace UnityEngine
         public GameObject gameObject { get { return this; } }
         public string tag { get; set; } = "Untagged";
         public int layer { get; set; }
-        public bool isStatic { get; set; }
         public bool activeSelf { get { return activeSelfValue; } }
         public bool activeInHierarchy { get { return !destroyed && activeSelfValue && (transform.parent == null || transform.parent.gameObject.activeInHierarchy); } }
-        public SceneManagement.Scene scene { get { return new SceneManagement.Scene(transform.root.gameObject.sceneData); } }
 
         public void SetActive(bool value)
         {
@@ -72,13 +70,9 @@ namespace UnityEngine
 
         public T GetComponent<T>() { return (T)(object)Find(typeof(T), this, false).FirstOrDefault(); }
         public Component GetComponent(Type type) { return Find(type, this, false).FirstOrDefault(); }
-        public Component GetComponent(string type) { return components.FirstOrDefault(c => !c.destroyed && c.GetType().Name == type); }
         public T[] GetComponents<T>() { return Find(typeof(T), this, false).Cast<T>().ToArray(); }
-        public Component[] GetComponents(Type type) { return Find(type, this, false).ToArray(); }
         public T GetComponentInChildren<T>(bool includeInactive = false) { return (T)(object)Find(typeof(T), this, true, includeInactive).FirstOrDefault(); }
-        public Component GetComponentInChildren(Type type, bool includeInactive = false) { return Find(type, this, true, includeInactive).FirstOrDefault(); }
         public T[] GetComponentsInChildren<T>(bool includeInactive = false) { return Find(typeof(T), this, true, includeInactive).Cast<T>().ToArray(); }
-        public Component[] GetComponentsInChildren(Type type, bool includeInactive = false) { return Find(type, this, true, includeInactive).ToArray(); }
         public T GetComponentInParent<T>(bool includeInactive = false) { return GetComponentsInParent<T>(includeInactive).FirstOrDefault(); }
         public T[] GetComponentsInParent<T>(bool includeInactive = false)
         {
@@ -108,10 +102,6 @@ namespace UnityEngine
         {
             SendMessage(methodName, value, SendMessageOptions.DontRequireReceiver);
             foreach (var child in transform.children.ToArray()) if (child.gameObject.activeInHierarchy) child.gameObject.BroadcastMessage(methodName, value, SendMessageOptions.DontRequireReceiver);
-        }
-        public void SendMessageUpwards(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
-        {
-            for (var t = transform; t != null; t = t.parent) t.gameObject.SendMessage(methodName, value, SendMessageOptions.DontRequireReceiver);
         }
 
         public static GameObject Find(string name)

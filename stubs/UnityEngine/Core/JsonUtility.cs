@@ -34,13 +34,6 @@ namespace UnityEngine
             if (type.IsAbstract || typeof(Object).IsAssignableFrom(type)) throw new ArgumentException("Cannot deserialize JSON to new instances of type '" + type.Name + ".'");
             return Parse(json, Activator.CreateInstance(type, true));
         }
-        public static void FromJsonOverwrite(string json, object objectToOverwrite)
-        {
-            if (string.IsNullOrEmpty(json)) return;
-            if (objectToOverwrite == null) throw new ArgumentNullException(nameof(objectToOverwrite));
-            Parse(json, objectToOverwrite);
-        }
-
         static object Parse(string json, object target)
         {
             try

@@ -125,12 +125,6 @@ namespace UnityEngine
         [SerializeField] GradientColorKey[] m_ColorKeys = { new GradientColorKey(Color.white, 0f), new GradientColorKey(Color.white, 1f) };
         [SerializeField] GradientAlphaKey[] m_AlphaKeys = { new GradientAlphaKey(1f, 0f), new GradientAlphaKey(1f, 1f) };
 
-        public void SetKeys(GradientColorKey[] colorKeys, GradientAlphaKey[] alphaKeys)
-        {
-            m_ColorKeys = (GradientColorKey[])colorKeys.Clone();
-            m_AlphaKeys = (GradientAlphaKey[])alphaKeys.Clone();
-        }
-
         public Color Evaluate(float time)
         {
             var c = Blend(m_ColorKeys.Length, i => m_ColorKeys[i].time, i => m_ColorKeys[i].color, time, Color.white);

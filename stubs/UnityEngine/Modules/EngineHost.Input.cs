@@ -1,4 +1,4 @@
-// The engine stand-in's own host API (not Unity's), continued: input, screen size, sounds, animator state and particle collisions.
+// The engine stand-in's own host API (not Unity's), continued: input, sounds, animator state and particle collisions.
 namespace UnityEngine
 {
     public static partial class EngineHost
@@ -10,9 +10,7 @@ namespace UnityEngine
             else if (!Input.keysDown.ContainsKey(key)) Input.keysDown[key] = Time.frameCount + 1;
         }
 
-        public static void SetAxis(string axisName, float value) { Input.axes[axisName] = value; }
         public static void SetAcceleration(Vector3 acceleration) { Input.acceleration = acceleration; }
-        public static void SetScreen(int width, int height) { Screen.width = width; Screen.height = height; }
 
         // A silent sound asset of the given length in seconds.
         public static AudioClip CreateAudioClip(string name, float length) { return new AudioClip { name = name, clipLength = length }; }
@@ -20,9 +18,8 @@ namespace UnityEngine
         // An animator controller asset whose states play the clips, the first one on entry.
         public static RuntimeAnimatorController CreateAnimatorController(string name, params AnimationClip[] clips) { return new RuntimeAnimatorController { name = name, clips = clips }; }
 
-        // The state an Animator was last told to Play, and a parameter's value (a set trigger reads true; unset reads null).
+        // The state an Animator was last told to Play.
         public static string AnimatorState(Animator animator) { return animator.state; }
-        public static object AnimatorParameter(Animator animator, string name) { return animator.parameters.TryGetValue(name, out var v) ? v : null; }
 
         // A particle of the system hits the other object at the point: both sides get OnParticleCollision, and the system's GetCollisionEvents reports it this frame.
         public static void ParticleCollision(ParticleSystem system, GameObject other, Vector3 intersection)

@@ -1,4 +1,4 @@
-// Stand-in for Unity's Input: keys, axes and the accelerometer, as the host sets them.
+// Stand-in for Unity's Input: keys and the accelerometer, as the host sets them; no joystick, so every axis is at rest.
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -6,14 +6,13 @@ namespace UnityEngine
     public static class Input
     {
         internal static readonly Dictionary<KeyCode, int> keysDown = new Dictionary<KeyCode, int>();
-        internal static readonly Dictionary<string, float> axes = new Dictionary<string, float>();
 
         public static Vector3 acceleration { get; internal set; }
 
         public static bool GetKey(KeyCode key) { return keysDown.ContainsKey(key); }
         // True only in the frame the key went down.
         public static bool GetKeyDown(KeyCode key) { return keysDown.TryGetValue(key, out var frame) && frame == Time.frameCount; }
-        public static float GetAxis(string axisName) { return axes.TryGetValue(axisName, out var v) ? v : 0f; }
+        public static float GetAxis(string axisName) { return 0f; }
     }
 
     public enum KeyCode

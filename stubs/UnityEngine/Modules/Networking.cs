@@ -33,7 +33,6 @@ namespace UnityEngine
         public bool isDone { get { return true; } }
         public string error { get { return failure; } }
         public string text { get { return failure == null ? Encoding.UTF8.GetString(data) : ""; } }
-        public byte[] bytes { get { return data; } }
         public Texture2D texture { get { var t = new Texture2D(8, 8, TextureFormat.RGB24, false); LoadImageIntoTexture(t); return t; } }
         public override bool keepWaiting { get { return false; } }
 

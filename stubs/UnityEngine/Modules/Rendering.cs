@@ -44,7 +44,6 @@ namespace UnityEngine
             foreach (var kv in source.values) values[kv.Key] = kv.Value;
         }
 
-        public Color color { get { return GetColor("_Color"); } set { SetColor("_Color", value); } }
         public Texture mainTexture { get { return GetTexture("_MainTex"); } set { SetTexture("_MainTex", value); } }
         public Vector2 mainTextureOffset { get { return Get("_MainTex_Offset", Vector2.zero); } set { SetTextureOffset("_MainTex", value); } }
 
@@ -125,7 +124,6 @@ namespace UnityEngine
             }
         }
 
-        public bool enabled { get { return m_Enabled; } set { m_Enabled = value; } }
         public Rendering.ShadowCastingMode shadowCastingMode { get { return m_CastShadows; } set { m_CastShadows = value; } }
 
         public Material[] sharedMaterials { get { return (Material[])m_Materials.Clone(); } set { m_Materials = value == null ? new Material[0] : (Material[])value.Clone(); } }

@@ -1,9 +1,9 @@
-// Stand-in for Unity's Screen: the size the host sets (1280x720 unless told otherwise).
+// Stand-in for Unity's Screen: a 1280x720 screen.
 namespace UnityEngine
 {
     public static class Screen
     {
-        public static int width { get; internal set; } = 1280;
-        public static int height { get; internal set; } = 720;
+        public static int width { get; } = 1280;
+        public static int height { get; } = 720;
     }
 }

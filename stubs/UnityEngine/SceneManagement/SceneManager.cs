@@ -12,17 +12,8 @@ namespace UnityEngine.SceneManagement
         internal Scene(Engine.SceneData data) { this.data = data; }
 
         public string name { get { return data?.name; } }
-        public int buildIndex { get { return data == null ? -1 : data.buildIndex; } }
         public bool isLoaded { get { return data != null && data.loaded && !data.unloading; } }
         public int handle { get { return data == null ? 0 : data.handle; } }
-        public string path { get { return data == null ? "" : "Assets/Scenes/" + data.name + ".unity"; } }
-        public int rootCount { get { return GetRootGameObjects().Length; } }
-        public bool IsValid() { return data != null; }
-        public GameObject[] GetRootGameObjects()
-        {
-            var d = data;
-            return Engine.AllGameObjects().Where(g => g.transform.parent == null && g.sceneData == d).ToArray();
-        }
 
         public static bool operator ==(Scene a, Scene b) { return a.data == b.data; }
         public static bool operator !=(Scene a, Scene b) { return a.data != b.data; }
@@ -34,33 +25,19 @@ namespace UnityEngine.SceneManagement
     {
         public static event UnityAction<Scene, LoadSceneMode> sceneLoaded;
         public static event UnityAction<Scene> sceneUnloaded;
-        public static event UnityAction<Scene, Scene> activeSceneChanged;
 
         public static int sceneCount { get { return Engine.scenes.Count; } }
-        public static int sceneCountInBuildSettings { get { return Engine.registered.Count; } }
 
         public static Scene GetActiveScene() { return new Scene(Engine.ActiveScene()); }
-        public static bool SetActiveScene(Scene scene)
-        {
-            var data = Engine.scenes.FirstOrDefault(s => s.handle == scene.handle);
-            if (data == null) return false;
-            var old = GetActiveScene();
-            Engine.active = data;
-            activeSceneChanged?.Invoke(old, scene);
-            return true;
-        }
         public static Scene GetSceneAt(int index) { return new Scene(Engine.scenes[index]); }
         public static Scene GetSceneByName(string name) { return new Scene(Engine.scenes.FirstOrDefault(s => s.name == name)); }
-        public static Scene GetSceneByBuildIndex(int buildIndex) { return new Scene(Engine.scenes.FirstOrDefault(s => s.buildIndex == buildIndex)); }
 
         public static void LoadScene(int sceneBuildIndex, LoadSceneMode mode = LoadSceneMode.Single) { Queue(sceneBuildIndex, mode, true); }
         public static void LoadScene(string sceneName, LoadSceneMode mode = LoadSceneMode.Single) { Queue(sceneName, mode, true); }
         public static AsyncOperation LoadSceneAsync(int sceneBuildIndex, LoadSceneMode mode = LoadSceneMode.Single) { return Queue(sceneBuildIndex, mode, false); }
         public static AsyncOperation LoadSceneAsync(string sceneName, LoadSceneMode mode = LoadSceneMode.Single) { return Queue(sceneName, mode, false); }
 
-        public static AsyncOperation UnloadSceneAsync(int sceneBuildIndex) { return Unload(GetSceneByBuildIndex(sceneBuildIndex)); }
         public static AsyncOperation UnloadSceneAsync(string sceneName) { return Unload(GetSceneByName(sceneName)); }
-        public static AsyncOperation UnloadSceneAsync(Scene scene) { return Unload(scene); }
 
         static AsyncOperation Queue(object scene, LoadSceneMode mode, bool instant)
         {

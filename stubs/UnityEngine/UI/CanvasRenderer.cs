@@ -9,6 +9,5 @@ namespace UnityEngine
         public void SetColor(Color color) { colorValue = color; }
         public Color GetColor() { return colorValue; }
         public void SetMaterial(Material material, Texture texture) { materialValue = material; }
-        public Material GetMaterial() { return materialValue; }
     }
 }
