@@ -73,6 +73,7 @@ public static partial class Scenes
         window.SpawnParent = Ui("Days", panel);
         window.CollectButtonPrefab = DayButton("DayButton", prefabs);
         window.FinalCollectButton = DayButton("FinalDayButton", panel);
+        AddBackButton(panel);
         menus.Add(Menu(DailyRewardsMenu, "Daily Rewards", panel));
         UiButton("DailyRewardsButton", main).gameObject.AddComponent<OpenMenuButton>().MenuName = DailyRewardsMenu;
 

@@ -27,9 +27,10 @@ public static partial class Scenes
 
     static partial void BuildServiceArea(Transform canvas, RectTransform main, List<MenuInfo> menus, Database database)
     {
-        // The leaderboard menu and the main menu's button to it.
+        // The leaderboard menu with its back button, and the main menu's button to it.
         var board = LeaderboardPanel(canvas, false);
         menus.Add(Menu(LeaderboardMenu, "Leaderboard", (RectTransform)board.transform));
+        AddBackButton(board.transform);
         Ui("LeaderboardButton", main).gameObject.AddComponent<Button>().gameObject.AddComponent<OpenMenuButton>().MenuName = LeaderboardMenu;
 
         // The developer cheats' buttons.

@@ -103,6 +103,8 @@ public class RewardTests : GameRun
         Relaunch();
         RunFor(1.2f);
         Assert.False(Shown(Scenes.DailyRewardsMenu));
+        Tap(OpenFromMainMenu("DailyRewardsButton", Scenes.DailyRewardsMenu).Find("Back"));
+        Assert.Equal(Scenes.MainMenu, Menus.currentMenu.Id);
         var save = DailySave;
         save.LastUnlockTime = DateTime.UtcNow.AddMinutes(-1).Ticks;
         DailySave = save;

@@ -204,6 +204,8 @@ public class ServiceTests : GameRun
         Assert.Equal(("-", "-", "Panzer III"), (board.WorldRank.text, board.SocialRank.text, board.TankName.text));
         Tap("LogIn");
         Assert.True(board.NotLoggedInState.activeSelf && !board.LoggedInState.activeSelf);
+        board.transform.Find("Back").GetComponent<Button>().onClick.Invoke();
+        Assert.Equal(Scenes.MainMenu, MenuManager.Instance.currentMenu.Id);
 
         var endless = new GameObject("EndlessManager");
         endless.SetActive(false);
