@@ -110,7 +110,7 @@ public partial class ShipStatsUI : MonoBehaviour
         }
 
         // Animate the fill amount over a duration with easing
-        _upgradeBarTween = LevelSliderUpgrade.DOFillAmount(shipUpgradeLevel, 0.7f).SetDelay(0.2f).SetEase(Ease);
+        _upgradeBarTween = LevelSliderUpgrade.DOFillAmount(shipUpgradeLevel / 1.2f, 0.7f).SetDelay(0.2f).SetEase(Ease);
     }
 
     public void OnItemChanged()

@@ -173,7 +173,7 @@ public class UpgradeTests : ShopRun
 
         Tap("SelectSlot", "ArmorUpgrade");
         EngineHost.Run(60);
-        Assert.Equal(0.5f, Named<ShipStatsUI>("ArmorStat").LevelSliderUpgrade.fillAmount, 3);
+        Assert.Equal(0.417f, Named<ShipStatsUI>("ArmorStat").LevelSliderUpgrade.fillAmount, 3);
         var hull = Materials("Hull", Garage.CurrentItem.transform)[0];
         Assert.Equal(("Selected", Scenes.PanzerIII + "_hull"), (hull.name, hull.mainTexture.name));
 
