@@ -154,7 +154,7 @@ public partial class CanPlaySpecialMission : MonoBehaviour
             if(d == 2) if(!hasVeteran || difficultyUnlocked < 2) d = 1;
             if(d == 1) if(!hasHard || difficultyUnlocked < 1) d = 0;
             
-            if(d != index)
+            if(d != LoadInScenes.Instance.Difficulty)
             {
                 LoadInScenes.Instance.Difficulty = d;
                 DifficultyToggleGroup.SelectedIndex = d;

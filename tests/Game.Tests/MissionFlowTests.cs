@@ -204,12 +204,30 @@ public class MissionFlowTests : GameRun, IDisposable
         Load(() => Tap("FinishCanvas/WinButtons/Menu"));
         Open(Scenes.DailyMissionsMenu);
         Assert.True(Find(daily + "Mission1/Completed").activeSelf);
+        // Level 1's Hard is locked: the missions menu falls back from the daily's Hard to Normal and its reward.
+        Open(Scenes.MissionsMenu);
+        Assert.Equal((0, 0, "500"), (LoadInScenes.Instance.Difficulty, Find(Menu + "Difficulty").GetComponent<UIToggleGroup>().SelectedIndex, TextOf(Menu + "Description/Money")));
 
         // A new day brings three rerolls and new missions.
         SecurePlayerPrefs.SetString("tomorrow", DateTime.UtcNow.AddDays(-2).ToBinary().ToString());
         Restart();
         Open(Scenes.DailyMissionsMenu);
         Assert.Equal(("3", 0, false), (TextOf(daily + "Mission1/Reroll/Rerolls"), SecurePlayerPrefs.GetInt("dailyMission1Completed", 1), Find(daily + "Mission1/Completed") != null));
+    }
+
+    // After a daily mission on Hard, special mission 1 (Hard locked) falls back to Normal and its reward.
+    [Fact]
+    public void Job19AfterADailyMissionOnHardTheSpecialMissionsMenuFallsBackToNormal()
+    {
+        Start();
+        const string daily = "MenuCanvas/DailyMissionsMenu/", specials = "MenuCanvas/SpecialMissionsMenu/";
+        Open(Scenes.DailyMissionsMenu);
+        Tap(daily + "Mission1/Difficulty1");
+        Load(() => Tap(daily + "Mission1/Start"));
+        Win();
+        Load(() => Tap("FinishCanvas/WinButtons/Menu"));
+        Open(Scenes.SpecialMissionsMenu);
+        Assert.Equal((0, 0, "800"), (LoadInScenes.Instance.Difficulty, Find(specials + "Difficulty").GetComponent<UIToggleGroup>().SelectedIndex, TextOf(specials + "Description/Money")));
     }
 
     // The objective HUD's lines shown now.
