@@ -170,8 +170,8 @@ public static partial class Scenes
     }
 
     // Mission N (and special mission N): enemy ships placed ahead, and the mission with its objectives. Mission 2 destroys both ships, then reaches
-    // a marked destination; mission 3 protects an ally until its timer runs out; mission 4 reaches a checkpoint it enables, then destroys the ships
-    // through a global objective; mission 5 destroys them within a time limit; the others destroy them.
+    // a marked destination; mission 3 protects an ally until its timer runs out; mission 4 reaches a checkpoint it enables, short of the side
+    // guns' reach of the ships, then destroys the ships through a global objective; mission 5 destroys them within a time limit; the others destroy them.
     static void BuildMission<T>(int n) where T : Mission
     {
         var first = Target<Enemy, EnemyHealth>("EnemyShip", "Enemy", TankType.German_PanzerIV, new Vector3(0, 0, 320));
@@ -206,7 +206,7 @@ public static partial class Scenes
         else if (typeof(T) == typeof(Mission) && n == 4)
         {
             var checkpoint = new GameObject("Checkpoint") { layer = LayerMask.NameToLayer("PlayerTriggers") };
-            checkpoint.transform.position = new Vector3(0, 0, 150);
+            checkpoint.transform.position = new Vector3(0, 0, 50);
             checkpoint.AddComponent<BoxCollider>().isTrigger = true;
             var status = checkpoint.AddComponent<MissionStatusEvent>();
             checkpoint.AddComponent<BoxCollisionEvents>().OnCollision.AddListener((other, entered) => status.ClearEnableGameObjectsCondition());

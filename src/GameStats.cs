@@ -1,7 +1,7 @@
 /*
  * Tallies the current mission for the finish screens: enemies destroyed, cash and gold picked up,
- * and the repair cost, the share of hull lost in percent. A new single-mode scene starts a new
- * tally.
+ * and the repair cost, the share of hull lost in percent. A mission's begin, or a new single-mode
+ * scene (endless), starts a new tally.
  */
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -20,6 +20,7 @@ public class GameStats : Singleton<GameStats>
         EventManager.OnPickup += EventManager_OnPickup;
         EventManager.OnPlayerHealthChanged += EventManager_OnPlayerHealthChanged;
         SceneManager.sceneLoaded += OnSceneLoaded;
+        MissionEvents.OnMissionBegin += NewTally;
     }
 
     private void OnDisable()
@@ -28,12 +29,17 @@ public class GameStats : Singleton<GameStats>
         EventManager.OnPickup -= EventManager_OnPickup;
         EventManager.OnPlayerHealthChanged -= EventManager_OnPlayerHealthChanged;
         SceneManager.sceneLoaded -= OnSceneLoaded;
+        MissionEvents.OnMissionBegin -= NewTally;
     }
 
     private void OnSceneLoaded(Scene scene, LoadSceneMode mode)
     {
-        if (mode != LoadSceneMode.Single)
-            return;
+        if (mode == LoadSceneMode.Single)
+            NewTally();
+    }
+
+    private void NewTally()
+    {
         UnitsDestroyed = 0;
         TotalPickedUpCash = 0;
         TotalPickedUpGold = 0;

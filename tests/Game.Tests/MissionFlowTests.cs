@@ -3,6 +3,7 @@ using System;
 using System.IO;
 using System.Linq;
 using UnityEngine;
+using UnityEngine.EventSystems;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using WelbeVel.UI;
@@ -242,22 +243,23 @@ public class MissionFlowTests : GameRun, IDisposable
         Sink("AllyShip");
         Assert.True(Find("Defeat/DefeatBanner").activeSelf);
 
-        // Mission 4: the checkpoint it enables is reached, then the global objective sinks both ships.
+        // Mission 4: sailing ahead reaches the checkpoint it enables; sailing on, the side guns sink both ships of the global objective.
         Seconds(2.1f);
         Load(() => Tap("FinishCanvas/FailButtons/Menu"));
+        EventManager.SetCampain(1);
         EventManager.SetMission(4);
         Load(() => LoadInScenes.Instance.StartScenes());
         Assert.Equal("Objectives/Objectives Text 1/2 | Reach the checkpoint", Objectives());
-        SailTo("Checkpoint");
+        Find("HUD/Joystick/Throttle").GetComponent<EventTrigger>().OnPointerDown(new PointerEventData(null));
+        Assert.True(EngineHost.RunUntil(() => Objectives().StartsWith("Objectives/Objectives Text 2/2"), 1200));
         Assert.Equal("Objectives/Objectives Text 2/2 | Objectives/Destroy Targets Objective<color=orange>0/2</color>", Objectives());
-        Sink("EnemyShip");
-        Assert.EndsWith("<color=orange>1/2</color>", Objectives());
-        Sink("EnemyShip2");
-        Assert.True(Find("Victory/VictoryBanner").activeSelf);
+        Assert.True(EngineHost.RunUntil(() => Objectives().EndsWith("<color=orange>1/2</color>"), 1200));
+        Assert.True(EngineHost.RunUntil(() => Find("Victory/VictoryBanner") != null, 1200));
 
-        // Mission 5: the time runs out before the ships are sunk.
+        // Mission 5, on the same sea: a new tally; the time runs out before the ships are sunk.
         Seconds(2.1f);
         Load(() => Tap("FinishCanvas/WinButtons/Next"));
+        Assert.Equal((true, 0), (Loaded("CampaignBaltics"), GameStats.Instance.UnitsDestroyed));
         Seconds(10.2f);
         Assert.True(Find("Defeat/DefeatBanner").activeSelf);
     }
