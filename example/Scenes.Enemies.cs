@@ -18,7 +18,7 @@ public static partial class Scenes
     public static ExternalBehavior AircraftTree;
 
     // Fills the Database with the enemy versions of the ships (EnemyData), the convoy truck, the enemy bomb and the
-    // enemy prefabs Database.Enemies lists (one per TankType, spawned by the endless waves).
+    // enemy prefabs Database.Enemies lists (one per TankType, spawned and started by the endless waves).
     public static void AddEnemyData(Database database)
     {
         Trees = BuildTrees();
@@ -40,7 +40,7 @@ public static partial class Scenes
         bomb.DamageRadius = 8;
         AircraftTree = BuildAircraftTree();
         foreach (TankType type in System.Enum.GetValues(typeof(TankType)))
-            database.Enemies.Add(new Database.Enemy { Type = type, Prefab = EnemyPrefab<EnemyTankAI>(database.transform.Find("Prefabs"), "Enemy" + type, type, AIType.Endless).gameObject });
+            database.Enemies.Add(new Database.Enemy { Type = type, Prefab = EnemyPrefab<EndlessAI>(database.transform.Find("Prefabs"), "Enemy" + type, type, AIType.Endless).gameObject });
     }
 
     // A ship's enemy version: its health, speed factor, damage, seconds between shots and gun range.

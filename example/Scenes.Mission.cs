@@ -24,15 +24,15 @@ public static partial class Scenes
     }
 
     // Which layers meet: the player's fire hits enemies, props and the sea, the enemies' fire the player and the allies,
-    // the side guns' detection sphere sees only enemies, and the player alone enters pickups and the ground guns' range.
+    // the side guns' detection sphere sees only enemies, and the player alone enters pickups, the ground guns' range and endless spawn points.
     static void SetLayerCollisions()
     {
-        string[] layers = { "Default", "Water", "Player", "Enemy", "Ally", "PlayerFire", "EnemyFire", "EnemyDetection", "PlayerTriggers", "SpecialPower" };
+        string[] layers = { "Default", "Water", "Player", "Enemy", "Ally", "PlayerFire", "EnemyFire", "EnemyDetection", "PlayerTriggers", "SpecialPower", "EnemySpawner" };
         var meet = new HashSet<string>
         {
             "Default Default", "Default Player", "Default Enemy", "Default Ally", "Default PlayerFire", "Default EnemyFire", "Default SpecialPower",
             "Water PlayerFire", "Water EnemyFire", "Water SpecialPower",
-            "Player Enemy", "Player Ally", "Player EnemyFire", "Player PlayerTriggers",
+            "Player Enemy", "Player Ally", "Player EnemyFire", "Player PlayerTriggers", "Player EnemySpawner",
             "Enemy Enemy", "Enemy Ally", "Enemy PlayerFire", "Enemy EnemyDetection", "Enemy SpecialPower",
             "Ally Ally", "Ally EnemyFire",
         };

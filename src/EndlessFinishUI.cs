@@ -134,8 +134,10 @@ public partial class EndlessFinishUI : MissionFinishUI {
           int gold = HardCurrencyReward + hardBonus + _itemDropsGold;
 
           SetBarStats(TotalBar, Speed * 5f, soft, gold, false, true);
-          Account.Instance.SoftCurrency += soft;
-          Account.Instance.HardCurrency += gold;
+          // The cleared waves were paid on their own screens: only the failed wave is paid here.
+          EndlessManager.WaveStats unpaid = EndlessManager.Instance.CurrentWaveStats;
+          Account.Instance.SoftCurrency += (int)((unpaid.WaveRewardsSoft + unpaid.KillRewards) * playerData.RewardMultiplier);
+          Account.Instance.HardCurrency += (int)(unpaid.WaveRewardsHard * playerData.RewardMultiplier);
           break;
         }
     }

@@ -298,6 +298,7 @@ public partial class EndlessManager : MonoBehaviour
 			s.ChangeHealthMultiplier(statsModifier);
 
 			enemySpawnLocations[i].Enemy = go.GetComponent<Enemy>();
+			go.GetComponent<EndlessAI>().SetEnemy(timeline[0].TankType, statsModifier, false);
 
 			timeline.RemoveAt(0);
 			enemyCounter++;

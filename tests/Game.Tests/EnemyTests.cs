@@ -134,9 +134,10 @@ public class EnemyTests : GameRun, IDisposable
         prefabs.gameObject.SetActive(false);
         int shots = 0;
 
-        // An endless wave's enemy (Easy: the difficulty selector's first tree) fires at the player once it sees it; hit by
-        // the player's side guns, it circles its attacker 40 away.
-        var enemy = Spawn(Database.Instance.GetEnemyTank(TankType.German_PanzerIV).GetComponent<EnemyTankAI>(), new Vector3(0, 0, 140));
+        // An endless wave's enemy, started as the waves start it (Easy: the difficulty selector's first tree), fires at the
+        // player once it sees it; hit by the player's side guns, it circles its attacker 40 away.
+        var enemy = Spawn(Database.Instance.GetEnemyTank(TankType.German_PanzerIV).GetComponent<EndlessAI>(), new Vector3(0, 0, 140));
+        enemy.SetEnemy(TankType.German_PanzerIV, 1, false);
         EngineHost.Step();
         enemy.GetComponentInChildren<BehaviorEventListener>().OnShipAttack += t => shots++;
         Seconds(1.5f);

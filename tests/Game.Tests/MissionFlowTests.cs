@@ -283,6 +283,12 @@ public class MissionFlowTests : GameRun, IDisposable
         EngineHost.Run(30);
         Assert.Equal((3, "Objectives/Endless Objective 2"), (EnemiesLeft(), Objectives().Split(" | ").Last()));
 
+        // Wave 2's enemies start 10% stronger; with the spawn points in their reach, the side guns fire on them.
+        Assert.All(UnityEngine.Object.FindObjectsOfType<EnemyHealth>(), e => Assert.Equal(110, e.StartHealth, 3));
+        GameObject.FindWithTag("Player").transform.position = new Vector3(0, 0, 80);
+        Seconds(2);
+        Assert.Contains(UnityEngine.Object.FindObjectsOfType<EnemyHealth>(), e => e.CurrentHealth < 110);
+
         // The first death offers a repair by video, which repairs the ship and starts the wave again; the second ends the run.
         var hull = GameObject.FindWithTag("Player").GetComponent<Health>();
         hull.Damage(100000);
@@ -299,7 +305,8 @@ public class MissionFlowTests : GameRun, IDisposable
         Seconds(2.1f);
         EngineHost.Run(60);
         Assert.True(Find("EndlessCanvas/EndOfEndless").activeSelf);
-        Assert.Equal((soft + 100 + 125 + 2 + 2 - GameStats.Instance.DamageCost, gold + 2), Money());
+        // Only the failed wave is paid: wave 1 was paid on its own screen.
+        Assert.Equal((soft + 125, gold + 1), Money());
         Assert.Equal((2, 0), (SecurePlayerPrefs.GetInt("EndlessKills", 0), GameStats.Instance.DamageCost));
         Load(() => Tap("EndlessCanvas/EndOfEndless/Restart"));
         Assert.Equal((2, "Objectives/Endless Objective 1"), (EnemiesLeft(), Objectives().Split(" | ").Last()));
