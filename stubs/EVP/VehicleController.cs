@@ -5,7 +5,7 @@ namespace EVP
 {
     public class VehicleController : MonoBehaviour
     {
-        const float Gravity = 9.81f, TurnRate = 45f, FullTurnSpeed = 5f;
+        const float Gravity = 9.81f, TurnRate = 45f, FullTurnSpeed = 5f, RollingResistance = 0.1f;
 
         public float maxSpeedForward = 27f;
         public float maxSpeedReverse = 12f;
@@ -25,7 +25,8 @@ namespace EVP
         public float speed { get; private set; }
 
         // Throttle accelerates up to the forward or reverse top speed as fast as the tyres grip
-        // (tireFriction times g); brake and handbrake slow down by maxBrakeForce over the mass;
+        // (tireFriction times g); without throttle it coasts down by RollingResistance times g;
+        // brake and handbrake slow down by maxBrakeForce over the mass;
         // steering turns at up to TurnRate degrees a second, less when slow, mirrored in reverse.
         void FixedUpdate()
         {
@@ -37,6 +38,7 @@ namespace EVP
             var throttle = Mathf.Clamp(throttleInput, -1f, 1f);
             var top = throttle >= 0f ? throttle * maxSpeedForward : throttle * maxSpeedReverse;
             if (throttle != 0f) v = Mathf.MoveTowards(v, top, Mathf.Abs(throttle) * tireFriction * Gravity * dt);
+            else v = Mathf.MoveTowards(v, 0f, RollingResistance * Gravity * dt);
             var brake = Mathf.Max(Mathf.Clamp01(brakeInput), Mathf.Clamp01(handbrakeInput));
             if (brake > 0f) v = Mathf.MoveTowards(v, 0f, brake * maxBrakeForce / body.mass * dt);
             speed = v;

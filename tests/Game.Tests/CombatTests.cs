@@ -118,6 +118,13 @@ public class CombatTests : GameRun, IDisposable
         Press("Paddels/Brake");
         Seconds(1);
         Assert.InRange(status.speedBar.fillAmount, 0.4f, 0.6f);
+        // Braked to 0 on the speed bar, the ship coasts to a stop.
+        Assert.True(EngineHost.RunUntil(() => status.speedBar.fillAmount < 0.01f, 120));
+        Release("Paddels/Brake");
+        Seconds(3);
+        var stopped = player.transform.position;
+        Seconds(1);
+        Assert.Equal(stopped, player.transform.position);
 
         EventManager.SetMovementControl((int)ThrottleType.Joystick);
         Assert.True(Hud<Transform>("Joystick").gameObject.activeSelf);
