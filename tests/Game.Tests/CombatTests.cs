@@ -260,7 +260,10 @@ public class CombatTests : GameRun, IDisposable
     [Fact]
     public void EachSpecialPowerSpendsOneAndFiresOrRepairsAndNoneIsLeftToUseAtZero()
     {
+        // Torpedoes kept, then quit twice in a mission: a quit leaves nothing behind to answer the next run's taps.
         StartMission();
+        Stock(SpecialType.Torpedo, 3);
+        for (int quit = 0; quit < 2; quit++) { EngineHost.Reset(); StartMission(); }
         foreach (var name in new[] { "EnemyShip", "EnemyTank Invader", "PatrolTank Patrol", "GroundGun" }) HealthOf(name).Damage(1000);
         var boss = HealthOf("BossShip");
         Stock(SpecialType.Missile, 1);

@@ -368,10 +368,10 @@ namespace UnityEngine
         internal static void Reset()
         {
             SendApplicationMessage("OnApplicationQuit");
-            foreach (var go in gameObjects.ToArray()) if (go.transform.parent == null) DestroyNow(go);
-            // What the teardown itself created ends with the process, with no more messages.
-            foreach (var go in gameObjects) { go.destroyed = true; foreach (var c in go.components) c.destroyed = true; }
-            gameObjects.Clear(); pendingStart.Clear(); coroutines.Clear(); invokes.Clear(); destroyQueue.Clear(); loadQueue.Clear(); scenes.Clear();
+            // Until none is left, so what the teardown itself creates is disabled and destroyed too.
+            while (gameObjects.Count > 0)
+                foreach (var go in gameObjects.ToArray()) if (go.transform.parent == null) DestroyNow(go);
+            pendingStart.Clear(); coroutines.Clear(); invokes.Clear(); destroyQueue.Clear(); loadQueue.Clear(); scenes.Clear();
             active = null; fixedAccumulator = 0f;
             Time.Reset();
             QualitySettings.Reset();
