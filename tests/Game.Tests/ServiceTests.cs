@@ -10,6 +10,7 @@ using UnityEngine.UI;
 using WelbeVel;
 using WelbeVel.IAP;
 using WelbeVel.LoadingScreen;
+using WelbeVel.TimeTools;
 using WelbeVel.UI;
 using WelbeVel.Utility;
 using Xunit;
@@ -314,16 +315,19 @@ public class ServiceTests : GameRun
         for (int level = 0; level < 25; level++) Assert.Equal(3, LevelManager.Instance.GetDifficultyUnlocked(level));
     }
 
-    // Job 40: the daytime check reads the date the server on this machine answers; with no server it gives DateTime.MinValue.
+    // Job 40: the start-up's time check asks the daytime server on this machine: a good check with its time (3 days ahead of the device), which TimeEvents runs on from; with no server answering, a failed check with the device clock.
     [Fact]
-    public void TheDaytimeCheckReturnsTheServersDateOrMinValue()
+    public void TheTimeCheckTakesTheDaytimeServersTimeOrFailsWithTheDeviceClock()
     {
-        var date = new DateTime(2031, 7, 4, 9, 8, 7);
-        using (var server = new DaytimeServer(() => date))
+        using (var server = new DaytimeServer(() => DateTime.UtcNow.AddDays(3)))
         {
             SecureTimeChecker.port = server.Port;
-            Assert.Equal(date, SecureTimeChecker.GetNISTDate());
+            Start();
+            Assert.True(TimeEvents.GetLastTimeCheck().TimeSuccesfullChecked);
+            Assert.InRange((TimeEvents.CurrentUTCTime - DateTime.UtcNow.AddDays(3)).TotalSeconds, -2, 2);
         }
-        Assert.Equal(DateTime.MinValue, SecureTimeChecker.GetNISTDate());
+        Restart();
+        Assert.False(TimeEvents.GetLastTimeCheck().TimeSuccesfullChecked);
+        Assert.InRange((TimeEvents.CurrentUTCTime - DateTime.UtcNow).TotalSeconds, -2, 2);
     }
 }

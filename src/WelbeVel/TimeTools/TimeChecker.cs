@@ -1,15 +1,20 @@
 /*
  * The component that performs the time checks TimeEvents reports: it lives from the start-up
- * scene on, takes the UTC time from ProtectedTime, checks on waking and whenever
- * TimeEvents.ForceTimeCheck asks, and keeps TimeEvents.CurrentUTCTime running every frame.
+ * scene on, checks on waking and whenever TimeEvents.ForceTimeCheck asks, and keeps
+ * TimeEvents.CurrentUTCTime running every frame. A check asks the NIST daytime servers; when one
+ * answers it succeeds with that time, else it fails with the device clock (ProtectedTime).
  */
 using System;
 using UnityEngine;
+using WelbeVel.Utility;
 
 namespace WelbeVel.TimeTools
 {
     public class TimeChecker : MonoBehaviour
     {
+        // The checked time less the device clock at the last check.
+        private TimeSpan offset;
+
         protected virtual void Awake()
         {
             DontDestroyOnLoad(gameObject);
@@ -19,17 +24,21 @@ namespace WelbeVel.TimeTools
 
         protected virtual void Update()
         {
-            TimeEvents.CurrentUTCTime = ProtectedTime.GetUTCTime();
+            TimeEvents.CurrentUTCTime = ProtectedTime.GetUTCTime() + offset;
         }
 
         public void CheckTime()
         {
-            DateTime now = ProtectedTime.GetUTCTime();
+            DateTime trusted = SecureTimeChecker.GetNISTDate();
+            bool succes = trusted != DateTime.MinValue;
+            DateTime device = ProtectedTime.GetUTCTime();
+            DateTime now = succes ? trusted : device;
+            offset = now - device;
             HourCheckResult last = TimeEvents.GetLastTimeCheck();
 
             TimeEvents.CurrentUTCTime = now;
             // Days since the previous good check; 0 for the first one.
-            TimeEvents.UpdateTime(last.TimeSuccesfullChecked ? (now - last.TimeChecked).Days : 0, now, true);
+            TimeEvents.UpdateTime(last.TimeSuccesfullChecked ? (now - last.TimeChecked).Days : 0, now, succes);
         }
     }
 }
