@@ -44,12 +44,13 @@ public static partial class Scenes
         foreach (var tank in database.Tanks) FitForBattle(tank);
     }
 
-    // A ship's model gets its hull collider (on the player's layer, an enemy's copy moves to its own) and its sinking;
-    // the Crocodile carries its flamethrower.
+    // A ship's model gets its hull collider (tagged Player, on the player's layer; an enemy's copy moves to its own layer,
+    // keeping the tag) and its sinking; the Crocodile carries its flamethrower.
     static void FitForBattle(Database.Tank tank)
     {
         var model = tank.Prefab;
         var hull = Child("HullCollider", model.transform);
+        hull.tag = "Player";
         hull.layer = LayerMask.NameToLayer("Player");
         var box = hull.AddComponent<BoxCollider>();
         box.center = new Vector3(0, 3, 0);

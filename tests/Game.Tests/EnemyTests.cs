@@ -5,6 +5,7 @@ using System.Linq;
 using BehaviorDesigner.Runtime;
 using BehaviorDesigner.Runtime.Tasks;
 using UnityEngine;
+using UnityEngine.EventSystems;
 using Xunit;
 
 public class EnemyTests : GameRun, IDisposable
@@ -81,6 +82,16 @@ public class EnemyTests : GameRun, IDisposable
         var loss = LossAt(gun.position + new Vector3(0, 0, 100), 2.5f);
         Assert.Equal(0, loss % (20 * 1.5f / 2 / 2), 3);
         Assert.True(loss > 0);
+
+        // Sailing across a tank's guns, the player is led: the tank's next shell leaves ahead of it along its course.
+        player.transform.SetPositionAndRotation(invader.transform.position + invader.transform.forward * 100, Quaternion.LookRotation(invader.transform.right));
+        GameObject.Find("HUD/Joystick/Throttle").GetComponent<EventTrigger>().OnPointerDown(new PointerEventData(null));
+        Seconds(2);
+        var flying = UnityEngine.Object.FindObjectsOfType<Projectile>();
+        Projectile shell = null;
+        Assert.True(EngineHost.RunUntil(() => (shell = UnityEngine.Object.FindObjectsOfType<Projectile>().FirstOrDefault(p => !flying.Contains(p) && Vector3.Distance(p.transform.position, invader.transform.position) < 30)) != null, 600));
+        var lead = Mathf.DeltaAngle(Quaternion.LookRotation(player.transform.position - shell.transform.position).eulerAngles.y, shell.transform.eulerAngles.y);
+        Assert.InRange(lead, 4, 5.2f); // 8 m/s x 1.5 over the 150 m/s the lead takes: 4.6 degrees
 
         // The convoy's bar falls when it is hit.
         var bar = GameObject.Find("HUD/Convoy/ConvoyBar/Fill").GetComponent<UnityEngine.UI.Image>();
