@@ -118,6 +118,13 @@ public class CombatTests : GameRun, IDisposable
         Press("Paddels/Brake");
         Seconds(1);
         Assert.InRange(status.speedBar.fillAmount, 0.4f, 0.6f);
+        // Braked to 0 on the speed bar, the ship coasts to a stop.
+        Assert.True(EngineHost.RunUntil(() => status.speedBar.fillAmount < 0.01f, 120));
+        Release("Paddels/Brake");
+        Seconds(3);
+        var stopped = player.transform.position;
+        Seconds(1);
+        Assert.Equal(stopped, player.transform.position);
 
         EventManager.SetMovementControl((int)ThrottleType.Joystick);
         Assert.True(Hud<Transform>("Joystick").gameObject.activeSelf);
@@ -253,7 +260,10 @@ public class CombatTests : GameRun, IDisposable
     [Fact]
     public void EachSpecialPowerSpendsOneAndFiresOrRepairsAndNoneIsLeftToUseAtZero()
     {
+        // Torpedoes kept, then quit twice in a mission: a quit leaves nothing behind to answer the next run's taps.
         StartMission();
+        Stock(SpecialType.Torpedo, 3);
+        for (int quit = 0; quit < 2; quit++) { EngineHost.Reset(); StartMission(); }
         foreach (var name in new[] { "EnemyShip", "EnemyTank Invader", "PatrolTank Patrol", "GroundGun" }) HealthOf(name).Damage(1000);
         var boss = HealthOf("BossShip");
         Stock(SpecialType.Missile, 1);
