@@ -73,6 +73,7 @@ public partial class MeshCanvasRender : Graphic
 			
 			
 			vh.AddVert (vb);
+			if (i % 3 == 2) vh.AddTriangle (i - 2, i - 1, i);
 		}
 	}
 

@@ -162,7 +162,7 @@ public partial class ShipStatsUI : MonoBehaviour
 
             if (playerShip != null)
             {
-                var value = GetUpgradeLevel(playerShip.GetUpgradeLevel(SlotType, true), playerShip.GetUpgradeLevel(SlotType), _currentStats.GetUpgrade(SlotType).Level);
+                var value = GetUpgradeLevel(playerShip.GetUpgradeLevel(SlotType, true), playerShip.GetUpgradeLevel(SlotType), GarageMenu.CurrentItem.ShipStats.GetUpgrade(SlotType).Level);
                 var commanderValue = GetcommanderLevel();
 
                 SetCurrentLevelText(value);

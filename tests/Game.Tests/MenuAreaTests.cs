@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
@@ -33,12 +34,29 @@ public class MenuAreaTests : GameRun
         Start();
         foreach (var menu in new[] { Scenes.SettingsMenu, Scenes.QualityMenu, Scenes.MissionsMenu })
         {
+            var reported = new List<MenuState>();
+            Menus.GetMenuInfo(menu).OnEffectFinish += m => reported.Add(m.MenuState);
             Open(menu);
             Assert.Equal(menu, Current);
             Tap(menu, "Back");
             Assert.Equal(Scenes.MainMenu, Current);
             Assert.False(Menus.GetMenuInfo(menu).MenuRect.gameObject.activeSelf);
+            // A finished change reports the menu's new state.
+            Assert.Equal(new[] { MenuState.Open, MenuState.Close }, reported);
         }
+    }
+
+    [Fact]
+    public void CloseAllMenusKeepsTheMainMenuUnlessAskedToCloseIt()
+    {
+        Start();
+        Open(Scenes.SettingsMenu);
+        Menus.CloseAllMenus();
+        Assert.True(Menus.GetMenuInfo(Scenes.MainMenu).MenuRect.gameObject.activeSelf);
+        Assert.False(Menus.GetMenuInfo(Scenes.SettingsMenu).MenuRect.gameObject.activeSelf);
+        Menus.CloseAllMenus(true);
+        Assert.False(Menus.GetMenuInfo(Scenes.MainMenu).MenuRect.gameObject.activeSelf);
+        Assert.Null(Menus.currentMenu);
     }
 
     [Fact]

@@ -24,13 +24,13 @@ namespace WelbeVel.Hub
 
         public virtual void ResetGem()
         {
-            SetActive(true);
-
             transform.localScale = _defaultScale;
             transform.position = _defaultPosition;
 
             if (_scaleTween != null) _scaleTween.Kill();
             if (_jumpTween != null) _jumpTween.Kill();
+
+            SetActive(true);
         }
 
         public bool IsPlaying()

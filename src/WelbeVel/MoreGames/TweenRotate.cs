@@ -14,8 +14,11 @@ namespace WelbeVel.MoreGames {
         public RotateDirection direction;
         public float Speed;
 
+        private Tween tween;
+
         void OnEnable() {
-            (transform as RectTransform).DORotate(new Vector3(0, 0, (direction == RotateDirection.antiClockWise) ? 360 : -360), Speed, RotateMode.FastBeyond360).SetEase(Ease.Linear).SetLoops(-1, LoopType.Incremental).SetUpdate(true);
+            if (tween != null) tween.Kill();
+            tween = (transform as RectTransform).DORotate(new Vector3(0, 0, (direction == RotateDirection.antiClockWise) ? 360 : -360), Speed, RotateMode.FastBeyond360).SetEase(Ease.Linear).SetLoops(-1, LoopType.Incremental).SetUpdate(true);
         }
     }
 }

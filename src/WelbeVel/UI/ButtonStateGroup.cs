@@ -72,10 +72,9 @@ namespace WelbeVel.UI
             // the visible active or selected button raises OnClick.
             if(useEvent)
             {
+                button.onClick.RemoveListener(OnButtonClick);
                 if(value)
                     button.onClick.AddListener(OnButtonClick);
-                else
-                    button.onClick.RemoveListener(OnButtonClick);
             }
         }
 

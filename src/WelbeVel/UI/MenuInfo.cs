@@ -70,6 +70,7 @@ namespace WelbeVel.UI
 
         public void SetMenuState(MenuState state)
         {
+            MenuState = state;
             if (effects.Count == 0)
             {
                 MenuRect.gameObject.SetActive(state == MenuState.Open);
@@ -77,20 +78,18 @@ namespace WelbeVel.UI
                 switch (state)
                 {
                     case MenuState.Open:
-                        MenuUtilitys.InterfaceFunctionCall<IMenuClose>(MenuRect,"MenuOpen",null);
+                        MenuUtilitys.InterfaceFunctionCall<IMenuOpen>(MenuRect,"MenuOpen",null);
                         InvokeMenuState(MenuOpen);
                         break;
                     case MenuState.Close:
-                        MenuUtilitys.InterfaceFunctionCall<IMenuDisable>(MenuRect,"MenuClose",null);
+                        MenuUtilitys.InterfaceFunctionCall<IMenuClose>(MenuRect,"MenuClose",null);
                         InvokeMenuState(MenuClosed);
                         break;
                     case MenuState.Disable:
-                        MenuUtilitys.InterfaceFunctionCall<IMenuOpen>(MenuRect,"MenuDisable",null);
+                        MenuUtilitys.InterfaceFunctionCall<IMenuDisable>(MenuRect,"MenuDisable",null);
                         InvokeMenuState(MenuDisable);
                         break;
                 }
-                // Runs before MenuState is assigned, so a listener here still reads the previous
-                // state.
                 EffectFinishCallback();
             }
             else
@@ -109,10 +108,12 @@ namespace WelbeVel.UI
                     {
                         case MenuState.Open:
                             e.Effect.MenuOpen();
-                            MenuUtilitys.InterfaceFunctionCall<IMenuClose>(MenuRect,"MenuClose",null);
-                            // The UnityEvent and the interface call run once per effect, so with
-                            // two effects a listener hears them twice.
-                            InvokeMenuState(MenuOpen);
+                            // The interface call and the UnityEvent run once, with the first effect.
+                            if (e == effects[0])
+                            {
+                                MenuUtilitys.InterfaceFunctionCall<IMenuOpen>(MenuRect,"MenuOpen",null);
+                                InvokeMenuState(MenuOpen);
+                            }
                             // A non-negative menuOrder moves the panel to that sibling position
                             // when it opens; a negative value keeps its place.
                             if (menuOrder >= 0)
@@ -120,14 +121,20 @@ namespace WelbeVel.UI
                             break;
                         case MenuState.Close:
                             e.Effect.MenuClose();
-                            MenuUtilitys.InterfaceFunctionCall<IMenuDisable>(MenuRect,"MenuDisable",null);
-                            InvokeMenuState(MenuDisable);
+                            if (e == effects[0])
+                            {
+                                MenuUtilitys.InterfaceFunctionCall<IMenuClose>(MenuRect,"MenuClose",null);
+                                InvokeMenuState(MenuClosed);
+                            }
                             break;
 
                         case MenuState.Disable:
                             e.Effect.MenuDisable();
-                            MenuUtilitys.InterfaceFunctionCall<IMenuOpen>(MenuRect,"MenuOpen",null);
-                            InvokeMenuState(MenuClosed);
+                            if (e == effects[0])
+                            {
+                                MenuUtilitys.InterfaceFunctionCall<IMenuDisable>(MenuRect,"MenuDisable",null);
+                                InvokeMenuState(MenuDisable);
+                            }
                             break;
                     }
                     e.WaitForEffectFinish = e.Effect.WaitforEffectToFinish;
@@ -138,20 +145,22 @@ namespace WelbeVel.UI
                 // the finish callback itself.
                 IsPlayingEffect = effects.Count == 0 || !waitForEffect ? false : true;
             }
-            MenuState = state;
         }
 
         protected void EffectFinish(IMenuEffect effect)
         {
-            // The loop stops at the first entry whose flag is false, so IsPlayingEffect is cleared
-            // and the callback fires only when every entry's flag is true after this update.
+            // The finished effect is no longer waited for; IsPlayingEffect is cleared and the
+            // callback fires once no entry is still waited for.
+            bool waitForEffect = false;
             foreach (var e in effects)
             {
                 if (e.Effect == effect)
-                    e.WaitForEffectFinish = effect.WaitforEffectToFinish;
-                if (!e.WaitForEffectFinish)
-                    return;
+                    e.WaitForEffectFinish = false;
+                if (e.WaitForEffectFinish)
+                    waitForEffect = true;
             }
+            if (waitForEffect)
+                return;
             IsPlayingEffect = false;
             EffectFinishCallback();
         }

@@ -218,7 +218,7 @@ namespace WelbeVel.UI
 
             foreach (MenuInfo menuInfo in Menus)
             {
-                if (closeStartUpMenu && menuInfo.Id == StartupMenu)
+                if (!closeStartUpMenu && menuInfo.Id == StartupMenu)
                 {
                     continue;
                 }

@@ -88,9 +88,9 @@ namespace WelbeVel.UI
 
             float curTime = Time.time;
 
-            float dist = Vector3.Distance(transform.position, startPos);
+            float dist = Vector3.Distance(moveTarget.position, startPos);
 
-            while((Vector2)transform.position != startPos)
+            while((Vector2)moveTarget.transform.position != startPos)
             {
                 float elapsedTime = Time.time - curTime;
 

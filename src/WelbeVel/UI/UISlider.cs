@@ -8,6 +8,7 @@ namespace WelbeVel.UI {
 
     	public UnityEngine.Events.UnityEvent<PointerEventData> onBeginDrag;
     	public UnityEngine.Events.UnityEvent<PointerEventData> onDrag;
+    	public UnityEngine.Events.UnityEvent<PointerEventData> onEndDrag;
     
     
     	public virtual void OnBeginDrag(PointerEventData eventData) {
@@ -20,7 +21,7 @@ namespace WelbeVel.UI {
     	}
     
     	public virtual void OnEndDrag(PointerEventData eventData) {
-    		if (onBeginDrag != null && interactable) onBeginDrag.Invoke(eventData);
+    		if (onEndDrag != null && interactable) onEndDrag.Invoke(eventData);
     		value = Mathf.RoundToInt(value);
     		if (onValueChanged != null) onValueChanged.Invoke(value);
     	}

@@ -73,7 +73,7 @@ namespace WelbeVel.UI
             // pages becomes "2/4".
             string text = pageExpressionInfo.PageExpression.Replace("{Current}", (index + 1).ToString());
             text = text.Replace("{Total}", MaxSelection.ToString());
-            text = text.Replace("{CurrentName}", CurrentMenu.name);
+            text = text.Replace("{CurrentName}", CurrentMenu != null ? CurrentMenu.name : string.Empty);
             
             pageExpressionInfo.PageText.text = text;
         }

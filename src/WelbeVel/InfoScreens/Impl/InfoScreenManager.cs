@@ -37,7 +37,7 @@ namespace WelbeVel.InfoScreens.Impl
 		#region METHODS
 		protected 	virtual	void		Awake(){
 			if(InfoScreenManager._instance != null) Destroy(gameObject);
-			InfoScreenManager._instance	= this;
+			else InfoScreenManager._instance	= this;
 		}
 
 
