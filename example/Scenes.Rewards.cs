@@ -207,6 +207,12 @@ public static partial class Scenes
         free.Amount = 2;
         free.SpinTheWheelObject = script;
         script.WheelItems = new WheelItemBase[] { gold, free };
+        foreach (var slice in script.WheelItems)
+        {
+            slice.WinningItem = Ui("Prize", slice.transform).gameObject.AddComponent<Image>();
+            slice.StartScale = slice.ScaleDuration = 1;
+            slice.EndScale = 1.2f;
+        }
         return script;
     }
 

@@ -64,7 +64,8 @@ public static class SecurePlayerPrefs
     
     public static bool HasKey(string key)
     {
-        // Checks plain PlayerPrefs, not the ZPlayerPrefs store that the other methods use.
-        return PlayerPrefs.HasKey(key);
+        // Checks the ZPlayerPrefs store that the other methods use, and the plain PlayerPrefs that
+        // the getters fall back to.
+        return ZPlayerPrefs.HasKey(key) || PlayerPrefs.HasKey(key);
     }
 }

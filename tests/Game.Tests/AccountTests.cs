@@ -12,5 +12,7 @@ public class AccountTests : GameRun
         Assert.True(account.PurchaseItem(20, CurrencyType.HardCurrency));
         Assert.True(account.PurchaseItem(450, CurrencyType.SoftCurrency));
         Assert.Equal((10, 50), (account.HardCurrency, account.SoftCurrency));
+        // The secure store's own keys count as present.
+        Assert.True(SecurePlayerPrefs.HasKey("HardCurrency"));
     }
 }

@@ -142,6 +142,23 @@ public class RewardTests : GameRun
         Assert.Equal((0, 0), (Account.SoftCurrency, Account.HardCurrency));
     }
 
+    [Fact]
+    public void OnceEveryDayIsTakenTheNextRowGoesOnFromDayFiveAndDoesNotRepeatTheFirstDays()
+    {
+        Start();
+        Assert.True(EngineHost.RunUntil(() => Shown(Scenes.DailyRewardsMenu), 90));
+        var save = DailySave;
+        foreach (var reward in save.GenerateRewards) reward.State = RewardState.Collected;
+        save.LastUnlockTime = DateTime.UtcNow.AddMinutes(-1).Ticks;
+        DailySave = save;
+        Relaunch();
+        Assert.True(EngineHost.RunUntil(() => Shown(Scenes.DailyRewardsMenu), 90));
+        var day = Panel(Scenes.DailyRewardsMenu).GetComponentsInChildren<DailyRewardCollectButton>()[0];
+        Assert.Equal(("Daily Rewards/Day Button 5", RewardState.UnLocked), (day.DayText.text, day.CurrentState));
+        // Days 5 to 8 lie past the three fixed days: all four are drawn from the random rewards.
+        Assert.All(DailySave.GenerateRewards, r => Assert.Equal("RandomCash", r.id));
+    }
+
     // ---- Job 14: login streak ----
 
     static DailyCard[] Cards { get { return Panel(Scenes.LoginStreakMenu).GetComponentsInChildren<DailyCard>(true); } }
@@ -160,6 +177,8 @@ public class RewardTests : GameRun
         Assert.True(EngineHost.RunUntil(() => Shown(Scenes.LoginStreakMenu), 90));
         Assert.Equal("claim,locked,locked", CardStates);
         Assert.Equal("200", Cards[0].AmmountText.text);
+        // The open window's view hears each claim once.
+        Assert.Single(DailyRewardModel.OnRewardClaimed.GetInvocationList(), h => h.Target is DailyRewardUI);
 
         Tap(Cards[1].Button);
         Tap(Cards[0].Button);
@@ -174,6 +193,9 @@ public class RewardTests : GameRun
         Relaunch();
         Assert.True(EngineHost.RunUntil(() => Shown(Scenes.LoginStreakMenu), 90));
         Assert.Equal("got,claim,locked", CardStates);
+        // A later time check in the same session unlocks no further day.
+        TimeEvents.ForceTimeCheck();
+        Assert.Equal(("got,claim,locked", 2), (CardStates, PlayerPrefs.GetInt("REWARDED_DAY_PREFIX", 0)));
         Tap(Cards[1].Button);
         Assert.Equal((200, 4), (Account.SoftCurrency, Account.HardCurrency));
     }
@@ -203,6 +225,20 @@ public class RewardTests : GameRun
         Assert.Equal(200, Account.SoftCurrency);
     }
 
+    [Fact]
+    public void TheStreakStartsOnADeviceWhoseDatesReadAnotherWay()
+    {
+        var culture = CultureInfo.CurrentCulture;
+        CultureInfo.CurrentCulture = new CultureInfo("ko-KR");
+        try
+        {
+            Start();
+            Assert.True(EngineHost.RunUntil(() => Shown(Scenes.LoginStreakMenu), 90));
+            Assert.Equal("claim,locked,locked", CardStates);
+        }
+        finally { CultureInfo.CurrentCulture = culture; }
+    }
+
     // ---- Job 15: the wheels ----
 
     static void SpinAndWait(ChangeSpinType wheels, WelbeVel.SpinTheWheel.DailySpin wheel)
@@ -225,6 +261,13 @@ public class RewardTests : GameRun
         bool gold = free.CurrentItem == 0;
         Assert.Equal(gold ? (50, 2) : (0, 4), (Account.HardCurrency, free.SpinCount));
         Assert.Equal(free.SpinCount, SecurePlayerPrefs.GetInt("SpinTheWheel_SpinCount", -1));
+        // The won slice's prize grows, and shrinks back once the wheel is left.
+        var prize = free.WheelItems[free.CurrentItem].WinningItem.transform;
+        RunFor(1.1f);
+        Assert.Equal(1.2f, prize.localScale.x, 3);
+        Tap(wheels.BackBtn);
+        RunFor(1.1f);
+        Assert.Equal(1f, prize.localScale.x, 3);
 
         Relaunch();
         free = OpenFromMainMenu("WheelButton", Scenes.WheelMenu).GetComponent<ChangeSpinType>().FreeWheelScript;
@@ -260,7 +303,11 @@ public class RewardTests : GameRun
         paid.WheelItems[0].ChancesOfWinning = paid.WheelItems[1].ChancesOfWinning = 0;
         SpinAndWait(wheels, paid);
         Assert.Equal((2, 550, 2), (paid.CurrentItem, Account.HardCurrency, paid.SpinCount));
-        Assert.Equal(550, SecurePlayerPrefs.GetInt("PurchasedIAPCurrency", 0));
+        Assert.Equal((550, 2), (SecurePlayerPrefs.GetInt("PurchasedIAPCurrency", 0), SecurePlayerPrefs.GetInt("SpinTheWheel_LastGenerateItem", -1)));
+        // Won again, the slice last won weighs a third of its own chance: 20 / 3, so 7.
+        SpinAndWait(wheels, paid);
+        Assert.Equal((2, 1100, 1), (paid.CurrentItem, Account.HardCurrency, paid.SpinCount));
+        Assert.Equal(7, SecurePlayerPrefs.GetInt("SpinTheWheel_ChancesOfWinningCurrentItem", 0));
 
         // Back on the main menu the glow shows while either wheel has spins.
         var glow = Panel(Scenes.MainMenu).GetComponentInChildren<DailySpinGlow>().Glow;
@@ -298,7 +345,10 @@ public class RewardTests : GameRun
         Tap(cards[2].Button);
         RunFor(1);
         Assert.Equal(RewardState.Locked, cards[2].CurrentState);
+        // A second tap while the first is under way counts no second reward.
+        Tap(cards[0].Button);
         Claim(cards[0]);
+        Assert.Equal(1, GemMineCollectedGems.CollectedRewards);
         Assert.True(EngineHost.RunUntil(() => Account.HardCurrency == 10, 1500));
         Claim(cards[1]);
         Assert.Equal(2, Account.SpecialPowerAmounts[SpecialType.Repair]);
@@ -306,14 +356,18 @@ public class RewardTests : GameRun
 
         SecurePlayerPrefs.SetInt("GemMine_CollectedGems", 45);
         Relaunch();
-        cards = GemCards(OpenFromMainMenu("GemMineButton", Scenes.GemMineMenu));
+        panel = OpenFromMainMenu("GemMineButton", Scenes.GemMineMenu);
+        cards = GemCards(panel);
+        // A fifth scheduled reward: the next row's first card.
+        var days = panel.GetComponent<GemMineRewards>().GemMineRewardsData.Days;
+        days.Add(days[1]);
         Assert.Equal(new[] { RewardState.Collected, RewardState.Collected, RewardState.UnLocked, RewardState.UnLocked }, cards.Select(c => c.CurrentState));
         Claim(cards[2]);
         Tap(cards[3].Button);
         // The full row makes way for a new one, paid for with 40 of the gems.
         Assert.True(EngineHost.RunUntil(() => cards.All(c => c.CurrentState == RewardState.Locked), 600));
         Assert.Equal((5, 4), (GemMineCollectedGems.CollectedGems, GemMineCollectedGems.CollectedRewards));
-        Assert.All(cards, c => Assert.Equal("10", c.ItemAmountText.text));
+        Assert.Equal("2,10,10,10", string.Join(",", cards.Select(c => c.ItemAmountText.text)));
         // The last card was the Panther: the ship and 5 gold.
         Assert.True(EngineHost.RunUntil(() => Account.HardCurrency == 11 + 2 + 5, 2000));
         Assert.True(ShipGiven(Scenes.Panther));

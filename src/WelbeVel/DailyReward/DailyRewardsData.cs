@@ -27,7 +27,7 @@ namespace WelbeVel.DailyReward
             var i = day;
 
             //每日獎励
-            for (; i < Mathf.Min(total, Days.Count); i++)
+            for (; i < Mathf.Min(day + total, Days.Count); i++)
             {
                 if (Days[i].CanGenerateRewards())
                     rewardsList.Add(Days[i].GenerateRewards());

@@ -141,7 +141,7 @@ namespace WelbeVel.DailyReward
             if (allBalanced)
             {
 
-                _saveData.GenerateRewards = DailyRewardsData.GenerateRewards(_saveData.Day, MaxDays + 1);
+                _saveData.GenerateRewards = DailyRewardsData.GenerateRewards(_saveData.Day + MaxDays + 1, MaxDays + 1);
                 _saveData.Day += MaxDays + 1;
 
                 nextUnLock = true;

@@ -159,7 +159,7 @@ namespace WelbeVel.GemMine
         {
             GeneratedRewardSaveData rewardSaveData = _saveData.GenerateRewards[index];
             GemMineCollectButton collectButton = _collectButtons[index];
-            if (rewardSaveData.State == RewardState.UnLocked)
+            if (rewardSaveData.State == RewardState.UnLocked && _effectWaitButton != index)
             {
                 DOVirtual.DelayedCall(0.6f, delegate
                     {

@@ -15,7 +15,7 @@ namespace WelbeVel.GemMine
         {
             List<GeneratedRewardSaveData> listGenerateRewards = new List<GeneratedRewardSaveData>();
             int i = 0;
-            for (i = day; i < Mathf.Min(total, Days.Count); i++)
+            for (i = day; i < Mathf.Min(day + total, Days.Count); i++)
                 if (Days[i].CanGenerateRewards())
                     listGenerateRewards.Add(Days[i].GenerateRewards());
 

@@ -129,8 +129,9 @@ namespace WelbeVel.SpinTheWheel
 
 		protected override void ItemClaimed(int item)
 		{
-			// Uses up one spin, resets _generateItem to -1 and saves.
+			// Uses up one spin, keeps the won item as the last, resets _generateItem to -1 and saves.
 			_spinCount--;
+			_lastGenerateItem = item;
 			_generateItem = -1;
 			Save();
 		}

@@ -19,7 +19,7 @@ namespace WelbeVel.SpinTheWheel
 			Amount = 3;
 		}
 
-		public override string PopupMessage { get { return (randomItem > 1 ? this.Amount + " " +  ScriptLocalization.Get("Daily Spins/Free Spins Reward") : this.Amount +  " " + ScriptLocalization.Get("Daily Spins/Free Spins Reward")); } }
+		public override string PopupMessage { get { return (randomItem > 1 ? randomItem + " " +  ScriptLocalization.Get("Daily Spins/Free Spins Reward") : randomItem +  " " + ScriptLocalization.Get("Daily Spins/Free Spins Reward")); } }
 		public override string ItemName { get { return ScriptLocalization.Get("Daily Spins/Free Spins Reward"); } }
 
 		public override void GetReward()

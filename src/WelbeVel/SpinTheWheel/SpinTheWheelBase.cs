@@ -71,7 +71,7 @@ namespace WelbeVel.SpinTheWheel
 
 				//If it is the same item as last time, chance of winning is 1/3 so it's 1 chance out of 3
 				if (_lastGenerateItem == i)
-					_chancesOfWinningCurrentItem = Mathf.RoundToInt(Mathf.Max(_chancesOfWinningCurrentItem / 3f, 0f));
+					_chancesOfWinningCurrentItem = Mathf.RoundToInt(Mathf.Max(wheelItem.ChancesOfWinning / 3f, 0f));
 				else
 					_chancesOfWinningCurrentItem = (int)wheelItem.ChancesOfWinning;
 
@@ -87,7 +87,7 @@ namespace WelbeVel.SpinTheWheel
 
 				//If it is the same item as last time, chance of winning is 1/3 so it's 1 chance out of 3
 				if (_lastGenerateItem == i)
-					_chancesOfWinningCurrentItem = Mathf.RoundToInt(Mathf.Max(_chancesOfWinningCurrentItem / 3f, 0f));
+					_chancesOfWinningCurrentItem = Mathf.RoundToInt(Mathf.Max(wheelItem.ChancesOfWinning / 3f, 0f));
 				else
 					_chancesOfWinningCurrentItem = (int)wheelItem.ChancesOfWinning;
 

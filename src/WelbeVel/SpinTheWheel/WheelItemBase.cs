@@ -87,10 +87,10 @@ namespace WelbeVel.SpinTheWheel
 				tweeners[0] = Overlay.DOColor(overlayColorOn, OverlayDuration).SetEase(OverlayEase).SetUpdate(true);
 
 			if (tweeners[1] != null)
-			{
-				if (WinningItem != null)
-					tweeners[1] = WinningItem.transform.DOScale(EndScale, ScaleDuration).SetEase(scaleEase).SetUpdate(true);
-			}
+				tweeners[1].Kill();
+
+			if (WinningItem != null)
+				tweeners[1] = WinningItem.transform.DOScale(EndScale, ScaleDuration).SetEase(scaleEase).SetUpdate(true);
 
 			Singleton<AudioManager>.Instance.PlayOneShot(WinningSound, 1, SoundType.UI, 1);
 		}
@@ -106,7 +106,7 @@ namespace WelbeVel.SpinTheWheel
 			if (Overlay != null && ColorInitalized)
 				tweeners[0] = Overlay.DOColor(overlayColorOff, 1).SetUpdate(true);
 
-			if (WinningItem != null && ColorInitalized)
+			if (WinningItem != null)
 				tweeners[1] = WinningItem.transform.DOScale(StartScale, 1).SetUpdate(true);
 		}
 

@@ -48,7 +48,7 @@ namespace WelbeVel.GamerServices.DailyReward.Controller
             //Fase1 - We will make sure the time we have is secure.
             if (CheckSecureTime())
             {
-                // Computed only here; OnTimeCheck reuses this stored value.
+                // Computed only here; OnTimeCheck reuses this stored value until the reward is given.
                 RewardAvailable = CheckRewardResult();
                 
                 UpdateView();
@@ -105,8 +105,8 @@ namespace WelbeVel.GamerServices.DailyReward.Controller
 
         public void Reset()
         {
-            // Model.Reset also clears the claimed flags and both reset flags. Save then writes day 0
-            // and the current SecureTime.
+            // Model.Reset also clears the claimed flags. Save then writes day 0 and the current
+            // SecureTime.
             Model.Reset();
             Save();
         }
@@ -162,6 +162,7 @@ namespace WelbeVel.GamerServices.DailyReward.Controller
                 Reset();
             }
 
+            RewardAvailable = false;
             Model.CurrentDay += 1;
             onRewarded(Model.CurrentDay);
             if (Model.CurrentDay <= Model.MaxDays)

@@ -85,12 +85,9 @@ namespace WelbeVel.GamerServices.DailyReward.Model
 
         public void Reset()
         {
-            // Also clears the claimed flags and both reset flags, which stay so until they are set
-            // again, as the controller's Init does. MaxDays is kept.
+            // Also clears the claimed flags. MaxDays and both reset flags are kept.
             currentDay = 0;
             lastRewardedTime = DateTime.MinValue;
-            resetAfterAbsence = false;
-            resetAfterMaxDays = false;
             claimedRewards = new bool[maxDays];
             SecurePlayerPrefs.SetString("claimedRewards", claimedRewards.XmlSerializeToString());
         }

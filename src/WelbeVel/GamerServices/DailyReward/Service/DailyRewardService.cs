@@ -42,7 +42,7 @@ namespace WelbeVel.GamerServices.DailyReward.Service
             var provider = CultureInfo.CreateSpecificCulture("en-GB");
             // The stored text, or DateTime.MinValue as text when the key is absent, is parsed with
             // the same culture that SaveLastRewardedDay writes with.
-            return DateTime.Parse(loadSave.GetString(LAST_REWARDED_TIME_PREFIX, DateTime.MinValue.ToString()), provider);
+            return DateTime.Parse(loadSave.GetString(LAST_REWARDED_TIME_PREFIX, DateTime.MinValue.ToString(provider)), provider);
         }
 
         public void SaveCurrentDay(int day)

@@ -51,6 +51,7 @@ namespace WelbeVel.GamerServices.DailyReward.View
                 controller.OnRewarded += controller_OnRewarded;
                 controller.OnRewardedResult += controller_OnRewardedResult;
 
+                DailyRewardModel.OnRewardClaimed -= view.UpdateView;
                 DailyRewardModel.OnRewardClaimed += view.UpdateView;
             }
         }
