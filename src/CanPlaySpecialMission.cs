@@ -62,13 +62,13 @@ public partial class CanPlaySpecialMission : MonoBehaviour
 
     protected void SetEpisode(int currentSpecialMission)
     {
-        if (currentSpecialMission < 4)
+        if (currentSpecialMission < 3)
             _switchMenu.SetSelection(0);
-        else if (currentSpecialMission < 11)
+        else if (currentSpecialMission < 10)
             _switchMenu.SetSelection(1);
-        else if (currentSpecialMission < 18)
+        else if (currentSpecialMission < 17)
             _switchMenu.SetSelection(2);
-        else if (currentSpecialMission < 25)
+        else if (currentSpecialMission < 24)
             _switchMenu.SetSelection(3);
         else
             _switchMenu.SetSelection(4);

@@ -68,6 +68,8 @@ public partial class EndlessFinishUI : MissionFinishUI {
 
   private void OnDisable() {
     Account.Instance.OnChanged -= OnAccountChanged;
+    if (RepairVideo != null)
+      RepairVideo.onClick.RemoveListener(OnRepairClick);
   }
 
   protected void OnAccountChanged() {

@@ -201,6 +201,9 @@ public partial class EndlessManager : MonoBehaviour
 	{
 		enemyCounter = Mathf.Max(0, enemyCounter - 1);
 		currentWaveStats.Kills++;
+		foreach (EnemySpawnLocation location in enemySpawnLocations)
+			if (location.Enemy != null && location.Enemy.transform == item)
+				location.Enemy = null;
 
 		//If last enemy, close wave, else check if we need to spawn in more enemies
 		if (enemyCounter <= 0 && timeline.Count == 0)
@@ -289,9 +292,12 @@ public partial class EndlessManager : MonoBehaviour
 		//And don't go beyond what can be spawned in
 		timelineStepSize = Mathf.Min(timelineStepSize, enemySpawnLocations.Length);
 
-		//We "pop" the top values of the timeline and instantiate them
-		for (int i = 0; i < timelineStepSize; i++)
+		//We "pop" the top values of the timeline and instantiate them at the spawn points whose enemy is gone, in the room the living enemies leave; a call running alongside may take the timeline or the room first
+		for (int i = 0; i < enemySpawnLocations.Length && timelineStepSize > 0 && timeline.Count > 0 && enemyCounter < MaxEnemiesOnLevel; i++)
 		{
+			if (enemySpawnLocations[i].Enemy != null)
+				continue;
+
 			GameObject go = Instantiate(Singleton<Database>.Instance.GetEnemyTank(timeline[0].TankType), enemySpawnLocations[i].SpawnLocation.position, Quaternion.identity);
 			
 			var s = go.GetComponent<Stats>();
@@ -302,6 +308,7 @@ public partial class EndlessManager : MonoBehaviour
 
 			timeline.RemoveAt(0);
 			enemyCounter++;
+			timelineStepSize--;
 			yield return null;
 		}
 	}
@@ -315,6 +322,8 @@ public partial class EndlessManager : MonoBehaviour
 
 		enemyCounter = 0;
 		timeline.Clear();
+		foreach (EnemySpawnLocation location in enemySpawnLocations)
+			location.Enemy = null;
 	}
 
 	//Resets player and fires position event

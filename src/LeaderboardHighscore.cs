@@ -78,7 +78,7 @@ public partial class LeaderboardHighscore : MonoBehaviour
     {
         var leaderlboard = GetLeaderboardID();
 
-        if(!Social.localUser.authenticated)SecurePlayerPrefs.SetInt("EndlessKills", EndlessManager.Instance.TotalWaveStats.Kills);
+        if(!Social.localUser.authenticated && EndlessManager.Instance.TotalWaveStats.Kills > SecurePlayerPrefs.GetInt("EndlessKills", 0))SecurePlayerPrefs.SetInt("EndlessKills", EndlessManager.Instance.TotalWaveStats.Kills);
 
         if(string.IsNullOrEmpty(leaderlboard))
         {
@@ -128,7 +128,7 @@ public partial class LeaderboardHighscore : MonoBehaviour
 
         if(score > data.PlayerScore.value)
         {
-            PostScore();
+            Social.ReportScore(score, GetLeaderboardID(), (bool success) => Debug.Log("Post score success: " + success));
         }
     }
 

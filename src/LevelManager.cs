@@ -877,6 +877,7 @@ public partial class CameraZoom : MonoBehaviour
     private float oldXSensitivity;
     private float oldYSensitivity;
     private int zoomLv;
+    private bool unzoomed;
 
     private void Awake()
     {
@@ -946,7 +947,8 @@ public partial class CameraZoom : MonoBehaviour
                 break;
             case ZoomType.FieldOfView:
                 ZoomFoVType(_lv);
-                gameCamera.CurrentMovementRotation += _lv != 0 ? new Vector3(-rotationOffset, 0, 0) : new Vector3(rotationOffset,0, 0);
+                if ((_lv == 0) != unzoomed) gameCamera.CurrentMovementRotation += _lv != 0 ? new Vector3(-rotationOffset, 0, 0) : new Vector3(rotationOffset,0, 0);
+                unzoomed = _lv == 0;
                 break;
             case ZoomType.Hybrid:
                 ZoomCameraType(_lv);

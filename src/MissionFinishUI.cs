@@ -196,6 +196,7 @@ public partial class MissionFinishUI : MonoBehaviour {
 
             missionRewardHard = 0;
           }
+          MissionEvents.Skipped = false;
 
           CurrentCurrency.CashText.text = Account.Instance.SoftCurrency.ToString();
           CurrentCurrency.GoldText.text = Account.Instance.HardCurrency.ToString();

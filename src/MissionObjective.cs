@@ -24,7 +24,8 @@ public class MissionObjective
         int completeCount = 0;
 
         foreach (var obj in objectiveConditions)
-            completeCount++;
+            if (obj != null && obj.Complete)
+                completeCount++;
 
         return completeCount;
     }
@@ -93,6 +94,7 @@ public class MissionObjective
                 if (wasCompleted == true)
                 {
                     objectiveConditions[currentCondition].ConditionSuccess(); //Bit silly, but I rather do this then excessive editing.
+                    return; //The objective is done: the later conditions are not set up
                 }
             }
         }

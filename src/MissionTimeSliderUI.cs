@@ -15,6 +15,8 @@ public partial class MissionTimeSliderUI : MonoBehaviour
 
     private void OnEnable()
     {
+        EventManager.OnSetObjectiveTimeLimit -= SetObjectiveTimeLimit;
+        EventManager.OnHideObjectiveTimeLimit -= OnHideObjectiveTimeLmit;
         EventManager.OnSetObjectiveTimeLimit += SetObjectiveTimeLimit;
         EventManager.OnHideObjectiveTimeLimit += OnHideObjectiveTimeLmit;
     }

@@ -36,13 +36,13 @@ public class TimeLimitCondition : ObjectiveCondition
 		remainingTime -= Time.deltaTime;
 		if (remainingTime <= 0f)
 		{
-			if (successOnZero && GlobalConditionSuccess != null)
-				GlobalConditionSuccess();
+			if (successOnZero)
+				GlobalConditionSuccess?.Invoke();
 			else
 				GlobalConditionFail?.Invoke();
 
-			if (successOnZero && ConditionSuccess != null)
-				ConditionSuccess();
+			if (successOnZero)
+				ConditionSuccess?.Invoke();
 			else
 				ConditionFail?.Invoke();
 

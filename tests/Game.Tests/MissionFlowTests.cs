@@ -139,6 +139,14 @@ public class MissionFlowTests : GameRun, IDisposable
         Assert.Equal(3, SecurePlayerPrefs.GetInt("completedLevel", 0));
         Load(() => Tap("FinishCanvas/WinButtons/Menu"));
         Assert.Equal("GUI", SceneManager.GetActiveScene().name);
+
+        // A later replay of won level 1 pays its half reward: the skip's mark went with the skipped win.
+        Open(Scenes.MissionsMenu);
+        Find("MenuCanvas/MissionsMenu").GetComponent<CanPlayMission>().buttons[0].ActiveButton.onClick.Invoke();
+        Load(() => Tap(Menu + "Battle"));
+        (soft, gold) = Money();
+        Win();
+        Assert.Equal((soft + 250 + GameStats.Instance.UnitsDestroyed, gold), Money());
     }
 
     // Wins the loaded mission: its ships sink, the victory plays and the finish screen shows.
@@ -330,6 +338,55 @@ public class MissionFlowTests : GameRun, IDisposable
         Assert.Equal((2, 0), (SecurePlayerPrefs.GetInt("EndlessKills", 0), GameStats.Instance.DamageCost));
         Load(() => Tap("EndlessCanvas/EndOfEndless/Restart"));
         Assert.Equal((2, "Objectives/Endless Objective 1"), (EnemiesLeft(), Objectives().Split(" | ").Last()));
+
+        // A shorter run, repair declined, keeps the best kills saved.
+        GameObject.FindWithTag("Player").GetComponent<Health>().Damage(100000);
+        EngineHost.Step();
+        Tap("EndlessCanvas/EmergencyRepair/Close");
+        Seconds(2.1f);
+        EngineHost.Run(60);
+        Assert.True(Find("EndlessCanvas/EndOfEndless").activeSelf);
+        Assert.Equal(2, SecurePlayerPrefs.GetInt("EndlessKills", 0));
+    }
+
+    static EnemyHealth[] Living() { return UnityEngine.Object.FindObjectsOfType<EnemyHealth>().Where(e => e.CurrentHealth > 0).ToArray(); }
+    static void Kill(EnemyHealth enemy) { enemy.Damage(100000); }
+
+    // Sinks the endless wave's enemies till it is cleared, then Next Wave.
+    static void ClearWave()
+    {
+        while (Living().Length > 0) SinkAll();
+        Seconds(2.1f);
+        EngineHost.Run(60);
+        Tap("EndlessCanvas/WaveComplete/NextWave");
+        EngineHost.Run(30);
+    }
+
+    [Fact]
+    public void Job23EndlessKeepsToThreeEnemiesAtATimeAtFreeSpawnPointsWhenKillsComeTogether()
+    {
+        Start();
+        Load(() => Find("MenuCanvas/MainMenu/Modes/PlayEndless").GetComponent<UIButton>().onClick.Invoke());
+        for (int wave = 1; wave < 4; wave++) ClearWave();
+
+        // Wave 4 holds five enemies, three at a time: a kill brings one more, at the sunk one's spawn point.
+        var point = Find("Spawns/Spawn2").transform.position;
+        Assert.Equal(3, Living().Length);
+        var sunk = Living().OrderBy(e => (e.transform.position - point).sqrMagnitude).First();
+        var others = Living().Where(e => e != sunk).ToArray();
+        Kill(sunk);
+        EngineHost.Step();
+        var spawned = Living().Except(others).ToArray();
+        Assert.Equal((3, 1), (Living().Length, spawned.Length));
+        Assert.True((spawned[0].transform.position - point).magnitude < 5);
+
+        // Wave 5 holds six: two kills in one frame bring two more, and the spawning runs on.
+        ClearWave();
+        Assert.Equal(3, Living().Length);
+        Kill(Living()[0]);
+        Kill(Living()[0]);
+        EngineHost.Run(30);
+        Assert.Equal(3, Living().Length);
     }
 
     // Opens the missions menu on a save with levels up to 29 unlocked (it shows episode 5), goes back to the level's episode and battles the level.
