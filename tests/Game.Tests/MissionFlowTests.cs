@@ -338,15 +338,6 @@ public class MissionFlowTests : GameRun, IDisposable
         Assert.Equal((2, 0), (SecurePlayerPrefs.GetInt("EndlessKills", 0), GameStats.Instance.DamageCost));
         Load(() => Tap("EndlessCanvas/EndOfEndless/Restart"));
         Assert.Equal((2, "Objectives/Endless Objective 1"), (EnemiesLeft(), Objectives().Split(" | ").Last()));
-
-        // A shorter run, repair declined, keeps the best kills saved.
-        GameObject.FindWithTag("Player").GetComponent<Health>().Damage(100000);
-        EngineHost.Step();
-        Tap("EndlessCanvas/EmergencyRepair/Close");
-        Seconds(2.1f);
-        EngineHost.Run(60);
-        Assert.True(Find("EndlessCanvas/EndOfEndless").activeSelf);
-        Assert.Equal(2, SecurePlayerPrefs.GetInt("EndlessKills", 0));
     }
 
     static EnemyHealth[] Living() { return UnityEngine.Object.FindObjectsOfType<EnemyHealth>().Where(e => e.CurrentHealth > 0).ToArray(); }

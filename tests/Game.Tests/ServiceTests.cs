@@ -221,7 +221,7 @@ public class ServiceTests : GameRun
         }
         Assert.Equal(12, SecurePlayerPrefs.GetInt("EndlessKills", 0));
 
-        // A ship type the panel has no board for: the post still goes, with an error.
+        // A ship type the panel has no board for: the post still goes, with an error; its 3 kills leave the best, 12, saved.
         EndlessManager.Instance.TotalWaveStats.Kills = 3;
         using (var log = new Log())
         {
@@ -231,7 +231,7 @@ public class ServiceTests : GameRun
             EngineHost.Step();
             Assert.Contains("Leaderboard ID is empty!", log.Text);
         }
-        Assert.Equal(3, SecurePlayerPrefs.GetInt("EndlessKills", 0));
+        Assert.Equal(12, SecurePlayerPrefs.GetInt("EndlessKills", 0));
     }
 
     // Job 37: the mission's music plays its two tracks in order, wraps, and fades out on a win.
