@@ -44,7 +44,7 @@ public partial class EvneTixManager : MonoBehaviour
             Debug.Log("已经挂载EvneTixManager脚本");
             InitEvneTix();
         }
-
+        else Destroy(gameObject);
     }
     public void JumpGameCenter()
     {
@@ -366,37 +366,37 @@ public partial class EvneTixManager : MonoBehaviour
         switch (nodeIndex)
         {
             case 0:
-                fullVideo.ShowChannelAds("0");
+                rewardVideo.ShowChannelAds("0");
                 break;
             case 1:
-                fullVideo.ShowChannelAds("1");
+                rewardVideo.ShowChannelAds("1");
                 break;
             case 2:
-                fullVideo.ShowChannelAds("2");
+                rewardVideo.ShowChannelAds("2");
                 break;
             case 3:
-                fullVideo.ShowChannelAds("3");
+                rewardVideo.ShowChannelAds("3");
                 break;
             case 4:
-                fullVideo.ShowChannelAds("4");
+                rewardVideo.ShowChannelAds("4");
                 break;
             case 5:
-                fullVideo.ShowChannelAds("5");
+                rewardVideo.ShowChannelAds("5");
                 break;
             case 6:
-                fullVideo.ShowChannelAds("6");
+                rewardVideo.ShowChannelAds("6");
                 break;
             case 7:
-                fullVideo.ShowChannelAds("7");
+                rewardVideo.ShowChannelAds("7");
                 break;
             case 8:
-                fullVideo.ShowChannelAds("8");
+                rewardVideo.ShowChannelAds("8");
                 break;
             case 9:
-                fullVideo.ShowChannelAds("9");
+                rewardVideo.ShowChannelAds("9");
                 break;
             case 10:
-                fullVideo.ShowChannelAds("10");
+                rewardVideo.ShowChannelAds("10");
                 break;
         }
     }

@@ -35,14 +35,14 @@ public partial class ShowAdWhenLoaded : MonoBehaviour, IShowAd
 	{
 		this.error = true;
 		// error is already set, so the OnClose call that follows raises nothing.
-		this.OnFailCallBack ();
+		if (this.OnFailCallBack != null) this.OnFailCallBack ();
 		this.OnClose ();
 	}
 
 
 	private void OnClose ()
 	{
-		if (!this.error)
+		if (!this.error && this.OnCloseCallBack != null)
 			this.OnCloseCallBack ();
 	}
 
@@ -87,7 +87,7 @@ public partial class ShowAdWhenLoaded : MonoBehaviour, IShowAd
 
 	public void ClearFailCallBack(){
 		// Drops every subscriber at once, including the ones LoadingScreen added;
-		// OnFakeLoadAndFailed relies on this.
+		// OnFakeLoadAndFailed and OnFakeLoadClose rely on this.
 		this.OnFailCallBack = null;
 	}
 

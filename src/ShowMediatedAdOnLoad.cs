@@ -106,7 +106,7 @@ public partial class ShowMediatedAdOnLoad : MonoBehaviour, IShowAd
 
     public void InvokeClose()
     {
-        this.OnCloseCallBack();
+        if (this.OnCloseCallBack != null) this.OnCloseCallBack();
     }
 
 }

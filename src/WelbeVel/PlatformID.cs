@@ -23,7 +23,7 @@ namespace WelbeVel
 			Platform platform;
 			
 			//if not return the default id
-			if (!CurrentPlatform (out platform))
+			if (CurrentPlatform (out platform))
 			{
 				
 				//see if the array contains the platform

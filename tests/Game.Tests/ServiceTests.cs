@@ -72,9 +72,9 @@ public class ServiceTests : GameRun
         }
     }
 
-    // A fake load with the forced ad waits on the loading screen's ad: its close runs the callback (StartFakeLoading unloads its scene).
+    // A fake load with the forced ad waits on the loading screen's ad: its close runs the callback (StartFakeLoading unloads its scene), once.
     [Fact]
-    public void AForcedAdsCloseRunsTheFakeLoadsCallback()
+    public void AForcedAdsCloseRunsTheFakeLoadsCallbackOnce()
     {
         Start();
         SceneManager.LoadScene("VictoryAnimation", LoadSceneMode.Additive);
@@ -90,6 +90,39 @@ public class ServiceTests : GameRun
             Assert.Contains("StartFakeLoading - UnLoadLevel", log.Text);
             Assert.True(EngineHost.RunUntil(() => !LoadingScreen.Instance.OverLay.activeSelf, 60));
         }
+
+        // Its callback ran once: the next ad, a mission load's past the cooldown, leaves that mission's VictoryAnimation loaded.
+        EngineHost.Run(185, 1f);
+        using (var log = new Log())
+        {
+            LoadMission();
+            Assert.True(EngineHost.RunUntil(() => SceneManager.GetSceneByName("Mission1").isLoaded && !LoadingScreen.Instance.OverLay.activeSelf, 600));
+            Assert.Contains("HandleInterstitialClosed event received", log.Text);
+            Assert.DoesNotContain("StartFakeLoading - UnLoadLevel", log.Text);
+            Assert.True(SceneManager.GetSceneByName("VictoryAnimation").isLoaded);
+        }
+    }
+
+    // A fake load within the ad cooldown shows no ad and ends as closed; a scene load after it shows one interstitial at 0.9
+    // and keeps the overlay up until the scene is in.
+    [Fact]
+    public void AFakeLoadInTheCooldownEndsClosedAndALoadShowsOneInterstitial()
+    {
+        Start();
+        int closed = 0;
+        LoadingScreen.Instance.OnAdClosedEvent += () => closed++;
+        var overlay = LoadingScreen.Instance.OverLay;
+        LoadMission();
+        Assert.True(EngineHost.RunUntil(() => SceneManager.GetSceneByName("Mission1").isLoaded && !overlay.activeSelf, 600));
+        Assert.Equal(1, closed);
+        using (var log = new Log())
+        {
+            LoadingScreen.Instance.Load("GUI");
+            Assert.True(EngineHost.RunUntil(() => !overlay.activeSelf, 600));
+            Assert.Equal("GUI", SceneManager.GetActiveScene().name);
+            Assert.Equal(2, log.Text.Split("HandleInterstitialOpened").Length);
+        }
+        Assert.Equal(1, closed);
     }
 
     // No ads (bought): the loading screen hides when the scenes are in, with no fake load or ad.
@@ -132,9 +165,10 @@ public class ServiceTests : GameRun
         }
     }
 
-    // A payment for the gold chest answers unpaid and credits nothing; a used-up revive video is loaded again when asked for.
+    // A payment for the gold chest answers unpaid and credits nothing; a used-up revive video is loaded again when asked for;
+    // a reward video watched through the channel plays the reward client to its end and runs the success callback.
     [Fact]
-    public void APaymentAnswersUnpaidAndAUsedVideoReloads()
+    public void APaymentAnswersUnpaidAndAUsedVideoReloadsAndAWatchedOnePays()
     {
         Start();
         int gold = Account.Instance.HardCurrency, cash = Account.Instance.SoftCurrency;
@@ -148,6 +182,10 @@ public class ServiceTests : GameRun
 
         EvneTixManager.instance.ShowrewardVideo();
         Assert.True(EvneTixManager.instance.IsLoadReviveRewardVideo());
+
+        int paid = 0, failed = 0;
+        EvneTixManager.instance.WatchRewardVideo(() => paid++, () => failed++, 3);
+        Assert.Equal((1, 0), (paid, failed));
     }
 
     // The channel paid (only a test answers so, as the SDK calls its listener back): the product bought is given; the

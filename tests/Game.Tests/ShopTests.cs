@@ -379,6 +379,12 @@ public class StoreTests : ShopRun
         CloseBox();
         Assert.Equal(550, Account.Instance.HardCurrency);
 
+        // Bought twice more, with the gold pack on sale beside it, the chest pays each time, and the store's buttons listen
+        // for a purchase as often as before.
+        int listening = PurchaseListeners();
+        for (int i = 0; i < 2; i++) { Tap("GoldChest"); CloseBox(); Tap("GoldPack"); CloseBox(); }
+        Assert.Equal((1650, listening), (Account.Instance.HardCurrency, PurchaseListeners()));
+
         Tap("NoAds");
         CloseBox();
         Assert.False(Account.Instance.CanShowAd);
@@ -390,6 +396,12 @@ public class StoreTests : ShopRun
         Assert.False(Named<Button>("NoAds").interactable);
         Tap("NoAds");
         Assert.Equal(Scenes.StoreMenu, CurrentMenu);
+    }
+
+    static int PurchaseListeners()
+    {
+        var listeners = typeof(UnityEngine.Events.UnityEventBase).GetField("listeners", BindingFlags.Instance | BindingFlags.NonPublic);
+        return ((System.Collections.ICollection)listeners.GetValue(IAPManager.Instance.OnPurchase)).Count;
     }
 
     // Test-only store: it charges every purchase and hands it to the listener as paid.

@@ -67,7 +67,7 @@ namespace WelbeVel.Ads
 			if (TimeEvents.GetLastTimeCheck().TimeSuccesfullChecked)
 			{
 				button.Interactable = free == 0 ? false : true;
-				NotificationIcon.SetActive(true);
+				if (NotificationIcon != null) NotificationIcon.SetActive(true);
 			} else
 			{
 				button.Interactable = true;
@@ -198,14 +198,14 @@ namespace WelbeVel.Ads
 
 					// Remaining time over WaitTime, clamped to 0..1: 15 minutes left of 60 gives a
 					// fill of 0.25.
-					Timer.fillAmount = (float)Mathf.Clamp(freeinTime, 0, WaitTime.GetTimeSpan().Ticks) / WaitTime.GetTimeSpan().Ticks;
+					if (Timer != null) Timer.fillAmount = (float)Mathf.Clamp(freeinTime, 0, WaitTime.GetTimeSpan().Ticks) / WaitTime.GetTimeSpan().Ticks;
 
 					if (freeSlots[nextAvailableSlot] < currentTime.Ticks)
 					{
-						Timer.gameObject.SetActive(false);
+						if (Timer != null) Timer.gameObject.SetActive(false);
 						UpdateFreeCardsNotification(true);
 					}
-					else Timer.gameObject.SetActive(true);
+					else if (Timer != null) Timer.gameObject.SetActive(true);
 				} else
 				{
 					if (Timer != null) Timer.gameObject.SetActive(false);

@@ -139,6 +139,7 @@ namespace WelbeVel.LoadingScreen
 				SetAdCooldown();
 				UnscaledInvoke("SafetyClose", 2f);
 			}else{
+				if(this.ad != null) this.ad.InvokeClose();
 				UnscaledInvoke("SafetyClose", 0.1f);
 			}
 		}
@@ -163,7 +164,6 @@ namespace WelbeVel.LoadingScreen
 				// isVirtuallyDone makes this branch run once per load; each Load resets it.
 				if(!this.isVirtuallyDone && async != null && this.async.progress >= 0.9f)
 				{
-					ChiefMediationHandler.Instance.ShowInterstitial ();
 					Debug.Log ("[interstitial] number 1!");
 					if (ChiefMediationHandler.Instance.interstitial.IsLoaded ())
 					{
@@ -196,7 +196,7 @@ namespace WelbeVel.LoadingScreen
 		/// <summary>
 		/// With forceAd and a loaded interstitial, the ad is shown directly and the fake counter is
 		/// not started. Otherwise the counter runs and the ad step follows from Update. cb is
-		/// subscribed to both the close and the fail event.
+		/// subscribed to both the close and the fail event, until the first of them.
 		/// </summary>
 		public void LoadFake(Action cb = null, bool forceAd=false){
 			this.FakeLoad = 0;
@@ -233,6 +233,8 @@ namespace WelbeVel.LoadingScreen
 		}
 
 		private void OnFakeLoadClose(){
+			this.ad.ClearCloseCallBack();
+			this.ad.ClearFailCallBack();
 			this.isFakeLoading = false;
 			if(this.OnAdClosedEvent != null) this.OnAdClosedEvent();
 			this.UnscaledInvoke("SafetyClose", 0.1f);

@@ -185,7 +185,7 @@ namespace EvneTix.ChannelSDK.Common
         /// <param name="_info"></param>
         public void ConstructItem(ProductInfo[] _info)
         {
-            channelClient.Call("ConstructItem", _info);
+            foreach (ProductInfo product in _info) ConstructItem(product);
         }
 
         /// <summary>

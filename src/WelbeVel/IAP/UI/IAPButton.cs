@@ -57,7 +57,10 @@ namespace WelbeVel.IAP.UI
             }
 
             if (value)
+            {
+                Singleton<IAPManager>.Instance.OnPurchase.RemoveListener(OnProductPurchase);
                 Singleton<IAPManager>.Instance.OnPurchase.AddListener(OnProductPurchase);
+            }
             else
                 Singleton<IAPManager>.Instance.OnPurchase.RemoveListener(OnProductPurchase);
         }

@@ -177,6 +177,7 @@ namespace WelbeVel.IAP.SpecialOffers.UI
                     OnSpecialOffer(offer, offer.IsSpecialOffer);
                 }
 
+                Singleton<IAPManager>.Instance.OnPurchase.RemoveListener(OnProductPurchase);
                 Singleton<IAPManager>.Instance.OnPurchase.AddListener(OnProductPurchase);
             }
             else
