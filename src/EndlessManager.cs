@@ -292,7 +292,7 @@ public partial class EndlessManager : MonoBehaviour
 		//And don't go beyond what can be spawned in
 		timelineStepSize = Mathf.Min(timelineStepSize, enemySpawnLocations.Length);
 
-		//We "pop" the top values of the timeline and instantiate them at the spawn points whose enemy is gone, in the room the living enemies leave; a call running alongside may take the timeline or the room first
+		//We "pop" the top values of the timeline and instantiate them at the free spawn points, while there is room for more enemies
 		for (int i = 0; i < enemySpawnLocations.Length && timelineStepSize > 0 && timeline.Count > 0 && enemyCounter < MaxEnemiesOnLevel; i++)
 		{
 			if (enemySpawnLocations[i].Enemy != null)
