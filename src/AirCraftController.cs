@@ -84,7 +84,7 @@ public partial class AirCraftController : MonoBehaviour
         // Skipped once HeadUp has run, so this step does not overwrite the pitch tween's rotation.
         if (!headingUp)
         {
-            var q = Quaternion.FromToRotation(transform.forward, heading);
+            var q = Quaternion.FromToRotation(transform.forward, heading) * transform.rotation;
             transform.rotation = Quaternion.Slerp(q, transform.rotation, 0.1f);
 
         }

@@ -14,12 +14,11 @@ public partial class BehaviorHelper : MonoBehaviour
     protected virtual void Awake()
     {
         _BehaviorTree = GetComponent<BehaviorTree>();
+        // When RootGameObject is unset, this object becomes the root, published now and for later uses.
+        if (RootGameObject == null) RootGameObject = gameObject;
         var self = new SharedGameObject();
         self.Value = RootGameObject;
         _BehaviorTree.SetVariable("Self", self);
-
-        // When RootGameObject is unset, this object becomes the root for later uses.
-        if (RootGameObject == null) RootGameObject = gameObject;
     }
 
     protected virtual void RegisterPlayer(Transform trans)

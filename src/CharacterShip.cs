@@ -39,7 +39,8 @@ public partial class CharacterShip : Ship {
             if (IsPlayerController)
                 Load();
             InstantiateShip(info.Prefab);
-            InitializeShip(obj);
+            if (obj != null)
+                InitializeShip(obj);
 
             var track = GetComponent<TrackMovement>();
             if (track != null)

@@ -3,7 +3,8 @@
  * with a lead on harder difficulties. OnEnable finds the BehaviorEventListener and subscribes
  * FireCommand to it. It then raises the weapon's difficulty to at least the global setting. On
  * Hard and Veteran it also listens for player registration so it can cache the Player. A fire
- * command aims at a projected player position when one exists, and at the target itself otherwise.
+ * command at the player aims at its projected position when one exists, and any other fire command
+ * at the target itself.
  * Projectiles come from the shared spawn event and are moved to the EnemyFire layer. The remaining
  * methods apply aiming, rotation and line-of-fire checks to every gun.
  */
@@ -100,9 +101,9 @@ public partial class EnemyFireable : Fireable
         // projectedPosition as it runs.
         var pp = !target.CompareTag("Player") ? target.position : GetProjectedPosition(difficulty);
 
-        // The fire position is the stored projectedPosition when it is non-zero, and otherwise the
-        // target's current position.
-        OnFireCommand(projectedPosition == Vector3.zero ? target.position : projectedPosition);
+        // The fire position is this aim point when it is non-zero, and otherwise the target's
+        // current position.
+        OnFireCommand(pp == Vector3.zero ? target.position : pp);
     }
 
     private Vector3 GetProjectedPosition(DifficultyType type)

@@ -64,11 +64,12 @@ public partial class Fireable : MonoBehaviour
 
     /// <summary>
     /// The bonus replaces any earlier one rather than adding to it, and ResetDamage clears it to
-    /// zero after the given time.
+    /// zero after the given time; an earlier bonus's pending reset is cancelled.
     /// </summary>
     protected void IncreaseDamage(float amount, float time)
     {
         damageIncrease = amount;
+        CancelInvoke("ResetDamage");
         Invoke("ResetDamage", time);
     }
 

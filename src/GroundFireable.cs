@@ -21,10 +21,17 @@ public class GroundFireable : Fireable
 		comp.FireOnEnemy.AddListener(AutomaticFireOnTarget);
 	}
 
+	// Start makes this slot's detection and listens to it; an enable after a disable listens again.
+	private void OnEnable()
+	{
+		var temp = transform.Find("EnemyDetection" + SlotType);
+		if (temp != null) temp.GetComponent<EnemyDetection>().FireOnEnemy.AddListener(AutomaticFireOnTarget);
+	}
+
 	private void OnDisable()
 	{
-		var temp = GetComponentInChildren<EnemyDetection>();
-		temp.FireOnEnemy.RemoveListener(AutomaticFireOnTarget);
+		var temp = transform.Find("EnemyDetection" + SlotType);
+		if (temp != null) temp.GetComponent<EnemyDetection>().FireOnEnemy.RemoveListener(AutomaticFireOnTarget);
 	}
 
 	void AutomaticFireOnTarget(Transform target)

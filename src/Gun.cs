@@ -53,10 +53,14 @@ public partial class Gun : MonoBehaviour
 
     void OnEnable()
     {
-        EventManager.OnCameraPitchChanged += EventManager_OnCameraPitchChanged;
-        EventManager.OnTargetChanged += EventManager_OnTargetChanged;
-        if (CanLock)
-            EventManager.OnTargetLocked += EventManager_OnTargetLocked;
+        // Before Start it is not known whose gun this is; after it, only the player's listens.
+        if (isPlayer || parent == null)
+        {
+            EventManager.OnCameraPitchChanged += EventManager_OnCameraPitchChanged;
+            EventManager.OnTargetChanged += EventManager_OnTargetChanged;
+            if (CanLock)
+                EventManager.OnTargetLocked += EventManager_OnTargetLocked;
+        }
         // A missing Barrel turns pitch off, so the paths guarded by CanPitch leave the barrel
         // alone.
         if (Barrel == null)
@@ -65,7 +69,7 @@ public partial class Gun : MonoBehaviour
 
     private void OnDisable()
     {
-        if (isPlayer)
+        if (isPlayer || parent == null)
         {
             EventManager.OnCameraPitchChanged -= EventManager_OnCameraPitchChanged;
             EventManager.OnTargetChanged -= EventManager_OnTargetChanged;
@@ -207,9 +211,9 @@ public partial class Gun : MonoBehaviour
     {
         startY = transform.localEulerAngles.y;
         // Limits are offsets from the current yaw. With startY 90 and limit (-45, 45) the arc is
-        // (45, 135). With startY 0 the lower bound becomes 360 + limit.x, so (-45, 45) gives (315,
-        // 45), which is inverted because the arc crosses 0.
-        float xLimit = !(startY > -0.01f && startY < 0.01f) ? startY + limit.x : 360 + limit.x;
+        // (45, 135). A lower bound below 0 becomes 360 + it, so startY 0 with (-45, 45) gives (315,
+        // 45), which is inverted because the arc crosses 0, as does startY 5 with (-45, 45).
+        float xLimit = startY + limit.x >= 0 ? startY + limit.x : 360 + startY + limit.x;
         RotationLimit = new Vector2(xLimit, (startY + limit.y));
         inverted = RotationLimit.x > RotationLimit.y;
         if (DoDebug)

@@ -37,10 +37,9 @@ public partial class IsShipVisibleListener : MonoBehaviour
         if (curShip == null)
             return;
 
-        if (VisibilityState)
-            curShip.BecameInVisible -= IsInvisible;
-        else
-            curShip.BecameVisible -= IsVisible;
+        // Both go: SetVisibility has already flipped VisibilityState when ToggleVisibility calls this.
+        curShip.BecameInVisible -= IsInvisible;
+        curShip.BecameVisible -= IsVisible;
     }
 
     void ToggleVisibility()

@@ -18,6 +18,14 @@ public partial class PlayerFireable : Fireable
 	{
 		EventManager.OnAimPositionChanged += EventManager_OnAimChanged;
 		EventManager.OnPickup += EventManager_OnPickup;
+		// Controllable is set only after the component is added, so Start subscribes first;
+		// an enable after a disable subscribes again.
+		if (Controllable)
+		{
+			EventManager.OnTargetChanged += EventManager_OnTargetChanged;
+			EventManager.OnFireInput += FireCommand;
+			EventManager.OnCameraYawChanged += EventManager_OnCameraYawChanged;
+		}
 	}
 
 	protected override void Start()

@@ -104,7 +104,10 @@ public partial class Projectile : MonoBehaviour
 
     protected void RadialDamage(Health healthHitObj)
     {
-        var hitColliders = Physics.OverlapSphere(transform.position, DamageRadius, gameObject.layer);
+        // The blast reaches the layers this projectile's layer collides with.
+        var layers = 0;
+        for (var i = 0; i < 32; i++) if (!Physics.GetIgnoreLayerCollision(gameObject.layer, i)) layers |= 1 << i;
+        var hitColliders = Physics.OverlapSphere(transform.position, DamageRadius, layers);
         var healthList = new List<Health>();
         // The list starts with the directly hit Health, and every damaged Health is appended to
         // it, so each Health takes radial damage at most once even when several of its colliders

@@ -26,6 +26,8 @@ public partial class Radar : MonoBehaviour
 
     public void ResetRadar()
     {
+        foreach (Blip blip in Blips)
+            Destroy(blip.image);
         Blips.Clear();
     }
 

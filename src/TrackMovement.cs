@@ -104,11 +104,11 @@ public partial class TrackMovement : MonoBehaviour
                     var scrollSpeedRatio = Mathf.InverseLerp(0f, controller.maxSpeedForward, controller.speed);
                     float moveAmount = ScrollSpeed * Time.deltaTime * scrollSpeedRatio;
                     // In a left turn only the left side is scaled by CompensationSpeed; the
-                    // right-turn branch scales the right side instead.
-                    leftOffset += moveAmount * CompensationSpeed;
-                    rightOffset += moveAmount;
-                    RotateWheels(LeftWheels, -1f, moveAmount * CompensationSpeed);
-                    RotateWheels(RightWheels, -1f, moveAmount);
+                    // right-turn branch scales the right side instead. Both treads run forward.
+                    leftOffset -= moveAmount * CompensationSpeed;
+                    rightOffset -= moveAmount;
+                    RotateWheels(LeftWheels, 1f, moveAmount * CompensationSpeed);
+                    RotateWheels(RightWheels, 1f, moveAmount);
                 }
                 
                

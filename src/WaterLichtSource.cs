@@ -1,5 +1,5 @@
 /*
- * Writes this transform's forward direction into the water material's _WorldLightDir every frame,
+ * Writes the light source's forward direction into the water material's _WorldLightDir every frame,
  * in edit mode as well.
  */
 using UnityEngine;
@@ -12,6 +12,6 @@ public partial class WaterLichtSource : MonoBehaviour
     private void Update()
     {
         if (LichtSource != null && WaterMaterial != null)
-            WaterMaterial.SetVector("_WorldLightDir", transform.rotation * Vector3.forward);
+            WaterMaterial.SetVector("_WorldLightDir", LichtSource.rotation * Vector3.forward);
     }
 }

@@ -242,6 +242,48 @@ public class CombatTests : GameRun, IDisposable
         Assert.True(boss.CurrentHealth <= 300 - 15.6f - 69.5f);
     }
 
+    // One volley from the main guns at what the camera aims at, 320 ahead.
+    static void Volley()
+    {
+        Press("Fire");
+        Seconds(0.1f);
+        Release("Fire");
+    }
+
+    [Fact]
+    public void MainGunsSwitchedOffAndOnAgainFireAndAShellsBlastHurtsAnEnemyBesideItsTarget()
+    {
+        StartMission();
+        var main = player.GetComponent<PlayerShip>().Fireables.Single(f => f.Controllable);
+        main.enabled = false;
+        EngineHost.Step();
+        main.enabled = true;
+        // The boss lies beside the enemy's bow, 4 from where the shells strike: the blast (radius 5) reaches it too.
+        Put("BossShip", new Vector3(19, 0, 311.5f));
+        Volley();
+        Assert.Equal(2, Flying().Length);
+        Seconds(3);
+        Assert.Equal(30.5f, HealthOf("EnemyShip").CurrentHealth, 3);
+        Assert.Equal(300 - 69.5f, HealthOf("BossShip").CurrentHealth, 3);
+    }
+
+    [Fact]
+    public void ASecondDamagePickupKeepsItsBonusForItsFullTime()
+    {
+        StartMission();
+        Put("EnemyShip", new Vector3(0, 0, -2000));
+        Put("BossShip", new Vector3(0, 0, 320));
+        var pickup = Database.Instance.GetPickup(PickupType.DamageIncrease).Prefab;
+        UnityEngine.Object.Instantiate(pickup, player.transform.position, Quaternion.identity);
+        Seconds(6);
+        UnityEngine.Object.Instantiate(pickup, player.transform.position, Quaternion.identity);
+        Seconds(6);
+        // 12 s after the first pickup and 6 after the second, the main guns still deal half again their damage.
+        Volley();
+        Seconds(3);
+        Assert.Equal(300 - 69.5f * 1.5f, HealthOf("BossShip").CurrentHealth, 3);
+    }
+
     static SpecialPowers.Power Special(SpecialType type) { return Hud<SpecialPowers>("SpecialPowers").Specials.Find(x => x.Type == type); }
 
     // Taps a special power's button and returns its label.
@@ -412,6 +454,9 @@ public class CombatTests : GameRun, IDisposable
         HealthOf("EnemyShip").Damage(100);
         EngineHost.Step();
         Assert.Equal(6, radar.GetComponentsInChildren<Image>().Length);
+        Hud<GameRadar>("Radar").ResetRadar();
+        EngineHost.Step();
+        Assert.Empty(radar.GetComponentsInChildren<Image>());
 
         var boss = Hud<BossSliderUI>("BossSlider");
         HealthOf("BossShip").Damage(150);

@@ -82,6 +82,13 @@ public class EnemyTests : GameRun, IDisposable
         var loss = LossAt(gun.position + new Vector3(0, 0, 100), 2.5f);
         Assert.Equal(0, loss % (20 * 1.5f / 2 / 2), 3);
         Assert.True(loss > 0);
+        // Its guns switched off it holds fire; switched on again, it fires again.
+        var slots = gun.GetComponents<GroundFireable>();
+        foreach (var slot in slots) slot.enabled = false;
+        Seconds(1);
+        Assert.Equal(0, LossAt(gun.position + new Vector3(0, 0, 100), 2.5f));
+        foreach (var slot in slots) slot.enabled = true;
+        Assert.True(LossAt(gun.position + new Vector3(0, 0, 100), 2.5f) > 0);
 
         // Sailing across a tank's guns, the player is led: the tank's next shell leaves ahead of it along its course.
         player.transform.SetPositionAndRotation(invader.transform.position + invader.transform.forward * 100, Quaternion.LookRotation(invader.transform.right));
@@ -130,9 +137,9 @@ public class EnemyTests : GameRun, IDisposable
     }
 
     // A unit from its prefab, placed as the endless waves or a mission would place it.
-    static T Spawn<T>(T prefab, Vector3 at) where T : Component
+    static T Spawn<T>(T prefab, Vector3 at, float heading = 180) where T : Component
     {
-        return UnityEngine.Object.Instantiate(prefab.gameObject, at, Quaternion.Euler(0, 180, 0)).GetComponent<T>();
+        return UnityEngine.Object.Instantiate(prefab.gameObject, at, Quaternion.Euler(0, heading, 0)).GetComponent<T>();
     }
 
     static Vector3 Destination(Component unit) { return unit.GetComponentInChildren<UnityEngine.AI.NavMeshAgent>().destination; }
@@ -180,6 +187,19 @@ public class EnemyTests : GameRun, IDisposable
     }
 
     [Fact]
+    public void ABomberPastTheConvoyTurnsBackOntoItAndHits()
+    {
+        StartMission();
+        var convoy = HealthOf("AllyConvoy");
+        var plane = Find("Bomber").GetComponent<AirCraftController>();
+        // The bomber comes up 600 ahead of the convoy, flying away from it: it has to turn about.
+        plane.transform.position = convoy.transform.position + new Vector3(0, 40, 600);
+        Assert.True(EngineHost.RunUntil(() => plane.GetComponent<BombDrop>().IsReloading, 1800));
+        Seconds(2);
+        Assert.True(convoy.CurrentHealth < convoy.StartHealth, convoy.CurrentHealth.ToString());
+    }
+
+    [Fact]
     public void ATankBacksOffUntilSomethingUnmaskedIsBehindIt()
     {
         StartMission();
@@ -198,6 +218,93 @@ public class EnemyTests : GameRun, IDisposable
         tank.BackCollision.OnCollision.Invoke(rock, true);
         EngineHost.Step();
         Assert.True(vehicle.throttleInput > 0);
+    }
+
+    [Fact]
+    public void AConvoyWithFewerEscortsThanPostsSetsOffOnceTheyAreAtTheirPosts()
+    {
+        StartMission();
+        var prefabs = new GameObject("Prefabs").transform;
+        prefabs.gameObject.SetActive(false);
+        var convoy = Scenes.EnemyPrefab<AllyConvoy>(prefabs, "GuardedConvoy", TankType.German_PanzerIV, AIType.Convoy);
+        convoy.GetComponent<SetAI>().ConvoyWayPoint = new GameObject("GuardedWayPoint") { transform = { position = new Vector3(-200, 0, -700) } };
+        convoy = Spawn(convoy, new Vector3(-200, 0, -300));
+        // One escort for the three posts drives in from the east to the first, behind the convoy.
+        var escort = Scenes.EnemyPrefab<EnemyTankAI>(prefabs, "Escort", TankType.German_PanzerIV, AIType.ConvoyDefence);
+        escort.GetComponent<SetAI>().ConvoyToDefend = convoy.gameObject;
+        Spawn(escort, convoy.transform.position + new Vector3(60, 0, 10), 270);
+        Seconds(4);
+        Assert.Equal(-300, convoy.transform.position.z, 1);
+        Seconds(10);
+        Assert.True(convoy.transform.position.z < -310, convoy.transform.position.ToString());
+    }
+
+    // The next shell that leaves the unit (the pool reuses shells, so one that is not leaving it now): its flight direction.
+    static Vector3 NextShot(Transform from)
+    {
+        Func<Projectile[]> leaving = () => UnityEngine.Object.FindObjectsOfType<Projectile>().Where(p => p.gameObject.layer == LayerMask.NameToLayer("EnemyFire") && Vector3.Distance(p.transform.position, from.position) < 30).ToArray();
+        var before = leaving();
+        Projectile shell = null;
+        Assert.True(EngineHost.RunUntil(() => (shell = leaving().FirstOrDefault(p => !before.Contains(p))) != null, 600));
+        return shell.GetComponent<Rigidbody>().velocity;
+    }
+
+    static float Off(Vector3 shot, Vector3 from, Vector3 to) { return Vector3.Angle(new Vector3(shot.x, 0, shot.z), new Vector3(to.x - from.x, 0, to.z - from.z)); }
+
+    [Fact]
+    public void OnHardATanksShellsGoAtItsTargetNotWhereThePlayerWasAndAtTheNextOnceItsOwnIsDestroyed()
+    {
+        StartMission(2);
+        var prefabs = new GameObject("Prefabs").transform;
+        prefabs.gameObject.SetActive(false);
+        Find("AllyShip").transform.position = new Vector3(-1000, 0, -1000);
+        var convoy = Find("AllyConvoy").transform;
+        convoy.position = new Vector3(0, 0, 230);
+        player.transform.position = new Vector3(20, 0, 0);
+        var tank = Spawn(Scenes.EnemyPrefab<EnemyTankAI>(prefabs, "Ambusher", TankType.German_PanzerIV, AIType.Ambush), new Vector3(0, 0, 100)).transform;
+
+        // The player, 102 away, is nearer than the convoy: the tank fires at it.
+        Assert.InRange(Off(NextShot(tank), tank.position, player.transform.position), 0, 10);
+        // The player sails off: the convoy is the nearer, and the shells go at it, not where the player was.
+        player.transform.position = new Vector3(0, 0, -300);
+        Seconds(0.5f);
+        Assert.InRange(Off(NextShot(tank), tank.position, convoy.position), 0, 15);
+        // The convoy sinks and its wreck is gone: the tank turns on the player again.
+        convoy.GetComponent<Health>().Damage(1000);
+        Assert.True(EngineHost.RunUntil(() => convoy == null, 1800));
+        Assert.InRange(Off(NextShot(tank), tank.position, player.transform.position), 0, 10);
+    }
+
+    [Fact]
+    public void GotAttackedHandsOverTheAttackerWhileItsSearchLastsAndAgainAfterANewHit()
+    {
+        StartMission();
+        // Two trees on the enemy ship watch it for hits: one forgets the attacker when the search ends, one keeps it.
+        var ship = Find("EnemyShip");
+        var watches = new[] { true, false }.Select(forget =>
+        {
+            var tree = ScriptableObject.CreateInstance<ExternalBehavior>();
+            tree.BehaviorSource.RootTask = new BehaviorDesigner.Runtime.Tasks.Movement.GotAttacked { ResetReturnedObject = forget, returnedObject = new SharedGameObject { Name = "Attacker", IsShared = true } };
+            var watch = new GameObject("Watch").AddComponent<BehaviorTree>();
+            watch.transform.SetParent(ship.transform);
+            Scenes.Set(watch, "externalBehavior", tree);
+            Scenes.Set(watch, "restartWhenComplete", true);
+            return watch;
+        }).ToArray();
+        EngineHost.Run(2);
+        var health = ship.GetComponent<Health>();
+        health.lastAttacker = player.transform;
+        health.Damage(10);
+        EngineHost.Run(2);
+        Assert.All(watches, w => Assert.Equal(player, w.GetVariable("Attacker").GetValue()));
+        // The search time (10 s) over, no one is handed over; a new hit starts a new search.
+        Seconds(11);
+        foreach (var w in watches) w.SetVariableValue("Attacker", null);
+        EngineHost.Run(2);
+        Assert.All(watches, w => Assert.Null(w.GetVariable("Attacker").GetValue()));
+        health.Damage(10);
+        EngineHost.Run(2);
+        Assert.All(watches, w => Assert.Equal(player, w.GetVariable("Attacker").GetValue()));
     }
 
     [Fact]

@@ -42,6 +42,7 @@ namespace UnityEngine
 
         // The project's layer collision matrix: pairs of layers whose colliders neither collide nor trigger.
         public static void IgnoreLayerCollision(int layer1, int layer2, bool ignore = true) { ignored[layer1, layer2] = ignored[layer2, layer1] = ignore; }
+        public static bool GetIgnoreLayerCollision(int layer1, int layer2) { return ignored[layer1, layer2]; }
 
         static IEnumerable<Collider> Colliders(int layerMask)
         {

@@ -153,9 +153,8 @@ namespace BehaviorDesigner.Runtime.Tasks.Movement
 
         /// <summary>
         /// Pairs agent i with marker i and counts those within the square root of 50, about 7.07
-        /// units. With fewer agents than markers the loop stops early and the count cannot reach
-        /// the marker count, so defence stays not ready. For example, 2 agents and 3 markers give
-        /// at most 2.
+        /// units. Defence is ready once every marker that has an agent is manned: with 2 agents
+        /// and 3 markers, 2 in place are enough.
         /// </summary>
         private void WaitForDefence()
         {
@@ -179,7 +178,7 @@ namespace BehaviorDesigner.Runtime.Tasks.Movement
                         agentsReady++;
                 }
 
-                if (agentsReady == DefendPositions.Value.Count)
+                if (agentsReady == Mathf.Min(agentsCopy.Count, DefendPositions.Value.Count))
                     defenceReady = true;
             }
             

@@ -2,9 +2,9 @@
  * Conditional that watches the owner's Health for a drop in CurrentHealth and hands the last
  * attacker to the tree through returnedObject. Health is looked up first, then the attacker is
  * read from health.lastAttacker on later updates. A health drop sets goTowardsAttacker, and the
- * first time an attacker is known a deadline of searchTime seconds is stored. ResetReturnedObject
- * decides whether the attacker is forgotten when that deadline passes and which return branch is
- * used.
+ * first update of that search with an attacker known stores a deadline of searchTime seconds; the
+ * owner counts as attacked until it passes. ResetReturnedObject decides whether the attacker is
+ * forgotten when that deadline passes and which return branch is used.
  */
 using UnityEngine.AI;
 using BehaviorDesigner.Runtime; 
@@ -28,8 +28,8 @@ namespace BehaviorDesigner.Runtime.Tasks.Movement
         /// </summary>
         private float attackTime = -1;
         /// <summary>
-        /// Reopened on the failure returns at the end of OnUpdate so a later search gets a fresh
-        /// deadline.
+        /// Reopened when the search time is over and on the failure returns at the end of OnUpdate
+        /// so a later search gets a fresh deadline.
         /// </summary>
         private bool canSetTime = true;
         private NavMeshAgent navAgent;
@@ -73,13 +73,16 @@ namespace BehaviorDesigner.Runtime.Tasks.Movement
                 SetTime();
 
                 // Search time is over: the deadline is cleared and, when ResetReturnedObject is
-                // set, the attacker is dropped so GetAttacker reads it again.
+                // set, the attacker is dropped so GetAttacker reads it again; the next hit starts
+                // a new search with a fresh deadline.
                 if (attackTime < Time.time)
                 {
                     if (ResetReturnedObject)
                         attacker = null;
 
                     attackTime = -1;
+                    goTowardsAttacker = false;
+                    canSetTime = true;
                     return TaskStatus.Failure;
                 }
             }
@@ -98,7 +101,7 @@ namespace BehaviorDesigner.Runtime.Tasks.Movement
                 }
             }
 
-            if (goTowardsAttacker && attacker != null && attackTime < Time.time)
+            if (goTowardsAttacker && attacker != null && attackTime >= Time.time)
             {
                 returnedObject.Value = attacker.gameObject;
                 return TaskStatus.Success;

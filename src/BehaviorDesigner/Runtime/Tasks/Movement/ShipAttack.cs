@@ -99,12 +99,14 @@ namespace BehaviorDesigner.Runtime.Tasks.Movement
             else
             {
                 returnedObject.Value = null;
+                // Destroyed candidates are dropped; once none is left the list is built again.
+                objects.RemoveAll(x => x == null);
                 //you want to target objects with a certain tag or radius and this runs every frame in update
                 if (objects.Count==0)
                     FindShipsWithTags();
 
                // The candidate list is only built while empty, so later updates keep choosing from
-               // the same objects.
+               // the same objects while they last.
                returnedObject.Value = choseTarget();
 
                 if (returnedObject.Value != null)
