@@ -4,7 +4,7 @@
  * one wheel script and disables the other, swaps the sign sprite and button captions, and slides
  * the free-spin button and the buy buttons in or out. RotateWheel only sets flags for a flip.
  * Update then runs the flip frame by frame: turn the front wheel edge-on, swap which wheel is
- * active, turn the other wheel face-on, then unlock the buttons. Childrergen rewrites known
+ * active, turn the other wheel face-on, then unlock the buttons. RewriteLabels rewrites known
  * English labels with fixed Chinese text and runs again after most state changes.
  */
 using System.Collections;
@@ -80,7 +80,7 @@ public partial class ChangeSpinType : MonoBehaviour
 
         Sign.sprite = DailySpinSign;
 
-        Childrergen();
+        RewriteLabels();
 
     }
 
@@ -91,7 +91,7 @@ public partial class ChangeSpinType : MonoBehaviour
     /// inactive objects are not returned, which is why this runs again after wheels are shown or
     /// swapped.
     /// </summary>
-    private void Childrergen()
+    private void RewriteLabels()
     {
         RectTransform[] childrenRecttranform = gameObject.GetComponentsInChildren<RectTransform>();
 
@@ -253,7 +253,7 @@ public partial class ChangeSpinType : MonoBehaviour
         }
         // Runs again after the active wheel changes, so labels that just became visible are
         // rewritten.
-        Childrergen();
+        RewriteLabels();
     }
 
     public void RotateWheel()
@@ -357,7 +357,7 @@ public partial class ChangeSpinType : MonoBehaviour
                 else if (!isSpinButtonInteracable && SpinBtn.Interactable)
                     SpinBtn.Interactable = false;
 
-                Childrergen();
+                RewriteLabels();
             }
             else
                 SpinBtn.Interactable = false;
@@ -392,7 +392,7 @@ public partial class ChangeSpinType : MonoBehaviour
 
             // Runs every frame while a flip is in progress, picking up labels on the wheel that
             // just became active.
-            Childrergen();
+            RewriteLabels();
 
             // The flip ends only after the swap is done and the back tween exists and has stopped.
             // Then FlipWheel is cleared and both buttons unlock.
@@ -425,6 +425,6 @@ public partial class ChangeSpinType : MonoBehaviour
                 AnalyticsManager.CreateEvent("SpinWheel Changed", " Daily Spins");
         }
 
-        Childrergen();
+        RewriteLabels();
     }
 }

@@ -13,7 +13,7 @@ public partial class CurrentShipUI : MonoBehaviour {
     OnItemChanged();
   }
 
-  private void ttt8() {
+  private void RewriteShopLabels() {
     Text[] textComponents = transform.parent.gameObject.transform.parent.gameObject.GetComponentsInChildren<Text>();
     for (int i = 0; i < textComponents.Length; i++) {
       if (textComponents[i].text == "39.99") {
@@ -37,7 +37,7 @@ public partial class CurrentShipUI : MonoBehaviour {
       }
     }
   }
-  private void modifi() {
+  private void RewriteWeekLabel() {
     Text[] textComponents = transform.parent.gameObject.transform.parent.gameObject.GetComponentsInChildren<Text>();
     for (int i = 0; i < textComponents.Length; i++) {
       if (textComponents[i].text == "Week 1") {
@@ -46,11 +46,11 @@ public partial class CurrentShipUI : MonoBehaviour {
     }
   }
   private void Update() {
-    modifi();
+    RewriteWeekLabel();
   }
 
   protected void OnItemChanged() {
-    ttt8();
+    RewriteShopLabels();
     if (GarageMenu.CurrentItem != null) {
       for (int i = 0; i < NameTexts.Length; i++) {
         if (NameTexts[i] != null) {
