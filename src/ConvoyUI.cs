@@ -54,7 +54,7 @@ public partial class ConvoyUI : MonoBehaviour {
                 newValue += enemyHealth.CurrentHealth / enemyHealth.StartHealth;
             }
         }
-        ConvoySlider.fillAmount = (float)newValue / (float)livings;
+        ConvoySlider.fillAmount = newValue / livings;
     }
 
     

@@ -86,7 +86,7 @@ public partial class CurrentShipUI : MonoBehaviour {
       }
       for (int i = 0; i < Flags.Length; i++) {
         if (Flags[i] != null)
-          Flags[i].sprite = (Sprite)GarageMenu.CurrentItem.Data.UIFlag;
+          Flags[i].sprite = GarageMenu.CurrentItem.Data.UIFlag;
       }
     }
   }
