@@ -176,24 +176,24 @@ public partial class Account : WelbeVel.Singleton<Account>
 
     private void OnEnable()
     {
-        EventManager.OnMovementControlSetup += new EventManager.GenericDelegate<System.Action<int>>(this.EventManager_OnRequestMovementControls);
-        EventManager.OnMovementSetupChanged += new EventManager.GenericDelegate<int>(this.EventManager_OnMovementControlsChanged);
-        EventManager.OnRequestRotateControlSetup += new EventManager.GenericDelegate<System.Action<int>>(this.EventManager_OnRequestRotateControlSetup);
-        EventManager.OnRotateControlSetupChanged += new EventManager.GenericDelegate<int>(this.EventManager_OnRotateControlSetupChanged);
-        EventManager.OnPickup += new EventManager.GenericDoubleDelegate<PickupType, float>(this.EventManager_OnPickup);
-        EventManager.OnSpecialClick += new EventManager.GenericDoubleDelegate<SpecialType, int>(this.EventManager_OnSpecialClicked);
-        EventManager.OnRequestSpecialAmount += new EventManager.GenericDelegate<System.Action<SpecialType, int>>(this.EventManager_OnRequestSpecialAmount);
+        EventManager.OnMovementControlSetup += EventManager_OnRequestMovementControls;
+        EventManager.OnMovementSetupChanged += EventManager_OnMovementControlsChanged;
+        EventManager.OnRequestRotateControlSetup += EventManager_OnRequestRotateControlSetup;
+        EventManager.OnRotateControlSetupChanged += EventManager_OnRotateControlSetupChanged;
+        EventManager.OnPickup += EventManager_OnPickup;
+        EventManager.OnSpecialClick += EventManager_OnSpecialClicked;
+        EventManager.OnRequestSpecialAmount += EventManager_OnRequestSpecialAmount;
     }
 
     private void OnDisable()
     {
-        EventManager.OnMovementControlSetup -= new EventManager.GenericDelegate<System.Action<int>>(this.EventManager_OnRequestMovementControls);
-        EventManager.OnMovementSetupChanged -= new EventManager.GenericDelegate<int>(this.EventManager_OnMovementControlsChanged);
-        EventManager.OnRequestRotateControlSetup -= new EventManager.GenericDelegate<System.Action<int>>(this.EventManager_OnRequestRotateControlSetup);
-        EventManager.OnRotateControlSetupChanged -= new EventManager.GenericDelegate<int>(this.EventManager_OnRotateControlSetupChanged);
-        EventManager.OnPickup -= new EventManager.GenericDoubleDelegate<PickupType, float>(this.EventManager_OnPickup);
-        EventManager.OnSpecialClick -= new EventManager.GenericDoubleDelegate<SpecialType, int>(this.EventManager_OnSpecialClicked);
-        EventManager.OnRequestSpecialAmount -= new EventManager.GenericDelegate<System.Action<SpecialType, int>>(this.EventManager_OnRequestSpecialAmount);
+        EventManager.OnMovementControlSetup -= EventManager_OnRequestMovementControls;
+        EventManager.OnMovementSetupChanged -= EventManager_OnMovementControlsChanged;
+        EventManager.OnRequestRotateControlSetup -= EventManager_OnRequestRotateControlSetup;
+        EventManager.OnRotateControlSetupChanged -= EventManager_OnRotateControlSetupChanged;
+        EventManager.OnPickup -= EventManager_OnPickup;
+        EventManager.OnSpecialClick -= EventManager_OnSpecialClicked;
+        EventManager.OnRequestSpecialAmount -= EventManager_OnRequestSpecialAmount;
     }
 
     private void OnApplicationPause(bool pause)
