@@ -83,11 +83,11 @@ public partial class AudioSequencePlayer : MonoBehaviour
         }
     }
 
-    IEnumerator CheckTime(float l)
+    IEnumerator CheckTime(float endTime)
     {
         while (true)
         {
-            if (source.time > l - CheckDelay) Next();
+            if (source.time > endTime - CheckDelay) Next();
             yield return new WaitForSeconds(CheckDelay);
         }
     }

@@ -58,21 +58,21 @@ public partial class CharacterShip : Ship {
         Data = shipDataObject;
 
         for (int j = 0; j < shipDataObject.GunSlots.Count; j++) {
-            Fireable fireables = AddFireableComponent();
-            _fireables.Add(fireables);
+            Fireable fireable = AddFireableComponent();
+            _fireables.Add(fireable);
 
-            fireables.SlotType = shipDataObject.GunSlots[j].SlotType;
-            fireables.Controllable = shipDataObject.GunSlots[j].Controllable;
+            fireable.SlotType = shipDataObject.GunSlots[j].SlotType;
+            fireable.Controllable = shipDataObject.GunSlots[j].Controllable;
 
-            fireables.ProjectileType = GetProjectileForSlot(fireables.SlotType);
-            fireables.FireLayer = FireLayer;
-            fireables.FireClip = SetSoundForSlot(fireables.SlotType);
+            fireable.ProjectileType = GetProjectileForSlot(fireable.SlotType);
+            fireable.FireLayer = FireLayer;
+            fireable.FireClip = SetSoundForSlot(fireable.SlotType);
 
             float damage, fireRate, range;
-            GetGunValues(fireables.SlotType, out damage, out fireRate, out range);
-            fireables.SetGunValues(damage, fireRate, range, IsPlayerController);
+            GetGunValues(fireable.SlotType, out damage, out fireRate, out range);
+            fireable.SetGunValues(damage, fireRate, range, IsPlayerController);
 
-            GameObject gun = GetGunForSlot(fireables.SlotType, fireables.Controllable);
+            GameObject gun = GetGunForSlot(fireable.SlotType, fireable.Controllable);
             if (gun == null)
                 continue;
 
@@ -82,14 +82,14 @@ public partial class CharacterShip : Ship {
                 gunObj.transform.localPosition = shipDataObject.GunSlots[j].Locations[k];
                 gunObj.transform.localEulerAngles = new Vector3(0, shipDataObject.GunSlots[j].YRotation[k], 0);
 
-                Gun gun2 = gunObj.GetComponent<Gun>();
-                gun2.SetRotationLimit(shipDataObject.GunSlots[j].RotationLimit[k]);
-                OnGunSpawned(gun2);
+                Gun spawnedGun = gunObj.GetComponent<Gun>();
+                spawnedGun.SetRotationLimit(shipDataObject.GunSlots[j].RotationLimit[k]);
+                OnGunSpawned(spawnedGun);
 
-                fireables.Guns.Add(gun2);
+                fireable.Guns.Add(spawnedGun);
             }
 
-            fireables.OnMyGunUpdated();
+            fireable.OnMyGunUpdated();
         }
     }
 
@@ -110,10 +110,10 @@ public partial class CharacterShip : Ship {
             gunObj.transform.localPosition = Data.GunSlots[gunSlotIndex].Locations[k];
             gunObj.transform.localEulerAngles = new Vector3(0, Data.GunSlots[gunSlotIndex].YRotation[k], 0);
 
-            Gun gun2 = gunObj.GetComponent<Gun>();
-            gun2.SetRotationLimit(Data.GunSlots[gunSlotIndex].RotationLimit[k]);
+            Gun spawnedGun = gunObj.GetComponent<Gun>();
+            spawnedGun.SetRotationLimit(Data.GunSlots[gunSlotIndex].RotationLimit[k]);
 
-            fireable.Guns.Add(gun2);
+            fireable.Guns.Add(spawnedGun);
         }
     }
 

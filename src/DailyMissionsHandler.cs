@@ -79,8 +79,8 @@ public partial class DailyMissionsHandler : MonoBehaviour
 			SecurePlayerPrefs.SetInt("dailyMission1Number", UnityEngine.Random.Range(0, this.missions.Length));
 			SecurePlayerPrefs.SetInt("dailyMission2Number", UnityEngine.Random.Range(0, this.missions.Length));
 		}
-		string @string = SecurePlayerPrefs.GetString("tomorrow", string.Empty);
-		long dataBinary = Convert.ToInt64(@string);
+		string tomorrowText = SecurePlayerPrefs.GetString("tomorrow", string.Empty);
+		long dataBinary = Convert.ToInt64(tomorrowText);
 		this.tomorrow = DateTime.FromBinary(dataBinary);
 		this.missionRerolls = SecurePlayerPrefs.GetInt("missionRerolls", 0);
 		for (int i = 0; i < this.rerollCounters.Length; i++)
@@ -221,12 +221,12 @@ public partial class DailyMissionsHandler : MonoBehaviour
 			this.DescriptionComponentsMission1.missionName.text = "最后一击";
 			this.DescriptionComponentsMission1.missionDescription.text = "- 解放的城市";
 		}
-		int num;
+		int soft;
 		int hard;
-		this.currentMission1.GetReward(0, out num, out hard);
-		num *= 2;
+		this.currentMission1.GetReward(0, out soft, out hard);
+		soft *= 2;
 		this.DescriptionComponentsMission1.gold.text = hard.ToString();
-		this.DescriptionComponentsMission1.Money.text = num.ToString();
+		this.DescriptionComponentsMission1.Money.text = soft.ToString();
 	}
 
 	private void SetMission2(int mission)
@@ -279,34 +279,34 @@ public partial class DailyMissionsHandler : MonoBehaviour
 			this.DescriptionComponentsMission2.missionName.text = "最后一击";
 			this.DescriptionComponentsMission2.missionDescription.text = "- 解放的城市";
 		}
-		int num;
+		int soft;
 		int hard;
-		this.currentMission2.GetReward(0, out num, out hard);
-		num *= 2;
+		this.currentMission2.GetReward(0, out soft, out hard);
+		soft *= 2;
 		this.DescriptionComponentsMission2.gold.text = hard.ToString();
-		this.DescriptionComponentsMission2.Money.text = num.ToString();
+		this.DescriptionComponentsMission2.Money.text = soft.ToString();
 	}
 
 	public void SetMission1Difficulty(int difficulty)
 	{
 		this.mission1Difficulty = difficulty;
-		int num;
+		int soft;
 		int hard;
-		this.currentMission1.GetReward(difficulty, out num, out hard);
-		num *= 2;
+		this.currentMission1.GetReward(difficulty, out soft, out hard);
+		soft *= 2;
 		this.DescriptionComponentsMission1.gold.text = hard.ToString();
-		this.DescriptionComponentsMission1.Money.text = num.ToString();
+		this.DescriptionComponentsMission1.Money.text = soft.ToString();
 	}
 
 	public void SetMission2Difficulty(int difficulty)
 	{
 		this.mission2Difficulty = difficulty;
-		int num;
+		int soft;
 		int hard;
-		this.currentMission2.GetReward(difficulty, out num, out hard);
-		num *= 2;
+		this.currentMission2.GetReward(difficulty, out soft, out hard);
+		soft *= 2;
 		this.DescriptionComponentsMission2.gold.text = hard.ToString();
-		this.DescriptionComponentsMission2.Money.text = num.ToString();
+		this.DescriptionComponentsMission2.Money.text = soft.ToString();
 	}
 
 	public void StartMission1()

@@ -137,10 +137,10 @@ public partial class DestroyFxHealth: Health
                     if (gun != null)
                     {
                         gun.enabled = false;
-                        Transform transform = gun.transform;
+                        Transform gunTransform = gun.transform;
                         // The integer overload of Random.Range excludes the top value, so the tilt
                         // is a whole number of degrees from -13 to 12.
-                        transform.localEulerAngles += new Vector3(0, 0, Random.Range(-13, 13));
+                        gunTransform.localEulerAngles += new Vector3(0, 0, Random.Range(-13, 13));
                         // Position is set outright rather than offset: x and z land within 0.1 of
                         // zero and height lands between 1.4 and 1.6 in the parent's space.
                         gun.transform.localPosition = new Vector3(Random.Range(-0.1f, 0.1f), Random.Range(1.4f, 1.6f),

@@ -99,11 +99,11 @@ public partial class EnemyFireable : Fireable
     {
         // GetProjectedPosition runs only for targets tagged Player, and it refreshes
         // projectedPosition as it runs.
-        var pp = !target.CompareTag("Player") ? target.position : GetProjectedPosition(difficulty);
+        var aimPoint = !target.CompareTag("Player") ? target.position : GetProjectedPosition(difficulty);
 
         // The fire position is this aim point when it is non-zero, and otherwise the target's
         // current position.
-        OnFireCommand(pp == Vector3.zero ? target.position : pp);
+        OnFireCommand(aimPoint == Vector3.zero ? target.position : aimPoint);
     }
 
     private Vector3 GetProjectedPosition(DifficultyType type)
