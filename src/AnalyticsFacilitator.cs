@@ -23,13 +23,13 @@ public class AnalyticsFacilitator : MonoBehaviour
     {
         if (LoadInScenes.Instance != null)
         {
-            string s = string.Empty;
+            string suffix = string.Empty;
             // A difficulty of 0 or below adds no suffix, so mission 3 at difficulty 2 gives
             // "Mission 3 At Difficulty: 2" and at difficulty 0 just "Mission 3".
             if (LoadInScenes.Instance.Difficulty > 0)
-                s = " At Difficulty: " + LoadInScenes.Instance.Difficulty.ToString();
+                suffix = " At Difficulty: " + LoadInScenes.Instance.Difficulty.ToString();
             AnalyticsManager.CreateEvent("Death at mission",
-                $"Mission {LoadInScenes.Instance.CurrentMission.ToString()}{s}");
+                $"Mission {LoadInScenes.Instance.CurrentMission.ToString()}{suffix}");
         }
     }
 
@@ -37,11 +37,11 @@ public class AnalyticsFacilitator : MonoBehaviour
     {
         if (LoadInScenes.Instance != null)
         {
-            string s = string.Empty;
+            string suffix = string.Empty;
             if (LoadInScenes.Instance.Difficulty > 0)
-                s = " At Difficulty: " + LoadInScenes.Instance.Difficulty.ToString();
+                suffix = " At Difficulty: " + LoadInScenes.Instance.Difficulty.ToString();
             AnalyticsManager.CreateEvent("Victory at mission",
-                $"Mission {LoadInScenes.Instance.CurrentMission.ToString()}{s}");
+                $"Mission {LoadInScenes.Instance.CurrentMission.ToString()}{suffix}");
         }
     }
 

@@ -300,8 +300,8 @@ public partial class EndlessManager : MonoBehaviour
 
 			GameObject go = Instantiate(Singleton<Database>.Instance.GetEnemyTank(timeline[0].TankType), enemySpawnLocations[i].SpawnLocation.position, Quaternion.identity);
 			
-			var s = go.GetComponent<Stats>();
-			s.ChangeHealthMultiplier(statsModifier);
+			var stats = go.GetComponent<Stats>();
+			stats.ChangeHealthMultiplier(statsModifier);
 
 			enemySpawnLocations[i].Enemy = go.GetComponent<Enemy>();
 			go.GetComponent<EndlessAI>().SetEnemy(timeline[0].TankType, statsModifier, false);
