@@ -71,7 +71,7 @@ public partial class FeedBackManager : MonoBehaviour
             Dirty = true;
             var currencyFeedback = createCurrencyFeedbackObject(info.StartPosition, transform, feedbackSprite, info);
             IFeedBack impl = currencyFeedback.GetComponent<IFeedBack>();
-            impl.EndPofsition = endPos;
+            impl.EndPosition = endPos;
             impl.Amount = amountPerObject;
             impl.Speed = info.Speed;
             currencyFeedback.GetComponent<FeedBackObject>().init(endPos, info.Type, info.Speed, amountPerObject, info.CurveOffsetX, info.CurveOffsetY);

@@ -5,7 +5,7 @@ using UnityEngine;
 /// </summary>
 public interface IFeedBack
 {
-    Vector3 EndPofsition { get; set; }
+    Vector3 EndPosition { get; set; }
     ulong Amount { get; set; }
     int Speed { get; set; }
 }

@@ -575,7 +575,7 @@ public class Bouncing : MonoBehaviour {
 
 public partial class FeedBackObject: WelbeVel.Pool.Impl.PoolableItem, IFeedBack
 {
-    public Vector3 EndPofsition { get { return _endPosition; } set { _endPosition = value; } }
+    public Vector3 EndPosition { get { return _endPosition; } set { _endPosition = value; } }
     public ulong Amount { get { return _amount; } set { _amount = value; } }
     public int Speed { get { return (int)_speed; } set { _speed = value; } }
     public event Action OnDeploy;
