@@ -25,14 +25,14 @@ public partial class Flag : MonoBehaviour
 
     public void SetFlag()
     {
-        string songName = Singleton<Account>.Instance.CurrentFlag;
-        if ("Default" == songName)
+        string flagId = Singleton<Account>.Instance.CurrentFlag;
+        if ("Default" == flagId)
         {
             mat.mainTexture = Default;
         }
         else
         {
-            mat.mainTexture = Singleton<Database>.Instance.GetFlag(songName).Texture;
+            mat.mainTexture = Singleton<Database>.Instance.GetFlag(flagId).Texture;
         }
     }
 }
