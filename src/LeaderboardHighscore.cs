@@ -76,16 +76,16 @@ public partial class LeaderboardHighscore : MonoBehaviour
 
     private void PostScore()
     {
-        var leaderlboard = GetLeaderboardID();
+        var leaderboard = GetLeaderboardID();
 
         if(!Social.localUser.authenticated && EndlessManager.Instance.TotalWaveStats.Kills > SecurePlayerPrefs.GetInt("EndlessKills", 0))SecurePlayerPrefs.SetInt("EndlessKills", EndlessManager.Instance.TotalWaveStats.Kills);
 
-        if(string.IsNullOrEmpty(leaderlboard))
+        if(string.IsNullOrEmpty(leaderboard))
         {
             Debug.LogError("Leaderboard ID is empty!");
         }
 
-        Social.ReportScore(EndlessManager.Instance.TotalWaveStats.Kills, leaderlboard, (bool success) => 
+        Social.ReportScore(EndlessManager.Instance.TotalWaveStats.Kills, leaderboard, (bool success) => 
         {
             Debug.Log("Post score success: " + success);
         });
