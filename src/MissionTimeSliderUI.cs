@@ -16,15 +16,15 @@ public partial class MissionTimeSliderUI : MonoBehaviour
     private void OnEnable()
     {
         EventManager.OnSetObjectiveTimeLimit -= SetObjectiveTimeLimit;
-        EventManager.OnHideObjectiveTimeLimit -= OnHideObjectiveTimeLmit;
+        EventManager.OnHideObjectiveTimeLimit -= OnHideObjectiveTimeLimit;
         EventManager.OnSetObjectiveTimeLimit += SetObjectiveTimeLimit;
-        EventManager.OnHideObjectiveTimeLimit += OnHideObjectiveTimeLmit;
+        EventManager.OnHideObjectiveTimeLimit += OnHideObjectiveTimeLimit;
     }
 
     private void OnDestroy()
     {
         EventManager.OnSetObjectiveTimeLimit -= SetObjectiveTimeLimit;
-        EventManager.OnHideObjectiveTimeLimit -= OnHideObjectiveTimeLmit;
+        EventManager.OnHideObjectiveTimeLimit -= OnHideObjectiveTimeLimit;
     }
 
     void Awake()
@@ -59,7 +59,7 @@ public partial class MissionTimeSliderUI : MonoBehaviour
         SetActive(true);
     }
 
-    void OnHideObjectiveTimeLmit()
+    void OnHideObjectiveTimeLimit()
     {
         SetActive(false);
     }
