@@ -58,9 +58,9 @@ public partial class Health : MonoBehaviour, IDamageable
         OnHealthChanged();
     }
 
-    public virtual void SetHealth(float peek)
+    public virtual void SetHealth(float health)
     {
-        currentHealth = Mathf.Clamp(peek, 0, StartHealth);
+        currentHealth = Mathf.Clamp(health, 0, StartHealth);
         OnHealthChanged();
     }
 
