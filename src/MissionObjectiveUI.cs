@@ -205,28 +205,27 @@ public partial class MissionObjectiveUI : MonoBehaviour
 		{
 			MissionDestructibles missionDestructibles = destroyTargetsCondition.destructibles[i];
 			textField = this.GetTextField();
-			string str = string.Empty;
+			string label = string.Empty;
 			if (!string.IsNullOrEmpty(missionDestructibles.LocalisedID))
 			{
-				str = ScriptLocalization.Get(missionDestructibles.LocalisedID) + " ";
+				label = ScriptLocalization.Get(missionDestructibles.LocalisedID) + " ";
 			}
-			if (!string.IsNullOrEmpty(missionDestructibles.Description) && string.IsNullOrEmpty(str))
+			if (!string.IsNullOrEmpty(missionDestructibles.Description) && string.IsNullOrEmpty(label))
 			{
-				str = missionDestructibles.Description + " ";
+				label = missionDestructibles.Description + " ";
 			}
-			if (string.IsNullOrEmpty(str))
+			if (string.IsNullOrEmpty(label))
 			{
-				str = ScriptLocalization.Get("Objectives/Destroy Targets Objective");
+				label = ScriptLocalization.Get("Objectives/Destroy Targets Objective");
 			}
-			string text = str;
-			uint num = destroyTargetsCondition.requiredTargets;
+			uint required = destroyTargetsCondition.requiredTargets;
 			if (destroyTargetsCondition.useSeperateRequiredTargets && i < destroyTargetsCondition.groupRequiredTargets.Length)
 			{
-				num = destroyTargetsCondition.groupRequiredTargets[i];
+				required = destroyTargetsCondition.groupRequiredTargets[i];
 			}
-			uint num2 = (!destroyTargetsCondition.useSeperateRequiredTargets) ? destroyTargetsCondition.destroyedTargets : destroyTargetsCondition.groupDestroyedTargets[i];
-			string str2 = (num2 >= num) ? "<color=green>" : "<color=orange>";
-			textField.text = text + str2 + Mathf.Min((float)num2, (float)num) + "/" + num + "</color>";
+			uint destroyed = (!destroyTargetsCondition.useSeperateRequiredTargets) ? destroyTargetsCondition.destroyedTargets : destroyTargetsCondition.groupDestroyedTargets[i];
+			string colorTag = (destroyed >= required) ? "<color=green>" : "<color=orange>";
+			textField.text = label + colorTag + Mathf.Min((float)destroyed, (float)required) + "/" + required + "</color>";
 			
 		}
 	}
@@ -270,21 +269,20 @@ public partial class MissionObjectiveUI : MonoBehaviour
 		{
 			MissionDestructibles missionDestructibles = objectiveData.Destructibles[i];
 			Text textField = this.GetTextField();
-			string str = string.Empty;
+			string label = string.Empty;
 			if (!string.IsNullOrEmpty(missionDestructibles.LocalisedID))
 			{
-				str = ScriptLocalization.Get(missionDestructibles.LocalisedID) + " ";
+				label = ScriptLocalization.Get(missionDestructibles.LocalisedID) + " ";
 			}
-			if (!string.IsNullOrEmpty(missionDestructibles.Description) && string.IsNullOrEmpty(str))
+			if (!string.IsNullOrEmpty(missionDestructibles.Description) && string.IsNullOrEmpty(label))
 			{
-				str = missionDestructibles.Description + " ";
+				label = missionDestructibles.Description + " ";
 			}
-			if (string.IsNullOrEmpty(str))
+			if (string.IsNullOrEmpty(label))
 			{
-				str = ScriptLocalization.Get("Objectives/Protect Targets Objective");
+				label = ScriptLocalization.Get("Objectives/Protect Targets Objective");
 			}
-			string text = str;
-			textField.text = text + " <color=orange>" + protectTargetsCondition.aliveTargets + "/" + protectTargetsCondition.requiredAliveTargets + "</color>";
+			textField.text = label + " <color=orange>" + protectTargetsCondition.aliveTargets + "/" + protectTargetsCondition.requiredAliveTargets + "</color>";
 		}
 	}
 
