@@ -80,10 +80,10 @@ public partial class MissionObjectiveUI : MonoBehaviour
 		}
 		else
 		{
-			GameObject gameObject = UnityEngine.Object.Instantiate<GameObject>(this.ObjectiveTextPrefab, base.transform);
-			gameObject.transform.position = Vector3.zero;
-			gameObject.transform.localScale = Vector3.one;
-			result = gameObject.GetComponent<Text>();
+			GameObject textObject = UnityEngine.Object.Instantiate<GameObject>(this.ObjectiveTextPrefab, base.transform);
+			textObject.transform.position = Vector3.zero;
+			textObject.transform.localScale = Vector3.one;
+			result = textObject.GetComponent<Text>();
 			this._objective.Add(result);
 		}
 		return result;
@@ -289,12 +289,12 @@ public partial class MissionObjectiveUI : MonoBehaviour
 	private void TimeLimit(int index)
 	{
 		this.TurnOffAllTextField();
-		ObjectiveCondition objectiveConditions;
+		ObjectiveCondition objectiveCondition;
 		if (_mission != null)
-			objectiveConditions = _mission.CurrentMissionObjective.objectiveConditions[index];
+			objectiveCondition = _mission.CurrentMissionObjective.objectiveConditions[index];
 		else
-			objectiveConditions = _specialMission.CurrentMissionObjective.objectiveConditions[index];
-		TimeLimitCondition timeLimitCondition = (TimeLimitCondition)objectiveConditions;
+			objectiveCondition = _specialMission.CurrentMissionObjective.objectiveConditions[index];
+		TimeLimitCondition timeLimitCondition = (TimeLimitCondition)objectiveCondition;
 		DateTime dateTime = default(DateTime);
 		dateTime = dateTime.AddSeconds((long)timeLimitCondition.RemainingTime);
 		Text textField = this.GetTextField();
@@ -323,16 +323,16 @@ public partial class MissionObjectiveUI : MonoBehaviour
 
 	private void EnableGameObjects(int index)
 	{
-		ObjectiveCondition objectiveConditions;
+		ObjectiveCondition objectiveCondition;
 		if (_mission != null)
 		{
-			objectiveConditions = _mission.CurrentMissionObjective.objectiveConditions[index];
+			objectiveCondition = _mission.CurrentMissionObjective.objectiveConditions[index];
 		}
 		else
 		{
-			objectiveConditions = _specialMission.CurrentMissionObjective.objectiveConditions[index];
+			objectiveCondition = _specialMission.CurrentMissionObjective.objectiveConditions[index];
 		}
-		EnableGameObjectsCondition enableGameObjectsCondition = (EnableGameObjectsCondition)objectiveConditions;
+		EnableGameObjectsCondition enableGameObjectsCondition = (EnableGameObjectsCondition)objectiveCondition;
 		Text textField = this.GetTextField();
 		textField.text = enableGameObjectsCondition.ObjectiveDescriptionKey;
 		Debug.Log("标题2 " + textField.text);
