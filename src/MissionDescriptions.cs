@@ -472,16 +472,16 @@ public partial class MissionDescriptions : MonoBehaviour
             DescriptionComponents.missionDescription.text = ScriptLocalization.Get(specialMissionDataObject.DescriptionLocalisationID);
         }
         DescriptionComponents.missionOverview.text = string.Empty;
-        int num;
-        int num2;
-        specialMissionDataObject.GetReward(WelbeVel.Singleton<LoadInScenes>.Instance.Difficulty, out num, out num2);
+        int coins;
+        int gems;
+        specialMissionDataObject.GetReward(WelbeVel.Singleton<LoadInScenes>.Instance.Difficulty, out coins, out gems);
         if (LevelManager.IsSpecialMissioncompleted(item, WelbeVel.Singleton<LoadInScenes>.Instance.Difficulty))
         {
-            num /= 2;
-            num2 = 0;
+            coins /= 2;
+            gems = 0;
         }
-        DescriptionComponents.gold.text = num2.ToString();
-        DescriptionComponents.money.text = num.ToString();
+        DescriptionComponents.gold.text = gems.ToString();
+        DescriptionComponents.money.text = coins.ToString();
     }
 
     private void EventManager_SetCampaign(int item)
