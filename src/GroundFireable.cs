@@ -17,21 +17,21 @@ public class GroundFireable : Fireable
 		col.radius = range;
 		col.isTrigger = true;
 
-		var comp = detection.AddComponent<EnemyDetection>();
-		comp.FireOnEnemy.AddListener(AutomaticFireOnTarget);
+		var enemyDetection = detection.AddComponent<EnemyDetection>();
+		enemyDetection.FireOnEnemy.AddListener(AutomaticFireOnTarget);
 	}
 
 	// Start makes this slot's detection and listens to it; an enable after a disable listens again.
 	private void OnEnable()
 	{
-		var temp = transform.Find("EnemyDetection" + SlotType);
-		if (temp != null) temp.GetComponent<EnemyDetection>().FireOnEnemy.AddListener(AutomaticFireOnTarget);
+		var detection = transform.Find("EnemyDetection" + SlotType);
+		if (detection != null) detection.GetComponent<EnemyDetection>().FireOnEnemy.AddListener(AutomaticFireOnTarget);
 	}
 
 	private void OnDisable()
 	{
-		var temp = transform.Find("EnemyDetection" + SlotType);
-		if (temp != null) temp.GetComponent<EnemyDetection>().FireOnEnemy.RemoveListener(AutomaticFireOnTarget);
+		var detection = transform.Find("EnemyDetection" + SlotType);
+		if (detection != null) detection.GetComponent<EnemyDetection>().FireOnEnemy.RemoveListener(AutomaticFireOnTarget);
 	}
 
 	void AutomaticFireOnTarget(Transform target)
