@@ -28,8 +28,7 @@ public partial class GroundEnemy : CharacterShip
 
     protected override void InitializeShip(ShipObject obj)
 	{
-        ShipDataObject shipDataObj = obj.EnemyData;
-        shipData = shipDataObj as EnemyShipData;
+        shipData = obj.EnemyData as EnemyShipData;
         playerData = obj.ShipData as PlayerShipData;
         if (shipData != null)
 		{
@@ -44,9 +43,7 @@ public partial class GroundEnemy : CharacterShip
 
 	protected override GameObject GetGunForSlot(SlotType slot,bool controllable)
 	{
-		GameObject gunPrefab = null;
-        gunPrefab = Singleton<Database>.Instance.GetGun("AntiTankGun").Prefab;
-        return gunPrefab;
+        return Singleton<Database>.Instance.GetGun("AntiTankGun").Prefab;
     }
 
 	protected override ProjectileType GetProjectileForSlot(SlotType slot)
