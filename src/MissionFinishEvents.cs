@@ -51,9 +51,9 @@ public partial class MissionFinishEvents : MonoBehaviour
 		MissionEvents.OnRegisterSpecialMissionData -= GetSpecialMissionData;
 	}
 
-	void GetMissionData(Mission.MissionData MissionData)
+	void GetMissionData(Mission.MissionData missionData)
     {
-        _missionData = MissionData;
+        _missionData = missionData;
     }
 
     void GetSpecialMissionData(SpecialMission.MissionData missionData)
@@ -123,13 +123,13 @@ public partial class MissionFinishEvents : MonoBehaviour
 		for(int i=0;i<enableAfterMissionFailAnimation.Length;i++)
 		{
 			enableAfterMissionFailAnimation[i].SetActive(true);
-            MissionFinishUI MFUI = enableAfterMissionFailAnimation[i].GetComponent<MissionFinishUI>();
-            if (MFUI != null)
+            MissionFinishUI finishUI = enableAfterMissionFailAnimation[i].GetComponent<MissionFinishUI>();
+            if (finishUI != null)
             {
                 if (this._missionData != null)
-                    MFUI.ShowMissionFinishScreen(_missionData);
+                    finishUI.ShowMissionFinishScreen(_missionData);
                 else
-                    MFUI.ShowSpecialMissionFinishScreen(_specialMissionData);
+                    finishUI.ShowSpecialMissionFinishScreen(_specialMissionData);
             }
         }
 
@@ -145,17 +145,17 @@ public partial class MissionFinishEvents : MonoBehaviour
         Debug.Log("任务完成了");
         for (int i = 0; i < enableAfterMissionCompleteAnimation.Length; i++)
 		{
-            MissionFinishUI MFUI = enableAfterMissionCompleteAnimation[i].GetComponent<MissionFinishUI>();
+            MissionFinishUI finishUI = enableAfterMissionCompleteAnimation[i].GetComponent<MissionFinishUI>();
 
-            if (MFUI != null)
+            if (finishUI != null)
             {
                 if (this._missionData != null)
                 {
-                    MFUI.ShowMissionFinishScreen(_missionData);
+                    finishUI.ShowMissionFinishScreen(_missionData);
                 }
                 else
                 {
-                    MFUI.ShowSpecialMissionFinishScreen(_specialMissionData);
+                    finishUI.ShowSpecialMissionFinishScreen(_specialMissionData);
                 }
             }
             enableAfterMissionCompleteAnimation[i].SetActive(true);
