@@ -282,31 +282,31 @@ public partial class MissionFinishUI : MonoBehaviour {
     }
   }
 
-  protected void PulseEffect(StatsBar CurrentCurrency, int newCashCurrency, int newGoldCurrency, float delay) {
-    if (CurrentCurrency.CashObject != null && newCashCurrency != CurrentCurrency.CurrentCashCount) {
-      if (CurrentCurrency.CashText != null) {
-        CurrentCurrency.CashText.text = CurrentCurrency.CurrentCashCount.ToString();
+  protected void PulseEffect(StatsBar statsBar, int newCashCurrency, int newGoldCurrency, float delay) {
+    if (statsBar.CashObject != null && newCashCurrency != statsBar.CurrentCashCount) {
+      if (statsBar.CashText != null) {
+        statsBar.CashText.text = statsBar.CurrentCashCount.ToString();
       }
 
-      var tween = CurrentCurrency.CashObject.DOPunchScale(new Vector3(0.4f, 0.4f, 0.4f), 0.6f, 5, 1f).SetDelay(delay).SetUpdate(true)
+      var tween = statsBar.CashObject.DOPunchScale(new Vector3(0.4f, 0.4f, 0.4f), 0.6f, 5, 1f).SetDelay(delay).SetUpdate(true)
       .OnStart(() => {
-        if (CurrentCurrency.CashText != null) {
-          CurrentCurrency.CashText.text = newCashCurrency.ToString();
+        if (statsBar.CashText != null) {
+          statsBar.CashText.text = newCashCurrency.ToString();
         }
       });
 
       _tweenPool.Add(tween);
     }
 
-    if (CurrentCurrency.GoldObject != null && newGoldCurrency != CurrentCurrency.CurrentGoldCount) {
-      if (CurrentCurrency.GoldText != null) {
-        CurrentCurrency.GoldText.text = CurrentCurrency.CurrentGoldCount.ToString();
+    if (statsBar.GoldObject != null && newGoldCurrency != statsBar.CurrentGoldCount) {
+      if (statsBar.GoldText != null) {
+        statsBar.GoldText.text = statsBar.CurrentGoldCount.ToString();
       }
 
-      var tween = CurrentCurrency.GoldObject.DOPunchScale(new Vector3(0.4f, 0.4f, 0.4f), 0.6f, 5, 1f).SetDelay(delay).SetUpdate(true)
+      var tween = statsBar.GoldObject.DOPunchScale(new Vector3(0.4f, 0.4f, 0.4f), 0.6f, 5, 1f).SetDelay(delay).SetUpdate(true)
       .OnStart(() => {
-        if (CurrentCurrency.GoldText != null) {
-          CurrentCurrency.GoldText.text = newGoldCurrency.ToString();
+        if (statsBar.GoldText != null) {
+          statsBar.GoldText.text = newGoldCurrency.ToString();
         }
       });
 
