@@ -57,7 +57,7 @@ public partial class MeshCanvasRender : Graphic
 		
 		Vector2[] uv = mesh.uv;
 
-		List<UIVertex> asd = new List<UIVertex>(triangles.Length);
+		List<UIVertex> uiVertices = new List<UIVertex>(triangles.Length);
 
 		for (int i = 0; i < hoi; i ++){
 			
@@ -68,7 +68,7 @@ public partial class MeshCanvasRender : Graphic
 			vb.position = (vertices [vertIdx]- mesh.bounds.center) * lol;
 			vb.uv0 = uv [vertIdx];
 			vb.normal= normals [vertIdx];
-			asd.Add(vb);
+			uiVertices.Add(vb);
 			
 			
 			
