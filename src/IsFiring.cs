@@ -9,16 +9,16 @@ using BehaviorDesigner.Runtime;
 [TaskCategory("WarShip/AirCraft/Weaponry")]
 public class IsFiring : Conditional {
 
-    IFireLoad fl;
+    IFireLoad fireLoad;
 
     public override void OnAwake()
     {
-        fl = gameObject.GetComponent<IFireLoad>();
+        fireLoad = gameObject.GetComponent<IFireLoad>();
     }
 
     public override TaskStatus OnUpdate()
     {
-        return !fl.IsFiring ? TaskStatus.Failure : TaskStatus.Success;
+        return !fireLoad.IsFiring ? TaskStatus.Failure : TaskStatus.Success;
     }
 
 
