@@ -34,10 +34,10 @@ public partial class FlagShop : MonoBehaviour {
 		flags = Database.Instance.Flags;
         SetNewFlags(FlagCategory.Special);
 
-        modifiermission();
+        HideNationalCategory();
     }
 
-    void modifiermission()
+    void HideNationalCategory()
     {
         var objs = gameObject.gameObject.GetComponentsInChildren<RectTransform>();
         for (int i = 0; i < objs.Length; i++) 

@@ -338,7 +338,7 @@ public partial class EndlessEventsHandler : MonoBehaviour
         EventManager.OnWaveFailed += EventManager_OnWaveFailed;
         EventManager.OnWaveClearAnimationFinished += EventManager_OnWaveClearAnimationFinished;
         EventManager.OnWaveFailAnimationFinished += EventManager_OnWaveFailAnimationFinished;
-        modifiermission();
+        TranslateTexts();
     }
 
     void OnDisable()
@@ -349,7 +349,7 @@ public partial class EndlessEventsHandler : MonoBehaviour
         EventManager.OnWaveFailAnimationFinished -= EventManager_OnWaveFailAnimationFinished;
     }
 
-    void modifiermission()
+    void TranslateTexts()
     {
 
         RectTransform[] rects = gameObject.transform.GetComponentsInChildren<RectTransform>();

@@ -31,10 +31,10 @@ public partial class MissionObjectiveUI : MonoBehaviour
 		MissionEvents.OnNewObjectiveBegin += MissionEvents_OnObjectiveComplete;
 		EventManager.OnRegisterPlayer += this.OnRegisterPlayer;
 		EventManager.OnWaveStart += this.EventManager_OnWaveStart;
-		modifier();
+		LogObjectiveTexts();
 	}
 
-	private void modifier()
+	private void LogObjectiveTexts()
     {
 		foreach (Text text in this._objective)
 		{

@@ -7,10 +7,10 @@ using UnityEngine.UI;
 
 public class MissionSkipper : MonoBehaviour {
     void OnEnable() {
-        modifiermission();
+        TranslateTexts();
     }
 
-    void modifiermission() {
+    void TranslateTexts() {
         RectTransform[] rects = gameObject.transform.parent.gameObject.GetComponentsInChildren<RectTransform>();
         for (int i = 0; i < rects.Length; i++) {
             // Name and exact English text must both match, so a later enable leaves already
