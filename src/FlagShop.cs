@@ -39,7 +39,7 @@ public partial class FlagShop : MonoBehaviour {
 
     void HideNationalCategory()
     {
-        var objs = gameObject.gameObject.GetComponentsInChildren<RectTransform>();
+        var objs = gameObject.GetComponentsInChildren<RectTransform>();
         for (int i = 0; i < objs.Length; i++) 
         {
             if (objs[i].gameObject.name == "National")
@@ -121,23 +121,23 @@ public partial class FlagShop : MonoBehaviour {
 	void TurnPage(int direction)
 	{
 		currentPageIndex = ValidatePageIndex(currentPageIndex + direction);
-        int temp = Icons.Length;
+        int iconCount = Icons.Length;
 
-        int End = temp;
+        int End = iconCount;
 
         if (currentPageIndex == MaxPages - 1)
         {
-            if (CurrentFlags.Count < temp)
+            if (CurrentFlags.Count < iconCount)
             {
                 End = CurrentFlags.Count;
             }
             else
             {
-                End = CurrentFlags.Count % temp;
+                End = CurrentFlags.Count % iconCount;
                 if (End == 0)
                 {
 
-                    End = temp;
+                    End = iconCount;
                 }
             }
         }
