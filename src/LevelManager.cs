@@ -715,7 +715,7 @@ public partial class FeedBackObject: WelbeVel.Pool.Impl.PoolableItem, IFeedBack
 
     private void moveCurve(float speed, int curveWeight)
     {
-        _curveMovePosition = Vector3.MoveTowards(rectTransform.position, _curvePosition, (speed / (float)curveWeight) * Time.deltaTime); //TIP start with speed*10 and go down to find a good speed
+        _curveMovePosition = Vector3.MoveTowards(rectTransform.position, _curvePosition, (speed / curveWeight) * Time.deltaTime); //TIP start with speed*10 and go down to find a good speed
 
         _curvePosition = Vector3.MoveTowards(_curvePosition, _endPosition, (speed) * Time.deltaTime);
 

@@ -48,7 +48,7 @@ public class MissionObjective
                     objectiveConditions[currentCondition] = new DestroyTargetsCondition
                         (
                         ObjectiveConditionData[currentCondition].Destructibles,
-                        (uint)((float)ObjectiveConditionData[currentCondition].RequiredTargets * difficultyModifier),
+                        (uint)(ObjectiveConditionData[currentCondition].RequiredTargets * difficultyModifier),
                         ObjectiveConditionData[currentCondition].UseSeperateRequiredTargets,
                         ObjectiveConditionData[currentCondition].GroupRequiredTargets
                         );
