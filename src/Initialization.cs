@@ -111,8 +111,8 @@ public partial class Initialization : MonoBehaviour
 
 	#endregion
 
-	private void OnActiveChanged(bool b)
+	private void OnActiveChanged(bool active)
 	{
-		if (b) onAuthenticate.Invoke();
+		if (active) onAuthenticate.Invoke();
 	}
 }
