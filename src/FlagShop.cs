@@ -172,14 +172,14 @@ public partial class FlagShop : MonoBehaviour {
 		TurnPage(-1);
 	}
 
-	int ValidatePageIndex(int num)
+	int ValidatePageIndex(int pageIndex)
 	{
-		if (num < 0)
+		if (pageIndex < 0)
 			return 0;
-		else if (num > MaxPages - 1)
+		else if (pageIndex > MaxPages - 1)
 			return MaxPages - 1;
 		else
-			return num;
+			return pageIndex;
 	}
 
 	void SetUIText()
@@ -207,9 +207,9 @@ public partial class FlagShop : MonoBehaviour {
         currentPageIndex = 0;
         TurnPage(0);
     }
-    void HandleButtons(int num)
+    void HandleButtons(int pageIndex)
     {
-        NextButton.Interactable = (MaxPages > 1 && num < MaxPages - 1);
-        PreviousButton.Interactable = (MaxPages > 1 && num > 0);
+        NextButton.Interactable = (MaxPages > 1 && pageIndex < MaxPages - 1);
+        PreviousButton.Interactable = (MaxPages > 1 && pageIndex > 0);
     }
 }
