@@ -23,8 +23,8 @@ public class MissionObjective
     {
         int completeCount = 0;
 
-        foreach (var obj in objectiveConditions)
-            if (obj != null && obj.Complete)
+        foreach (var condition in objectiveConditions)
+            if (condition != null && condition.Complete)
                 completeCount++;
 
         return completeCount;
