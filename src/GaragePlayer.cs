@@ -139,19 +139,19 @@ public partial class GaragePlayer : CharacterShip {
         return GetGunForSlot(slot, controllable, upgradeSlot.Level);
     }
 
-    protected void CreateNewGunSet(Fireable fireables, UpgradeSlotType slot, int level, bool selected) {
-        for (int i = 0; i < fireables.Guns.Count; i++) {
-            Gun oldGun = fireables.Guns[i];
-            GameObject obj = Instantiate<GameObject>(GetGunForSlot(fireables.SlotType, fireables.Controllable, level));
-            Gun newGun = obj.GetComponent<Gun>();
+    protected void CreateNewGunSet(Fireable fireable, UpgradeSlotType slot, int level, bool selected) {
+        for (int i = 0; i < fireable.Guns.Count; i++) {
+            Gun oldGun = fireable.Guns[i];
+            GameObject gunObject = Instantiate<GameObject>(GetGunForSlot(fireable.SlotType, fireable.Controllable, level));
+            Gun newGun = gunObject.GetComponent<Gun>();
 
-            obj.transform.parent = fireables.transform;
-            obj.transform.position = oldGun.transform.position;
-            obj.transform.rotation = oldGun.transform.rotation;
+            gunObject.transform.parent = fireable.transform;
+            gunObject.transform.position = oldGun.transform.position;
+            gunObject.transform.rotation = oldGun.transform.rotation;
 
             Destroy(oldGun.gameObject);
 
-            fireables.Guns[i] = newGun;
+            fireable.Guns[i] = newGun;
         }
     }
 
