@@ -5,8 +5,8 @@ public partial class IsShipVisibleListener : MonoBehaviour
 {
     public bool VisibilityState;
 
-    private IsShipVisible curShip;
-    private Transform Currentship;
+    private IsShipVisible shipVisibility;
+    private Transform currentShip;
     private GameObject shipPrefab;
     private GameObject placeholderPrefab;
     private System.Action<GameObject> setLayer;
@@ -18,42 +18,42 @@ public partial class IsShipVisibleListener : MonoBehaviour
     }
     void OnDisable()
     {
-        if (curShip != null)
+        if (shipVisibility != null)
         {
-            curShip.BecameInVisible -= IsInvisible;
-            curShip.BecameVisible -= IsVisible;
+            shipVisibility.BecameInVisible -= IsInvisible;
+            shipVisibility.BecameVisible -= IsVisible;
         }
     }
 
     public void Recycle()
     {
         ResetShip();
-        EventManager.ShipRecycle(Currentship);
+        EventManager.ShipRecycle(currentShip);
     }
 
 
     private void ResetShip()
     {
-        if (curShip == null)
+        if (shipVisibility == null)
             return;
 
         // Both go: SetVisibility has already flipped VisibilityState when ToggleVisibility calls this.
-        curShip.BecameInVisible -= IsInvisible;
-        curShip.BecameVisible -= IsVisible;
+        shipVisibility.BecameInVisible -= IsInvisible;
+        shipVisibility.BecameVisible -= IsVisible;
     }
 
     void ToggleVisibility()
     {
         if (this == null) {
-            curShip.BecameInVisible -= IsInvisible;
-            curShip.BecameVisible -= IsVisible;
+            shipVisibility.BecameInVisible -= IsInvisible;
+            shipVisibility.BecameVisible -= IsVisible;
             return;
         }
 
-        if (Currentship != null)
+        if (currentShip != null)
         {
             ResetShip();
-            EventManager.ShipRecycle(Currentship);
+            EventManager.ShipRecycle(currentShip);
         }
 
         GameObject spawnedShip = null;
@@ -68,19 +68,19 @@ public partial class IsShipVisibleListener : MonoBehaviour
             spawnedShip.transform.SetParent(transform);
             spawnedShip.transform.localPosition = Vector3.zero;
             spawnedShip.transform.localEulerAngles = Vector3.zero;
-            Currentship = spawnedShip.transform;
-            curShip = spawnedShip.GetComponentInChildren<IsShipVisible>();
+            currentShip = spawnedShip.transform;
+            shipVisibility = spawnedShip.GetComponentInChildren<IsShipVisible>();
 
-            if (curShip == null)
+            if (shipVisibility == null)
                 return;
 
             if (setLayer != null)
                 setLayer(gameObject);
 
             if (VisibilityState)
-                curShip.BecameInVisible += IsInvisible;
+                shipVisibility.BecameInVisible += IsInvisible;
             else
-                curShip.BecameVisible += IsVisible;
+                shipVisibility.BecameVisible += IsVisible;
         }
     }
 
