@@ -34,12 +34,12 @@ public partial class FlagShop : MonoBehaviour {
 		flags = Database.Instance.Flags;
         SetNewFlags(FlagCategory.Special);
 
-        modifiermission();
+        HideNationalCategory();
     }
 
-    void modifiermission()
+    void HideNationalCategory()
     {
-        var objs = gameObject.gameObject.GetComponentsInChildren<RectTransform>();
+        var objs = gameObject.GetComponentsInChildren<RectTransform>();
         for (int i = 0; i < objs.Length; i++) 
         {
             if (objs[i].gameObject.name == "National")
@@ -121,23 +121,23 @@ public partial class FlagShop : MonoBehaviour {
 	void TurnPage(int direction)
 	{
 		currentPageIndex = ValidatePageIndex(currentPageIndex + direction);
-        int temp = Icons.Length;
+        int iconCount = Icons.Length;
 
-        int End = temp;
+        int End = iconCount;
 
         if (currentPageIndex == MaxPages - 1)
         {
-            if (CurrentFlags.Count < temp)
+            if (CurrentFlags.Count < iconCount)
             {
                 End = CurrentFlags.Count;
             }
             else
             {
-                End = CurrentFlags.Count % temp;
+                End = CurrentFlags.Count % iconCount;
                 if (End == 0)
                 {
 
-                    End = temp;
+                    End = iconCount;
                 }
             }
         }
@@ -172,14 +172,14 @@ public partial class FlagShop : MonoBehaviour {
 		TurnPage(-1);
 	}
 
-	int ValidatePageIndex(int num)
+	int ValidatePageIndex(int pageIndex)
 	{
-		if (num < 0)
+		if (pageIndex < 0)
 			return 0;
-		else if (num > MaxPages - 1)
+		else if (pageIndex > MaxPages - 1)
 			return MaxPages - 1;
 		else
-			return num;
+			return pageIndex;
 	}
 
 	void SetUIText()
@@ -207,9 +207,9 @@ public partial class FlagShop : MonoBehaviour {
         currentPageIndex = 0;
         TurnPage(0);
     }
-    void HandleButtons(int num)
+    void HandleButtons(int pageIndex)
     {
-        NextButton.Interactable = (MaxPages > 1 && num < MaxPages - 1);
-        PreviousButton.Interactable = (MaxPages > 1 && num > 0);
+        NextButton.Interactable = (MaxPages > 1 && pageIndex < MaxPages - 1);
+        PreviousButton.Interactable = (MaxPages > 1 && pageIndex > 0);
     }
 }

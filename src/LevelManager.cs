@@ -338,7 +338,7 @@ public partial class EndlessEventsHandler : MonoBehaviour
         EventManager.OnWaveFailed += EventManager_OnWaveFailed;
         EventManager.OnWaveClearAnimationFinished += EventManager_OnWaveClearAnimationFinished;
         EventManager.OnWaveFailAnimationFinished += EventManager_OnWaveFailAnimationFinished;
-        modifiermission();
+        TranslateTexts();
     }
 
     void OnDisable()
@@ -349,7 +349,7 @@ public partial class EndlessEventsHandler : MonoBehaviour
         EventManager.OnWaveFailAnimationFinished -= EventManager_OnWaveFailAnimationFinished;
     }
 
-    void modifiermission()
+    void TranslateTexts()
     {
 
         RectTransform[] rects = gameObject.transform.GetComponentsInChildren<RectTransform>();
@@ -575,7 +575,7 @@ public class Bouncing : MonoBehaviour {
 
 public partial class FeedBackObject: WelbeVel.Pool.Impl.PoolableItem, IFeedBack
 {
-    public Vector3 EndPofsition { get { return _endPosition; } set { _endPosition = value; } }
+    public Vector3 EndPosition { get { return _endPosition; } set { _endPosition = value; } }
     public ulong Amount { get { return _amount; } set { _amount = value; } }
     public int Speed { get { return (int)_speed; } set { _speed = value; } }
     public event Action OnDeploy;
@@ -715,7 +715,7 @@ public partial class FeedBackObject: WelbeVel.Pool.Impl.PoolableItem, IFeedBack
 
     private void moveCurve(float speed, int curveWeight)
     {
-        _curveMovePosition = Vector3.MoveTowards(rectTransform.position, _curvePosition, (speed / (float)curveWeight) * Time.deltaTime); //TIP start with speed*10 and go down to find a good speed
+        _curveMovePosition = Vector3.MoveTowards(rectTransform.position, _curvePosition, (speed / curveWeight) * Time.deltaTime); //TIP start with speed*10 and go down to find a good speed
 
         _curvePosition = Vector3.MoveTowards(_curvePosition, _endPosition, (speed) * Time.deltaTime);
 

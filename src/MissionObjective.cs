@@ -23,8 +23,8 @@ public class MissionObjective
     {
         int completeCount = 0;
 
-        foreach (var obj in objectiveConditions)
-            if (obj != null && obj.Complete)
+        foreach (var condition in objectiveConditions)
+            if (condition != null && condition.Complete)
                 completeCount++;
 
         return completeCount;
@@ -48,7 +48,7 @@ public class MissionObjective
                     objectiveConditions[currentCondition] = new DestroyTargetsCondition
                         (
                         ObjectiveConditionData[currentCondition].Destructibles,
-                        (uint)((float)ObjectiveConditionData[currentCondition].RequiredTargets * difficultyModifier),
+                        (uint)(ObjectiveConditionData[currentCondition].RequiredTargets * difficultyModifier),
                         ObjectiveConditionData[currentCondition].UseSeperateRequiredTargets,
                         ObjectiveConditionData[currentCondition].GroupRequiredTargets
                         );

@@ -31,10 +31,10 @@ public partial class MissionObjectiveUI : MonoBehaviour
 		MissionEvents.OnNewObjectiveBegin += MissionEvents_OnObjectiveComplete;
 		EventManager.OnRegisterPlayer += this.OnRegisterPlayer;
 		EventManager.OnWaveStart += this.EventManager_OnWaveStart;
-		modifier();
+		LogObjectiveTexts();
 	}
 
-	private void modifier()
+	private void LogObjectiveTexts()
     {
 		foreach (Text text in this._objective)
 		{
@@ -80,10 +80,10 @@ public partial class MissionObjectiveUI : MonoBehaviour
 		}
 		else
 		{
-			GameObject gameObject = UnityEngine.Object.Instantiate<GameObject>(this.ObjectiveTextPrefab, base.transform);
-			gameObject.transform.position = Vector3.zero;
-			gameObject.transform.localScale = Vector3.one;
-			result = gameObject.GetComponent<Text>();
+			GameObject textObject = UnityEngine.Object.Instantiate<GameObject>(this.ObjectiveTextPrefab, base.transform);
+			textObject.transform.position = Vector3.zero;
+			textObject.transform.localScale = Vector3.one;
+			result = textObject.GetComponent<Text>();
 			this._objective.Add(result);
 		}
 		return result;
@@ -205,28 +205,27 @@ public partial class MissionObjectiveUI : MonoBehaviour
 		{
 			MissionDestructibles missionDestructibles = destroyTargetsCondition.destructibles[i];
 			textField = this.GetTextField();
-			string str = string.Empty;
+			string label = string.Empty;
 			if (!string.IsNullOrEmpty(missionDestructibles.LocalisedID))
 			{
-				str = ScriptLocalization.Get(missionDestructibles.LocalisedID) + " ";
+				label = ScriptLocalization.Get(missionDestructibles.LocalisedID) + " ";
 			}
-			if (!string.IsNullOrEmpty(missionDestructibles.Description) && string.IsNullOrEmpty(str))
+			if (!string.IsNullOrEmpty(missionDestructibles.Description) && string.IsNullOrEmpty(label))
 			{
-				str = missionDestructibles.Description + " ";
+				label = missionDestructibles.Description + " ";
 			}
-			if (string.IsNullOrEmpty(str))
+			if (string.IsNullOrEmpty(label))
 			{
-				str = ScriptLocalization.Get("Objectives/Destroy Targets Objective");
+				label = ScriptLocalization.Get("Objectives/Destroy Targets Objective");
 			}
-			string text = str;
-			uint num = destroyTargetsCondition.requiredTargets;
+			uint required = destroyTargetsCondition.requiredTargets;
 			if (destroyTargetsCondition.useSeperateRequiredTargets && i < destroyTargetsCondition.groupRequiredTargets.Length)
 			{
-				num = destroyTargetsCondition.groupRequiredTargets[i];
+				required = destroyTargetsCondition.groupRequiredTargets[i];
 			}
-			uint num2 = (!destroyTargetsCondition.useSeperateRequiredTargets) ? destroyTargetsCondition.destroyedTargets : destroyTargetsCondition.groupDestroyedTargets[i];
-			string str2 = (num2 >= num) ? "<color=green>" : "<color=orange>";
-			textField.text = text + str2 + Mathf.Min((float)num2, (float)num) + "/" + num + "</color>";
+			uint destroyed = (!destroyTargetsCondition.useSeperateRequiredTargets) ? destroyTargetsCondition.destroyedTargets : destroyTargetsCondition.groupDestroyedTargets[i];
+			string colorTag = (destroyed >= required) ? "<color=green>" : "<color=orange>";
+			textField.text = label + colorTag + Mathf.Min((float)destroyed, (float)required) + "/" + required + "</color>";
 			
 		}
 	}
@@ -270,33 +269,32 @@ public partial class MissionObjectiveUI : MonoBehaviour
 		{
 			MissionDestructibles missionDestructibles = objectiveData.Destructibles[i];
 			Text textField = this.GetTextField();
-			string str = string.Empty;
+			string label = string.Empty;
 			if (!string.IsNullOrEmpty(missionDestructibles.LocalisedID))
 			{
-				str = ScriptLocalization.Get(missionDestructibles.LocalisedID) + " ";
+				label = ScriptLocalization.Get(missionDestructibles.LocalisedID) + " ";
 			}
-			if (!string.IsNullOrEmpty(missionDestructibles.Description) && string.IsNullOrEmpty(str))
+			if (!string.IsNullOrEmpty(missionDestructibles.Description) && string.IsNullOrEmpty(label))
 			{
-				str = missionDestructibles.Description + " ";
+				label = missionDestructibles.Description + " ";
 			}
-			if (string.IsNullOrEmpty(str))
+			if (string.IsNullOrEmpty(label))
 			{
-				str = ScriptLocalization.Get("Objectives/Protect Targets Objective");
+				label = ScriptLocalization.Get("Objectives/Protect Targets Objective");
 			}
-			string text = str;
-			textField.text = text + " <color=orange>" + protectTargetsCondition.aliveTargets + "/" + protectTargetsCondition.requiredAliveTargets + "</color>";
+			textField.text = label + " <color=orange>" + protectTargetsCondition.aliveTargets + "/" + protectTargetsCondition.requiredAliveTargets + "</color>";
 		}
 	}
 
 	private void TimeLimit(int index)
 	{
 		this.TurnOffAllTextField();
-		ObjectiveCondition objectiveConditions;
+		ObjectiveCondition objectiveCondition;
 		if (_mission != null)
-			objectiveConditions = _mission.CurrentMissionObjective.objectiveConditions[index];
+			objectiveCondition = _mission.CurrentMissionObjective.objectiveConditions[index];
 		else
-			objectiveConditions = _specialMission.CurrentMissionObjective.objectiveConditions[index];
-		TimeLimitCondition timeLimitCondition = (TimeLimitCondition)objectiveConditions;
+			objectiveCondition = _specialMission.CurrentMissionObjective.objectiveConditions[index];
+		TimeLimitCondition timeLimitCondition = (TimeLimitCondition)objectiveCondition;
 		DateTime dateTime = default(DateTime);
 		dateTime = dateTime.AddSeconds((long)timeLimitCondition.RemainingTime);
 		Text textField = this.GetTextField();
@@ -325,16 +323,16 @@ public partial class MissionObjectiveUI : MonoBehaviour
 
 	private void EnableGameObjects(int index)
 	{
-		ObjectiveCondition objectiveConditions;
+		ObjectiveCondition objectiveCondition;
 		if (_mission != null)
 		{
-			objectiveConditions = _mission.CurrentMissionObjective.objectiveConditions[index];
+			objectiveCondition = _mission.CurrentMissionObjective.objectiveConditions[index];
 		}
 		else
 		{
-			objectiveConditions = _specialMission.CurrentMissionObjective.objectiveConditions[index];
+			objectiveCondition = _specialMission.CurrentMissionObjective.objectiveConditions[index];
 		}
-		EnableGameObjectsCondition enableGameObjectsCondition = (EnableGameObjectsCondition)objectiveConditions;
+		EnableGameObjectsCondition enableGameObjectsCondition = (EnableGameObjectsCondition)objectiveCondition;
 		Text textField = this.GetTextField();
 		textField.text = enableGameObjectsCondition.ObjectiveDescriptionKey;
 		Debug.Log("标题2 " + textField.text);
