@@ -15,9 +15,9 @@ public partial class ScaleWobble : MonoBehaviour
 		Vector3 localScale = Vector3.one;
 		// Unscaled time keeps the pulse moving while Time.timeScale is zero, and every axis gets
 		// the same offset between minus and plus pulseScale.
-		localScale.x = this.startScale.x + (float)(Math.Cos((double)(Time.unscaledTime * this.speed)) * this.pulseScale);
-		localScale.y = this.startScale.y + (float)(Math.Cos((double)(Time.unscaledTime * this.speed)) * this.pulseScale);
-		localScale.z = this.startScale.z + (float)(Math.Cos((double)(Time.unscaledTime * this.speed)) * this.pulseScale);
+		localScale.x = this.startScale.x + (float)(Math.Cos(Time.unscaledTime * this.speed) * this.pulseScale);
+		localScale.y = this.startScale.y + (float)(Math.Cos(Time.unscaledTime * this.speed) * this.pulseScale);
+		localScale.z = this.startScale.z + (float)(Math.Cos(Time.unscaledTime * this.speed) * this.pulseScale);
 		base.transform.localScale = localScale;
 	}
 }
