@@ -11,7 +11,7 @@ public partial class PlayDeathFX : MonoBehaviour
 			health.OnDeath += PlayDeathFX_onDeath;
 
 		for(int i = 0; i < fire.Length; i++)
-			fire[i].gameObject.SetActive(false);;
+			fire[i].gameObject.SetActive(false);
 	}
 
 	void OnDestroy()

@@ -149,9 +149,7 @@ public partial class ShipStatsUI : MonoBehaviour
         // Maps upgrade level 0..5 linearly from min to max. upgradeLevel is a float, so 2/5 is
         // 0.4, and with min 0.4 and max 0.9 that gives 0.6. Mathf.Lerp clamps t, so levels above 5
         // stay at max.
-        var result = Mathf.Lerp(min, max, upgradeLevel / 5);
-
-        return result;
+        return Mathf.Lerp(min, max, upgradeLevel / 5);
     }
 
     protected void SetCaptainSlider()
