@@ -52,8 +52,8 @@ public partial class PlayerFireable : Fireable
 			col.radius = 250;
 			col.isTrigger = true;
 
-			EnemyDetection comp = detection.AddComponent<EnemyDetection>();
-			comp.FireOnEnemy.AddListener(AutomaticFireOnTarget);
+			EnemyDetection enemyDetection = detection.AddComponent<EnemyDetection>();
+			enemyDetection.FireOnEnemy.AddListener(AutomaticFireOnTarget);
 		}
 		difficulty = (DifficultyType)Singleton<LoadInScenes>.Instance.Difficulty;
 	}

@@ -39,18 +39,18 @@ public partial class PlayerHealth : DestroyFxHealth
 
     protected void PlayRecoverHealthFx()
     {
-        var comps = GetComponentsInChildren<MeshRenderer>();
-        foreach (var v in _repairTweans)
-            v.Kill();
+        var renderers = GetComponentsInChildren<MeshRenderer>();
+        foreach (var tween in _repairTweans)
+            tween.Kill();
         _repairTweans.Clear();
 
-        foreach (var v in comps)
+        foreach (var meshRenderer in renderers)
         {
-            if (v != null && v.material != null)
+            if (meshRenderer != null && meshRenderer.material != null)
             {
-                v.sharedMaterial.SetColor("_Color", new Color(1, 1, 1, 0.7f));
-                v.sharedMaterial.SetFloat("_time", 3);
-                _repairTweans.Add(v.sharedMaterial.DOFloat(-100, "_time", 9));
+                meshRenderer.sharedMaterial.SetColor("_Color", new Color(1, 1, 1, 0.7f));
+                meshRenderer.sharedMaterial.SetFloat("_time", 3);
+                _repairTweans.Add(meshRenderer.sharedMaterial.DOFloat(-100, "_time", 9));
             }
         }
     }

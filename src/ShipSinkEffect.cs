@@ -10,10 +10,10 @@ public partial class ShipSinkEffect : MonoBehaviour
 
 	private void OnDestroy()
 	{
-		Health component = this.transform.root.GetComponent<Health>();
-		if (component != null)
+		Health health = this.transform.root.GetComponent<Health>();
+		if (health != null)
 		{
-			component.OnDeath -= this.PlayDeathFX_onDeath;
+			health.OnDeath -= this.PlayDeathFX_onDeath;
 		}
 	}
 
