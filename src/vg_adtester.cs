@@ -2,7 +2,6 @@
  * Exposes Start and several public ad-showing methods, all with empty bodies, so calling any of
  * them does nothing.
  */
-using System.Runtime.CompilerServices;
 using UnityEngine;
 using UnityEngine.UI;
 

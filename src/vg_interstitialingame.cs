@@ -7,7 +7,6 @@
  */
 using System;
 using System.Collections;
-using System.Runtime.CompilerServices;
 using System.Xml;
 using UnityEngine;
 using UnityEngine.UI;
@@ -80,8 +79,7 @@ public partial class vg_interstitialingame : MonoBehaviour
 
     private IEnumerator makeclick()
     {
-        WWW test = null;
-        test = new WWW(string.Concat(new string[]
+        WWW request = new WWW(string.Concat(new string[]
         {
             vg_interstitialingame.houseadslink,
             "/loadbanneringame.php?clicked=1&spotid=",
@@ -94,7 +92,7 @@ public partial class vg_interstitialingame : MonoBehaviour
             SystemInfo.deviceUniqueIdentifier
         }));
         // Waits for the click report to finish, and its response is not read.
-        yield return test;
+        yield return request;
         Debug.Log("click command " + blink);
         // A link such as "IAP:coins" logs "coins" as the in-app target, while other links are only
         // logged above.
@@ -110,8 +108,7 @@ public partial class vg_interstitialingame : MonoBehaviour
 
     private IEnumerator impressionok()
     {
-        WWW test = null;
-        test = new WWW(string.Concat(new string[]
+        WWW request = new WWW(string.Concat(new string[]
         {
             vg_interstitialingame.houseadslink,
             "/loadbanneringame.php?impressieok=1&spotid=",
@@ -123,7 +120,7 @@ public partial class vg_interstitialingame : MonoBehaviour
             "&deviceid=",
             SystemInfo.deviceUniqueIdentifier,
         }));
-        yield return test;
+        yield return request;
     }
 
     public IEnumerator loadbanner(int start = 0)
@@ -146,12 +143,12 @@ public partial class vg_interstitialingame : MonoBehaviour
         }
 
 
-        WWW ww = new WWW(nodes[0].SelectSingleNode("image").InnerText);
+        WWW imageRequest = new WWW(nodes[0].SelectSingleNode("image").InnerText);
         // LoadImageIntoTexture resizes the texture to the downloaded image, so 300x250 is only the
         // starting size.
         bannerimg = new Texture2D(300, 250, TextureFormat.RGB24, false);
-        yield return ww;
-        ww.LoadImageIntoTexture(bannerimg);
+        yield return imageRequest;
+        imageRequest.LoadImageIntoTexture(bannerimg);
 
         var sprite = Sprite.Create(bannerimg, new Rect(0, 0, bannerimg.width, bannerimg.height), new Vector2(0.5f, 0.5f));
         instImage.sprite = sprite;
