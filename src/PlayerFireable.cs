@@ -89,9 +89,9 @@ public partial class PlayerFireable : Fireable
 		screenPos = pos;
 	}
 
-	private void EventManager_OnTargetChanged(Transform item)
+	private void EventManager_OnTargetChanged(Transform target)
 	{
-		curTarget = item;
+		curTarget = target;
 	}
 
 	void EventManager_OnCameraYawChanged(float angle)

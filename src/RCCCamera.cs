@@ -63,10 +63,10 @@ public partial class RCCCamera : MonoBehaviour
         ForceSnap();
     }
 
-    void EventManager_OnTargetLock(Transform item)
+    void EventManager_OnTargetLock(Transform lockedTarget)
     {
-        if (item)
-            target = item.root;
+        if (lockedTarget)
+            target = lockedTarget.root;
         else
             target = null;
     }

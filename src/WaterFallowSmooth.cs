@@ -19,10 +19,10 @@ public partial class WaterFallowSmooth : MonoBehaviour
         EventManager.OnRegisterPlayer -= EventManager_OnRegisterPlayer;
     }
 
-    private void EventManager_OnRegisterPlayer(Transform item)
+    private void EventManager_OnRegisterPlayer(Transform player)
     {
-        Target = item;
-        Vector3 p = item.position;
+        Target = player;
+        Vector3 p = player.position;
         p.y = 0;
         transform.position = p;
     }
