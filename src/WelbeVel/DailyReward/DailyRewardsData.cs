@@ -34,17 +34,17 @@ namespace WelbeVel.DailyReward
             }
 
             //定時獎励
-            var temp = new List<GeneratedRewardSaveData>();
+            var randomRewardsList = new List<GeneratedRewardSaveData>();
             for (var j = rewardsList.Count; j < total; j++)
             {
                 //int = random 0~ RandomRewards的獎励項目
-                var temp2 = Mathf.Min(UnityEngine.Random.Range(0, RandomRewards.Count), RandomRewards.Count - 1);
-                temp.Add(RandomRewards[temp2].GenerateRewards());
+                var randomIndex = Mathf.Min(UnityEngine.Random.Range(0, RandomRewards.Count), RandomRewards.Count - 1);
+                randomRewardsList.Add(RandomRewards[randomIndex].GenerateRewards());
             }
 
             //排列定時獎励（RewardPriority）後再加到rewardsList
-            temp = temp.OrderBy(x => x.RewardPriority).ToList();
-            rewardsList.AddRange(temp);
+            randomRewardsList = randomRewardsList.OrderBy(x => x.RewardPriority).ToList();
+            rewardsList.AddRange(randomRewardsList);
 
             //array
             return rewardsList.ToArray();
