@@ -63,20 +63,20 @@ namespace WelbeVel.DailyReward
 
         private void LocalizeClaimTexts()
         {
-            var transesform = this.gameObject.GetComponentsInChildren<RectTransform>();
-            for(int i = 0 ; i < transesform.Length ; i++)
+            var rectTransforms = this.gameObject.GetComponentsInChildren<RectTransform>();
+            for(int i = 0 ; i < rectTransforms.Length ; i++)
             {
-                if(transesform[i].gameObject.name == "ClameButton")
+                if(rectTransforms[i].gameObject.name == "ClameButton")
                 {
-                    var texts = transesform[i].transform.GetComponentsInChildren<Text>();
+                    var texts = rectTransforms[i].transform.GetComponentsInChildren<Text>();
                     foreach(var text in texts)
                     {
                         Debug.Log("登入 "+text.text);
                         if(text.text == "CLAIM") text.text = "领取";
                     }
                 }
-                else if(transesform[i].gameObject.name == "Clamed_Text" && transesform[i].transform.GetComponent<Text>().text == "CLAIMED")
-                    transesform[i].transform.GetComponent<Text>().text = "已领取";
+                else if(rectTransforms[i].gameObject.name == "Clamed_Text" && rectTransforms[i].transform.GetComponent<Text>().text == "CLAIMED")
+                    rectTransforms[i].transform.GetComponent<Text>().text = "已领取";
             }
         }
 
@@ -195,10 +195,10 @@ namespace WelbeVel.DailyReward
             _collectButtons = new DailyRewardCollectButton[MaxDays + 1];
             for (var i = 0; i < MaxDays; i++)
             {
-                _collectButtons[i] = Instantiate(CollectButtonPrefab, new Vector3(0, 0, 0),  Quaternion.identity, SpawnParent) as DailyRewardCollectButton;
+                _collectButtons[i] = Instantiate(CollectButtonPrefab, new Vector3(0, 0, 0),  Quaternion.identity, SpawnParent);
                 _collectButtons[i].gameObject.transform.localScale = new Vector3(1, 1, 1);
-                RectTransform _butt = _collectButtons[i].GetComponent<RectTransform>();
-                _collectButtons[i].GetComponent<RectTransform>().localPosition = new  Vector3( _butt.localPosition.x,_butt.localPosition.y,0);
+                RectTransform buttonRect = _collectButtons[i].GetComponent<RectTransform>();
+                _collectButtons[i].GetComponent<RectTransform>().localPosition = new  Vector3( buttonRect.localPosition.x,buttonRect.localPosition.y,0);
                 SetupButton(i);
             }
 
@@ -212,10 +212,10 @@ namespace WelbeVel.DailyReward
         protected void SetupButton(int index)
         {
             _collectButtons[index].ButtonIndex = index;
-            var tempInt = index;
+            var buttonIndex = index;
             _collectButtons[index].OnClick += () =>
             {
-                OnCollectButtonClick(tempInt);
+                OnCollectButtonClick(buttonIndex);
             };
         }
         #endregion
@@ -243,15 +243,15 @@ namespace WelbeVel.DailyReward
 
                 var saveData = _saveData.GenerateRewards[i];
 
-                var ReWard = DailyRewardsData.GetReward(saveData);
+                var reward = DailyRewardsData.GetReward(saveData);
 
                 var collectButton = _collectButtons[i];
 
                 collectButton.SetDay(_saveData.Day + i + 1);
                 collectButton.UnlockDelay = millisecondsDelay * 0.8f;
-                collectButton.SetIcon(ReWard.GetIcon(saveData), ReWard.ImageScale);
-                collectButton.SetItemAmountText(ReWard.GetItemAmount(saveData));
-                collectButton.SetName(ReWard.GetName(saveData));
+                collectButton.SetIcon(reward.GetIcon(saveData), reward.ImageScale);
+                collectButton.SetItemAmountText(reward.GetItemAmount(saveData));
+                collectButton.SetName(reward.GetName(saveData));
                 collectButton.Setstate(saveData.State);
 
                 if (_showNewRewardsFx)
@@ -321,7 +321,7 @@ namespace WelbeVel.DailyReward
         {
             var saveData = _saveData.GenerateRewards[index];
             var collectButton = _collectButtons[index];
-            var reWard = DailyRewardsData.GetReward(saveData);
+            var reward = DailyRewardsData.GetReward(saveData);
 
             if (saveData.State == RewardState.UnLocked)
             {
@@ -338,7 +338,7 @@ namespace WelbeVel.DailyReward
 
                 //send analytics
                 Debug.LogWarning("Disabled Firebase.analytics");
-               AnalyticsManager.CreateEvent("DailyLogin_" + "Day_" +_saveData.Day +"_ItemName_"+ reWard.GetName(saveData) ,"");
+               AnalyticsManager.CreateEvent("DailyLogin_" + "Day_" +_saveData.Day +"_ItemName_"+ reward.GetName(saveData) ,"");
             }
         }
 
