@@ -198,7 +198,7 @@ namespace WelbeVel.Ads
 
 					// Remaining time over WaitTime, clamped to 0..1: 15 minutes left of 60 gives a
 					// fill of 0.25.
-					if (Timer != null) Timer.fillAmount = (float)Mathf.Clamp(freeinTime, 0, WaitTime.GetTimeSpan().Ticks) / WaitTime.GetTimeSpan().Ticks;
+					if (Timer != null) Timer.fillAmount = Mathf.Clamp(freeinTime, 0, WaitTime.GetTimeSpan().Ticks) / WaitTime.GetTimeSpan().Ticks;
 
 					if (freeSlots[nextAvailableSlot] < currentTime.Ticks)
 					{

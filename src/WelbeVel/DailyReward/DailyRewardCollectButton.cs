@@ -149,7 +149,7 @@ namespace WelbeVel.DailyReward
 				this.Animator.Play("CollectedButtonAnim", -1, 0f);
 				break;
 			}
-			this.Animator.SetFloat("AnimOffset", (float)this.ButtonIndex * 0.2f);
+			this.Animator.SetFloat("AnimOffset", this.ButtonIndex * 0.2f);
 			if (this.ClaimButton != null)
 			{
 				this.ClaimButton.SetActive(state == RewardState.UnLocked);
