@@ -86,9 +86,9 @@ namespace WelbeVel.Ads
 			rewarded = true;
 		}
 
-		private void OnVideoFailed(string name)
+		private void OnVideoFailed(string reason)
 		{
-			Debug.Log("Rewarded video failed: " + name);
+			Debug.Log("Rewarded video failed: " + reason);
 			if (onFail != null)
 				onFail();
 		}

@@ -28,10 +28,10 @@ namespace WelbeVel.Effects
 
 		public virtual void SetTextValue(string value)
 		{
-			foreach(Text Text in TextObjects)
+			foreach(Text textObject in TextObjects)
 			{
-				if (Text != null)
-					Text.text = value;
+				if (textObject != null)
+					textObject.text = value;
 			}
 		}
 

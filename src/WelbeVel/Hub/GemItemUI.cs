@@ -46,12 +46,12 @@ namespace WelbeVel.Hub
 
             AudioManager.Instance.PlayOneShot(BlinkSound, 1, SoundType.UI);
 
-            _jumpTween = DOVirtual.Float(0, 1, duration, div => {
+            _jumpTween = DOVirtual.Float(0, 1, duration, progress => {
                 var s = startPos;
 
-                s.x = Mathf.Lerp(startPos.x, endPos.position.x, div);
-                s.y = Math3D.CubicInterpolate(startPos, startPos, endPos.position, endPos.position, div).y;
-                s.z = Mathf.Lerp(startPos.z, endPos.position.z, div);
+                s.x = Mathf.Lerp(startPos.x, endPos.position.x, progress);
+                s.y = Math3D.CubicInterpolate(startPos, startPos, endPos.position, endPos.position, progress).y;
+                s.z = Mathf.Lerp(startPos.z, endPos.position.z, progress);
 
                 GemImage.transform.position = s;
             }).SetUpdate(true).OnComplete(() => {
