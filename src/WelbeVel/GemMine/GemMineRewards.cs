@@ -39,15 +39,14 @@ namespace WelbeVel.GemMine
             int index = 0;
             for (int i = 0; i < MaxSpawn * 2 - 1; i ++)
             {
-                int r = (i % 2);
-                if (r == 0)
+                if (i % 2 == 0)
                 {
-                    int tempInt = index;
+                    int buttonIndex = index;
                     _collectButtons[index] = Instantiate(CollectButtonPrefab, SpawnParent);
                     _collectButtons[index].ButtonIndex = index;
                     _collectButtons[index].OnClick += delegate
                     {
-                        OnCollectButtonClick(tempInt);
+                        OnCollectButtonClick(buttonIndex);
                     };
                     index ++;
                 }

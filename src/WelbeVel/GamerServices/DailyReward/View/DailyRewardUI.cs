@@ -28,8 +28,8 @@ namespace WelbeVel.GamerServices.DailyReward.View
                 dailyCards[i].Ammount = reward.Amount;
                 dailyCards[i].SetPageText();
 
-                int tempInt = i;
-                dailyCards[i].OnClick.AddListener(() => OnClick(tempInt, reward));
+                int cardIndex = i;
+                dailyCards[i].OnClick.AddListener(() => OnClick(cardIndex, reward));
             }
         }
 
