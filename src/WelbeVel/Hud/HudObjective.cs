@@ -142,8 +142,8 @@ namespace WelbeVel.Hud
                 Vector3 closedScreenPos;
                 ClampWorldToViewportScreen(UnityEngine.Camera.main.transform.position + revDirectionVec * distance, screenOffset + icon.ScreenOffset * _canvasScaler.transform.localScale.x, out closedScreenPos);
 
-                float sceenCornertRotation = GetCenterRotation(closedScreenPos);
-                closedScreenPos = FindClosedPointInCorner(sceenCornertRotation, screenOffset + icon.ScreenOffset * _canvasScaler.transform.localScale.x);
+                float screenCornerRotation = GetCenterRotation(closedScreenPos);
+                closedScreenPos = FindClosedPointInCorner(screenCornerRotation, screenOffset + icon.ScreenOffset * _canvasScaler.transform.localScale.x);
 
                 Alignment alignment = GetPointAlignment(GetCenterRotation(closedScreenPos));
 

@@ -92,10 +92,10 @@ namespace WelbeVel.GamerServices.DailyReward.Service
             {
                 using (var response = (HttpWebResponse)req.GetResponse())
                 {
-                    int wResp = (int)response.StatusCode;
+                    int statusCode = (int)response.StatusCode;
                     // Only a status from 200 to 298 gets its body read; any other status leaves
                     // the result empty.
-                    if (wResp >= 200 && wResp < 299)
+                    if (statusCode >= 200 && statusCode < 299)
                     {
                         using (var sr = new StreamReader(response.GetResponseStream()))
                         {

@@ -30,8 +30,8 @@ namespace WelbeVel.GamerServices.DailyReward.View
         }
         void AwakePanel()
         {
-            bool open = CheckDays();
-            if ((DWM.model.SecureTime - DWM.model.LastRewardedTime).Days > 0 && !open)
+            bool allClaimed = CheckDays();
+            if ((DWM.model.SecureTime - DWM.model.LastRewardedTime).Days > 0 && !allClaimed)
                 MenuManager.Instance.OpenMenu(RewardMenu, false, false);
         }
     }
