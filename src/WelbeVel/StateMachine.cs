@@ -23,16 +23,16 @@ namespace WelbeVel
         public T newState { get; private set; }
         private bool isInitialized;
         /// <summary>
-        /// className is the object whose methods are bound; T must be an enum with an int
+        /// host is the object whose methods are bound; T must be an enum with an int
         /// underlying type, or the int casts below throw.
         /// </summary>
-        public StateMachine(object className)
+        public StateMachine(object host)
         {
             if (!typeof(T).IsEnum)
             {
                 throw new ArgumentException("T must be an enumerated type");
             }
-            stateClass = className;
+            stateClass = host;
             CreateDelegate();
         }
 
@@ -54,19 +54,19 @@ namespace WelbeVel
             }
             // Values index the arrays directly, so the enum's values must run from 0 to count
             // minus one.
-            int s1 = (int)(object)state;
+            int newIndex = (int)(object)state;
             // After the first call, asking for the current or pending state again does nothing;
             // the very first call always runs, even for the default value.
-            if ((int)(object)currentState == s1 || (int)(object)newState == s1)
+            if ((int)(object)currentState == newIndex || (int)(object)newState == newIndex)
                 if (isInitialized)
                     return;
 
-            int s2 = (int)(object)currentState;
+            int oldIndex = (int)(object)currentState;
             newState = state;
 
             // The End method is skipped on the first call, since no state has begun yet.
-            if (EndState[s2] != null && isInitialized)
-                EndState[s2]();
+            if (EndState[oldIndex] != null && isInitialized)
+                EndState[oldIndex]();
 
             isInitialized = true;
             oldState = currentState;
@@ -74,11 +74,11 @@ namespace WelbeVel
 
             // Example with enum {Idle, Run}: SetState(Run) from Idle calls End_Idle, sets oldState
             // to Idle, then calls Begin_Run, and calls Update_Run too when forceUpdate is true.
-            if (StartState[s1] != null)
-                StartState[s1]();
+            if (StartState[newIndex] != null)
+                StartState[newIndex]();
             if (forceUpdate)
-                if (UpdateState[s1] != null)
-                    UpdateState[s1]();
+                if (UpdateState[newIndex] != null)
+                    UpdateState[newIndex]();
 
         }
 

@@ -62,16 +62,16 @@ namespace WelbeVel.Garage
         protected override List<GaragePlayer> SpawnShopItems()
         {
             List<GaragePlayer> shipSelect = new List<GaragePlayer>();
-            foreach (Database.Tank root in Singleton<Database>.Instance.Tanks)
+            foreach (Database.Tank tank in Singleton<Database>.Instance.Tanks)
             {
-                if (root.ShopItem)
+                if (tank.ShopItem)
                 {
                     GameObject instance = Instantiate(BoatPrefab, ItemParent);
                     instance.transform.localScale = new Vector3(71.94379f, 71.94379f,71.94379f);
-                    instance.name = root.ID;
+                    instance.name = tank.ID;
                     GaragePlayer ship = instance.GetComponent<GaragePlayer>();
                     ship.Rigidbody.isKinematic = true;
-                    ship.SpawnShip(root.ID);
+                    ship.SpawnShip(tank.ID);
                     instance.transform.localRotation = Quaternion.identity;
                     instance.transform.localPosition = Vector3.zero;
                     instance.SetActive(false);
@@ -136,25 +136,25 @@ namespace WelbeVel.Garage
             }
         }
 
-        protected void LockedEvent(bool value, bool shopOnly, bool dailyRewards, string dailyRewardText = "")
+        protected void LockedEvent(bool locked, bool shopOnly, bool dailyRewards, string dailyRewardText = "")
         {
             if (dailyRewards == true)
             {
                 if (ItemUnlocked != null)
-                    ItemUnlocked.Invoke(!value);
+                    ItemUnlocked.Invoke(!locked);
                 if (Itemlocked != null)
-                    Itemlocked.Invoke(value);
+                    Itemlocked.Invoke(locked);
                 if (IAPOnly != null)
                     IAPOnly.Invoke(false);
                 if (IAPOnlyInvert != null)
-                    IAPOnlyInvert.Invoke(!value);
+                    IAPOnlyInvert.Invoke(!locked);
             }
             else
             {
                 if (ItemUnlocked != null)
-                    ItemUnlocked.Invoke(!value);
+                    ItemUnlocked.Invoke(!locked);
                 if (Itemlocked != null)
-                    Itemlocked.Invoke(value);
+                    Itemlocked.Invoke(locked);
                 if (IAPOnly != null)
                     IAPOnly.Invoke(shopOnly);
                 if (IAPOnlyInvert != null)
