@@ -49,10 +49,10 @@ namespace WelbeVel.IAP.SpecialOffers.UI
 
                     var countryCode = System.Globalization.RegionInfo.CurrentRegion.TwoLetterISORegionName;
 
-                    int temp = specialOffers.FindIndex(x => x.GetProduct().ID == "Tiger Sale");
+                    int tigerSaleIndex = specialOffers.FindIndex(x => x.GetProduct().ID == "Tiger Sale");
 
-                    if(temp != -1)
-                        specialOfferBase = specialOffers[temp];
+                    if(tigerSaleIndex != -1)
+                        specialOfferBase = specialOffers[tigerSaleIndex];
 
                     fixedOffer = false;
                 }
