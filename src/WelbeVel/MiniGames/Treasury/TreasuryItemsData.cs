@@ -96,14 +96,14 @@ namespace WelbeVel.MiniGames.Treasury
 
             if (!done)
             {
-                List<TreasureItem> cl = rewards.FindAll(x => !acceptedRewards.Contains(x));
-                size = cl.Count;
+                List<TreasureItem> remainingRewards = rewards.FindAll(x => !acceptedRewards.Contains(x));
+                size = remainingRewards.Count;
                 int v;
                 for (int i = 0; i < size; i++)
                 {
                     if (i + 1 < size)
                     {
-                        v = Mathf.RoundToInt(UnityEngine.Random.Range(2, gold * cl[i].Cap));
+                        v = Mathf.RoundToInt(UnityEngine.Random.Range(2, gold * remainingRewards[i].Cap));
                         if (gold <= 0)
                         {
                             done = true;
@@ -113,8 +113,8 @@ namespace WelbeVel.MiniGames.Treasury
                     else
                         v = gold;
 
-                    gold -= cl[i].AssignValue(v);
-                    acceptedRewards.Add(cl[i]);
+                    gold -= remainingRewards[i].AssignValue(v);
+                    acceptedRewards.Add(remainingRewards[i]);
                 }
             }
 
@@ -275,13 +275,13 @@ namespace WelbeVel.MiniGames.Treasury
             if (TreasureSaveData == null)
                 return false;
 
-            int slotIndex = 0;
+            int slotCount = 0;
             for (int i = 0; i < TreasureSaveData.Count; i++)
                 if (TreasureSaveData[i].SlotOnly)
-                    slotIndex++;
+                    slotCount++;
 
 
-            return slotIndex >= MaxSlots;
+            return slotCount >= MaxSlots;
         }
 
         #region Test Features 
