@@ -24,7 +24,7 @@ namespace WelbeVel.SpinTheWheel
 
 		public override void GetReward()
 		{
-			randomItem = UseRandomAmount ? Mathf.RoundToInt(Random.Range(1f, (float)Amount)) : Amount;
+			randomItem = UseRandomAmount ? Mathf.RoundToInt(Random.Range(1f, Amount)) : Amount;
 
 			if (SpinTheWheelObject != null)
 				SpinTheWheelObject.AddFreeSpin(randomItem);
