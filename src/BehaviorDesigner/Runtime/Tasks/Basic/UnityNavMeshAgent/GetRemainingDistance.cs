@@ -24,9 +24,9 @@ namespace BehaviorDesigner.Runtime.Tasks.Basic.UnityNavMeshAgent
         public override void OnStart()
         {
             var currentGameObject = base.GetDefaultGameObject(this.targetGameObject.Value);
-            // The casts select Unity's equality on UnityEngine.Object, so the GetComponent lookup
+            // The comparison uses Unity's equality on UnityEngine.Object, so the GetComponent lookup
             // reruns only when the target differs from the previous one.
-            if ((UnityEngine.Object)currentGameObject != (UnityEngine.Object)this.prevGameObject) {
+            if (currentGameObject != this.prevGameObject) {
                 this.navMeshAgent = currentGameObject.GetComponent<NavMeshAgent>();
                 this.prevGameObject = currentGameObject;
             }
@@ -34,8 +34,8 @@ namespace BehaviorDesigner.Runtime.Tasks.Basic.UnityNavMeshAgent
 
         public override TaskStatus OnUpdate()
         {
-            if ((UnityEngine.Object)this.navMeshAgent == (UnityEngine.Object)null) {
-                Debug.LogWarning((object)"NavMeshAgent is null");
+            if (this.navMeshAgent == null) {
+                Debug.LogWarning("NavMeshAgent is null");
                 return TaskStatus.Failure;
             }
             // The value is sampled at this moment, and the task succeeds in the same tick without
@@ -46,8 +46,8 @@ namespace BehaviorDesigner.Runtime.Tasks.Basic.UnityNavMeshAgent
 
         public override void OnReset()
         {
-            this.targetGameObject = (SharedGameObject)null;
-            this.storeValue = (SharedFloat)0.0f;
+            this.targetGameObject = null;
+            this.storeValue = 0.0f;
         }
     }
 }

@@ -29,7 +29,7 @@ namespace BehaviorDesigner.Runtime.Tasks.Basic.UnityNavMeshAgent
             var currentGameObject = base.GetDefaultGameObject(this.targetGameObject.Value);
             // A component added to the same target after the first lookup is not picked up,
             // because this branch is skipped while the target is unchanged.
-            if ((UnityEngine.Object)currentGameObject != (UnityEngine.Object)this.prevGameObject) {
+            if (currentGameObject != this.prevGameObject) {
                 this.navMeshAgent = currentGameObject.GetComponent<NavMeshAgent>();
                 this.prevGameObject = currentGameObject;
             }
@@ -37,8 +37,8 @@ namespace BehaviorDesigner.Runtime.Tasks.Basic.UnityNavMeshAgent
 
         public override TaskStatus OnUpdate()
         {
-            if ((UnityEngine.Object)this.navMeshAgent == (UnityEngine.Object)null) {
-                Debug.LogWarning((object)"NavMeshAgent is null");
+            if (this.navMeshAgent == null) {
+                Debug.LogWarning("NavMeshAgent is null");
                 return TaskStatus.Failure;
             }
             this.storeValue.Value = this.navMeshAgent.speed;
@@ -47,8 +47,8 @@ namespace BehaviorDesigner.Runtime.Tasks.Basic.UnityNavMeshAgent
 
         public override void OnReset()
         {
-            this.targetGameObject = (SharedGameObject)null;
-            this.storeValue = (SharedFloat)0.0f;
+            this.targetGameObject = null;
+            this.storeValue = 0.0f;
         }
     }
 }

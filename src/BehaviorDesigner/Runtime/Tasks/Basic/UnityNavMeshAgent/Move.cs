@@ -23,7 +23,7 @@ namespace BehaviorDesigner.Runtime.Tasks.Basic.UnityNavMeshAgent
         public override void OnStart()
         {
             var currentGameObject = base.GetDefaultGameObject(this.targetGameObject.Value);
-            if ((UnityEngine.Object)currentGameObject != (UnityEngine.Object)this.prevGameObject) {
+            if (currentGameObject != this.prevGameObject) {
                 this.navMeshAgent = currentGameObject.GetComponent<NavMeshAgent>();
                 this.prevGameObject = currentGameObject;
             }
@@ -31,8 +31,8 @@ namespace BehaviorDesigner.Runtime.Tasks.Basic.UnityNavMeshAgent
 
         public override TaskStatus OnUpdate()
         {
-            if ((UnityEngine.Object)this.navMeshAgent == (UnityEngine.Object)null) {
-                Debug.LogWarning((object)"NavMeshAgent is null");
+            if (this.navMeshAgent == null) {
+                Debug.LogWarning("NavMeshAgent is null");
                 return TaskStatus.Failure;
             }
             // The offset is relative to where the agent stands: (1, 0, 0) asks for a one-unit step
@@ -43,10 +43,10 @@ namespace BehaviorDesigner.Runtime.Tasks.Basic.UnityNavMeshAgent
 
         public override void OnReset()
         {
-            this.targetGameObject = (SharedGameObject)null;
+            this.targetGameObject = null;
             // After a reset the offset is zero, so an unconfigured task succeeds without moving
             // the agent.
-            this.offset = (SharedVector3)Vector3.zero;
+            this.offset = Vector3.zero;
         }
     }
 }

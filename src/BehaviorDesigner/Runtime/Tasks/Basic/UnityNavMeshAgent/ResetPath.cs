@@ -23,7 +23,7 @@ namespace BehaviorDesigner.Runtime.Tasks.Basic.UnityNavMeshAgent
         public override void OnStart()
         {
             var currentGameObject = !this.targetSelf ? base.GetDefaultGameObject(this.targetGameObject.Value) : this.gameObject;
-            if ((UnityEngine.Object)currentGameObject != (UnityEngine.Object)this.prevGameObject) {
+            if (currentGameObject != this.prevGameObject) {
                 this.navMeshAgent = currentGameObject.GetComponent<NavMeshAgent>();
                 this.prevGameObject = currentGameObject;
             }
@@ -31,8 +31,8 @@ namespace BehaviorDesigner.Runtime.Tasks.Basic.UnityNavMeshAgent
 
         public override TaskStatus OnUpdate()
         {
-            if ((UnityEngine.Object)this.navMeshAgent == (UnityEngine.Object)null) {
-                Debug.LogWarning((object)"NavMeshAgent is null");
+            if (this.navMeshAgent == null) {
+                Debug.LogWarning("NavMeshAgent is null");
                 return TaskStatus.Failure;
             }
             this.navMeshAgent.ResetPath();
@@ -42,6 +42,6 @@ namespace BehaviorDesigner.Runtime.Tasks.Basic.UnityNavMeshAgent
         /// <summary>
         /// Only the target is cleared, so targetSelf keeps its value across a reset.
         /// </summary>
-        public override void OnReset() => this.targetGameObject = (SharedGameObject)null;
+        public override void OnReset() => this.targetGameObject = null;
     }
 }

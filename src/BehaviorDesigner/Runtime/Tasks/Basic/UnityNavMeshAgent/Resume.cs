@@ -21,7 +21,7 @@ namespace BehaviorDesigner.Runtime.Tasks.Basic.UnityNavMeshAgent
         public override void OnStart()
         {
             var currentGameObject = base.GetDefaultGameObject(this.targetGameObject.Value);
-            if ((UnityEngine.Object)currentGameObject != (UnityEngine.Object)this.prevGameObject) {
+            if (currentGameObject != this.prevGameObject) {
                 this.navMeshAgent = currentGameObject.GetComponent<NavMeshAgent>();
                 this.prevGameObject = currentGameObject;
             }
@@ -29,8 +29,8 @@ namespace BehaviorDesigner.Runtime.Tasks.Basic.UnityNavMeshAgent
 
         public override TaskStatus OnUpdate()
         {
-            if ((UnityEngine.Object)this.navMeshAgent == (UnityEngine.Object)null) {
-                Debug.LogWarning((object)"NavMeshAgent is null");
+            if (this.navMeshAgent == null) {
+                Debug.LogWarning("NavMeshAgent is null");
                 return TaskStatus.Failure;
             }
             // No destination is set here; this only lifts a stop on the path the agent already
@@ -39,6 +39,6 @@ namespace BehaviorDesigner.Runtime.Tasks.Basic.UnityNavMeshAgent
             return TaskStatus.Success;
         }
 
-        public override void OnReset() => this.targetGameObject = (SharedGameObject)null;
+        public override void OnReset() => this.targetGameObject = null;
     }
 }

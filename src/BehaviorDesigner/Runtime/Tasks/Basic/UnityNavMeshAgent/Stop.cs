@@ -24,7 +24,7 @@ namespace BehaviorDesigner.Runtime.Tasks.Basic.UnityNavMeshAgent
         public override void OnStart()
         {
             var currentGameObject = base.GetDefaultGameObject(this.targetGameObject.Value);
-            if ((UnityEngine.Object)currentGameObject != (UnityEngine.Object)this.prevGameObject) {
+            if (currentGameObject != this.prevGameObject) {
                 this.navMeshAgent = currentGameObject.GetComponent<NavMeshAgent>();
                 this.prevGameObject = currentGameObject;
             }
@@ -32,8 +32,8 @@ namespace BehaviorDesigner.Runtime.Tasks.Basic.UnityNavMeshAgent
 
         public override TaskStatus OnUpdate()
         {
-            if ((UnityEngine.Object)this.navMeshAgent == (UnityEngine.Object)null) {
-                Debug.LogWarning((object)"NavMeshAgent is null");
+            if (this.navMeshAgent == null) {
+                Debug.LogWarning("NavMeshAgent is null");
                 return TaskStatus.Failure;
             }
             // Unlike ResetPath, the path itself is kept, so a later Resume can continue along it.
@@ -41,6 +41,6 @@ namespace BehaviorDesigner.Runtime.Tasks.Basic.UnityNavMeshAgent
             return TaskStatus.Success;
         }
 
-        public override void OnReset() => this.targetGameObject = (SharedGameObject)null;
+        public override void OnReset() => this.targetGameObject = null;
     }
 }
