@@ -23,7 +23,7 @@ namespace BehaviorDesigner.Runtime.Tasks.Basic.UnityParticleSystem
         public override void OnStart()
         {
             var currentGameObject = base.GetDefaultGameObject(this.targetGameObject.Value);
-            if ((UnityEngine.Object)currentGameObject != (UnityEngine.Object)this.prevGameObject) {
+            if (currentGameObject != this.prevGameObject) {
                 this.particleSystem = currentGameObject.GetComponent<UnityEngine.ParticleSystem>();
                 this.prevGameObject = currentGameObject;
             }
@@ -31,8 +31,8 @@ namespace BehaviorDesigner.Runtime.Tasks.Basic.UnityParticleSystem
 
         public override TaskStatus OnUpdate()
         {
-            if ((UnityEngine.Object)this.particleSystem == (UnityEngine.Object)null) {
-                Debug.LogWarning((object)"ParticleSystem is null");
+            if (this.particleSystem == null) {
+                Debug.LogWarning("ParticleSystem is null");
                 return TaskStatus.Failure;
             }
             // Clear does not stop emission, so a playing system keeps spawning new particles
@@ -41,6 +41,6 @@ namespace BehaviorDesigner.Runtime.Tasks.Basic.UnityParticleSystem
             return TaskStatus.Success;
         }
 
-        public override void OnReset() => this.targetGameObject = (SharedGameObject)null;
+        public override void OnReset() => this.targetGameObject = null;
     }
 }

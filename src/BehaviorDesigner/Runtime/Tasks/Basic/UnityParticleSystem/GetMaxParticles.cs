@@ -23,7 +23,7 @@ namespace BehaviorDesigner.Runtime.Tasks.Basic.UnityParticleSystem
         public override void OnStart()
         {
             var currentGameObject = base.GetDefaultGameObject(this.targetGameObject.Value);
-            if ((UnityEngine.Object)currentGameObject != (UnityEngine.Object)this.prevGameObject) {
+            if (currentGameObject != this.prevGameObject) {
                 this.particleSystem = currentGameObject.GetComponent<UnityEngine.ParticleSystem>();
                 this.prevGameObject = currentGameObject;
             }
@@ -31,21 +31,21 @@ namespace BehaviorDesigner.Runtime.Tasks.Basic.UnityParticleSystem
 
         public override TaskStatus OnUpdate()
         {
-            if ((UnityEngine.Object)this.particleSystem == (UnityEngine.Object)null) {
-                Debug.LogWarning((object)"ParticleSystem is null");
+            if (this.particleSystem == null) {
+                Debug.LogWarning("ParticleSystem is null");
                 return TaskStatus.Failure;
             }
-            // maxParticles is an int cast to float for the shared variable; counts up to
+            // maxParticles is an int converted to float for the shared variable; counts up to
             // 16,777,216 convert exactly, so a cap of 1000 stores 1000.0.
-            this.storeResult.Value = (float)this.particleSystem.main.maxParticles;
+            this.storeResult.Value = this.particleSystem.main.maxParticles;
             return TaskStatus.Success;
         }
 
         public override void OnReset()
         {
-            this.targetGameObject = (SharedGameObject)null;
+            this.targetGameObject = null;
             // A reset swaps in a shared float holding 0.
-            this.storeResult = (SharedFloat)0.0f;
+            this.storeResult = 0.0f;
         }
     }
 }

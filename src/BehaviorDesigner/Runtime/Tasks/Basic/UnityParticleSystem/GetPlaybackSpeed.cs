@@ -26,7 +26,7 @@ namespace BehaviorDesigner.Runtime.Tasks.Basic.UnityParticleSystem
         public override void OnStart()
         {
             var currentGameObject = base.GetDefaultGameObject(this.targetGameObject.Value);
-            if ((UnityEngine.Object)currentGameObject != (UnityEngine.Object)this.prevGameObject) {
+            if (currentGameObject != this.prevGameObject) {
                 this.particleSystem = currentGameObject.GetComponent<UnityEngine.ParticleSystem>();
                 this.prevGameObject = currentGameObject;
             }
@@ -34,8 +34,8 @@ namespace BehaviorDesigner.Runtime.Tasks.Basic.UnityParticleSystem
 
         public override TaskStatus OnUpdate()
         {
-            if ((UnityEngine.Object)this.particleSystem == (UnityEngine.Object)null) {
-                Debug.LogWarning((object)"ParticleSystem is null");
+            if (this.particleSystem == null) {
+                Debug.LogWarning("ParticleSystem is null");
                 return TaskStatus.Failure;
             }
             // A value of 1 is normal speed, and 2 runs the simulation twice as fast.
@@ -45,9 +45,9 @@ namespace BehaviorDesigner.Runtime.Tasks.Basic.UnityParticleSystem
 
         public override void OnReset()
         {
-            this.targetGameObject = (SharedGameObject)null;
+            this.targetGameObject = null;
             // A reset swaps in a shared float holding 0.
-            this.storeResult = (SharedFloat)0.0f;
+            this.storeResult = 0.0f;
         }
     }
 }

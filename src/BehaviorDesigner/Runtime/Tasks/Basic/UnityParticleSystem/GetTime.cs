@@ -23,7 +23,7 @@ namespace BehaviorDesigner.Runtime.Tasks.Basic.UnityParticleSystem
         public override void OnStart()
         {
             var currentGameObject = base.GetDefaultGameObject(this.targetGameObject.Value);
-            if ((UnityEngine.Object)currentGameObject != (UnityEngine.Object)this.prevGameObject) {
+            if (currentGameObject != this.prevGameObject) {
                 this.particleSystem = currentGameObject.GetComponent<UnityEngine.ParticleSystem>();
                 this.prevGameObject = currentGameObject;
             }
@@ -31,8 +31,8 @@ namespace BehaviorDesigner.Runtime.Tasks.Basic.UnityParticleSystem
 
         public override TaskStatus OnUpdate()
         {
-            if ((UnityEngine.Object)this.particleSystem == (UnityEngine.Object)null) {
-                Debug.LogWarning((object)"ParticleSystem is null");
+            if (this.particleSystem == null) {
+                Debug.LogWarning("ParticleSystem is null");
                 return TaskStatus.Failure;
             }
             // For a looping 5 second system the time wraps, so it stays between 0 and 5 rather
@@ -43,9 +43,9 @@ namespace BehaviorDesigner.Runtime.Tasks.Basic.UnityParticleSystem
 
         public override void OnReset()
         {
-            this.targetGameObject = (SharedGameObject)null;
+            this.targetGameObject = null;
             // A reset swaps in a shared float holding 0.
-            this.storeResult = (SharedFloat)0.0f;
+            this.storeResult = 0.0f;
         }
     }
 }

@@ -20,7 +20,7 @@ namespace BehaviorDesigner.Runtime.Tasks.Basic.UnityParticleSystem
         public override void OnStart()
         {
             var currentGameObject = base.GetDefaultGameObject(this.targetGameObject.Value);
-            if ((UnityEngine.Object)currentGameObject != (UnityEngine.Object)this.prevGameObject)
+            if (currentGameObject != this.prevGameObject)
             {
                 this.particleSystem = currentGameObject.GetComponent<UnityEngine.ParticleSystem>();
                 this.prevGameObject = currentGameObject;
@@ -29,8 +29,8 @@ namespace BehaviorDesigner.Runtime.Tasks.Basic.UnityParticleSystem
 
         public override TaskStatus OnUpdate()
         {
-            if ((UnityEngine.Object)this.particleSystem == (UnityEngine.Object)null) {
-                Debug.LogWarning((object)"ParticleSystem is null");
+            if (this.particleSystem == null) {
+                Debug.LogWarning("ParticleSystem is null");
                 return TaskStatus.Failure;
             }
             // IsAlive() with no argument includes child systems, so a parent counts as alive while
@@ -38,6 +38,6 @@ namespace BehaviorDesigner.Runtime.Tasks.Basic.UnityParticleSystem
             return !this.particleSystem.IsAlive() ? TaskStatus.Failure : TaskStatus.Success;
         }
 
-        public override void OnReset() => this.targetGameObject = (SharedGameObject)null;
+        public override void OnReset() => this.targetGameObject = null;
     }
 }
