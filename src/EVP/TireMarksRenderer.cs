@@ -285,15 +285,15 @@ namespace EVP
                     start = 0;
                 }
 
-                float _fornt = 1.0f / fadeOutCount;
+                float _fadeStep = 1.0f / fadeOutCount;
                 for (int i = startOffcount; i < fadeOutCount; ++i)
                 {
                     var _pointIndex = start % m_segmentArraySize;
                     var _index = _pointIndex * 4;
 
-                    float _alpha = i * _fornt;
+                    float _alpha = i * _fadeStep;
                     float _alpha1 = m_values[_pointIndex].x * _alpha;
-                    float _alpha2 = m_values[_pointIndex].y * _alpha + _fornt;
+                    float _alpha2 = m_values[_pointIndex].y * _alpha + _fadeStep;
 
                     m_colors [_index+0].a = _alpha1;
                     m_colors [_index+1].a = _alpha1;
