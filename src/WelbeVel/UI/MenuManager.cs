@@ -110,7 +110,7 @@ namespace WelbeVel.UI
             _started = true;
             _resetTimeScale = Time.timeScale;
             OpenMenu(StartupMenu, false, true);
-            ModifyChildrenUI();
+            TranslateTexts();
         }
 
         private void Update()
@@ -143,7 +143,7 @@ namespace WelbeVel.UI
 
         }
 
-        private void ModifyChildrenUI()
+        private void TranslateTexts()
         {
             RectTransform[] downRect = this.gameObject.GetComponentsInChildren<RectTransform>();
             for (int i = 0; i < downRect.Length; i++)
