@@ -124,10 +124,10 @@ public partial class DailyMissionsHandler : MonoBehaviour
 			SecurePlayerPrefs.SetInt("dailyMission2Number", UnityEngine.Random.Range(0, this.missions.Length));
 		}
 		this.SetMission2(SecurePlayerPrefs.GetInt("dailyMission2Number", 0));
-		this.modifiermission();
+		this.TranslateTexts();
 	}
 
-	private void modifiermission()
+	private void TranslateTexts()
 	{
 		RectTransform[] componentsInChildren = base.gameObject.GetComponentsInChildren<RectTransform>();
 		for (int i = 0; i < componentsInChildren.Length; i++)
