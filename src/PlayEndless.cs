@@ -23,10 +23,10 @@ public partial class PlayEndless : MonoBehaviour
 
     void Start()
     {
-        modifiermission();
+        TranslateTexts();
     }
 
-    void modifiermission()
+    void TranslateTexts()
     {
         RectTransform[] rectTransforms = gameObject.transform.parent.gameObject.transform.parent.gameObject.transform.parent.gameObject.GetComponentsInChildren<RectTransform>();
         for (int i = 0; i < rectTransforms.Length; i++)
