@@ -30,15 +30,15 @@ namespace WelbeVel.TimeTools
         public void CheckTime()
         {
             DateTime trusted = SecureTimeChecker.GetNISTDate();
-            bool succes = trusted != DateTime.MinValue;
+            bool success = trusted != DateTime.MinValue;
             DateTime device = ProtectedTime.GetUTCTime();
-            DateTime now = succes ? trusted : device;
+            DateTime now = success ? trusted : device;
             offset = now - device;
             HourCheckResult last = TimeEvents.GetLastTimeCheck();
 
             TimeEvents.CurrentUTCTime = now;
             // Days since the previous good check; 0 for the first one.
-            TimeEvents.UpdateTime(last.TimeSuccesfullChecked ? (now - last.TimeChecked).Days : 0, now, succes);
+            TimeEvents.UpdateTime(last.TimeSuccesfullChecked ? (now - last.TimeChecked).Days : 0, now, success);
         }
     }
 }
